@@ -1,0 +1,8 @@
+namespace PhoneBook.Droid;
+
+public interface IExpandableView
+{
+	bool IsOpen { get; }
+
+	void SetOpenMode(bool isOpen);
+}

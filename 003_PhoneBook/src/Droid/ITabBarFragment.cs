@@ -1,0 +1,9 @@
+namespace PhoneBook.Droid;
+
+/// <summary>
+/// Resets the state of a tab's fragment.
+/// </summary>
+public interface ITabBarFragment
+{
+	void Reset();
+}

@@ -1,0 +1,169 @@
+#nullable disable
+using System;
+using Android.Content;
+using Android.Graphics;
+using Android.Runtime;
+using Android.Text;
+using Android.Text.Style;
+using Android.Util;
+using PhoneBook.Core.BusinessLayer.Model.Documents;
+using PhoneBook.Droid.Utility;
+
+namespace PhoneBook.Droid
+{
+  /// <summary>
+  /// Builds a single line from three parts: the order number in red, then the resolution number in
+  /// orange, then " от date" in red. Each part is fitted to the width given by the base class.
+  /// </summary>
+  public class OrderReferenceField : DecisionContentField
+  {
+    private string orderNumber;
+    private string resolutionNumber;
+    private DateTime? resolutionDate;
+    private bool hasData;
+
+    public OrderReferenceField(Context context)
+      : base(context)
+    {
+    }
+
+    public OrderReferenceField(Context context, IAttributeSet attrs)
+      : base(context, attrs)
+    {
+    }
+
+    public OrderReferenceField(Context context, IAttributeSet attrs, int defStyleAttr)
+      : base(context, attrs, defStyleAttr)
+    {
+    }
+
+    public OrderReferenceField(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes)
+      : base(context, attrs, defStyleAttr, defStyleRes)
+    {
+    }
+
+    protected OrderReferenceField(IntPtr javaReference, JniHandleOwnership transfer)
+      : base(javaReference, transfer)
+    {
+    }
+
+    /// <summary>
+    /// The text depends on the available width, so it is rebuilt only in the measuring pass. The
+    /// layout pass reuses that text.
+    /// </summary>
+    protected override void MeasureAndLayoutContent(int textW, bool needLayout, ref int y)
+    {
+      if (!needLayout)
+        this.UpdateContent(textW);
+      base.MeasureAndLayoutContent(textW, needLayout, ref y);
+    }
+
+    /// <summary>
+    /// Only stores the values; the text is built at the next measuring pass, once the width is
+    /// known.
+    /// </summary>
+    public void SetData(ResolutionOrderReference orderReference)
+    {
+      if (orderReference == null)
+      {
+        this.orderNumber = (string) null;
+        this.resolutionNumber = (string) null;
+        this.resolutionDate = new DateTime?();
+        this.hasData = false;
+      }
+      else
+      {
+        this.orderNumber = orderReference.Order?.Number;
+        this.resolutionNumber = orderReference.ResolutionNumber;
+        this.resolutionDate = orderReference.ResolutionDate;
+        this.hasData = true;
+      }
+      this.RequestLayout();
+    }
+
+    private void UpdateContent(int w)
+    {
+      if (!this.hasData)
+      {
+        this.Content = string.Empty;
+      }
+      else
+      {
+        bool flag = !string.IsNullOrEmpty(this.orderNumber);
+        bool hasValue = this.resolutionDate.HasValue;
+        TextPaint paint = new TextPaint()
+        {
+          AntiAlias = true,
+          TextSize = this.ContentTextView.TextSize
+        };
+        // Widths are measured with the content's text size and the title's typeface.
+        paint.SetTypeface(this.TitleView.Typeface);
+        int titleWidth1 = 0;
+        string text1 = (string) null;
+        if (hasValue)
+        {
+          text1 = $" от {this.resolutionDate.Value:dd.MM.yyyy}";
+          titleWidth1 = this.GetTitleWidth(text1, paint);
+        }
+        SpannableStringBuilder text2 = new SpannableStringBuilder();
+        // The date suffix is never shortened; its width is taken off first.
+        int texW = w - titleWidth1;
+        if (flag)
+        {
+          int titleWidth2 = this.GetTitleWidth(this.orderNumber, paint);
+          string text3 = " ";
+          int titleWidth3 = this.GetTitleWidth(text3, paint);
+          int titleWidth4 = this.GetTitleWidth(this.resolutionNumber, paint);
+          // When both numbers do not fit, the width left after the space is split evenly. A part
+          // narrower than its half keeps its full width and passes the rest to the other. For
+          // example, with texW 200 and a space 4 wide each half is 98; an order number 60 wide
+          // keeps 60, and the resolution gets up to 136.
+          if (titleWidth2 + titleWidth4 > texW)
+          {
+            int num1;
+            int num2 = num1 = (texW - titleWidth3) / 2;
+            if (titleWidth2 < num1)
+            {
+              num1 = titleWidth2;
+              num2 = Math.Min(titleWidth4, texW - num1 - titleWidth3);
+            }
+            if (titleWidth4 < num2)
+            {
+              num2 = titleWidth4;
+              num1 = Math.Min(titleWidth2, texW - titleWidth3 - num2);
+            }
+            // Each number is cut to one line, ending in "...".
+            if (Truncater.TruncateText(this.orderNumber, paint, this.ContentTextView.LineHeight, "...", num1, 1, out string text4))
+              this.orderNumber = text4;
+            if (Truncater.TruncateText(this.resolutionNumber, paint, this.ContentTextView.LineHeight, "...", num2, 1, out text4))
+              this.resolutionNumber = text4;
+          }
+          this.AppendText(text2, this.orderNumber, ViewUtil.GetColor(Resource.Color.red_text, new float?()));
+          this.AppendText(text2, text3, Color.Transparent);
+          this.AppendText(text2, this.resolutionNumber, ViewUtil.GetColor(Resource.Color.orange_text, new float?()));
+        }
+        else
+        {
+          // Without an order number, the resolution number gets the whole remaining width.
+          if (Truncater.TruncateText(this.resolutionNumber, paint, this.ContentTextView.LineHeight, "...", texW, 1, out string text))
+            this.resolutionNumber = text;
+          this.AppendText(text2, this.resolutionNumber, ViewUtil.GetColor(Resource.Color.orange_text, new float?()));
+        }
+        if (hasValue)
+          this.AppendText(text2, text1, ViewUtil.GetColor(Resource.Color.red_text, new float?()));
+        this.ContentFormatted = (Java.Lang.ICharSequence) text2;
+      }
+    }
+
+    private int GetTitleWidth(string text, TextPaint paint)
+    {
+      return (int) Math.Round((double) new StaticLayout(text, (TextPaint) paint, int.MaxValue, Layout.Alignment.AlignNormal, this.TitleView.LineSpacingMultiplier, this.TitleView.LineSpacingExtra, this.TitleView.IncludeFontPadding).GetLineWidth(0));
+    }
+
+    private void AppendText(SpannableStringBuilder builder, string text, Color color)
+    {
+      // Exclusive bounds keep each colour from spreading onto text appended after it.
+      builder.Append(text, (Java.Lang.Object) new ForegroundColorSpan(color), SpanTypes.ExclusiveExclusive);
+    }
+  }
+}

@@ -1,0 +1,46 @@
+using System;
+using Android.Text;
+using Android.Views;
+using Android.Widget;
+using PhoneBook.Core;
+
+namespace PhoneBook.Droid
+{
+    public class SearchDepartmentViewHolder : BaseSearchViewHolder<Department>
+    {
+        public SearchDepartmentViewHolder(View itemView, Action<BaseSearchViewHolder<Department>> viewClick) : base(itemView, viewClick)
+        {
+            TopSeparator = itemView.FindViewById<View>(2131362630);
+            TitleTv = itemView.FindViewById<TextView>(2131362629);
+            BottomSeparator = itemView.FindViewById<View>(2131362628);
+        }
+
+        protected override string LabelEmptyString => Context.GetString(2131952187);
+
+        /// <summary>
+        /// Base sets colours first, then the title text is chosen: the empty-name label, plain text
+        /// while pressed, or highlighted text otherwise.
+        /// </summary>
+        protected override void UpdateUI(bool animate, bool pressed = false)
+        {
+            base.UpdateUI(animate, pressed);
+
+            var titleText = Model.Name;
+
+            if (string.IsNullOrEmpty(titleText))
+            {
+                TitleTv.Text = LabelEmptyString;
+            }
+            else if (pressed)
+            {
+                // Plain text while pressed so highlight spans do not fight the pressed text
+                // colour.
+                TitleTv.Text = titleText;
+            }
+            else
+            {
+                TitleTv.TextFormatted = GetHighlightedText(titleText, Highlighter);
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Web;
+
+namespace SQLite
+{
+    /// <summary>
+    /// The kind of change raised for a table.
+    /// </summary>
+    public enum NotifyTableChangedAction
+    {
+        Insert,
+        Update,
+        Delete,
+    }
+}
