@@ -7,7 +7,7 @@ namespace PhoneBook.Core
     /// A department node. ParentServerId holds the parent's server id, not its local id.
     /// </summary>
     [Table("department")]
-    public class Department : Utility.ServerObject
+    public class Department : global::Utility.ServerObject
     {
         [Column("parent_id"), Indexed]
         [JsonProperty(PropertyName = "parent_id")]

@@ -9,7 +9,7 @@ namespace PhoneBook.Core
     /// serialised.
     /// </summary>
     [Table("organization_unit")]
-    public class OrganizationUnit : Utility.ServerObject
+    public class OrganizationUnit : global::Utility.ServerObject
     {
         [Column("parent_id"), Indexed]
         [JsonProperty(PropertyName = "parent_id")]

@@ -7,7 +7,7 @@ namespace PhoneBook.Core
     /// A phone type as received from the server. It is keyed by the inherited server id.
     /// </summary>
     [Table("phone_type")]
-    public class PhoneType : Utility.ServerObject
+    public class PhoneType : global::Utility.ServerObject
     {
         [Column("title"), JsonProperty("title")]
         public string Title { get; set; }

@@ -6,7 +6,7 @@ namespace PhoneBook.Core.Private {
         [SQLite.AutoIncrement]
         public int Id { get; set; }
         [SQLite.Column("ud_subscriber_id")]
-        [SQLite.ForeignKey(typeof(PhoneBook.Core.Private.Subscriber), "id", SQLite.ForeignKeyAttribute.OnDeleteAction.Cascade)]
+        [SQLite.ForeignKey(typeof(PhoneBook.Core.Subscriber), "id", SQLite.ForeignKeyAttribute.OnDeleteAction.Cascade)]
         [SQLite.NotNull]
         [SQLite.Indexed]
         public int SubscriberId { get; set; }

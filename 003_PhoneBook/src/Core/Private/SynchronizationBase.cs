@@ -15,7 +15,7 @@ namespace PhoneBook.Core.Private {
         [Newtonsoft.Json.JsonProperty("deleted_ids")]
         public System.Collections.Generic.List<string> DeletedIds { get; set; }
         [Newtonsoft.Json.JsonProperty("departments")]
-        public System.Collections.Generic.List<PhoneBook.Core.Private.Department> Departments { get; set; }
+        public System.Collections.Generic.List<PhoneBook.Core.Department> Departments { get; set; }
         public DepartmentSyncData() : base() {
         }
     }
@@ -30,7 +30,7 @@ namespace PhoneBook.Core.Private {
         [Newtonsoft.Json.JsonProperty("deleted_ids")]
         public System.Collections.Generic.List<string> DeletedIds { get; set; }
         [Newtonsoft.Json.JsonProperty("subscribers")]
-        public System.Collections.Generic.List<PhoneBook.Core.Private.SubscriberWithPhones> Subscribers { get; set; }
+        public System.Collections.Generic.List<PhoneBook.Core.SubscriberWithPhones> Subscribers { get; set; }
         public SubscriberSyncData() : base() {
         }
     }
