@@ -1,0 +1,7 @@
+// Namespaces that files of the app import while no type of them is used: declared here so that
+// those imports resolve.
+namespace PhoneBook.Core.BusinessLayer.Extensions { }
+namespace PhoneBook.Core.BusinessLayer.Model.Documents.MemberFeatures { }
+namespace PhoneBook.Core.ErrorsHandling { }
+namespace PhoneBook.Droid.Core.BusinessLayer.Model.Users { }
+namespace PhoneBook.Droid.Core.BusinessLayer.Model.User.SearchUsers { }
