@@ -1,4 +1,5 @@
 using System.Runtime.InteropServices;
+using PhoneBook.Core.Utility;
 
 namespace PhoneBook.Core.Connectivity;
 
