@@ -1,4 +1,5 @@
 using PhoneBook.Core;
+using PhoneBook.Core.Private;
 using SQLite;
 using Xunit;
 
@@ -23,6 +24,36 @@ public class CoreStorageTests
             connection.Insert(new SubscriberPhone { SubscriberServerId = "s1", Phone = "101" });
             Assert.Throws<SQLiteException>(() => connection.Insert(new SubscriberPhone { SubscriberServerId = "none", Phone = "102" }));
         }
+        File.Delete(path);
+    }
+
+    [Fact]
+    public void StorageReadsBackUpsertsAndCascadesDepartmentDeletion()
+    {
+        string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
+        var storage = new DatabaseStorage(path);
+        storage.OpenDB();
+        var removedPhotos = new List<string>();
+        storage.NeedRemovePhoto += (s, serverId) => removedPhotos.Add(serverId);
+
+        storage.UpsertDepartments(new List<Department> { new Department { ServerId = "d1", Name = "Отдел кадров" } });
+        var subscriber = new SubscriberWithPhones { ServerId = "s1", Fio = "Иванов Иван", DepartmentServerId = "d1" };
+        subscriber.PhoneList.Add(new SubscriberPhone { Phone = "101" });
+        storage.UpsertSubscribersWithPhones(new List<SubscriberWithPhones> { subscriber });
+        // A second upsert of the same server id changes the row, keeping one subscriber and its phones.
+        subscriber.Fio = "Иванов И. И.";
+        storage.UpsertSubscribersWithPhones(new List<SubscriberWithPhones> { subscriber });
+
+        var read = storage.GetSubscriberBaseWithPhotoState("s1");
+        Assert.Equal("Иванов И. И.", read.Fio);
+        Assert.Equal("101", Assert.Single(read.PhoneList).Phone);
+        Assert.Equal("Отдел кадров", storage.GetDepartment("d1").Name);
+        Assert.Single(storage.GetSubscriberBaseListByDepartmentServerId("d1"));
+
+        storage.DeleteDepartments(new List<string> { "d1" });
+        Assert.Null(storage.GetSubscriber("s1"));
+        Assert.Equal(new[] { "s1" }, removedPhotos);
+        storage.CloseDB();
         File.Delete(path);
     }
 }

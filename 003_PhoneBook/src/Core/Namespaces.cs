@@ -5,3 +5,7 @@ namespace PhoneBook.Core.BusinessLayer.Model.Documents.MemberFeatures { }
 namespace PhoneBook.Core.ErrorsHandling { }
 namespace PhoneBook.Droid.Core.BusinessLayer.Model.Users { }
 namespace PhoneBook.Droid.Core.BusinessLayer.Model.User.SearchUsers { }
+namespace PhoneBook.Core.API { }
+namespace PhoneBook.Core.Private.ApiResponse { }
+// The 001 binding's namespace (its Resource.Designer is not in the build yet).
+namespace Library_NortaVio { }

@@ -19,12 +19,21 @@ namespace Utility
 
 		public void Create(SQLiteConnection connection)
 		{
-			// A first run on an empty in-memory database tells which tables the structure maps.
-			List<TableMapping> mappings;
+			// A first run on an empty in-memory database tells which tables the structure makes;
+			// each is matched with a mapping (sqlite-net keeps them for every connection) of the same
+			// name and columns. Virtual tables are left to the structure.
+			var mappings = new List<TableMapping>();
 			using (var probe = new SQLiteConnection(":memory:", connection.StoreDateTimeAsTicks))
 			{
 				CreateDbStructure(probe);
-				mappings = probe.TableMappings.ToList();
+				var tables = probe.QueryScalars<string>("SELECT name FROM sqlite_master WHERE type = 'table' AND sql NOT LIKE 'CREATE VIRTUAL%'");
+				foreach (var table in tables)
+				{
+					var columns = probe.GetTableInfo(table).Select(x => x.Name).OrderBy(x => x).ToList();
+					var mapping = probe.TableMappings.FirstOrDefault(x => x.TableName == table && x.Columns.Select(c => c.Name).OrderBy(c => c).SequenceEqual(columns));
+					if (mapping != null)
+						mappings.Add(mapping);
+				}
 			}
 			connection.RunInTransaction(() =>
 			{
