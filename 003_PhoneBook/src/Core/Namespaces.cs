@@ -9,3 +9,4 @@ namespace PhoneBook.Core.API { }
 namespace PhoneBook.Core.Private.ApiResponse { }
 // The 001 binding's namespace (its Resource.Designer is not in the build yet).
 namespace Library_NortaVio { }
+namespace PhoneBook.Core.Messages { }

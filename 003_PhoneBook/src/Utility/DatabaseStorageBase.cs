@@ -110,7 +110,7 @@ namespace Utility
 			}
 		}
 
-		protected void ExecuteInTransaction(Action action)
+		public void ExecuteInTransaction(Action action)
 		{
 			lock (writeLocker)
 			{

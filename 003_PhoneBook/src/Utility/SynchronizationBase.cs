@@ -611,7 +611,7 @@ namespace Utility
 			}
 		}
 
-		protected Task DownloadFileAsync(string serviceUrl, string localFilePath, CancellationToken token, IProgress<double> progress)
+		protected Task DownloadFileAsync(string serviceUrl, string localFilePath, CancellationToken token, IProgress<double> progress = null)
 		{
 			return FileDownloadUtil.DownloadFileAsync(httpClient, serviceUrl, localFilePath, token, progress, 65536);
 		}
