@@ -56,4 +56,32 @@ public class CoreStorageTests
         storage.CloseDB();
         File.Delete(path);
     }
+
+    [Fact]
+    public async Task PhoneBookSynchronizationWritesWhatStorageReadsBack()
+    {
+        var (listener, prefix) = LocalServer.Start((request, body) => request.Url.AbsolutePath switch
+        {
+            "/api/departments" => (200, "{\"flush\":0,\"sync_key\":\"k1\",\"deleted_ids\":[],\"departments\":[{\"id\":\"d1\",\"name\":\"Бухгалтерия\"}]}"),
+            "/api/subscribers" => (200, "{\"more\":false,\"sync_key\":\"k1\",\"deleted_ids\":[],\"subscribers\":[{\"id\":\"s1\",\"fio\":\"Петров Пётр\",\"dep_id\":\"d1\",\"phones\":[{\"phone\":\"202\"}]}]}"),
+            _ => (404, "")
+        });
+        using var _ = listener;
+        HttpHelper.CreateCurlHttpClientFunc = () => new HttpClientCurlTLS(true);
+        string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
+        var storage = new DatabaseStorage(path);
+        storage.OpenDB();
+        var synchronization = new Synchronization(storage, prefix, "api");
+
+        string key = await synchronization.UpdateDepartmentsAsync(null, true);
+        await synchronization.UpdateSubscribersAsync(null, key, true);
+
+        Assert.Equal("k1", key);
+        Assert.Equal("Бухгалтерия", storage.GetDepartment("d1").Name);
+        var subscriber = storage.GetSubscriberBaseWithPhotoState("s1");
+        Assert.Equal("Петров Пётр", subscriber.Fio);
+        Assert.Equal("202", Assert.Single(subscriber.PhoneList).Phone);
+        storage.CloseDB();
+        File.Delete(path);
+    }
 }
