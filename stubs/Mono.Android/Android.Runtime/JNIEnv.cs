@@ -1,4 +1,5 @@
 // Stand-in for Android.Runtime.JNIEnv: JNI calls answered from the stand-in's handle table.
+using System.Reflection;
 using Java.Interop;
 
 namespace Android.Runtime
@@ -50,15 +51,34 @@ namespace Android.Runtime
 		public static unsafe bool CallBooleanMethod(IntPtr handle, IntPtr methodId) => (bool)Call(handle, methodId, null);
 		public static unsafe bool CallBooleanMethod(IntPtr handle, IntPtr methodId, JValue* args) => (bool)Call(handle, methodId, args);
 
-		/// <summary>A new Java array holding a copy of the elements.</summary>
-		public static IntPtr NewArray<T>(T[] array) => array == null ? IntPtr.Zero : JniHandles.Of(array.Clone());
+		/// <summary>
+		/// A new Java array holding a copy of the elements; peers are put in as their Java objects,
+		/// in an array of the Java-side class that stands for the element type.
+		/// </summary>
+		public static IntPtr NewArray<T>(T[] array)
+		{
+			if (array == null)
+				return IntPtr.Zero;
+			if (!typeof(IJavaObject).IsAssignableFrom(typeof(T)))
+				return JniHandles.Of(array.Clone());
+			var name = typeof(T).GetCustomAttribute<RegisterAttribute>(false)?.Name;
+			var java = Array.CreateInstance((name == null ? null : JavaClasses.Find(name)) ?? typeof(object), array.Length);
+			for (int i = 0; i < array.Length; i++)
+				java.SetValue(Java.Lang.Object.ToJava(array[i]), i);
+			return JniHandles.Of(java);
+		}
 
+		/// <summary>A managed copy of a Java array; Java objects come out as peers of the element type.</summary>
 		public static Array GetArray(IntPtr handle, JniHandleOwnership transfer, Type elementType)
 		{
 			if (JniHandles.Get(handle) is not Array java)
 				return null;
 			var copy = Array.CreateInstance(elementType, java.Length);
-			Array.Copy(java, copy, java.Length);
+			if (typeof(IJavaObject).IsAssignableFrom(elementType) || elementType.IsInterface)
+				for (int i = 0; i < java.Length; i++)
+					copy.SetValue(Java.Lang.Object.GetObject(JniHandles.Of(java.GetValue(i)), JniHandleOwnership.DoNotTransfer, elementType), i);
+			else
+				Array.Copy(java, copy, java.Length);
 			return copy;
 		}
 

@@ -104,6 +104,7 @@ namespace Java.Interop
 		public JniObjectReference GetObjectValue(string member, IJavaPeerable self) => JniPeerMembers.Ref(Get(member, self));
 		public bool GetBooleanValue(string member, IJavaPeerable self) => (bool)Get(member, self);
 		public int GetInt32Value(string member, IJavaPeerable self) => (int)Get(member, self);
+		public double GetDoubleValue(string member, IJavaPeerable self) => (double)Get(member, self);
 
 		public void SetValue(string member, IJavaPeerable self, JniObjectReference value) =>
 			JavaClasses.SetField(members.JniPeerTypeName, JniPeerMembers.Target(self), member, JniHandles.Get(value.Handle));
