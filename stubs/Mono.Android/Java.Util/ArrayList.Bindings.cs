@@ -1,0 +1,18 @@
+// Stand-in for Java.Util.ArrayList: the peer of a java.util.ArrayList, which the Java side holds as
+// a List<object>.
+using Android.Runtime;
+
+namespace Java.Util
+{
+	[Register("java/util/ArrayList", DoNotGenerateAcw = true)]
+	public partial class ArrayList : JavaList
+	{
+		public ArrayList()
+		{
+		}
+
+		public ArrayList(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
+		{
+		}
+	}
+}
