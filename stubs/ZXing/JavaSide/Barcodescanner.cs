@@ -22,7 +22,10 @@ namespace JavaSide.Barcodescanner
 			this.dataHeight = dataHeight;
 		}
 
-		/// <summary>The whole frame as a luminance source (no crop rectangle is ever set here).</summary>
+		/// <summary>
+		/// The whole frame as a luminance source: no crop rectangle is ever set here, and the
+		/// rotation is not applied (a barcode reads the same turned).
+		/// </summary>
 		[JavaMember("createSource.()Lcom/google/zxing/PlanarYUVLuminanceSource;")]
 		public PlanarYUVLuminanceSource CreateSource() =>
 			new PlanarYUVLuminanceSource(data, dataWidth, dataHeight, 0, 0, dataWidth, dataHeight, false);
