@@ -402,7 +402,7 @@ namespace Utility
 		/// actions. Cancellation is checked before and after the task, so a result that finishes
 		/// after CancelAllRequests is discarded with OperationCanceledException.
 		/// </summary>
-		protected async Task<T> SynchronizationActionAsync<T>(Func<Task<T>> task, IMultiProgress progress)
+		protected async Task<T> SynchronizationActionAsync<T>(Func<Task<T>> task, IMultiProgress progress = null)
 		{
 			try
 			{
