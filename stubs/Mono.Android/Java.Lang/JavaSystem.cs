@@ -1,4 +1,5 @@
-// Stands in for Mono.Android's Java.Lang.JavaSystem (java.lang.System).
+// Stands in for Mono.Android's Java.Lang.JavaSystem (java.lang.System): answers of the stand-in
+// device.
 using System.Reflection;
 using System.Runtime.InteropServices;
 
@@ -14,5 +15,12 @@ namespace Java.Lang
 		{
 			NativeLibrary.Load(libName, Assembly.GetCallingAssembly(), null);
 		}
+
+		/// <summary>The device's environment, not this machine's.</summary>
+		public static string Getenv(string name) => Android.Host.Device.Getenv(name);
+
+		public static long CurrentTimeMillis() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
+		public static long NanoTime() => System.Diagnostics.Stopwatch.GetTimestamp() * (1_000_000_000L / System.Diagnostics.Stopwatch.Frequency);
 	}
 }
