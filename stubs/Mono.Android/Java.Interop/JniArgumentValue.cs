@@ -27,6 +27,8 @@ namespace Java.Interop
 		public JniArgumentValue(IntPtr value) : this() { l = value; }
 		public JniArgumentValue(JniObjectReference value) : this() { l = value.Handle; }
 		public JniArgumentValue(IJavaPeerable value) : this() { l = value == null ? IntPtr.Zero : value.PeerReference.Handle; }
+		public JniArgumentValue(Android.Runtime.IJavaObject value) : this() { l = value == null ? IntPtr.Zero : value.Handle; }
+		public JniArgumentValue(Java.Lang.Object value) : this() { l = value == null ? IntPtr.Zero : value.Handle; }
 
 		/// <summary>
 		/// The slot read as the Java type that the signature letter names, as the Java side gets
