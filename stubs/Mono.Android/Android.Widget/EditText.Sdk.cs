@@ -1,4 +1,6 @@
-// Stand-in for Android.Widget.EditText, as far as the signing SDK's binding (001) names it.
+// Stand-in for Android.Widget.EditText, as far as the signing SDK's binding (001) and its Java side
+// use it.
+using Android.Content;
 using Android.Runtime;
 
 namespace Android.Widget
@@ -6,5 +8,8 @@ namespace Android.Widget
 	[Register("android/widget/EditText", DoNotGenerateAcw = true)]
 	public partial class EditText : TextView
 	{
+		public EditText(Context context) : base(context)
+		{
+		}
 	}
 }
