@@ -33,7 +33,7 @@ namespace ACSPClientApp
 			}
 			var generator = new CmsSignedDataGenerator();
 			var attributeGenerator = signedAttributes || isExternalDigest || addSignCertV2 ? new DefaultSignedAttributeTableGenerator(new AttributeTable(attributes)) : null;
-			generator.AddSigner(key, certificate, gost.DigestOid.Id, attributeGenerator, null);
+			generator.AddSigner(key, certificate, gost.KeyOid.Id, gost.DigestOid.Id, attributeGenerator, null);
 			generator.AddCertificates(CollectionUtilities.CreateStore(new[] { certificate }));
 			var content = new CmsProcessableByteArray(isExternalDigest ? Array.Empty<byte>() : data);
 			return generator.Generate(content, !detached && !isExternalDigest).GetEncoded();

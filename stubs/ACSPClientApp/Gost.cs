@@ -22,9 +22,11 @@ namespace ACSPClientApp
 		public string DigestAlgorithm { get; }
 		public DerObjectIdentifier DigestOid { get; }
 		public DerObjectIdentifier KeyParameters { get; }
+		public DerObjectIdentifier KeyOid { get; }
 
-		Gost(string signature, string digest, DerObjectIdentifier digestOid, DerObjectIdentifier keyParameters)
+		Gost(string signature, string digest, DerObjectIdentifier digestOid, DerObjectIdentifier keyParameters, DerObjectIdentifier keyOid)
 		{
+			KeyOid = keyOid;
 			SignatureAlgorithm = signature;
 			DigestAlgorithm = digest;
 			DigestOid = digestOid;
@@ -32,11 +34,11 @@ namespace ACSPClientApp
 		}
 
 		public static readonly Gost R2001 = new Gost("GOST3411WITHECGOST3410", "GOST3411",
-			CryptoProObjectIdentifiers.GostR3411, CryptoProObjectIdentifiers.GostR3410x2001CryptoProA);
+			CryptoProObjectIdentifiers.GostR3411, CryptoProObjectIdentifiers.GostR3410x2001CryptoProA, CryptoProObjectIdentifiers.GostR3410x2001);
 		public static readonly Gost R2012Short = new Gost("GOST3411-2012-256WITHECGOST3410-2012-256", "GOST3411-2012-256",
-			RosstandartObjectIdentifiers.id_tc26_gost_3411_12_256, RosstandartObjectIdentifiers.id_tc26_gost_3410_12_256_paramSetA);
+			RosstandartObjectIdentifiers.id_tc26_gost_3411_12_256, RosstandartObjectIdentifiers.id_tc26_gost_3410_12_256_paramSetA, RosstandartObjectIdentifiers.id_tc26_gost_3410_12_256);
 		public static readonly Gost R2012Long = new Gost("GOST3411-2012-512WITHECGOST3410-2012-512", "GOST3411-2012-512",
-			RosstandartObjectIdentifiers.id_tc26_gost_3411_12_512, RosstandartObjectIdentifiers.id_tc26_gost_3410_12_512_paramSetA);
+			RosstandartObjectIdentifiers.id_tc26_gost_3411_12_512, RosstandartObjectIdentifiers.id_tc26_gost_3410_12_512_paramSetA, RosstandartObjectIdentifiers.id_tc26_gost_3410_12_512);
 
 		/// <summary>The algorithms that go with a key: by its curve, 512-bit keys are GOST R 34.10-2012 long.</summary>
 		public static Gost Of(AsymmetricKeyParameter key)

@@ -129,7 +129,8 @@ namespace Java.Interop
 						.SelectMany(t => t.GetMethods(all))
 						.Where(m => m.GetCustomAttribute<RegisterAttribute>(false) is RegisterAttribute r && r.Name == name && r.Signature == sig)
 						.Select(m => (MemberInfo)(m.DeclaringType.IsInterface ? type.GetMethod(m.Name, m.GetParameters().Select(p => p.ParameterType).ToArray()) ?? m : m))
-						.FirstOrDefault();
+						// A bound peer's method calls Java itself: answering with it would call it again.
+						.FirstOrDefault(m => m.DeclaringType.GetCustomAttribute<RegisterAttribute>(false)?.DoNotGenerateAcw != true);
 				}
 				return members[(type, member)] = found ?? throw new MissingMethodException($"{type.FullName} implements no Java member {member}.");
 			}
