@@ -151,6 +151,51 @@ namespace ACSPClientApp
 		});
 	}
 
+	[JavaClass("ru/NortaVio/ACSPClientApp/client/example/base/EncryptDecryptData")]
+	public abstract class EncryptDecryptData : SignData
+	{
+		protected EncryptDecryptData(ContainerAdapter adapter) : base(adapter, false)
+		{
+		}
+	}
+
+	[JavaClass("ru/NortaVio/ACSPClientApp/client/example/EnvelopedCMSExample")]
+	public class EnvelopedCMSExample : EncryptDecryptData
+	{
+		readonly bool useTransport;
+
+		[JavaMember("<init>.(Lru/NortaVio/ACSPClientApp/util/ContainerAdapter;Z)V")]
+		public EnvelopedCMSExample(ContainerAdapter adapter, bool useTransport) : base(adapter)
+		{
+			this.useTransport = useTransport;
+		}
+
+		/// <summary>
+		/// Encrypts the adapter's message for its client container's certificate and decrypts it
+		/// with the container's key. The key agreement is made with a new (transport) key pair or
+		/// with the container's own.
+		/// </summary>
+		public override void GetResult() => Example.Run(() => {
+			Load();
+			var sender = useTransport ? Gost.Of(Key).GenerateKeyPair() : new AsymmetricCipherKeyPair(Certificate.GetPublicKey(), Key);
+			var enveloped = Envelope.Encrypt(containerAdapter.Message, Certificate, sender);
+			Logger.Log("Enveloped message:");
+			Logger.Log(enveloped, true);
+			if (!Envelope.Decrypt(enveloped, Certificate, Key).SequenceEqual(containerAdapter.Message))
+				throw new Java.Lang.Exception("The decrypted message differs.");
+			Logger.Log("Decrypted message is the original one.");
+		});
+	}
+
+	[JavaClass("ru/NortaVio/ACSPClientApp/client/example/TransportEnvelopedCMSExample")]
+	public class TransportEnvelopedCMSExample : EnvelopedCMSExample
+	{
+		[JavaMember("<init>.(Lru/NortaVio/ACSPClientApp/util/ContainerAdapter;)V")]
+		public TransportEnvelopedCMSExample(ContainerAdapter adapter) : base(adapter, true)
+		{
+		}
+	}
+
 	[JavaClass("ru/NortaVio/ACSPClientApp/client/example/base/GenKeyPairData$CAType")]
 	public sealed class CAType
 	{

@@ -85,6 +85,18 @@ public class SigningTests : IDisposable
     }
 
     [Fact]
+    public void GeneratedContainerEnvelopesAndOpensMessage()
+    {
+        var (log, status) = StartLog();
+        var adapter = new ContainerAdapter(null, AlgorithmSelector.DefaultProviderType.Pt2012Long, alias, "1234".ToCharArray());
+        new GenKeyPairExample(adapter, RU.NortaVio.ACSPClientApp.Client.Example.Base.GenKeyPairData.CAType.SelfSigned, null).GetResult();
+        Assert.True(SignNative.ContainsAlias(alias));
+        new TransportEnvelopedCMSExample(adapter).GetResult();
+        Assert.Equal("OK", status.Text);
+        Assert.Contains("Decrypted message is the original one.", log.Text);
+    }
+
+    [Fact]
     public void LicenceIsMissingAndEnteredKeyIsRefused()
     {
         Assert.False(string.IsNullOrEmpty(SignNative.Instance.CheckLicense(true)));
