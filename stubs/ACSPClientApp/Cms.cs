@@ -51,11 +51,21 @@ namespace ACSPClientApp
 			var all = signed.GetSignerInfos().GetSigners();
 			foreach (var signer in all) {
 				var certificate = certificates.EnumerateMatches(signer.SignerID).FirstOrDefault();
-				if (certificate == null || !signer.Verify(certificate))
+				if (certificate == null || !Verify(signer, certificate))
 					return false;
 				signers.Add(certificate);
 			}
 			return all.Count > 0;
+		}
+
+		/// <summary>A content that does not match its signed digest fails the check, as a wrong signature does.</summary>
+		static bool Verify(SignerInformation signer, X509Certificate certificate)
+		{
+			try {
+				return signer.Verify(certificate);
+			} catch (CmsException) {
+				return false;
+			}
 		}
 	}
 }
