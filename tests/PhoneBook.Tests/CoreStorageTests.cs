@@ -1,6 +1,7 @@
 using PhoneBook.Core;
 using PhoneBook.Core.Private;
 using SQLite;
+using Utility;
 using Xunit;
 
 namespace PhoneBook.Tests;
@@ -83,5 +84,46 @@ public class CoreStorageTests
         Assert.Equal("202", Assert.Single(subscriber.PhoneList).Phone);
         storage.CloseDB();
         File.Delete(path);
+    }
+
+    [Fact]
+    public async Task DataManagerOpensItsCoreAndReadsBackWhatSynchronizationWrites()
+    {
+        var (listener, prefix) = LocalServer.Start((request, body) => request.Url.AbsolutePath switch
+        {
+            "/api/user_profile" => (200, "{\"id\":\"s1\",\"fio\":\"Петров Пётр\",\"dep_id\":\"d1\",\"phones\":[]}"),
+            "/api/phonetypes" => (200, "[]"),
+            "/api/departments" => (200, "{\"flush\":0,\"sync_key\":\"k1\",\"deleted_ids\":[],\"departments\":[{\"id\":\"d1\",\"name\":\"Бухгалтерия\"}]}"),
+            "/api/orgs" => (200, "{\"more\":false,\"sync_key\":\"k1\",\"deleted_ids\":[],\"units\":[]}"),
+            "/api/subscribers" => (200, "{\"more\":false,\"sync_key\":\"k1\",\"deleted_ids\":[],\"subscribers\":[{\"id\":\"s2\",\"fio\":\"Сидоров Сидор\",\"dep_id\":\"d1\",\"phones\":[{\"phone\":\"303\"}]}]}"),
+            _ => (404, "")
+        });
+        using var _ = listener;
+        HttpHelper.CreateCurlHttpClientFunc = () => new HttpClientCurlTLS(true);
+        SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+        var dataManager = DataManager.Instance;
+        // The QR sign-in reply is how the app learns its modules' addresses.
+        dataManager.StoreAndApplyQrAuthReply(new QrAuthReply
+        {
+            Modules = new List<Module> { new Module { Name = dataManager.PhonebookModuleKey, Enabled = true, Host = prefix, Api = "api" } },
+            Certs = new List<QrCertInfo>(),
+            Routes = new List<Route>()
+        });
+
+        dataManager.OpenCore();
+        var result = await dataManager.SynchronizeDataIfNotSyncingAsync(false);
+
+        Assert.Equal(SynchronizationState.Successful, result.SyncState);
+        Assert.True(File.Exists(Path.Combine(TestHome.Path, "Storage", "data")));
+        Assert.Equal("Петров Пётр", dataManager.GetUserData().Fio);
+        Assert.Equal("Бухгалтерия", dataManager.GetDepartmentByServerId("d1").Name);
+        Assert.Equal("303", Assert.Single(dataManager.GetSubscriberBaseWithPhotoState("s2").PhoneList).Phone);
+        // The module address is kept in the encrypted config: a new reader with the app's key finds it.
+        Assert.Equal(prefix, new Config(TestHome.Path, "<CRYPT_KEY>", "hr13and9").GetItem("phonebook_url_key"));
+        Assert.DoesNotContain("127.0.0.1", File.ReadAllText(Path.Combine(TestHome.Path, "config")));
+
+        await dataManager.ClearStorage();
+        Assert.False(dataManager.IsOpened);
+        Assert.False(Directory.Exists(Path.Combine(TestHome.Path, "Storage")));
     }
 }

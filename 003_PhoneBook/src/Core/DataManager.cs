@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
+using PhoneBook.Core.Connectivity;
 using PhoneBook.Core.Orders;
 using PhoneBook.Core.Private;
 using PhoneBook.Core.Utility;
@@ -15,6 +16,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Utility;
 using Utility.Logger;
+using SynchronizationBase = PhoneBook.Core.Private.SynchronizationBase;
 
 namespace PhoneBook.Core
 {
@@ -185,6 +187,7 @@ namespace PhoneBook.Core
             synchronization = new Synchronization(dbStorage, phonebookUrl, GetPhonebookApiPrefix());
             synchronization.DepartmentsSyncEnded += Synchronization_DepartmentsSyncEnded;
             synchronization.FullSyncEnded += Synchronization_FullSyncEnded;
+            synchronization.ClearDataRequested += Synchronization_ClearDataRequested;
             synchronization.DownloadPhotoSuccess += Synchronization_DownloadPhotoSuccess;
             synchronization.UserProfileDataUpdated += Synchronization_UserProfileDataUpdated;
             // Both synchronization objects must exist before this call, because SetAuthData

@@ -10,3 +10,4 @@ namespace PhoneBook.Core.Private.ApiResponse { }
 // The 001 binding's namespace (its Resource.Designer is not in the build yet).
 namespace Library_NortaVio { }
 namespace PhoneBook.Core.Messages { }
+namespace PhoneBook.Core.DataMapping { }

@@ -17,7 +17,7 @@ namespace Utility
         /// </summary>
         public static string GetPersonalPath()
         {
-            return Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            return Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
         }
 
         /// <summary>
