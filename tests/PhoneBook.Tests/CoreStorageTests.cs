@@ -126,4 +126,19 @@ public class CoreStorageTests
         Assert.False(dataManager.IsOpened);
         Assert.False(Directory.Exists(Path.Combine(TestHome.Path, "Storage")));
     }
+
+    [Fact]
+    public void DataRemoverErasesStorageOfAnotherDataVersionOnly()
+    {
+        string dir = Path.Combine(TestHome.Path, Guid.NewGuid().ToString()), storage = Path.Combine(dir, "Storage"), version = Path.Combine(dir, "v");
+        Directory.CreateDirectory(storage);
+        File.WriteAllText(version, "18");
+
+        DataRemover.RemoveDataIfRequired(version, storage, 18);
+        Assert.True(Directory.Exists(storage));
+
+        DataRemover.RemoveDataIfRequired(version, storage, 19);
+        Assert.False(Directory.Exists(storage));
+        Assert.Equal("19", File.ReadAllText(version));
+    }
 }
