@@ -1,9 +1,13 @@
-// Stand-in for Microsoft.AppCenter.Crashes: plain, errors and attachments are not sent anywhere.
+// Stand-in for Microsoft.AppCenter.Crashes: plain, errors are neither recorded nor sent, so the
+// attachments callback is kept and never asked.
+using System;
+using System.Collections.Generic;
+
 namespace Microsoft.AppCenter.Crashes
 {
 	public delegate IEnumerable<ErrorAttachmentLog> GetErrorAttachmentsCallback(ErrorReport report);
 
-	public static class Crashes
+	public class Crashes
 	{
 		public static GetErrorAttachmentsCallback GetErrorAttachments { get; set; }
 
@@ -18,21 +22,5 @@ namespace Microsoft.AppCenter.Crashes
 
 	public class ErrorAttachmentLog
 	{
-		ErrorAttachmentLog(string fileName, string contentType, byte[] data)
-		{
-			FileName = fileName;
-			ContentType = contentType;
-			Data = data;
-		}
-
-		public string FileName { get; }
-		public string ContentType { get; }
-		public byte[] Data { get; }
-
-		public static ErrorAttachmentLog AttachmentWithText(string text, string fileName) =>
-			new ErrorAttachmentLog(fileName, "text/plain", System.Text.Encoding.UTF8.GetBytes(text ?? ""));
-
-		public static ErrorAttachmentLog AttachmentWithBinary(byte[] data, string fileName, string contentType) =>
-			new ErrorAttachmentLog(fileName, contentType, data);
 	}
 }
