@@ -81,6 +81,12 @@ namespace PhoneBook.Core
             remove => synchronization.FullSyncStarted -= value;
         }
 
+        public event EventHandler<SynchronizationResult> FullSyncEnded
+        {
+            add => synchronization.FullSyncEnded += value;
+            remove => synchronization.FullSyncEnded -= value;
+        }
+
         private static DataManager instance;
 
         public string DocsModuleKey => "documents";

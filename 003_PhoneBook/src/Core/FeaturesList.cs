@@ -136,6 +136,15 @@ fragment FeaturesListFragment on FeaturesList {
 		}
 
 		/// <summary>
+		/// Erases the stored list; every feature is off again until a list is saved.
+		/// </summary>
+		public static bool Delete()
+		{
+			features = null;
+			return StorageHelper.SafeEraseFile(FilePath);
+		}
+
+		/// <summary>
 		/// Null when nothing was saved or the file can't be read; read errors are logged.
 		/// </summary>
 		private static FeaturesList Load()

@@ -589,11 +589,11 @@ namespace PhoneBook.Droid
       if (!dataManager.HasAccess() || !dataManager.IsDocumentsEnabled || Settings.Instance.LastSelectedTab == DocumentsTabIndex)
         return;
 
-      DoNotAwait(Task.Run(async () =>
+      Task.Run(async () =>
       {
         Counters counters = await dataManager.DocumentsSynchronization.GetCounters();
         dataManager.SetNewDocumentCounter(counters.AllUnreadDocuments);
-      }));
+      }).DoNotAwait();
 
       Logger.LogManager.LogDebug(LogTag, $"{nameof(InvalidateDocumentCounterIfNeeded)}");
     }
@@ -606,11 +606,11 @@ namespace PhoneBook.Droid
       if (!dataManager.HasAccess() || !dataManager.IsOrdersEnabled || Settings.Instance.LastSelectedTab == OrderControlTabIndex)
         return;
 
-      DoNotAwait(Task.Run(async () =>
+      Task.Run(async () =>
       {
         var metadata = await dataManager.OrderSynchronization.GetOrdersMetadata();
         dataManager.SetOrderCounter(metadata.NewTodoCount, metadata.NewMyCount);
-      }));
+      }).DoNotAwait();
 
       Logger.LogManager.LogDebug(LogTag, $"{nameof(InvalidateOrderCountersIfNeeded)}");
     }

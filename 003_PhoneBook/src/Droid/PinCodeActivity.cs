@@ -6,7 +6,6 @@ using System;
 using Utility;
 using static PhoneBook.Droid.PinCodeActivity;
 using PhoneBook.Droid.Utility;
-using PhoneBook.Droid.Fragment;
 using PhoneBook.Droid.Interface;
 using Android.Graphics;
 using Fragment = AndroidX.Fragment.App.Fragment;

@@ -19,6 +19,8 @@ namespace Java.Lang
 
 		public static Class FromType(Type type) => new Class(type);
 
+		public bool IsInstance(Object obj) => Type.IsInstanceOfType(obj);
+
 		public override bool Equals(object obj) => obj is Class other && other.Type == Type;
 
 		public override int GetHashCode() => Type.GetHashCode();

@@ -3,7 +3,7 @@ using Android.Content;
 using Android.OS;
 using Android.Net;
 using PhoneBook.Core;
-using PhoneBook.Core.FeaturesList;
+using static PhoneBook.Core.FeaturesList;
 
 namespace PhoneBook.Droid.Utility
 {
@@ -76,7 +76,7 @@ namespace PhoneBook.Droid.Utility
         /// The core must be opened before the next screen is chosen. The current activity is then
         /// closed.
         /// </summary>
-        public static void StartNextActivity(AppCompatActivity activity, Bundle bundle, Uri data)
+        public static void StartNextActivity(AppCompatActivity activity, Bundle bundle, Android.Net.Uri data)
         {
             OpenCoreIfNeeded();
             var nextActivity = GetNextActivity(activity, bundle, data);

@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using PhoneBook.Core.Connectivity;
 using PhoneBook.Core.Utility;
 using Utility;
 using Utility.Logger;

@@ -4,8 +4,6 @@ using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json;
 using PhoneBook.Core.BusinessLayer.Model.Documents.MemberFeatures;
-using PhoneBook.Droid.Core.BusinessLayer.Model.User.SearchUsers;
-using PhoneBook.Droid.Core.BusinessLayer.Model.Users;
 
 namespace PhoneBook.Core.BusinessLayer.Model.Documents
 {

@@ -1,4 +1,3 @@
-using PhoneBook.Droid.Core.BusinessLayer.Model.Users;
 
 namespace PhoneBook.Core.BusinessLayer.Model.Documents
 {
