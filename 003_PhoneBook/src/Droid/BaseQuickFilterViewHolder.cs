@@ -4,7 +4,7 @@ namespace PhoneBook.Droid
     using AndroidX.RecyclerView.Widget;
 
     using RecyclerView = AndroidX.RecyclerView.Widget.RecyclerView;
-    using Utility.Scalable;
+    using global::Utility.Scalable;
 
     /// <summary>
     /// Row holder that owns its own chip adapter and a horizontal RecyclerView showing it.

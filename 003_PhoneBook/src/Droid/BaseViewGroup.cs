@@ -14,7 +14,7 @@ namespace PhoneBook.Droid
     /// Shared base for this app's custom view groups. The IntPtr constructor lets the runtime wrap
     /// an existing Java instance.
     /// </summary>
-    public abstract class BaseViewGroup : Utility.BaseViewGroup
+    public abstract class BaseViewGroup : global::Utility.Core.Droid.Utility.BaseViewGroup
     {
         public BaseViewGroup(Context context) : base(context)
         {

@@ -4,7 +4,6 @@ using Android.Graphics;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using PhoneBook.Droid.Application;
 
 namespace PhoneBook.Droid;
 

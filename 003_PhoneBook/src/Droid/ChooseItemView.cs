@@ -5,7 +5,6 @@ using Android.Text;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using PhoneBook.Droid.Application;
 
 namespace PhoneBook.Droid;
 /// <summary>

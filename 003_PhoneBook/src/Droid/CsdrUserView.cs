@@ -11,7 +11,6 @@ using Android.Widget;
 using PhoneBook.Core.BusinessLayer;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
 using PhoneBook.Core.Utility;
-using PhoneBook.Droid.Application;
 using PhoneBook.Droid.Utility;
 
 namespace PhoneBook.Droid;

@@ -7,7 +7,7 @@ using Android.OS;
 using Android.Views;
 using Newtonsoft.Json;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
-using PhoneBook.Core.FeaturesList;
+using static PhoneBook.Core.FeaturesList;
 using Utility;
 using Utility.Logger;
 using YandexMetricaPCL;

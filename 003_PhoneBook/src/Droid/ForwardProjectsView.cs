@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Android.Content;
 using Android.Util;
 using PhoneBook.Core;
-using PhoneBook.Core.FeaturesList;
+using static PhoneBook.Core.FeaturesList;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
 using PhoneBook.Droid.Modules.DocCreation.UIComponents;
 

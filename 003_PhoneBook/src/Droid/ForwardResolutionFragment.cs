@@ -13,7 +13,7 @@ using Utility.Logger;
 using PhoneBook.Core;
 using PhoneBook.Core.BusinessLayer;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
-using PhoneBook.Core.FeaturesList;
+using static PhoneBook.Core.FeaturesList;
 using PhoneBook.Core.Utility;
 using Button = Android.Widget.Button;
 using Utility;

@@ -39,7 +39,7 @@ using PhoneBook.Core;
 using PhoneBook.Droid.Views;
 using System.IO.Compression;
 
-using Font = PhoneBook.Droid.Utility.Font;
+using Font = PhoneBook.Droid.Font;
 
 namespace PhoneBook.Droid
 {

@@ -16,7 +16,7 @@ using PhoneBook.Core;
 using PhoneBook.Core.AppParameters;
 using PhoneBook.Core.BusinessLayer.Model;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
-using PhoneBook.Core.FeaturesList;
+using static PhoneBook.Core.FeaturesList;
 using PhoneBook.Core.Service.Models;
 using PhoneBook.Droid.Utility;
 using Utility.Logger;

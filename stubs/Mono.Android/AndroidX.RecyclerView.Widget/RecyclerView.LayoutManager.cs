@@ -37,6 +37,8 @@ namespace AndroidX.RecyclerView.Widget
 			public View FindViewByPosition(int position) => RecyclerView?.FindViewHolderForAdapterPosition(position)?.ItemView;
 			public int GetPosition(View view) => RecyclerView?.GetChildAdapterPosition(view) ?? NoPosition;
 			public void RequestLayout() => RecyclerView?.ScheduleLayout();
+			public virtual void MeasureChild(View child, int widthUsed, int heightUsed) => child.Measure(widthUsed, heightUsed);
+			public virtual void MeasureChildWithMargins(View child, int widthUsed, int heightUsed) => child.Measure(widthUsed, heightUsed);
 			public int GetDecoratedTop(View child) => child.Top;
 			public int GetDecoratedBottom(View child) => child.Bottom;
 			public int GetDecoratedMeasuredHeight(View child) => child.MeasuredHeight;

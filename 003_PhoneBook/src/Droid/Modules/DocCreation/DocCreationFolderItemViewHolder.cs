@@ -2,7 +2,6 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
-using PhoneBook.Core.BusinessLayer.Utility;
 using PhoneBook.Droid.Utility;
 using System;
 using static Utility.StringUtils;

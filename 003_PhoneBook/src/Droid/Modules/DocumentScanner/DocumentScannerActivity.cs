@@ -18,7 +18,6 @@ using Android.Graphics;
 using Android.Content.Res;
 using Java.Lang;
 using AndroidX.Fragment.App;
-using PhoneBook.Utility;
 using Exception = System.Exception;
 using System.Collections.Concurrent;
 using Android.Graphics.Pdf;

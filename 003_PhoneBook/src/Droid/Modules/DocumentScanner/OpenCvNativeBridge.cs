@@ -15,7 +15,6 @@ using System.Collections.Generic;
 using Java.Lang.Annotation;
 using Java.Util;
 using static Android.Icu.Text.CaseMap;
-using static PhoneBook.Droid.Utility.Utility;
 using Point = OpenCV.Core.Point;
 
 namespace PhoneBook.Droid.Modules.DocumentScanner

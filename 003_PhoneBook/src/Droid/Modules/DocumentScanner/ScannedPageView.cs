@@ -3,7 +3,7 @@ using Android.Graphics;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using PhoneBook.Droid.Utility.GridItemMarginDecoration;
+using static PhoneBook.Droid.Utility.GridItemMarginDecoration;
 using System;
 using Math = System.Math;
 

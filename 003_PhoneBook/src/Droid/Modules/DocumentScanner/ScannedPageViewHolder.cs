@@ -1,7 +1,7 @@
 using Android.Content;
 using Android.Graphics;
 using Android.Views;
-using PhoneBook.Droid.Utility.GridItemMarginDecoration;
+using static PhoneBook.Droid.Utility.GridItemMarginDecoration;
 using System;
 
 namespace PhoneBook.Droid.Modules.DocumentScanner

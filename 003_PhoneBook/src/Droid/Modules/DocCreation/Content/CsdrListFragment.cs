@@ -10,7 +10,6 @@ using PhoneBook.Core;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
 using PhoneBook.Droid.Lang;
 using PhoneBook.Droid.Modules.DocCreation.ChooseItem;
-using PhoneBook.Droid.Modules.DocCreation.CsdrList;
 using PhoneBook.Droid.Utility.Lifecycle;
 using PhoneBook.Droid.Views;
 using Utility;

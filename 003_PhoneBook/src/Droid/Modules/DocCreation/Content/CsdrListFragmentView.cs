@@ -5,7 +5,6 @@ using Android.Util;
 using Android.Widget;
 using PhoneBook.Core;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
-using PhoneBook.Droid.Modules.DocCreation.CsdrList;
 using PhoneBook.Droid.Modules.DocCreation.UIComponents;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using Android.Graphics;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Core.DocModels.Import.FileResult;
 
 namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
 {

@@ -5,7 +5,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
-using Invoice.UIModules.GetDoc.Content.Emails;
 using PhoneBook.Droid.Modules.DocCreation.Models;
 using PhoneBook.Droid.Modules.DocCreation.UIComponents;
 using PhoneBook.Droid.Utility;

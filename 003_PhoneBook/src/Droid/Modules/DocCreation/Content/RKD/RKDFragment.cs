@@ -10,7 +10,7 @@ using PhoneBook.Core.Private;
 using PhoneBook.Droid.Modules.DocCreation.Content.RKD.Sections;
 using PhoneBook.Droid.Modules.DocCreation.Models;
 using PhoneBook.Droid.Modules.DocCreation.UIComponents;
-using PhoneBook.Droid.Modules.DocCreation.UIComponents.FieldHighlightsPanel;
+using static PhoneBook.Droid.Modules.DocCreation.UIComponents.FieldHighlightsPanel;
 using PhoneBook.Droid.Utility.Lifecycle;
 using PhoneBook.Droid.Views;
 using System;
