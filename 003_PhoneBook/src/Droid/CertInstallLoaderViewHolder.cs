@@ -12,15 +12,12 @@ namespace PhoneBook.Droid
 	{
 		private readonly FrameLayout container;
 		private readonly ProgressBar progressBar;
-		private readonly ImageView resultView;
 
 		public CertInstallLoaderViewHolder(FrameLayout container)
 		{
 			this.container = container;
 			progressBar = new ProgressBar(container.Context) { Indeterminate = true };
-			resultView = new ImageView(container.Context);
 			container.AddView(progressBar);
-			container.AddView(resultView);
 			container.Visibility = ViewStates.Gone;
 		}
 
@@ -28,17 +25,14 @@ namespace PhoneBook.Droid
 		{
 			container.Visibility = ViewStates.Visible;
 			progressBar.Visibility = ViewStates.Visible;
-			resultView.Visibility = ViewStates.Gone;
 		}
 
 		/// <summary>
-		/// Shows the outcome in place of the spinner; the handler runs once it is shown.
+		/// Stops the spinner; the handler runs once the loader has gone, whatever the outcome.
 		/// </summary>
 		public void EndAnimation(bool success, Action completionHandler)
 		{
 			progressBar.Visibility = ViewStates.Gone;
-			resultView.SetImageResource(success ? Resource.Drawable.cert_install_success : Resource.Drawable.cert_install_failure);
-			resultView.Visibility = ViewStates.Visible;
 			container.Post(() =>
 			{
 				container.Visibility = ViewStates.Gone;

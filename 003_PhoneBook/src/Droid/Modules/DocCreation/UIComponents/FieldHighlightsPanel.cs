@@ -12,6 +12,7 @@ using Android.Widget;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
 using PhoneBook.Core.BusinessLayer.Model.Documents.DocCreation;
 using PhoneBook.Droid.Modules.DocCreation.Content.Pages;
+using PhoneBook.Droid.Widgets;
 
 namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
 {
