@@ -22,5 +22,10 @@ namespace Microsoft.AppCenter.Crashes
 
 	public class ErrorAttachmentLog
 	{
+		public string FileName { get; private set; }
+
+		public string Text { get; private set; }
+
+		public static ErrorAttachmentLog AttachmentWithText(string text, string fileName) => new ErrorAttachmentLog { Text = text, FileName = fileName };
 	}
 }

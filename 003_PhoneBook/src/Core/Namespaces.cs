@@ -47,3 +47,10 @@ namespace Google.Android.Material.TextField { }
 namespace AndroidX.Transitions { }
 namespace PhoneBook.Droid.Extensions { }
 namespace Android.Hardware.Camera2 { }
+namespace GraphQL.Utilities { }
+namespace PhoneBook.Core.Helpers { }
+namespace PhoneBook.Core.BusinessLayer.Data_context { }
+namespace PhoneBook.Core.BusinessLayer.Model.Directories { }
+namespace PhoneBook.Droid.Modules.DocCreation.Components { }
+namespace PhoneBook.Droid.Modules.DocumentsModule.UIComponents { }
+namespace AndroidX.Interpolator.View.Animation { }

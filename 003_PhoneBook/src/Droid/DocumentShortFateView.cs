@@ -8,7 +8,6 @@ using Android.Text;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using static Utility.AndroidHelpers;
 using Core = PhoneBook.Core.BusinessLayer.Model.Documents;
 using Organizer = PhoneBook.Core.BusinessLayer.Model.Documents.Organizer;
 
@@ -88,7 +87,7 @@ namespace PhoneBook.Droid
         /// Each side is shown only when its node exists. The ellipsis visibility depends only on
         /// HasMoreItem, not on whether either side is present.
         /// </summary>
-        public void SetData(Core.Document document)
+        public void SetData(Core.BusinessLayer.Model.Documents.Document document)
         {
             var execTreeSumm = document.ExecutionTreeSummary;
             bool hasLeftItem = execTreeSumm.FirstNode != null;

@@ -74,7 +74,7 @@ namespace PhoneBook.Droid
 
         private DeadlineView deadlineView;
 
-        private Utility.Core.Droid.TooltipPopupWindow textTooltipPopupWindow;
+        private global::Utility.Core.Droid.TooltipPopupWindow textTooltipPopupWindow;
         private LinearLayout execDateErrorPanel;
 
         private View controlTopSeparator;
@@ -1255,7 +1255,7 @@ namespace PhoneBook.Droid
             if (textTooltipPopupWindow == null)
             {
                 var contentView = View.Inflate(Context, Resource.Layout.TooltipLayout, null) as ViewGroup;
-                textTooltipPopupWindow = Utility.Core.Droid.TooltipPopupWindow.Factory.CreateTextTooltip(Context,
+                textTooltipPopupWindow = global::Utility.Core.Droid.TooltipPopupWindow.Factory.CreateTextTooltip(Context,
                     "Выбор «Срока исполнения» заблокирован, потому что при указании срока периодичности «Квартал» срок исполнения привязан к последнему дню квартала. Если вы хотите установить свой срок исполнения, равный кварталу, то выберите периодичность «3 месяца» и установите необходимую дату.",
                     contentView,
                     ViewUtil.GetColor(Resource.Color.midnight_blue),

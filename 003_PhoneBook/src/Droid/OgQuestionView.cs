@@ -7,7 +7,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
-using Utility.ContextExtension;
 
 namespace PhoneBook.Droid
 {

@@ -1,5 +1,6 @@
 using Android.Content;
 using Android.Graphics;
+using Android.Util;
 using Android.Views;
 using Android.Widget;
 using PhoneBook.Core;
@@ -8,7 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Utility;
 using Color = Android.Graphics.Color;
-using Font = PhoneBook.Droid.Modules.DocCreation.UIComponents.Font;
+using Font = PhoneBook.Droid.Font;
 using R = PhoneBook.Droid.Resource.String;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
 using PhoneBook.Core.BusinessLayer.Data_context;

@@ -59,6 +59,11 @@ namespace Android.App
 		}
 	}
 
+	[Register("android/app/ActionBar", DoNotGenerateAcw = true)]
+	public abstract class ActionBar : Java.Lang.Object
+	{
+	}
+
 	public enum TrimMemory
 	{
 		Complete = 80,

@@ -313,6 +313,10 @@ namespace Android.Views
 
 		public virtual bool CanScrollVertically(int direction) => false;
 
+		public virtual void ComputeScroll()
+		{
+		}
+
 		public virtual bool CanScrollHorizontally(int direction) => false;
 
 		#endregion

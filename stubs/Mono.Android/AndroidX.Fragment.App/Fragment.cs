@@ -176,7 +176,7 @@ namespace AndroidX.Fragment.App
 		{
 		}
 
-		public virtual void OnActivityResult(int requestCode, [GeneratedEnum] Android.App.Result resultCode, Intent data)
+		public virtual void OnActivityResult(int requestCode, int resultCode, Intent data)
 		{
 		}
 

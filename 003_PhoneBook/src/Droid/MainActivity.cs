@@ -1,0 +1,141 @@
+using System;
+using Android.App;
+using Android.Content.PM;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using AndroidX.AppCompat.Widget;
+using Fragment = AndroidX.Fragment.App.Fragment;
+
+namespace PhoneBook.Droid
+{
+	/// <summary>
+	/// The main screen of a signed-in user: the tab bar (documents, phone book, order control,
+	/// settings, organizer, by the tab indexes of PhoneBookApplication) over the current tab's
+	/// screens, which are stacked with AddFragment. The tab last chosen opens again.
+	/// </summary>
+	[Activity(ScreenOrientation = ScreenOrientation.Portrait)]
+	public class MainActivity : BaseFragmentActivity
+	{
+		private Toolbar toolbar;
+		private View tabBar;
+
+		protected override int FragmentContainerId => Resource.Id.main_fragment_container;
+
+		protected override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate(savedInstanceState);
+			SetContentView(Resource.Layout.main_activity);
+
+			toolbar = FindViewById<Toolbar>(Resource.Id.main_toolbar);
+			SetSupportActionBar(toolbar);
+			tabBar = FindViewById(Resource.Id.main_tab_bar);
+
+			foreach (var (tabIndex, tabId) in Tabs)
+			{
+				var tab = FindViewById(tabId);
+				// A tab whose screen is not in the app yet is not shown.
+				tab.SetVisibility(CreateTabFragment(tabIndex) != null);
+				tab.Click += (s, e) => SelectTab(tabIndex);
+			}
+
+			if (GetCurrentFragment() == null)
+				SelectTab(Settings.Instance.LastSelectedTab);
+		}
+
+		private static readonly (int TabIndex, int ViewId)[] Tabs =
+		{
+			(PhoneBookApplication.DocumentsTabIndex, Resource.Id.tab_documents),
+			(PhoneBookApplication.PhonebookTabIndex, Resource.Id.tab_phonebook),
+			(PhoneBookApplication.OrderControlTabIndex, Resource.Id.tab_order_control),
+			(PhoneBookApplication.SettingsTabIndex, Resource.Id.tab_settings),
+			(PhoneBookApplication.OrganizerTabIndex, Resource.Id.tab_organizer),
+		};
+
+		/// <summary>
+		/// The first screen of a tab; null for a tab whose screen is not in the app yet.
+		/// </summary>
+		private static Fragment CreateTabFragment(int tabIndex)
+		{
+			switch (tabIndex)
+			{
+				case PhoneBookApplication.DocumentsTabIndex:
+					return DocumentFoldersFragment.NewInstance();
+				default:
+					return null;
+			}
+		}
+
+		/// <summary>
+		/// Opens the tab's first screen in place of the current tab's screens; a tab that has none
+		/// opens the documents tab.
+		/// </summary>
+		public void SelectTab(int tabIndex)
+		{
+			var fragment = CreateTabFragment(tabIndex);
+			if (fragment == null)
+			{
+				tabIndex = PhoneBookApplication.DocumentsTabIndex;
+				fragment = CreateTabFragment(tabIndex);
+			}
+
+			Settings.Instance.LastSelectedTab = tabIndex;
+			foreach (var (index, viewId) in Tabs)
+				FindViewById(viewId).Selected = index == tabIndex;
+
+			PopToRootFrag();
+			ReplaceFragment(fragment);
+		}
+
+		public new Fragment GetCurrentFragment() => base.GetCurrentFragment();
+
+		public void BackToRootFragment() => PopToRootFrag();
+
+		/// <summary>
+		/// The settings tab shows a dot while there is a settings banner the user has not seen.
+		/// </summary>
+		public void UpdateSettingsBadge()
+		{
+			FindViewById(Resource.Id.tab_settings).Activated = !Settings.Instance.NotificationSettingBannerShown;
+		}
+
+		public void Logout() => ExitAsync().DoNotAwait();
+
+		public override void OnBackPressed()
+		{
+			if (GetCurrentFragment() is BaseFragment fragment && !fragment.OnBackPressed())
+				return;
+
+			if (SupportFragmentManager.BackStackEntryCount > 0)
+			{
+				SupportFragmentManager.PopBackStackImmediate();
+				UpdateUI();
+			}
+			else
+			{
+				Finish();
+			}
+		}
+
+		/// <summary>
+		/// The toolbar and the tab bar follow the current screen.
+		/// </summary>
+		protected override void UpdateUI()
+		{
+			toolbar.RemoveAllViews();
+			var current = GetCurrentFragment();
+			if (current is IOverrideActionBarFragment actionBar)
+			{
+				Title = actionBar.Title ?? string.Empty;
+				if (actionBar.IconResId != 0)
+					toolbar.SetNavigationIcon(actionBar.IconResId);
+				else
+					toolbar.NavigationIcon = actionBar.IconDrawable;
+				toolbar.SetVisibility(actionBar.IsAppBarVisible);
+				actionBar.AddViews(toolbar);
+			}
+			tabBar.SetVisibility(current is IOverrideTabBarFragment tabBarFragment ? tabBarFragment.IsTabBarVisible : true);
+			UpdateSettingsBadge();
+		}
+	}
+}
