@@ -1,0 +1,105 @@
+// Part of the stand-in for the organisation's server (see Program.cs): sign-in, sign-out and
+// client messages.
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Newtonsoft.Json.Linq;
+
+namespace PhoneBook.Server;
+
+static class AuthApi
+{
+	public const string PhonebookApi = "api/phonebook";
+	public const string DocumentsApi = "api/documents";
+	public const string OrdersApi = "api/errand";
+
+	public static void Map(WebApplication app)
+	{
+		var store = Program.Data(app);
+
+		// Where a login signs in: the app's server lookup. Unknown login or wrong password: 404.
+		app.MapPost("/servers", async (HttpRequest request) =>
+		{
+			var body = await Http.ReadJson(request);
+			lock (store.Lock)
+			{
+				if (Account(store, body) == null)
+				{
+					return Results.NotFound();
+				}
+				return Http.Json(new JObject { ["proto"] = request.Scheme, ["host"] = request.Host.Value, ["path"] = "/auth/login" });
+			}
+		});
+
+		// Sign-in with login and password: a new device for the user and the reply the app keeps.
+		app.MapPost("/auth/login", async (HttpRequest request) =>
+		{
+			var body = await Http.ReadJson(request);
+			lock (store.Lock)
+			{
+				var userId = Account(store, body);
+				if (userId == null)
+				{
+					return Http.Error(400, "Неверный логин или пароль");
+				}
+				return Http.Json(AuthReply(store, request, userId));
+			}
+		});
+
+		// Sign-out route: the device stops being signed in.
+		app.MapPost("/auth/logout", (HttpContext context) =>
+		{
+			lock (store.Lock)
+			{
+				if (store.DeviceUser(context) == null)
+				{
+					return Results.Unauthorized();
+				}
+				store.DropDevice(store.DeviceNumber(context).Value);
+				return Http.Json(new JObject { ["status"] = true });
+			}
+		});
+
+		// The message for this platform and action, or an empty one.
+		app.MapGet("/client_message", (string platform, string action) =>
+		{
+			lock (store.Lock)
+			{
+				var message = store["clientMessages"].OfType<JObject>()
+					.FirstOrDefault(x => (string)x["platform"] == platform && (string)x["action"] == action);
+				var reply = message == null ? new JObject() : (JObject)message.DeepClone();
+				reply.Remove("platform");
+				reply.Remove("action");
+				return Http.Json(reply);
+			}
+		});
+	}
+
+	static string Account(DataStore store, JToken body) =>
+		(string)store["accounts"].OfType<JObject>()
+			.FirstOrDefault(x => (string)x["login"] == (string)body["login"] && (string)x["password"] == (string)body["password"])?["userId"];
+
+	/// <summary>
+	/// The sign-in reply (the app's QrAuthReply): the device number the app sends from now on,
+	/// the three modules with their API prefixes, the order token and the routes.
+	/// </summary>
+	public static JObject AuthReply(DataStore store, HttpRequest request, string userId)
+	{
+		var host = Http.BaseUrl(request);
+		var token = store.IssueOrderToken(userId);
+		return new JObject
+		{
+			["host"] = host,
+			["user_id"] = long.Parse(userId),
+			["device_number"] = store.IssueDevice(userId),
+			["token"] = token,
+			["modules"] = new JArray(
+				new JObject { ["name"] = "phonebook", ["enabled"] = true, ["api"] = PhonebookApi, ["user_id"] = userId },
+				new JObject { ["name"] = "documents", ["enabled"] = true, ["api"] = DocumentsApi, ["user_id"] = userId },
+				new JObject { ["name"] = "errand", ["enabled"] = true, ["api"] = OrdersApi, ["user_id"] = userId, ["token"] = token }),
+			["certificates"] = new JArray(),
+			["routes"] = new JArray(
+				new JObject { ["key"] = "client_message", ["path"] = host + "/client_message" },
+				new JObject { ["key"] = "logout", ["path"] = host + "/auth/logout" })
+		};
+	}
+}
