@@ -567,7 +567,7 @@ static class DocumentsApi
 		IEnumerable<JObject> ControlDocuments(JObject a) => Documents().Where(x =>
 			x["organizerControl"] is JObject control
 			&& (a["isAuthor"] == null || a["isAuthor"].Type == JTokenType.Null || (string)control[(bool)a["isAuthor"] ? "author" : "executor"] == me)
-			&& (a["isControl"] == null || a["isControl"].Type == JTokenType.Null || ((string)control["state"] == "On") == (bool)a["isControl"])
+			&& (a["isControl"] == null || a["isControl"].Type == JTokenType.Null || ((string)control["state"] == "ON") == (bool)a["isControl"])
 			&& OnDay(control["date"], a["date"]));
 
 		JArray OrganizerSummary(JObject a)
@@ -582,8 +582,8 @@ static class DocumentsApi
 				days.Add(new JObject
 				{
 					["date"] = day,
-					["onControlOrderCount"] = controlled.Count(x => (string)x["organizerControl"]["state"] == "On"),
-					["offControlOrderCount"] = controlled.Count(x => (string)x["organizerControl"]["state"] != "On"),
+					["onControlOrderCount"] = controlled.Count(x => (string)x["organizerControl"]["state"] == "ON"),
+					["offControlOrderCount"] = controlled.Count(x => (string)x["organizerControl"]["state"] != "ON"),
 					["deadlineDocumentCount"] = Documents().Count(x => OnDay(x["execDate"], date))
 				});
 			}

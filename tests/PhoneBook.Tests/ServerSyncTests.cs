@@ -1,0 +1,140 @@
+using System.Net;
+using System.Net.Http.Headers;
+using System.Text;
+using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace PhoneBook.Tests;
+
+/// <summary>
+/// The server stand-in (stubs/Server) on a free port of 127.0.0.1, asked the way the app asks.
+/// </summary>
+public class ServerSyncTests : IAsyncLifetime
+{
+    WebApplication server;
+    string address;
+
+    public async Task InitializeAsync()
+    {
+        server = await PhoneBook.Server.Program.Start();
+        address = PhoneBook.Server.Program.Address(server);
+    }
+
+    public Task DisposeAsync() => server.DisposeAsync().AsTask();
+
+    async Task<(HttpClient Client, JObject Reply)> SignIn(string login, string password)
+    {
+        var client = new HttpClient { BaseAddress = new Uri(address + "/") };
+        var response = await client.PostAsync("auth/login", Json(new JObject { ["login"] = login, ["password"] = password, ["code"] = "042", ["config"] = 1 }));
+        var reply = JObject.Parse(await response.Content.ReadAsStringAsync());
+        client.DefaultRequestHeaders.TryAddWithoutValidation("Device-Number", (string)reply["device_number"]);
+        client.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", (string)reply["token"]);
+        return (client, reply);
+    }
+
+    static StringContent Json(JToken value) => new(value.ToString(), Encoding.UTF8, "application/json");
+
+    static async Task<JToken> Read(Task<HttpResponseMessage> request)
+    {
+        var response = await request;
+        response.EnsureSuccessStatusCode();
+        return JToken.Parse(await response.Content.ReadAsStringAsync());
+    }
+
+    static Task<JToken> GraphQl(HttpClient client, string query, object variables = null) =>
+        Read(client.PostAsync("api/documents/", Json(new JObject { ["query"] = query, ["variables"] = variables == null ? null : JObject.FromObject(variables) })));
+
+    [Fact]
+    public async Task SignInChecksCredentialsAndLogoutEndsTheDevice()
+    {
+        var anonymous = new HttpClient { BaseAddress = new Uri(address + "/") };
+        var wrong = Json(new JObject { ["login"] = "ivanov", ["password"] = "wrong" });
+        Assert.Equal(HttpStatusCode.NotFound, (await anonymous.PostAsync("servers", wrong)).StatusCode);
+        var refused = await anonymous.PostAsync("auth/login", wrong);
+        Assert.Equal(HttpStatusCode.BadRequest, refused.StatusCode);
+        Assert.NotNull(JObject.Parse(await refused.Content.ReadAsStringAsync())["error"]);
+
+        var (client, reply) = await SignIn("ivanov", "ivanov-pass");
+        Assert.Equal(101, (long)reply["user_id"]);
+        Assert.Equal("Иванов И. П.", (string)(await Read(client.GetAsync("api/phonebook/user_profile")))["short_name"]);
+        await Read(client.PostAsync(address + "/auth/logout", null));
+        Assert.Equal(HttpStatusCode.Unauthorized, (await client.GetAsync("api/phonebook/user_profile")).StatusCode);
+    }
+
+    [Fact]
+    public async Task PhonebookSyncPagesUpToTheDepartmentsKeyAndLaterSendsOnlyChanges()
+    {
+        var (client, _) = await SignIn("ivanov", "ivanov-pass");
+        var departments = await Read(client.GetAsync("api/phonebook/departments?initial=1"));
+        var key = (string)departments["sync_key"];
+        Assert.Equal(6, departments["departments"].Count());
+
+        var subscribers = new List<string>();
+        var deleted = new List<string>();
+        string from = null;
+        JToken page;
+        do
+        {
+            page = await Read(client.GetAsync($"api/phonebook/subscribers?initial=1&sync_key_to={key}&limit=2" + (from == null ? "" : "&sync_key_from=" + from)));
+            subscribers.AddRange(page["subscribers"].Select(x => (string)x["id"]));
+            deleted.AddRange(page["deleted_ids"].Values<string>());
+            from = (string)page["sync_key"];
+        }
+        while ((bool)page["more"]);
+        Assert.Equal(new[] { "101", "102", "103", "104", "105" }, subscribers);
+        Assert.Equal(new[] { "106" }, deleted);
+        Assert.Equal(key, from);
+
+        var photo = new ByteArrayContent(new byte[] { 1, 2, 3 });
+        photo.Headers.ContentDisposition = new ContentDispositionHeaderValue("attachment") { Name = "preview", FileName = "me.png" };
+        var upload = new MultipartFormDataContent();
+        upload.Add(photo, "preview");
+        var url = (string)(await Read(client.PostAsync("api/phonebook/upload_pic", upload)))["preview"];
+
+        var newKey = (string)(await Read(client.GetAsync("api/phonebook/departments?sync_key=" + key)))["sync_key"];
+        var changes = await Read(client.GetAsync($"api/phonebook/subscribers?sync_key_from={key}&sync_key_to={newKey}&limit=1000"));
+        Assert.Equal(url, (string)changes["subscribers"].Single()["photo_url"]);
+        Assert.Equal(new byte[] { 1, 2, 3 }, await client.GetByteArrayAsync(url));
+    }
+
+    [Fact]
+    public async Task OrderGoesFromAuthorToExecutorAndOnlyTheAuthorCloses()
+    {
+        var (author, _) = await SignIn("ivanov", "ivanov-pass");
+        var (executor, _) = await SignIn("petrova", "petrova-pass");
+        var id = (string)(await Read(author.PostAsync("api/errand/assignment", Json(new JObject { ["executorId"] = "102", ["text"] = "Подготовить справку" }))))["id"];
+
+        var todo = await Read(executor.PostAsync("api/errand/assignment_to/active/page/0", Json(new JObject())));
+        var order = todo["assignments"].Single(x => (string)x["id"] == id);
+        Assert.False((bool)order["seen"]);
+        var unseen = (int)todo["unseenCountWhenExecutor"];
+        Assert.Equal(unseen - 1, (int)(await Read(executor.PostAsync($"api/errand/assignment/{id}/seen", null)))["unseenCountWhenExecutor"]);
+
+        await Read(executor.PostAsync($"api/errand/assignment/{id}/comment", Json(new JObject { ["text"] = "Готово" })));
+        Assert.Equal(1, (int)(await Read(author.GetAsync($"api/errand/assignment/{id}")))["status"]);
+        Assert.Equal(HttpStatusCode.Forbidden, (await executor.PostAsync($"api/errand/assignment/{id}/approve", null)).StatusCode);
+
+        (await author.PostAsync($"api/errand/assignment/{id}/approve", null)).EnsureSuccessStatusCode();
+        var finished = await Read(author.PostAsync("api/errand/assignment_from/finished/page/0", Json(new JObject())));
+        Assert.Equal(3, (int)finished["assignments"].Single(x => (string)x["id"] == id)["status"]);
+        Assert.Equal(HttpStatusCode.BadRequest, (await author.PostAsync($"api/errand/assignment/{id}/cancel", null)).StatusCode);
+    }
+
+    [Fact]
+    public async Task GraphQlAnswersTheSelectedFieldsAndOpeningADocumentMarksItViewed()
+    {
+        var (client, _) = await SignIn("ivanov", "ivanov-pass");
+        const string folders = @"fragment F on FolderList { list { id counters { all new } } }
+            query($parentId: ID) { folderList(parentId: $parentId) { ...F } }";
+        var before = await GraphQl(client, folders);
+        Assert.Equal(1, (int)before["data"]["folderList"]["list"].Single(x => (string)x["id"] == "f1")["counters"]["new"]);
+
+        var document = await GraphQl(client, "query($id: ID!) { document(id: $id) { number executorUser { shortName } } }", new { id = "doc1" });
+        Assert.Equal(JToken.Parse("{\"number\":\"Вх-125/24\",\"executorUser\":{\"shortName\":\"Петрова А. С.\"}}"), document["data"]["document"]);
+
+        var after = await GraphQl(client, folders);
+        Assert.Equal(0, (int)after["data"]["folderList"]["list"].Single(x => (string)x["id"] == "f1")["counters"]["new"]);
+        Assert.NotNull((await GraphQl(client, "{ noSuchField }"))["errors"]);
+    }
+}
