@@ -29,7 +29,14 @@ static class DocumentsApi
 					return Results.Unauthorized();
 				}
 				var session = new Session(store, me, store.DeviceNumber(context).Value, Http.BaseUrl(context.Request));
-				return Http.Json(session.Executor().Execute((string)body["query"], body["variables"] as JObject));
+				try
+				{
+					return Http.Json(session.Executor().Execute((string)body["query"], body["variables"] as JObject));
+				}
+				catch (GraphQLParser.Exceptions.GraphQLSyntaxErrorException e)
+				{
+					return Http.Json(new JObject { ["errors"] = new JArray(new JObject { ["message"] = e.Message }) }, 400);
+				}
 			}
 		});
 
@@ -132,7 +139,7 @@ static class DocumentsApi
 
 		#region Shapes
 
-		static JObject List(IEnumerable<JToken> items) => new() { ["list"] = new JArray(items) };
+		static JObject List(IEnumerable<JToken> items) => new() { ["list"] = new JArray(items.ToArray()) };
 
 		static JObject Status(bool status, string error) => new() { ["status"] = status, ["error"] = status ? null : error };
 
@@ -317,7 +324,7 @@ static class DocumentsApi
 		{
 			var data = (JObject)a["data"];
 			var id = store.NewId("doc");
-			var number = "ВН-" + id;
+			var number = $"ВН-{store["documents"].Count + 1}/{DateTime.Now:yy}";
 			var document = new JObject
 			{
 				["id"] = id,
