@@ -80,23 +80,25 @@ static class AuthApi
 
 	/// <summary>
 	/// The sign-in reply (the app's QrAuthReply): the device number the app sends from now on,
-	/// the three modules with their API prefixes, the order token and the routes.
+	/// the three modules with their API prefixes, the order token, the certificate step and the
+	/// routes.
 	/// </summary>
 	public static JObject AuthReply(DataStore store, HttpRequest request, string userId)
 	{
 		var host = Http.BaseUrl(request);
 		var token = store.IssueOrderToken(userId);
+		var device = store.IssueDevice(userId);
 		return new JObject
 		{
 			["host"] = host,
 			["user_id"] = long.Parse(userId),
-			["device_number"] = store.IssueDevice(userId),
+			["device_number"] = device,
 			["token"] = token,
 			["modules"] = new JArray(
 				new JObject { ["name"] = "phonebook", ["enabled"] = true, ["api"] = PhonebookApi, ["user_id"] = userId },
 				new JObject { ["name"] = "documents", ["enabled"] = true, ["api"] = DocumentsApi, ["user_id"] = userId },
 				new JObject { ["name"] = "errand", ["enabled"] = true, ["api"] = OrdersApi, ["user_id"] = userId, ["token"] = token }),
-			["certificates"] = new JArray(),
+			["certificates"] = new JArray(CertApi.Entry(request, device)),
 			["routes"] = new JArray(
 				new JObject { ["key"] = "client_message", ["path"] = host + "/client_message" },
 				new JObject { ["key"] = "logout", ["path"] = host + "/auth/logout" })

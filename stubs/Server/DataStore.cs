@@ -102,8 +102,9 @@ public class DataStore
 	/// <summary>
 	/// The user of the device named by the request's Device-Number header, or null.
 	/// </summary>
-	public string DeviceUser(HttpContext context) =>
-		int.TryParse(context.Request.Headers["Device-Number"], out var number) && devices.TryGetValue(number, out var userId) ? userId : null;
+	public string DeviceUser(HttpContext context) => DeviceNumber(context) is int number ? DeviceUser(number) : null;
+
+	public string DeviceUser(int number) => devices.TryGetValue(number, out var userId) ? userId : null;
 
 	public int? DeviceNumber(HttpContext context) =>
 		int.TryParse(context.Request.Headers["Device-Number"], out var number) ? number : null;
