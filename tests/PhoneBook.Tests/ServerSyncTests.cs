@@ -2,26 +2,79 @@ using System.Net;
 using System.Net.Http.Headers;
 using System.Text;
 using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using PhoneBook.Core;
+using PhoneBook.Core.Private;
 using Xunit;
 
 namespace PhoneBook.Tests;
 
 /// <summary>
-/// The server stand-in (stubs/Server) on a free port of 127.0.0.1, asked the way the app asks.
+/// The app keeps its sign-in reply and data under the home folder, so these tests give it one of
+/// their own and run apart from the others.
 /// </summary>
+[CollectionDefinition(nameof(ServerSyncTests), DisableParallelization = true)]
+public class ServerSyncCollection
+{
+}
+
+/// <summary>
+/// The server stand-in (stubs/Server) on a free port of 127.0.0.1, asked by the app's own classes
+/// and, for its rules, the way the app asks.
+/// </summary>
+[Collection(nameof(ServerSyncTests))]
 public class ServerSyncTests : IAsyncLifetime
 {
     WebApplication server;
     string address;
+    readonly string home = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+    string oldHome;
 
     public async Task InitializeAsync()
     {
         server = await PhoneBook.Server.Program.Start();
         address = PhoneBook.Server.Program.Address(server);
+        oldHome = Environment.GetEnvironmentVariable("HOME");
+        Directory.CreateDirectory(home);
+        Environment.SetEnvironmentVariable("HOME", home);
     }
 
-    public Task DisposeAsync() => server.DisposeAsync().AsTask();
+    public async Task DisposeAsync()
+    {
+        Environment.SetEnvironmentVariable("HOME", oldHome);
+        Directory.Delete(home, true);
+        await server.DisposeAsync();
+    }
+
+    [Fact]
+    public async Task AppSignsInAndSyncsThePhoneBookIntoItsStorage()
+    {
+        HttpHelper.CreateCurlHttpClientFunc = () => new HttpClientCurlTLS(true);
+        var http = HttpHelper.CreateNewHttpClientCurlTLS();
+        var login = new StringContent("{\"login\":\"petrova\",\"password\":\"petrova-pass\",\"code\":\"042\",\"config\":1}", Encoding.UTF8, "application/json");
+        var reply = JsonConvert.DeserializeObject<QrAuthReply>(await (await http.PostAsync(address + "/auth/login", login)).Content.ReadAsStringAsync());
+        reply.Save();
+
+        var storage = new DatabaseStorage(Path.Combine(home, "data"));
+        storage.OpenDB();
+        // The app's UI thread: sync events are posted to it.
+        SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+        var phonebook = reply.Modules.Single(x => x.Name == "phonebook");
+        var synchronization = new Synchronization(storage, reply.Host, phonebook.Api);
+        synchronization.SetAuthData();
+        var result = await synchronization.PerformFullSync();
+
+        Assert.True(result.IsSuccessful, result.ExceptionFullText);
+        Assert.Equal("Петрова Анна Сергеевна", storage.GetUserProfileData().Fio);
+        Assert.Equal("АО «Северный завод»", storage.GetUserProfileData().OrgName);
+        Assert.Equal(3, storage.GetPhoneTypes().Count);
+        Assert.Equal(6, storage.GetAllDepartments().Count);
+        Assert.Equal("+7 (8182) 55-02-20", storage.GetSubscriberBaseWithPhotoState("103").PhoneList.First().Phone);
+        Assert.Null(storage.GetSubscriber("106"));
+        Assert.Equal(2, storage.GetOrganizationUnitsByGroupId("g1").Count);
+        storage.CloseDB();
+    }
 
     async Task<(HttpClient Client, JObject Reply)> SignIn(string login, string password)
     {
