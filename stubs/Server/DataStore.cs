@@ -24,6 +24,7 @@ public class DataStore
 	readonly Dictionary<string, (byte[] Bytes, string ContentType)> fileBytes = new();
 	long revision;
 	int lastId = 1000;
+	int lastDevice;
 
 	public object Lock => data;
 
@@ -85,9 +86,8 @@ public class DataStore
 
 	public int IssueDevice(string userId)
 	{
-		var number = devices.Count + 1;
-		devices[number] = userId;
-		return number;
+		devices[++lastDevice] = userId;
+		return lastDevice;
 	}
 
 	public void DropDevice(int number) => devices.Remove(number);
