@@ -31,6 +31,9 @@ static class AuthApi
 		});
 
 		// Sign-in with login and password: a new device for the user and the reply the app keeps.
+		// An account that confirms new devices answers 423 until the device's code is confirmed.
+		var pendingCodes = new Dictionary<string, string>();
+		var confirmedCodes = new HashSet<(string, string)>();
 		app.MapPost("/auth/login", async (HttpRequest request) =>
 		{
 			var body = await Http.ReadJson(request);
@@ -41,7 +44,31 @@ static class AuthApi
 				{
 					return Http.Error(400, "Неверный логин или пароль");
 				}
+				var login = (string)body["login"];
+				var code = (string)body["code"];
+				if (store["accounts"].Any(x => (string)x["login"] == login && (bool?)x["confirmDevice"] == true) && !confirmedCodes.Remove((login, code)))
+				{
+					pendingCodes[login] = code;
+					return Results.StatusCode(423);
+				}
 				return Http.Json(AuthReply(store, request, userId));
+			}
+		});
+
+		// The user confirms on the web the code the new device shows.
+		app.MapPost("/auth/confirm", async (HttpRequest request) =>
+		{
+			var body = await Http.ReadJson(request);
+			lock (store.Lock)
+			{
+				var login = (string)body["login"];
+				if (Account(store, body) == null || !pendingCodes.TryGetValue(login, out var code) || code != (string)body["code"])
+				{
+					return Results.NotFound();
+				}
+				pendingCodes.Remove(login);
+				confirmedCodes.Add((login, code));
+				return Http.Json(new JObject { ["status"] = true });
 			}
 		});
 

@@ -108,6 +108,12 @@ public class ServerSyncTests : IAsyncLifetime
         Assert.Equal(HttpStatusCode.BadRequest, refused.StatusCode);
         Assert.NotNull(JObject.Parse(await refused.Content.ReadAsStringAsync())["error"]);
 
+        // A device of an account that confirms devices waits for its code to be confirmed on the web.
+        var kozlova = new JObject { ["login"] = "kozlova", ["password"] = "kozlova-pass", ["code"] = "042" };
+        Assert.Equal(HttpStatusCode.Locked, (await anonymous.PostAsync("auth/login", Json(kozlova))).StatusCode);
+        await Read(anonymous.PostAsync("auth/confirm", Json(kozlova)));
+        Assert.Equal(HttpStatusCode.OK, (await anonymous.PostAsync("auth/login", Json(kozlova))).StatusCode);
+
         var (client, reply) = await SignIn("ivanov", "ivanov-pass");
         Assert.Equal(101, (long)reply["user_id"]);
         Assert.Equal("Иванов И. П.", (string)(await Read(client.GetAsync("api/phonebook/user_profile")))["short_name"]);
