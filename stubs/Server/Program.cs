@@ -1,8 +1,9 @@
 // Stands in for the organisation's server that the PhoneBook app talks to: its sign-in (login and
-// password, device confirmation, the device's certificate), client messages, the phone-book REST API, the assignment (order)
-// REST API and the documents GraphQL API. It answers from data it keeps in memory, seeded from its
-// own seed.json, and changes that data when the app posts. It listens on 127.0.0.1 only:
-// `PhoneBook.Server --urls http://127.0.0.1:5080`, or a free port when no --urls is given.
+// password, device confirmation, the device's certificate), client messages, the phone-book REST
+// API, the assignment (order) REST API and the documents GraphQL API. It answers from data it keeps
+// in memory, seeded from its own seed.json, and changes that data when the app posts. It listens on
+// 127.0.0.1 only: `PhoneBook.Server --urls http://127.0.0.1:5080`, or a free port when no --urls is
+// given.
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;
