@@ -39,19 +39,19 @@ static class AuthApi
 			var body = await Http.ReadJson(request);
 			lock (store.Lock)
 			{
-				var userId = Account(store, body);
-				if (userId == null)
+				var account = Account(store, body);
+				if (account == null)
 				{
 					return Http.Error(400, "Неверный логин или пароль");
 				}
-				var login = (string)body["login"];
+				var login = (string)account["login"];
 				var code = (string)body["code"];
-				if (store["accounts"].Any(x => (string)x["login"] == login && (bool?)x["confirmDevice"] == true) && !confirmedCodes.Remove((login, code)))
+				if ((bool?)account["confirmDevice"] == true && !confirmedCodes.Remove((login, code)))
 				{
 					pendingCodes[login] = code;
 					return Results.StatusCode(423);
 				}
-				return Http.Json(AuthReply(store, request, userId));
+				return Http.Json(AuthReply(store, request, (string)account["userId"]));
 			}
 		});
 
@@ -101,9 +101,9 @@ static class AuthApi
 		});
 	}
 
-	static string Account(DataStore store, JToken body) =>
-		(string)store["accounts"].OfType<JObject>()
-			.FirstOrDefault(x => (string)x["login"] == (string)body["login"] && (string)x["password"] == (string)body["password"])?["userId"];
+	static JObject Account(DataStore store, JToken body) =>
+		store["accounts"].OfType<JObject>()
+			.FirstOrDefault(x => (string)x["login"] == (string)body["login"] && (string)x["password"] == (string)body["password"]);
 
 	/// <summary>
 	/// The sign-in reply (the app's QrAuthReply): the device number the app sends from now on,

@@ -54,7 +54,7 @@ static class DocumentsApi
 			}
 		});
 
-		app.MapGet("files/{id}", (string id) => PhonebookApi.File(store, id));
+		app.MapGet("files/{id}", (string id) => Http.File(store, id));
 	}
 
 	/// <summary>

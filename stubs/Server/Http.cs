@@ -44,6 +44,18 @@ static class Http
 	}
 
 	/// <summary>
+	/// A stored file's bytes, or 404.
+	/// </summary>
+	public static IResult File(DataStore store, string id)
+	{
+		lock (store.Lock)
+		{
+			var file = store.GetFile(id);
+			return file == null ? Results.NotFound() : Results.Bytes(file.Value.Bytes, file.Value.ContentType);
+		}
+	}
+
+	/// <summary>
 	/// The server's own address as the request reached it, e.g. "http://127.0.0.1:41234".
 	/// </summary>
 	public static string BaseUrl(HttpRequest request) => $"{request.Scheme}://{request.Host}";

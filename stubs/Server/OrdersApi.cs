@@ -220,13 +220,13 @@ static class OrdersApi
 		}));
 
 		api.MapGet("assignment/{id}/audio/file", (HttpContext context, string id) =>
-			WithOrder(store, context, id, (me, order) => PhonebookApi.File(store, (string)order["audio"])));
+			WithOrder(store, context, id, (me, order) => Http.File(store, (string)order["audio"])));
 		api.MapGet("assignment/{id}/file/{name}", (HttpContext context, string id, string name) =>
-			WithOrder(store, context, id, (me, order) => order["fileIds"].Values<string>().Contains(name) ? PhonebookApi.File(store, name) : Results.NotFound()));
+			WithOrder(store, context, id, (me, order) => order["fileIds"].Values<string>().Contains(name) ? Http.File(store, name) : Results.NotFound()));
 		api.MapGet("comment/{commentId}/file/{name}", (HttpContext context, string commentId, string name) => Answer(store, context, me =>
 		{
 			var comment = Visible(store, me).SelectMany(x => x["comments"].OfType<JObject>()).FirstOrDefault(x => (string)x["id"] == commentId);
-			return comment != null && comment["fileIds"].Values<string>().Contains(name) ? PhonebookApi.File(store, name) : Results.NotFound();
+			return comment != null && comment["fileIds"].Values<string>().Contains(name) ? Http.File(store, name) : Results.NotFound();
 		}));
 
 		// Per partner: how the user's orders to them (or theirs to the user) ended in the period.

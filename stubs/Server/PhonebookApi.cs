@@ -126,19 +126,7 @@ static class PhonebookApi
 			}
 		});
 
-		api.MapGet("photos/{id}", (string id) => File(store, id));
-	}
-
-	/// <summary>
-	/// A stored file's bytes, or 404.
-	/// </summary>
-	public static IResult File(DataStore store, string id)
-	{
-		lock (store.Lock)
-		{
-			var file = store.GetFile(id);
-			return file == null ? Results.NotFound() : Results.Bytes(file.Value.Bytes, file.Value.ContentType);
-		}
+		api.MapGet("photos/{id}", (string id) => Http.File(store, id));
 	}
 
 	static long Key(string syncKey) => string.IsNullOrEmpty(syncKey) ? 0 : long.Parse(syncKey);
