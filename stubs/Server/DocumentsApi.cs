@@ -239,7 +239,7 @@ static class DocumentsApi
 			return view;
 		}
 
-		JObject Document(JObject a) => store.Find("documents", (string)a["documentId"] ?? (string)a["data"]?["documentId"]);
+		JObject Document(JObject a) => store.Find("documents", (string)a["documentId"] ?? (string)(a["data"] as JObject)?["documentId"]);
 
 		/// <summary>
 		/// Opening a document marks it viewed for the user.

@@ -103,7 +103,7 @@ static class OrdersApi
 					["documentRDate"] = body["documentRDate"],
 					["audio"] = body["audioFilePath"],
 					["audioText"] = body["audioText"],
-					["fileIds"] = body["filesPaths"] ?? new JArray(),
+					["fileIds"] = body["filesPaths"] as JArray ?? new JArray(),
 					["comments"] = new JArray()
 				};
 				store["orders"].Add(order);
@@ -147,7 +147,7 @@ static class OrdersApi
 					["authorId"] = me,
 					["text"] = body["text"],
 					["createdAt"] = DateTime.Now,
-					["fileIds"] = body["filesPaths"] ?? new JArray(),
+					["fileIds"] = body["filesPaths"] as JArray ?? new JArray(),
 					["seenBy"] = new JArray(me)
 				};
 				((JArray)order["comments"]).Add(comment);
@@ -322,19 +322,21 @@ static class OrdersApi
 	static IEnumerable<JObject> Search(DataStore store, string me, bool isTodo, JToken request)
 	{
 		var orders = Mine(store, me, isTodo);
-		var statuses = request["statuses"]?.Values<int>().ToList();
+		var statuses = (request["statuses"] as JArray)?.Values<int>().ToList();
+		bool matches(JObject order, string field) => (string)request[field] == null || (string)order[field] == (string)request[field];
 		return orders.Where(x =>
-			(request["authorId"] == null || (string)x["authorId"] == (string)request["authorId"])
-			&& (request["executorId"] == null || (string)x["executorId"] == (string)request["executorId"])
+			matches(x, "authorId") && matches(x, "executorId") && matches(x, "documentGlobalId")
 			&& (statuses == null || statuses.Contains((int)x["status"]))
-			&& (request["documentGlobalId"] == null || (string)x["documentGlobalId"] == (string)request["documentGlobalId"])
-			&& (request["text"] == null || ((string)x["text"] ?? "").Contains((string)request["text"], StringComparison.OrdinalIgnoreCase))
-			&& Within((DateTime?)x["createdAt"], request["createdDateFrom"], request["createdDateTo"])
-			&& Within((DateTime?)x["deadlineAt"], request["deadlineDateFrom"], request["deadlineDateTo"]));
+			&& ((string)request["text"] == null || ((string)x["text"] ?? "").Contains((string)request["text"], StringComparison.OrdinalIgnoreCase))
+			&& Within((DateTime?)x["createdAt"], (DateTime?)request["createdDateFrom"], (DateTime?)request["createdDateTo"])
+			&& Within((DateTime?)x["deadlineAt"], (DateTime?)request["deadlineDateFrom"], (DateTime?)request["deadlineDateTo"]));
 	}
 
-	static bool Within(DateTime? value, JToken from, JToken to) =>
-		(from == null || value >= (DateTime)from) && (to == null || value <= (DateTime)to);
+	/// <summary>
+	/// A missing bound does not limit; a missing value is within no bound.
+	/// </summary>
+	static bool Within(DateTime? value, DateTime? from, DateTime? to) =>
+		(from == null || value >= from) && (to == null || value <= to);
 
 	static bool Seen(JObject order, string me) =>
 		((string)order["authorId"] != me || (bool)order["seenByAuthor"]) && ((string)order["executorId"] != me || (bool)order["seenByExecutor"]);

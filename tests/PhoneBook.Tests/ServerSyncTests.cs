@@ -5,14 +5,14 @@ using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PhoneBook.Core;
-using PhoneBook.Core.Private;
+using PhoneBook.Core.Orders;
+using Utility;
 using Xunit;
 
 namespace PhoneBook.Tests;
 
 /// <summary>
-/// The app keeps its sign-in reply and data under the home folder, so these tests give it one of
-/// their own and run apart from the others.
+/// DataManager is one per process: the tests that use it run apart from the others.
 /// </summary>
 [CollectionDefinition(nameof(ServerSyncTests), DisableParallelization = true)]
 public class ServerSyncCollection
@@ -20,60 +20,67 @@ public class ServerSyncCollection
 }
 
 /// <summary>
-/// The server stand-in (stubs/Server) on a free port of 127.0.0.1, asked by the app's own classes
-/// and, for its rules, the way the app asks.
+/// The server stand-in (stubs/Server) on a free port of 127.0.0.1, used by the app's DataManager
+/// and, for its rules, asked the way the app asks.
 /// </summary>
 [Collection(nameof(ServerSyncTests))]
 public class ServerSyncTests : IAsyncLifetime
 {
     WebApplication server;
     string address;
-    readonly string home = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-    string oldHome;
 
     public async Task InitializeAsync()
     {
         server = await PhoneBook.Server.Program.Start();
         address = PhoneBook.Server.Program.Address(server);
-        oldHome = Environment.GetEnvironmentVariable("HOME");
-        Directory.CreateDirectory(home);
-        Environment.SetEnvironmentVariable("HOME", home);
     }
 
-    public async Task DisposeAsync()
-    {
-        Environment.SetEnvironmentVariable("HOME", oldHome);
-        Directory.Delete(home, true);
-        await server.DisposeAsync();
-    }
+    public Task DisposeAsync() => server.DisposeAsync().AsTask();
 
     [Fact]
-    public async Task AppSignsInAndSyncsThePhoneBookIntoItsStorage()
+    public async Task DataManagerSignsInSyncsAndTheOrderItCreatesIsOnTheServer()
     {
         HttpHelper.CreateCurlHttpClientFunc = () => new HttpClientCurlTLS(true);
-        var http = HttpHelper.CreateNewHttpClientCurlTLS();
-        var login = new StringContent("{\"login\":\"petrova\",\"password\":\"petrova-pass\",\"code\":\"042\",\"config\":1}", Encoding.UTF8, "application/json");
-        var reply = JsonConvert.DeserializeObject<QrAuthReply>(await (await http.PostAsync(address + "/auth/login", login)).Content.ReadAsStringAsync());
-        reply.Save();
-
-        var storage = new DatabaseStorage(Path.Combine(home, "data"));
-        storage.OpenDB();
-        // The app's UI thread: sync events are posted to it.
         SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
-        var phonebook = reply.Modules.Single(x => x.Name == "phonebook");
-        var synchronization = new Synchronization(storage, reply.Host, phonebook.Api);
-        synchronization.SetAuthData();
-        var result = await synchronization.PerformFullSync();
+        var dataManager = DataManager.Instance;
 
-        Assert.True(result.IsSuccessful, result.ExceptionFullText);
-        Assert.Equal("Петрова Анна Сергеевна", storage.GetUserProfileData().Fio);
-        Assert.Equal("АО «Северный завод»", storage.GetUserProfileData().OrgName);
-        Assert.Equal(3, storage.GetPhoneTypes().Count);
-        Assert.Equal(6, storage.GetAllDepartments().Count);
-        Assert.Equal("+7 (8182) 55-02-20", storage.GetSubscriberBaseWithPhotoState("103").PhoneList.First().Phone);
-        Assert.Null(storage.GetSubscriber("106"));
-        Assert.Equal(2, storage.GetOrganizationUnitsByGroupId("g1").Count);
-        storage.CloseDB();
+        // Sign-in as the login screen does it: the server lookup, the login, then the reply applied.
+        var http = HttpHelper.CreateNewHttpClientCurlTLS();
+        var credentials = new JObject { ["login"] = "petrova", ["password"] = "petrova-pass", ["code"] = "042", ["config"] = 1 };
+        var found = JObject.Parse(await (await http.PostAsync(address + "/servers", new StringContent(credentials.ToString()))).Content.ReadAsStringAsync());
+        var login = await http.PostAsync($"{found["proto"]}://{found["host"]}{found["path"]}", new StringContent(credentials.ToString()));
+        var reply = JsonConvert.DeserializeObject<QrAuthReply>(await login.Content.ReadAsStringAsync());
+        dataManager.SetMainBaseAddress(reply.Cert.Host);
+        dataManager.StoreAndApplyQrAuthReply(reply);
+        dataManager.UpdateBaseUrlOfGostSynchronizations();
+        Assert.True((await dataManager.DocumentsSynchronization.GetFeaturesList()).PushSettings);
+
+        dataManager.OpenCore();
+        var result = await dataManager.SynchronizeDataIfNotSyncingAsync(false);
+        Assert.Equal(SynchronizationState.Successful, result.SyncState);
+        Assert.Equal("Петрова Анна Сергеевна", dataManager.GetUserData().Fio);
+        Assert.Equal("АО «Северный завод»", dataManager.GetUserData().OrgName);
+        Assert.Equal("+7 (8182) 55-02-20", dataManager.GetSubscriberBaseWithPhotoState("103").PhoneList.First().Phone);
+        Assert.Null(dataManager.GetSubscriber("106"));
+        Assert.Equal(2, dataManager.GetOrganizationUnitWithSubscribers("g1").Count);
+
+        var folders = await dataManager.GetFoldersAndInitialData();
+        Assert.Equal(new[] { "f1", "f2", "f3", "pf_1" }, folders.List.Select(x => x.ServerId));
+        Assert.True(dataManager.CreateDocumentParams.HasRoute);
+
+        var todo = await dataManager.OrderSynchronization.GetOrdersByQuickFilter(QuickFilter.Active, null, true, 0);
+        Assert.Equal("Подготовить приказ об отпусках", todo.Orders.Single().Text);
+
+        var order = Order.CreateNewOrder();
+        order.ToServerId = "103";
+        order.Text = "Сверить штатное расписание";
+        order.RecognitionTask = Task.CompletedTask;
+        Assert.True(await OrderSender.Instance.Send(order));
+        var stored = PhoneBook.Server.Program.Data(server)["orders"].Single(x => (string)x["text"] == order.Text);
+        Assert.Equal("102", (string)stored["authorId"]);
+        Assert.Equal("103", (string)stored["executorId"]);
+
+        await dataManager.ClearStorage();
     }
 
     async Task<(HttpClient Client, JObject Reply)> SignIn(string login, string password)
