@@ -413,15 +413,16 @@ static class DocumentsApi
 				["id"] = store.NewId("ro"),
 				["number"] = o["number"],
 				["text"] = o["text"],
-				["isPrivate"] = o["isPrivate"],
+				["isPrivate"] = (bool?)o["isPrivate"] ?? false,
+				["addition"] = (bool?)o["addition"] ?? false,
 				["executors"] = new JArray((o["executors"] ?? new JArray()).Select(e => new JObject
 				{
 					["id"] = store.NewId("rx"),
 					["user"] = e["userId"],
 					["execDate"] = e["execDate"],
-					["isCentralizedControl"] = e["isCentralizedControl"],
-					["isResp"] = e["isResp"],
-					["isPlus"] = e["isPlus"]
+					["isCentralizedControl"] = (bool?)e["isCentralizedControl"] ?? false,
+					["isResp"] = (bool?)e["isResp"] ?? false,
+					["isPlus"] = (bool?)e["isPlus"] ?? false
 				}))
 			}));
 			return Status(true, null);
@@ -496,7 +497,7 @@ static class DocumentsApi
 						["permissions"] = new JArray(),
 						["features"] = new JArray(),
 						["deadline"] = m["deadlineDay"],
-						["isInternal"] = m["isInternal"]
+						["isInternal"] = (bool?)m["isInternal"] == true ? 1 : 0
 					}))
 				})),
 				["forwardRestricted"] = list?["forwardRestricted"] ?? false
@@ -525,8 +526,8 @@ static class DocumentsApi
 					["id"] = store.NewId("m"),
 					["user"] = u["id"],
 					["status"] = "NONE",
-					["deadlineDay"] = u["deadline"],
-					["isInternal"] = u["isInternal"] ?? true
+					["deadlineDate"] = u["deadline"],
+					["isInternal"] = (int?)u["isInternal"] != 0
 				}))
 			}));
 			return new JObject { ["status"] = true, ["error"] = null, ["validationErrors"] = new JArray() };
