@@ -54,6 +54,8 @@ public class ServerSyncTests : IAsyncLifetime
         dataManager.StoreAndApplyQrAuthReply(reply);
         dataManager.UpdateBaseUrlOfGostSynchronizations();
         Assert.True((await dataManager.DocumentsSynchronization.GetFeaturesList()).PushSettings);
+        var message = await ClientMessageHelper.GetClientMessage(http, reply, "ru.phonebook", "1.0", ClientMessageHelper.Platform.Android, ClientMessageHelper.Action.Main, false, CancellationToken.None);
+        Assert.Equal("Плановые работы", message.Title);
 
         dataManager.OpenCore();
         var result = await dataManager.SynchronizeDataIfNotSyncingAsync(false);
@@ -80,6 +82,9 @@ public class ServerSyncTests : IAsyncLifetime
         Assert.Equal("102", (string)stored["authorId"]);
         Assert.Equal("103", (string)stored["executorId"]);
 
+        // Signed out, the device is refused.
+        await dataManager.LogOut();
+        Assert.NotEqual(SynchronizationState.Successful, (await dataManager.SynchronizeDataIfNotSyncingAsync(false)).SyncState);
         await dataManager.ClearStorage();
     }
 
@@ -106,7 +111,7 @@ public class ServerSyncTests : IAsyncLifetime
         Read(client.PostAsync("api/documents/", Json(new JObject { ["query"] = query, ["variables"] = variables == null ? null : JObject.FromObject(variables) })));
 
     [Fact]
-    public async Task SignInChecksCredentialsAndLogoutEndsTheDevice()
+    public async Task SignInChecksCredentialsAndWaitsForDeviceConfirmation()
     {
         var anonymous = new HttpClient { BaseAddress = new Uri(address + "/") };
         var wrong = Json(new JObject { ["login"] = "ivanov", ["password"] = "wrong" });
@@ -120,12 +125,6 @@ public class ServerSyncTests : IAsyncLifetime
         Assert.Equal(HttpStatusCode.Locked, (await anonymous.PostAsync("auth/login", Json(kozlova))).StatusCode);
         await Read(anonymous.PostAsync("auth/confirm", Json(kozlova)));
         Assert.Equal(HttpStatusCode.OK, (await anonymous.PostAsync("auth/login", Json(kozlova))).StatusCode);
-
-        var (client, reply) = await SignIn("ivanov", "ivanov-pass");
-        Assert.Equal(101, (long)reply["user_id"]);
-        Assert.Equal("Иванов И. П.", (string)(await Read(client.GetAsync("api/phonebook/user_profile")))["short_name"]);
-        await Read(client.PostAsync(address + "/auth/logout", null));
-        Assert.Equal(HttpStatusCode.Unauthorized, (await client.GetAsync("api/phonebook/user_profile")).StatusCode);
     }
 
     [Fact]
