@@ -1,7 +1,9 @@
 // Part of the stand-in for the organisation's server (see Program.cs): reading requests and
 // writing JSON answers.
 using System.Text;
+using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Routing;
 using Microsoft.AspNetCore.WebUtilities;
 using Microsoft.Net.Http.Headers;
 using Newtonsoft.Json.Linq;
@@ -16,6 +18,22 @@ static class Http
 		Results.Text(value.ToString(Newtonsoft.Json.Formatting.None), "application/json", Encoding.UTF8, statusCode);
 
 	public static IResult Error(int statusCode, string message) => Json(new JObject { ["error"] = message }, statusCode);
+
+	/// <summary>
+	/// Routes under a prefix that answer 401 to a request whose user is unknown.
+	/// </summary>
+	public static RouteGroupBuilder SignedGroup(WebApplication app, string prefix, DataStore store, Func<HttpContext, string> user) =>
+		app.MapGroup(prefix).AddEndpointFilter(async (context, next) =>
+		{
+			lock (store.Lock)
+			{
+				if (user(context.HttpContext) == null)
+				{
+					return Results.Unauthorized();
+				}
+			}
+			return await next(context);
+		});
 
 	public static async Task<JToken> ReadJson(HttpRequest request)
 	{

@@ -23,17 +23,7 @@ static class OrdersApi
 	public static void Map(WebApplication app)
 	{
 		var store = Program.Data(app);
-		var api = app.MapGroup(AuthApi.OrdersApi).AddEndpointFilter(async (context, next) =>
-		{
-			lock (store.Lock)
-			{
-				if (store.TokenUser(context.HttpContext) == null)
-				{
-					return Results.Unauthorized();
-				}
-			}
-			return await next(context);
-		});
+		var api = Http.SignedGroup(app, AuthApi.OrdersApi, store, store.TokenUser);
 
 		foreach (var (prefix, isTodo) in new[] { ("assignment_to", true), ("assignment_from", false) })
 		{

@@ -12,17 +12,7 @@ static class PhonebookApi
 	public static void Map(WebApplication app)
 	{
 		var store = Program.Data(app);
-		var api = app.MapGroup(AuthApi.PhonebookApi).AddEndpointFilter(async (context, next) =>
-		{
-			lock (store.Lock)
-			{
-				if (store.DeviceUser(context.HttpContext) == null)
-				{
-					return Results.Unauthorized();
-				}
-			}
-			return await next(context);
-		});
+		var api = Http.SignedGroup(app, AuthApi.PhonebookApi, store, store.DeviceUser);
 
 		// The signed-in user's profile, or another subscriber's: the subscriber with phones and the
 		// user's organisation.
