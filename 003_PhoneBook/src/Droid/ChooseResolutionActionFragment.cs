@@ -1,4 +1,5 @@
 using PhoneBook.Core;
+using PhoneBook.Core.BusinessLayer.Model.Documents;
 
 namespace PhoneBook.Droid
 {

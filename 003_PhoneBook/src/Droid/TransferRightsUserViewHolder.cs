@@ -2,7 +2,7 @@ using System;
 using Android.Views;
 using Android.Widget;
 using PhoneBook.Core;
-using PhoneBook.Core.BusinessLayer.Model.Entities;
+using PhoneBook.Core.BusinessLayer.Model.Documents;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
 using Color = Android.Graphics.Color;
 using PhoneBook.Core.BusinessLayer.Model;

@@ -91,18 +91,18 @@ namespace PhoneBook.Droid
 		}
 
 		/// <summary>
-		/// The text with the icon before it (or after it), the separator between them.
+		/// The icon, then the separator and the text. With widthIsSize the icon keeps its own size;
+		/// otherwise it is as tall as the text.
 		/// </summary>
-		public static SpannableString GetTextFormattedWithIcon(string text, Drawable icon, bool iconBefore, string separator = " ")
+		public static SpannableString GetTextFormattedWithIcon(string text, Drawable icon, bool widthIsSize, string separator = " ")
 		{
 			const string iconPlaceholder = "\u00a0";
-			string full = iconBefore ? iconPlaceholder + separator + text : text + separator + iconPlaceholder;
-			var result = new SpannableString(full);
+			var result = new SpannableString(iconPlaceholder + separator + text);
 			if (icon != null)
 			{
-				icon.SetBounds(0, 0, icon.IntrinsicWidth, icon.IntrinsicHeight);
-				int start = iconBefore ? 0 : full.Length - iconPlaceholder.Length;
-				result.SetSpan(new ImageSpan(icon), start, start + iconPlaceholder.Length, SpanTypes.ExclusiveExclusive);
+				int size = widthIsSize ? icon.IntrinsicWidth : DpToPxInt(16);
+				icon.SetBounds(0, 0, size, widthIsSize ? icon.IntrinsicHeight : size);
+				result.SetSpan(new ImageSpan(icon), 0, iconPlaceholder.Length, SpanTypes.ExclusiveExclusive);
 			}
 			return result;
 		}
@@ -184,11 +184,15 @@ namespace PhoneBook.Droid
 		public static void SetPaddingBottom(this View view, int padding) => view.SetPadding(view.PaddingLeft, view.PaddingTop, view.PaddingRight, padding);
 
 		/// <summary>
-		/// The text with the icon before it.
+		/// The text with the icon before it, the icon iconSize pixels square.
 		/// </summary>
-		public static void SetIconAndText(TextView textView, int iconId, string text, bool iconBefore = true)
+		public static void SetIconAndText(TextView textView, int iconId, string text, int iconSize)
 		{
-			textView.TextFormatted = GetTextFormattedWithIcon(text, Android.App.Application.Context.GetDrawable(iconId), iconBefore);
+			var icon = Android.App.Application.Context.GetDrawable(iconId);
+			icon.SetBounds(0, 0, iconSize, iconSize);
+			var result = new SpannableString("\u00a0 " + text);
+			result.SetSpan(new ImageSpan(icon), 0, 1, SpanTypes.ExclusiveExclusive);
+			textView.TextFormatted = result;
 		}
 	}
 }

@@ -58,6 +58,8 @@ namespace Android.Views
 
 		public virtual bool ClipChildren { get; set; } = true;
 		public virtual bool ClipToPadding { get; set; } = true;
+		public void SetClipChildren(bool clipChildren) => ClipChildren = clipChildren;
+		public void SetClipToPadding(bool clipToPadding) => ClipToPadding = clipToPadding;
 		public virtual DescendantFocusability DescendantFocusability { get; set; }
 		public virtual Android.Animation.LayoutTransition LayoutTransition { get; set; }
 		public virtual bool MotionEventSplittingEnabled { get; set; }

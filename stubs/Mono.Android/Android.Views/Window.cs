@@ -210,6 +210,9 @@ namespace Android.Views
 	[Register("android/view/Display", DoNotGenerateAcw = true)]
 	public sealed class Display : Java.Lang.Object
 	{
+		public int Width => Android.Util.DisplayMetrics.Device.WidthPixels;
+		public int Height => Android.Util.DisplayMetrics.Device.HeightPixels;
+
 		public void GetMetrics(Android.Util.DisplayMetrics outMetrics)
 		{
 			var device = Android.Util.DisplayMetrics.Device;

@@ -14,6 +14,7 @@ namespace Android.Widget
 		public void SetColumnStretchable(int columnIndex, bool isStretchable) { }
 		public void SetColumnShrinkable(int columnIndex, bool isShrinkable) { }
 		public bool StretchAllColumns { get; set; }
+		public bool ShrinkAllColumns { get; set; }
 	}
 
 	[Register("android/widget/TableRow", DoNotGenerateAcw = true)]

@@ -145,7 +145,10 @@ namespace Android.Widget
 		public Layout Layout => new StaticLayout(text, Paint, Width, Layout.Alignment.AlignNormal, 1, 0, false);
 		public TextUtils.TruncateAt Ellipsize { get; set; }
 		public void SetEllipsize(TextUtils.TruncateAt where) => Ellipsize = where;
-		public void SetIncludeFontPadding(bool includepad) { }
+		public void SetIncludeFontPadding(bool includepad) => IncludeFontPadding = includepad;
+		public bool IncludeFontPadding { get; set; } = true;
+		public float LetterSpacing { get; set; }
+		public int GetLineBounds(int line, Rect bounds) => Layout.GetLineBounds(line, bounds);
 		public void SetAllCaps(bool allCaps) => AllCaps = allCaps;
 		public bool AllCaps { get; private set; }
 		public void SetLineSpacing(float add, float mult) { LineSpacingExtra = add; LineSpacingMultiplier = mult; }

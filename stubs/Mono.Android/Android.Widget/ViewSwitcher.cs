@@ -82,5 +82,9 @@ namespace Android.Widget
 		}
 
 		public void SetCurrentText(Java.Lang.ICharSequence text) => ((TextView)CurrentView).TextFormatted = text;
+
+		public void SetText(string text) => SetText(new Java.Lang.String(text));
+
+		public void SetCurrentText(string text) => SetCurrentText(new Java.Lang.String(text));
 	}
 }

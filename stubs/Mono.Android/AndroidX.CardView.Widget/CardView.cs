@@ -21,6 +21,7 @@ namespace AndroidX.CardView.Widget
 		public Android.Content.Res.ColorStateList CardBackgroundColor { get; set; }
 		public void SetCardBackgroundColor(Android.Graphics.Color color) => CardBackgroundColor = Android.Content.Res.ColorStateList.ValueOf(color);
 		public void SetCardBackgroundColor(Android.Content.Res.ColorStateList color) => CardBackgroundColor = color;
+		public void SetCardBackgroundColor(int color) => SetCardBackgroundColor(new Android.Graphics.Color(color));
 		public void SetContentPadding(int left, int top, int right, int bottom) { }
 	}
 }

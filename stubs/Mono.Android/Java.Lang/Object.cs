@@ -83,6 +83,19 @@ namespace Java.Lang
 			return (T)Convert.ChangeType(java, typeof(T));
 		}
 
+		public static implicit operator Object(string value) => value == null ? null : new String(value);
+		public static implicit operator Object(bool value) => Boolean.ValueOf(value);
+		public static implicit operator Object(int value) => new Integer(value);
+		public static implicit operator Object(long value) => new Long(value);
+		public static implicit operator Object(float value) => new Float(value);
+		public static implicit operator Object(double value) => new Double(value);
+		public static explicit operator string(Object value) => value?.ToString();
+		public static explicit operator bool(Object value) => ((Boolean)value).BooleanValue();
+		public static explicit operator int(Object value) => (int)Number.ValueOf(value);
+		public static explicit operator long(Object value) => (long)Number.ValueOf(value);
+		public static explicit operator float(Object value) => (float)Number.ValueOf(value);
+		public static explicit operator double(Object value) => Number.ValueOf(value);
+
 		public void Dispose()
 		{
 			Dispose(true);

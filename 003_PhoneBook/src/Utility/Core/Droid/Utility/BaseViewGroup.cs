@@ -67,5 +67,14 @@ namespace Utility.Core.Droid.Utility
 		protected float GetDimension(int id) => Resources.GetDimension(id);
 
 		protected Color GetColor(int id) => Context.GetColor(id);
+
+		/// <summary>
+		/// The colour with its alpha replaced when one is given (0 to 1).
+		/// </summary>
+		protected Color GetColor(int id, float? alpha)
+		{
+			var color = Context.GetColor(id);
+			return alpha.HasValue ? new Color(color.R, color.G, color.B, (int)Math.Round(Math.Clamp(alpha.Value, 0f, 1f) * 255)) : color;
+		}
 	}
 }
