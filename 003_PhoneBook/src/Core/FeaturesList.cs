@@ -33,6 +33,7 @@ fragment FeaturesListFragment on FeaturesList {
     supportMailAddress
     foreignCertificateAuthentication
     canUseForeignCertificateAuthentication
+    foreignCertificateHost
     defaultResolutionAction
     resolutionActions {
         type
@@ -111,6 +112,9 @@ fragment FeaturesListFragment on FeaturesList {
 
 		[JsonProperty("canUseForeignCertificateAuthentication")]
 		public bool CanUseForeignCertificateAuthentication { get; set; }
+
+		[JsonProperty("foreignCertificateHost")]
+		public string ForeignCertificateHost { get; set; }
 
 		[JsonProperty("defaultResolutionAction")]
 		public int? DefaultResolutionAction { get; set; }

@@ -10,14 +10,17 @@ namespace PhoneBook.Droid
 	/// </summary>
 	public class CertInstallLoaderViewHolder
 	{
-		private readonly FrameLayout container;
+		private readonly View container;
 		private readonly ProgressBar progressBar;
 
-		public CertInstallLoaderViewHolder(FrameLayout container)
+		/// <summary>
+		/// The loader in the container view (a view group in the layouts), a spinner added to it.
+		/// </summary>
+		public CertInstallLoaderViewHolder(View container)
 		{
 			this.container = container;
 			progressBar = new ProgressBar(container.Context) { Indeterminate = true };
-			container.AddView(progressBar);
+			((ViewGroup)container).AddView(progressBar);
 			container.Visibility = ViewStates.Gone;
 		}
 

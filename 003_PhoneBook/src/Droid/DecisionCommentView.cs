@@ -279,6 +279,14 @@ namespace PhoneBook.Droid
 			KeyboardHelper.ShowKeyboard(Context, editText);
 		}
 
+		/// <summary>
+		/// Caps the comment at this many characters.
+		/// </summary>
+		public void SetLimit(int maxLength)
+		{
+			editText.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(maxLength) });
+		}
+
 		public void SetTextColor(int colorId)
 		{
 			SetTextColor(GetColor(colorId));

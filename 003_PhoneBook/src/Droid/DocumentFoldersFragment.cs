@@ -8,6 +8,7 @@ using DocumentManager2.Common.Sign;
 using PhoneBook.Core;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
 using PhoneBook.Droid.Modules;
+using Utility;
 using Utility.Logger;
 using YandexMetricaPCL;
 using Folder = PhoneBook.Core.BusinessLayer.Model.Documents.Folder;

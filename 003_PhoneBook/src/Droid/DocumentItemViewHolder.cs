@@ -16,6 +16,7 @@ using GraphQL.Utilities;
 using PhoneBook.Core;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
 using PhoneBook.Core.BusinessLayer.Model.Documents.Organizer;
+using Organizer = PhoneBook.Core.BusinessLayer.Model.Documents.Organizer;
 using PhoneBook.Droid.Views.Documents.Tags;
 using PhoneBook.Droid.Views.SwipeToPin;
 using AndroidX.Core.Content;

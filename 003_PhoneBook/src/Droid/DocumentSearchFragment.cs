@@ -162,7 +162,7 @@ namespace PhoneBook.Droid
                     return;
                 }
 
-                historyManager.SaveSearchQuery(filter.Keyword, log: false);
+                historyManager.SaveSearchQuery(filter.Keyword, false);
 
                 HideKeyboard();
                 searchBarItem.RemoveFocus();

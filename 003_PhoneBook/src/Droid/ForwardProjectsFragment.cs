@@ -242,8 +242,8 @@ namespace PhoneBook.Droid
             var contactProfileFragment = ProfileSearchFragment.NewInstance(
                 GetText(Resource.String.forward_csdr_destination_user_selection),
                 QuickUserList.ResolutionExecutor,
-                currentUser: null,
-                hideStatus: false,
+                null,
+                false,
                 DocumentContext);
             contactProfileFragment.UserSelected += (s, user) =>
             {

@@ -368,7 +368,7 @@ namespace PhoneBook.Droid
                 if (!ContentView.HasOrdersInPoint(position))
                 {
                     FragmentActivity?.Alert(Context.GetText(Resource.String.error), "Необходимо добавить поручение в пункт",
-                        cancelText: Context.GetText(Resource.String.ok), cancelAction: () =>
+                        okBtnText: Context.GetText(Resource.String.ok), okBtnAction: () =>
                         {
                             var rect = ContentView.GetPointRect(position);
                             ScrollRectToVisible(rect);
@@ -385,7 +385,7 @@ namespace PhoneBook.Droid
                     if (!ContentView.HasOrderExecutors(position))
                     {
                         FragmentActivity?.Alert(Context.GetText(Resource.String.error), "Необходимо указать исполнителей поручения",
-                            cancelText: Context.GetText(Resource.String.ok), cancelAction: () =>
+                            okBtnText: Context.GetText(Resource.String.ok), okBtnAction: () =>
                             {
                                 var rect = ContentView.GetOrderRect(position);
                                 ScrollRectToVisible(rect);
@@ -406,7 +406,7 @@ namespace PhoneBook.Droid
                                 // they still hold the position of the order that raised the
                                 // warning.
                                 OnAction(i, j + 1);
-                            }, canceled: true);
+                            }, null, cancelable: true);
 
                         hasErrors = true;
                         break;
@@ -628,7 +628,7 @@ namespace PhoneBook.Droid
                             ContentView.RemoveOrder(position);
                         }
                         UpdateButtons();
-                    }, canceled: true);
+                    }, null, cancelable: true);
             };
             FragmentActivity.ShowDialogFragment(optionDialog,
                 nameof(OptionRemoveDialogFragment));
@@ -831,25 +831,11 @@ namespace PhoneBook.Droid
         }
 
         /// <summary>
-        /// The local draft is tried first. The server copy is used when the document is in CREATED
-        /// status or no draft exists. Because of the short-circuit, the draft task is not awaited
-        /// for CREATED documents.
+        /// The resolution as the server has it for this document, resolution id, parent and type.
         /// </summary>
         private async Task LoadResolutionFromServer()
         {
-            var task = DataManager.Instance.GetDraftResolutionAsync(
-                documentServerId: DocumentServerId,
-                controller: DocumentController
-            );
-            
-            //Если нет черновика или статус документа New - запрашиваем на сервере
-            if (Document.DocumentState.Status == DocumentStateType.CREATED || await task == null)
-            {
-                task = DataManager.Instance.GetResolutionFromServerAsync(
-                    documentServerId: DocumentServerId,
-                    resolutionServerId: null,
-                    documentControllerType: DocumentController);
-            }
+            var task = DataManager.Instance.DocumentsSynchronization.GetResolution(id, parentId, typeInitial, DocumentServerId, DocumentContext);
 
             // A null or non-Resolution result leaves the current fields unchanged.
             if (await task is Resolution resolution)

@@ -720,7 +720,7 @@ namespace PhoneBook.Droid
             {
                 DeleteClicked?.Invoke(this, member);
                 Dismiss();
-            });
+            }, null);
         }
 
         #endregion
@@ -907,7 +907,7 @@ namespace PhoneBook.Droid
             var dialog = new DatePickerFragment();
             dialog.SetTitle("Дата окончания");
             dialog.SetSelectedDate(selectedDate);
-            dialog.SetLimits(fromDate);
+            dialog.SetLimits(fromDate, null);
             dialog.SelectedDateChanged += ChooseRecurrentControlLastDateFr_SelectedDateChanged;
             FragmentActivity.ShowDialogFragment(dialog, nameof(DatePickerFragment));
         }

@@ -282,11 +282,11 @@ namespace PhoneBook.Droid
 
             if (showInfoButton)
             {
-                AuthActivity.Alert(title, message, close, info, supportMail, ShowInstruction, WriteToSupport);
+                AuthActivity.Alert(title, message, info, supportMail, close, ShowInstruction, WriteToSupport, null);
             }
             else
             {
-                AuthActivity.Alert(title, message, info, supportMail, WriteToSupport);
+                AuthActivity.Alert(title, message, supportMail, info, WriteToSupport, null);
             }
         }
 

@@ -5,6 +5,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using AndroidX.AppCompat.Widget;
+using Utility;
 using Fragment = AndroidX.Fragment.App.Fragment;
 
 namespace PhoneBook.Droid
@@ -100,6 +101,12 @@ namespace PhoneBook.Droid
 		}
 
 		public void Logout() => ExitAsync().DoNotAwait();
+
+		/// <summary>
+		/// Once the user's documents are shown, the window may not be captured: no screenshots and
+		/// no preview among the recent apps.
+		/// </summary>
+		public void UpdateScreenshotPermission() => Window.AddFlags(WindowManagerFlags.Secure);
 
 		public override void OnBackPressed()
 		{

@@ -109,7 +109,7 @@ namespace PhoneBook.Droid
             if (Build.VERSION.SdkInt >= BuildVersionCodes.P)
             {
                 authorizeButton.Elevation = Context!.Resources!.GetDimension(Resource.Dimension.app_btn_elevation)!;
-                authorizeButton.SetOutlineSpotShadowColor(GetColor(Resource.Color.app_btn_shadow_color)!.Value);
+                authorizeButton.SetOutlineSpotShadowColor(GetColor(Resource.Color.app_btn_shadow_color));
             }
 
             authorizeButton.Click += (a, b) => GoToLogin();

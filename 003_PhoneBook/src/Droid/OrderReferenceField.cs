@@ -157,7 +157,7 @@ namespace PhoneBook.Droid
 
     private int GetTitleWidth(string text, TextPaint paint)
     {
-      return (int) Math.Round((double) new StaticLayout(text, (TextPaint) paint, int.MaxValue, Layout.Alignment.AlignNormal, this.TitleView.LineSpacingMultiplier, this.TitleView.LineSpacingExtra, this.TitleView.IncludeFontPadding).GetLineWidth(0));
+      return (int) Math.Round((double) new StaticLayout(text, (TextPaint) paint, int.MaxValue, Android.Text.Layout.Alignment.AlignNormal, this.TitleView.LineSpacingMultiplier, this.TitleView.LineSpacingExtra, this.TitleView.IncludeFontPadding).GetLineWidth(0));
     }
 
     private void AppendText(SpannableStringBuilder builder, string text, Color color)

@@ -6,16 +6,10 @@ namespace PhoneBook.Droid
 	/// </summary>
 	public class ResolutionDataPosition
 	{
-		public ResolutionDataPosition(int pointPosition, int orderPosition = -1)
-		{
-			PointPosition = pointPosition;
-			OrderPosition = orderPosition;
-		}
-
 		public int PointPosition { get; set; }
 
-		public int OrderPosition { get; set; }
+		public int OrderPosition { get; set; } = -1;
 
-		public static ResolutionDataPosition FromPointPosition(int pointPosition) => new ResolutionDataPosition(pointPosition);
+		public static ResolutionDataPosition FromPointPosition(int pointPosition) => new ResolutionDataPosition { PointPosition = pointPosition };
 	}
 }

@@ -226,7 +226,7 @@ namespace PhoneBook.Droid
             {
                 // A per-executor highlight colour takes precedence over the shared highlighted
                 // user. Transparent is passed as the fallback colour.
-                executorTextView.SetBackgroundColor(Utility.ColorConverter.GetColorFromHtml(executor.NameHighlightSetting.Value, Android.Graphics.Color.Transparent));
+                executorTextView.SetBackgroundColor(global::Utility.ColorConverter.GetColorFromHtml(executor.NameHighlightSetting.Value, Android.Graphics.Color.Transparent));
             }
             else if (HighlightedUserId != null && executor.User.ServerId == HighlightedUserId)
             {

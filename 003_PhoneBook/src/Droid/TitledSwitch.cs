@@ -29,11 +29,10 @@ namespace PhoneBook.Droid
 		{
 		}
 
-		public event EventHandler<CompoundButton.CheckedChangeEventArgs> CheckedChange
-		{
-			add => switchView.CheckedChange += value;
-			remove => switchView.CheckedChange -= value;
-		}
+		/// <summary>
+		/// Raised with this view as the sender and the new state.
+		/// </summary>
+		public event EventHandler<bool> CheckedChange;
 
 		public bool Checked
 		{
@@ -71,6 +70,7 @@ namespace PhoneBook.Droid
 			detailView.MakeGone();
 			AddView(detailView);
 			switchView = new Switch(Context);
+			switchView.CheckedChange += (s, e) => CheckedChange?.Invoke(this, e.IsChecked);
 			AddView(switchView);
 			Click += (s, e) =>
 			{

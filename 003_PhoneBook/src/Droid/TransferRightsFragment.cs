@@ -254,7 +254,7 @@ namespace PhoneBook.Droid
 
             // Static settings: the chosen user is highlighted in every executor view from now on,
             // not just this screen.
-            ResolutionExecutorView.HighlightedUserId = trUser.ServerId;
+            ResolutionExecutorView.HighlightedUserId = trUser.User.ServerId;
             ResolutionExecutorView.HighlightColor = GetColor(Resource.Color.resolution_executor_view_highlighted, null);
 
             var folder = new Folder(trUser);

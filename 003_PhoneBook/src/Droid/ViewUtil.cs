@@ -56,7 +56,7 @@ namespace PhoneBook.Droid
 		/// <summary>
 		/// A copy of the drawable resource tinted with the colour.
 		/// </summary>
-		public static Drawable GetColoredDrawable(int drawableId, Color color)
+		public static Drawable GetColoredDrawable(this int drawableId, Color color)
 		{
 			var drawable = Android.App.Application.Context.GetDrawable(drawableId).Mutate();
 			drawable.SetTint(color);
@@ -64,12 +64,30 @@ namespace PhoneBook.Droid
 		}
 
 		/// <summary>
+		/// A copy of the drawable resource tinted with the colours of the state list.
+		/// </summary>
+		public static Drawable GetColoredDrawable(int drawableId, ColorStateList colors)
+		{
+			var drawable = Android.App.Application.Context.GetDrawable(drawableId).Mutate();
+			drawable.SetTintList(colors);
+			return drawable;
+		}
+
+		/// <summary>
 		/// A rectangle filled with the colour resource, its corners rounded by the radius in pixels.
 		/// </summary>
-		public static Drawable GetRoundedBgDrawable(int colorId, int cornerRadius)
+		public static GradientDrawable GetRoundedBgDrawable(int colorId, int cornerRadius)
+		{
+			return GetRoundedBgDrawable(GetColor(colorId), cornerRadius);
+		}
+
+		/// <summary>
+		/// A rectangle filled with the colour, its corners rounded by the radius in pixels.
+		/// </summary>
+		public static GradientDrawable GetRoundedBgDrawable(this Color color, int cornerRadius)
 		{
 			var drawable = new GradientDrawable();
-			drawable.SetColor(GetColor(colorId));
+			drawable.SetColor(color);
 			drawable.SetCornerRadius(cornerRadius);
 			return drawable;
 		}
@@ -121,7 +139,7 @@ namespace PhoneBook.Droid
 			return new Rect(left, top, left + view.Width, top + view.Height);
 		}
 
-		public static int GetRelativeTop(View view, View ancestor = null)
+		public static int GetRelativeTop(this View view, View ancestor = null)
 		{
 			return GetRelativeBounds(view, ancestor).Top;
 		}
@@ -140,9 +158,16 @@ namespace PhoneBook.Droid
 
 		public static void Measure(this View view, int width, int height) => ViewExtensions.Measure(view, width, height);
 
-		public static void Measure(this View view, int width, int height, bool exactWidth) => ViewExtensions.Measure(view, width, height, exactWidth);
-
-		public static void Measure(this View view, int width, int height, bool exactWidth, bool exactHeight) => ViewExtensions.Measure(view, width, height, exactWidth, exactHeight);
+		/// <summary>
+		/// As ViewExtensions.Measure; needMinusBorderWidth measures within width less the view's
+		/// horizontal padding, ignoreMode measures exactly at width and height.
+		/// </summary>
+		public static void Measure(this View view, int width, int height, bool exactWidth = false, bool exactHeight = false, bool needMinusBorderWidth = false, bool ignoreMode = false)
+		{
+			if (needMinusBorderWidth && width != int.MaxValue)
+				width -= view.PaddingLeft + view.PaddingRight;
+			ViewExtensions.Measure(view, width, height, exactWidth || ignoreMode, exactHeight || ignoreMode);
+		}
 
 		/// <summary>
 		/// Measures the view to exactly this size.
@@ -184,15 +209,24 @@ namespace PhoneBook.Droid
 		public static void SetPaddingBottom(this View view, int padding) => view.SetPadding(view.PaddingLeft, view.PaddingTop, view.PaddingRight, padding);
 
 		/// <summary>
-		/// The text with the icon before it, the icon iconSize pixels square.
+		/// The text with the icon drawn before it, the icon iconSize pixels square.
 		/// </summary>
-		public static void SetIconAndText(TextView textView, int iconId, string text, int iconSize)
+		public static void SetIconAndText(this TextView textView, int iconId, string text, int iconSize)
 		{
 			var icon = Android.App.Application.Context.GetDrawable(iconId);
 			icon.SetBounds(0, 0, iconSize, iconSize);
-			var result = new SpannableString("\u00a0 " + text);
-			result.SetSpan(new ImageSpan(icon), 0, 1, SpanTypes.ExclusiveExclusive);
-			textView.TextFormatted = result;
+			textView.SetCompoundDrawables(icon, null, null, null);
+			textView.Text = text;
+		}
+
+		/// <summary>
+		/// The text with the icon drawn before it, iconOffset pixels apart.
+		/// </summary>
+		public static void SetIconAndText(this TextView textView, Drawable icon, string text, int iconOffset)
+		{
+			textView.SetCompoundDrawablesWithIntrinsicBounds(icon, null, null, null);
+			textView.CompoundDrawablePadding = iconOffset;
+			textView.Text = text;
 		}
 	}
 }

@@ -94,6 +94,7 @@ namespace Android.Text
 
 			public static Builder Obtain(ICharSequence source, int start, int end, TextPaint paint, int width) =>
 				new Builder { source = source.SubSequenceFormatted(start, end), paint = paint, width = width };
+			public static Builder Obtain(string source, int start, int end, TextPaint paint, int width) => Obtain(new Java.Lang.String(source), start, end, paint, width);
 
 			public Builder SetAlignment(Alignment alignment) { this.alignment = alignment; return this; }
 			public Builder SetLineSpacing(float spacingAdd, float spacingMult) => this;

@@ -14,6 +14,11 @@ namespace Android.Text
 		SpanTypes GetSpanFlags(Java.Lang.Object tag);
 	}
 
+	public static class ISpannedExtensions
+	{
+		public static string SubSequence(this ISpanned self, int start, int end) => self?.SubSequenceFormatted(start, end)?.ToString();
+	}
+
 	[Register("android/text/Spannable", DoNotGenerateAcw = true)]
 	public interface ISpannable : ISpanned
 	{

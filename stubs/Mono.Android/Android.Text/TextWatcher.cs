@@ -45,32 +45,24 @@ namespace Android.Text
 		ICharSequence FilterFormatted(ICharSequence source, int start, int end, ISpanned dest, int dstart, int dend);
 	}
 
-	public static class InputFilter
+	[Register("android/text/InputFilter$LengthFilter", DoNotGenerateAcw = true)]
+	public class InputFilterLengthFilter : Java.Lang.Object, IInputFilter
 	{
-		public class LengthFilter : Java.Lang.Object, IInputFilter
+		public InputFilterLengthFilter(int max)
 		{
-			public LengthFilter(int max)
-			{
-				Max = max;
-			}
-
-			public int Max { get; }
-
-			public ICharSequence FilterFormatted(ICharSequence source, int start, int end, ISpanned dest, int dstart, int dend)
-			{
-				int keep = Max - (dest.Length() - (dend - dstart));
-				if (keep <= 0)
-					return new Java.Lang.String("");
-				if (keep >= end - start)
-					return null;
-				return source.SubSequenceFormatted(start, start + keep);
-			}
+			Max = max;
 		}
 
-		public class AllCaps : Java.Lang.Object, IInputFilter
+		public int Max { get; }
+
+		public ICharSequence FilterFormatted(ICharSequence source, int start, int end, ISpanned dest, int dstart, int dend)
 		{
-			public ICharSequence FilterFormatted(ICharSequence source, int start, int end, ISpanned dest, int dstart, int dend) =>
-				new Java.Lang.String(source.ToString().Substring(start, end - start).ToUpperInvariant());
+			int keep = Max - (dest.Length() - (dend - dstart));
+			if (keep <= 0)
+				return new Java.Lang.String("");
+			if (keep >= end - start)
+				return null;
+			return source.SubSequenceFormatted(start, start + keep);
 		}
 	}
 
@@ -103,7 +95,19 @@ namespace Android.Text
 		public static bool IsEmpty(ICharSequence str) => str == null || str.Length() == 0;
 
 		/// <summary>The stand-in measures no text, so nothing is cut.</summary>
-		public static ICharSequence Ellipsize(ICharSequence text, TextPaint p, float avail, TruncateAt where) => text;
+		/// <summary>
+		/// The text on one line when it fits the width; else as much as fits before an ellipsis
+		/// (only the end is cut here, whatever the place asked).
+		/// </summary>
+		public static ICharSequence Ellipsize(ICharSequence text, TextPaint p, float avail, TruncateAt where)
+		{
+			if (p.MeasureText(text.ToString()) <= avail)
+				return text;
+			int length = text.Length();
+			while (length > 0 && p.MeasureText(text.SubSequenceFormatted(0, length).ToString() + "\u2026") > avail)
+				length--;
+			return new SpannableStringBuilder(text.SubSequenceFormatted(0, length)).Append("\u2026");
+		}
 
 		public static string Join(string delimiter, IEnumerable<object> tokens) => string.Join(delimiter, tokens);
 

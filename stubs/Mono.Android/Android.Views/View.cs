@@ -254,6 +254,8 @@ namespace Android.Views
 		{
 		}
 
+		public void SetWillNotDraw(bool willNotDraw) { }
+
 		public void Invalidate()
 		{
 		}

@@ -31,6 +31,11 @@ namespace AndroidX.CustomView.Widget
 		public int ViewDragState => StateIdle;
 		public View CapturedView => null;
 		public void SetEdgeTrackingEnabled(int edgeFlags) { }
+		public int EdgeSize { get; set; }
+		/// <summary>
+		/// False: no drag starts at an edge, as the stand-in drags nothing.
+		/// </summary>
+		public bool IsEdgeTouched(int edges, int pointerId) => false;
 		public bool ShouldInterceptTouchEvent(MotionEvent ev) => false;
 		public void ProcessTouchEvent(MotionEvent ev) { }
 		public bool ContinueSettling(bool deferCallbacks) => false;

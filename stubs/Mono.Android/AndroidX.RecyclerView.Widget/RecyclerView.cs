@@ -112,6 +112,14 @@ namespace AndroidX.RecyclerView.Widget
 		public ViewHolder GetChildViewHolder(View child) => holders.FirstOrDefault(h => h.ItemView == child);
 		public int GetChildAdapterPosition(View child) => GetChildViewHolder(child)?.Position ?? NoPosition;
 		public int GetChildLayoutPosition(View child) => GetChildAdapterPosition(child);
+		/// <summary>
+		/// The child's bounds with its margins (the stand-in adds no decoration insets).
+		/// </summary>
+		public void GetDecoratedBoundsWithMargins(View view, Android.Graphics.Rect outBounds)
+		{
+			var lp = view.LayoutParameters as ViewGroup.MarginLayoutParams;
+			outBounds.Set(view.Left - (lp?.LeftMargin ?? 0), view.Top - (lp?.TopMargin ?? 0), view.Right + (lp?.RightMargin ?? 0), view.Bottom + (lp?.BottomMargin ?? 0));
+		}
 		public View FindChildViewUnder(float x, float y) => null;
 
 		public void InvalidateItemDecorations() { }

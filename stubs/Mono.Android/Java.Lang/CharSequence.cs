@@ -37,6 +37,11 @@ namespace Java.Lang
 		public static ICharSequence[] ArrayFromStringArray(string[] values) => values?.Select(v => (ICharSequence)new String(v)).ToArray();
 	}
 
+	public static class ICharSequenceExtensions
+	{
+		public static string SubSequence(this ICharSequence self, int start, int end) => self?.SubSequenceFormatted(start, end)?.ToString();
+	}
+
 	public static class StringExtensions
 	{
 		public static ICharSequence ToJavaString(this string value) => value == null ? null : new String(value);

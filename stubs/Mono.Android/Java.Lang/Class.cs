@@ -20,6 +20,7 @@ namespace Java.Lang
 		public static Class FromType(Type type) => new Class(type);
 
 		public bool IsInstance(Object obj) => Type.IsInstanceOfType(obj);
+		public bool IsInstance(Android.Runtime.IJavaObject obj) => Type.IsInstanceOfType(obj);
 
 		public override bool Equals(object obj) => obj is Class other && other.Type == Type;
 

@@ -79,8 +79,30 @@ namespace Java.Security
 
 namespace Java.Security
 {
+	/// <summary>
+	/// The device's key store: the stand-in device holds no keys.
+	/// </summary>
 	[Register("java/security/KeyStore", DoNotGenerateAcw = true)]
 	public class KeyStore : Java.Lang.Object
 	{
+		public static string DefaultType => "BKS";
+
+		public static KeyStore GetInstance(string type) => new KeyStore();
+
+		public void Load(System.IO.Stream stream, char[] password)
+		{
+		}
+
+		/// <summary>
+		/// Null: no key has the alias.
+		/// </summary>
+		public IKey GetKey(string alias, char[] password) => null;
+	}
+
+	[Register("java/security/UnrecoverableKeyException", DoNotGenerateAcw = true)]
+	public class UnrecoverableKeyException : GeneralSecurityException
+	{
+		public UnrecoverableKeyException() { }
+		public UnrecoverableKeyException(string message) : base(message) { }
 	}
 }

@@ -283,13 +283,13 @@ namespace Utility.Controls {
             if ((int)Build.VERSION.SdkInt >= 23) {
                 sl = StaticLayout.Builder
                     .Obtain(tv.TextFormatted, 0, tv.Text.Length, tv.Paint, width)
-                    .SetAlignment(Layout.Alignment.AlignNormal)
+                    .SetAlignment(Android.Text.Layout.Alignment.AlignNormal)
                     .SetLineSpacing(tv.LineSpacingExtra, tv.LineSpacingMultiplier)
                     .SetIncludePad(tv.IncludeFontPadding)
                     .Build();
             }
             else {
-                sl = new StaticLayout(tv.TextFormatted, tv.Paint, width, Layout.Alignment.AlignNormal,
+                sl = new StaticLayout(tv.TextFormatted, tv.Paint, width, Android.Text.Layout.Alignment.AlignNormal,
                     tv.LineSpacingMultiplier, tv.LineSpacingExtra, tv.IncludeFontPadding);
             }
             return sl;

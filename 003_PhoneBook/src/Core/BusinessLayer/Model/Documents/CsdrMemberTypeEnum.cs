@@ -14,4 +14,6 @@ public enum CsdrMemberTypeEnum
 	Unknown,
 	[EnumMember(Value = "USER")] User,
 	[EnumMember(Value = "GROUP")] Group,
+	[EnumMember(Value = "TO_USER")] ToUser,
+	[EnumMember(Value = "TO_USER_RC")] ToUserRc,
 }

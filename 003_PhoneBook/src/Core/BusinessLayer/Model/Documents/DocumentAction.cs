@@ -44,5 +44,8 @@ public enum DocumentAction
 	/// <summary>
 	/// CreateOrder has no EnumMember, so its JSON form is the member name itself.
 	/// </summary>
-	CreateOrder
+	CreateOrder,
+
+	[EnumMember(Value = "EDIT_FORWARD")]
+	EditForward
 }

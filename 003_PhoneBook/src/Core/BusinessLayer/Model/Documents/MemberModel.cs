@@ -88,6 +88,51 @@ public class MemberModel
     }
 
     /// <summary>
+    /// The executor of an order from the member, as ResolutionTo.ToMemberModel reads one back: the
+    /// deadline (a day count counted from today), control from IsControl, and the action with its
+    /// date only when the action may be set.
+    /// </summary>
+    public ResolutionTo ToExecutor(bool canSetAction)
+    {
+        var executor = new ResolutionTo
+        {
+            Id = Id,
+            User = User?.ToDocumentUser(),
+            ExecDate = GetDeadlineDate(),
+            ExecFlag = ExecFlag,
+            IsCentralizedControl = IsControl,
+            IsResp = IsResp,
+            IsPlus = IsPlus,
+            UnsetControl = UnsetControl
+        };
+        if (canSetAction && ActionType != null)
+        {
+            var action = new ResolutionAction { Type = ActionType.Value };
+            if (ResolutionActionHelper.HasStopDate(action))
+            {
+                if (action.Type == 2)
+                    executor.ExecDate = StopDate;
+                else
+                    action.StopDate = StopDate;
+            }
+            if (ResolutionActionHelper.HasReportDate(action))
+                executor.ExecDate = ReportDate;
+            executor.Action = action;
+        }
+        if (RecurrentControl != null)
+        {
+            executor.RecurrentControl = new RecurrentControl
+            {
+                PeriodType = RecurrentControl.PeriodType,
+                PeriodOffset = RecurrentControl.PeriodOffset,
+                Iterations = RecurrentControl.Iterations,
+                LastDate = RecurrentControl.LastDate
+            };
+        }
+        return executor;
+    }
+
+    /// <summary>
     /// The deadline is formatted as "yyyy-MM-dd HH:mm:ss", as in Member.ToCsdrMember.
     /// </summary>
     public NewCsdrMember ToCsdrMember() => new NewCsdrMember

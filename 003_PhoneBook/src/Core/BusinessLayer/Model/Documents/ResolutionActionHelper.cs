@@ -16,6 +16,11 @@ public static class ResolutionActionHelper
 
     public static bool HasReportDate(ResolutionAction action) => HasReportDate(GetReference(action));
 
+    /// <summary>
+    /// An action that stops execution on its date leaves no execution deadline to ask for.
+    /// </summary>
+    public static bool HideExecDate(ResolutionActionReference action) => HasStopDate(action);
+
     private static ResolutionActionReference GetReference(ResolutionAction action)
     {
         return action == null ? null : FeaturesList.Features.ResolutionActions?.FirstOrDefault(x => x.Type == action.Type);

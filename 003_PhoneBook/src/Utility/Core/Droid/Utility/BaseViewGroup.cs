@@ -1,5 +1,6 @@
 using System;
 using Android.Content;
+using Android.Content.Res;
 using Android.Graphics;
 using Android.Runtime;
 using Android.Util;
@@ -67,6 +68,8 @@ namespace Utility.Core.Droid.Utility
 		protected float GetDimension(int id) => Resources.GetDimension(id);
 
 		protected Color GetColor(int id) => Context.GetColor(id);
+
+		protected ColorStateList GetColorStateList(int id) => Context.GetColorStateList(id);
 
 		/// <summary>
 		/// The colour with its alpha replaced when one is given (0 to 1).

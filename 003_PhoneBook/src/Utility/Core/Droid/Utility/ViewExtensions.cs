@@ -36,13 +36,17 @@ namespace Utility.Core.Droid.Utility
 			view.Measure(width, height, false, false);
 		}
 
-		public static void Measure(this View view, int width, int height, bool exactWidth)
+		/// <summary>
+		/// Measures the view within width and height (int.MaxValue: unbounded), exactly in the
+		/// dimensions asked. needsRemeasuring makes the view measure again even with the same specs;
+		/// allowOversizing gives it exactly width and height even beyond its parent.
+		/// </summary>
+		public static void Measure(this View view, int width, int height, bool exactWidth = false, bool exactHeight = false, bool needsRemeasuring = false, bool allowOversizing = false)
 		{
-			view.Measure(width, height, exactWidth, false);
-		}
-
-		public static void Measure(this View view, int width, int height, bool exactWidth, bool exactHeight)
-		{
+			if (needsRemeasuring)
+				view.ForceLayout();
+			if (allowOversizing)
+				exactWidth = exactHeight = true;
 			view.Measure(Spec(width, exactWidth), Spec(height, exactHeight));
 		}
 
