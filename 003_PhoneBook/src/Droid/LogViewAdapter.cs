@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace PhoneBook.Droid
 {
-    using Utility.Logger;
+    using global::Utility.Logger;
 
     /// <summary>
     /// List adapter for log entries; data is copied into its own list by SetData.

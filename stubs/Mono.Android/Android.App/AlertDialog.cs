@@ -31,6 +31,9 @@ namespace Android.App
 
 		public void SetView(View view) => this.view = view;
 
+		/// <summary>The spacing around the view is not drawn here.</summary>
+		public void SetView(View view, int viewSpacingLeft, int viewSpacingTop, int viewSpacingRight, int viewSpacingBottom) => this.view = view;
+
 		public void SetCustomTitle(View customTitleView) => customTitle = customTitleView;
 
 		public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler) => buttons[whichButton] = (text, handler);

@@ -54,6 +54,27 @@ namespace Android.Widget
 			return true;
 		}
 
+		public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
+
+		public bool PerformItemLongClick(View view, int position, long id)
+		{
+			if (ItemLongClick == null)
+				return false;
+			var args = new ItemLongClickEventArgs(true, this, view, position, id);
+			ItemLongClick(this, args);
+			return args.Handled;
+		}
+
+		public class ItemLongClickEventArgs : EventArgs
+		{
+			public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id) { Handled = handled; Parent = parent; View = view; Position = position; Id = id; }
+			public bool Handled { get; set; }
+			public AdapterView Parent { get; }
+			public View View { get; }
+			public int Position { get; }
+			public long Id { get; }
+		}
+
 		public class ItemClickEventArgs : EventArgs
 		{
 			public ItemClickEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }

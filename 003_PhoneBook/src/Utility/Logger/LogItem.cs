@@ -7,6 +7,11 @@ namespace Utility.Logger
     /// </summary>
     public class LogItem
     {
+        /// <summary>
+        /// The record's number in the order written.
+        /// </summary>
+        public long Id { get; set; }
+
         public LogLevel Level { get; set; }
 
         public string Tag { get; set; }

@@ -23,6 +23,7 @@ namespace Utility.Logger
 
         private readonly LinkedList<LogItem> items = new LinkedList<LogItem>();
         private bool stopped;
+        private long lastId;
 
         public List<ILogger> Loggers { get; } = new List<ILogger> { new DebugLogger() };
 
@@ -44,6 +45,7 @@ namespace Utility.Logger
             {
                 if (stopped)
                     return;
+                item.Id = ++lastId;
                 items.AddLast(item);
                 if (items.Count > MaxItems)
                     items.RemoveFirst();
