@@ -54,3 +54,17 @@ namespace PhoneBook.Core.BusinessLayer.Model.Directories { }
 namespace PhoneBook.Droid.Modules.DocCreation.Components { }
 namespace PhoneBook.Droid.Modules.DocumentsModule.UIComponents { }
 namespace AndroidX.Interpolator.View.Animation { }
+namespace DocumentManager2.Common.Updater { }
+namespace PhoneBook.Core.Data { }
+namespace PhoneBook.Core.CommonData { }
+namespace PhoneBook.Droid.Fragments.Dialog { }
+namespace PhoneBook.Droid.Wakanda.CSPImportOTA { }
+namespace PhoneBook.Droid.Wakanda.Utils { }
+namespace PhoneBook.Droid.Wakanda.Models { }
+namespace PhoneBook.Droid.SQL.Sources.Sync { }
+namespace Integration.DiadocOS { }
+namespace PhotoGallery { }
+namespace Java.Util.Jar { }
+namespace Android.Preferences { }
+namespace Android.Net.Wifi { }
+namespace PhoneBook.Core.BusinessLayer.UseCases.Organizations.Models { }
