@@ -7,11 +7,7 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.Core.Content;
 using PhoneBook.Core;
-using PhoneBook.Core.Constants;
-using PhoneBook.Core.SearchEngine;
 using System;
-using static PhoneBook.Core.SearchEngine.ISearchManager;
-using static Utility.ScreenSizeManager;
 
 namespace PhoneBook.Droid
 {

@@ -131,7 +131,7 @@ namespace PhoneBook.Droid
             itemViewHolder.SetData(
                 subscriber: subscriber,
                 isBottomSeparatorVisible: indexPath.ItemIndex != (RowsInSection(indexPath.SectionIndex) - 1),
-                backgroundColorResId: Android.Resource.Color.Transparent);
+                backgroundColorId: Android.Resource.Color.Transparent);
         }
 
         /// <summary>

@@ -98,6 +98,7 @@ namespace Android.Content
 		public Intent PutExtra(string name, string[] value) { Put().PutStringArray(name, value); return this; }
 		public Intent PutExtra(string name, IParcelable value) { Put().PutParcelable(name, value); return this; }
 		public Intent PutExtra(string name, Bundle value) { Put().PutBundle(name, value); return this; }
+		public Intent PutExtra(string name, Java.IO.ISerializable value) { Put().PutSerializable(name, value); return this; }
 		public Intent PutStringArrayListExtra(string name, IList<string> value) { Put().PutStringArrayList(name, value); return this; }
 
 		public bool HasExtra(string name) => extras?.ContainsKey(name) ?? false;
@@ -194,6 +195,7 @@ namespace Android.Content
 
 		public void Put(string key, string value) => values[key] = value;
 		public void Put(string key, int value) => values[key] = value;
+		public void Put(string key, byte[] value) => values[key] = value;
 		public string GetAsString(string key) => values.TryGetValue(key, out var v) ? v?.ToString() : null;
 	}
 }

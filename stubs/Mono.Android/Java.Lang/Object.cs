@@ -70,6 +70,13 @@ namespace Java.Lang
 			return created;
 		}
 
+		/// <summary>As Mono.Android converts: a string or a float to its Java object, and back.</summary>
+		public static implicit operator Object(string value) => value == null ? null : new String(value);
+
+		public static implicit operator Object(float value) => new Float(value);
+
+		public static explicit operator float(Object value) => (float)Number.ValueOf(value);
+
 		/// <summary>What the Java side holds for a managed value: a peer's Java object, else the value.</summary>
 		public static object ToJava(object value) => value is Object peer ? JniHandles.Get(peer.Handle) : value;
 

@@ -5,7 +5,7 @@ using Android.Runtime;
 namespace Java.Util
 {
 	[Register("java/util/ArrayList", DoNotGenerateAcw = true)]
-	public partial class ArrayList : JavaList
+	public partial class ArrayList : JavaList, Java.IO.ISerializable
 	{
 		public ArrayList()
 		{
@@ -13,6 +13,12 @@ namespace Java.Util
 
 		public ArrayList(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
 		{
+		}
+
+		public bool Add(Java.Lang.Object item)
+		{
+			Items.Add(item);
+			return true;
 		}
 	}
 }
