@@ -15,7 +15,7 @@ namespace PhoneBook.Droid
         /// Unknown statuses return a transparent colour resource id instead of a drawable, which
         /// shows as nothing.
         /// </summary>
-        public static int GetStatusIconResId(OrderStatus status)
+        public static int GetStatusIconResId(this OrderStatus status)
         {
             switch (status)
             {

@@ -64,6 +64,16 @@ namespace PhoneBook.Droid
 		}
 
 		/// <summary>
+		/// A copy of the drawable resource tinted with the colour list.
+		/// </summary>
+		public static Drawable GetColoredDrawable(int drawableId, ColorStateList colors)
+		{
+			var drawable = Android.App.Application.Context.GetDrawable(drawableId).Mutate();
+			drawable.SetTintList(colors);
+			return drawable;
+		}
+
+		/// <summary>
 		/// A rectangle filled with the colour resource, its corners rounded by the radius in pixels.
 		/// </summary>
 		public static Drawable GetRoundedBgDrawable(int colorId, int cornerRadius)
