@@ -2,15 +2,17 @@ using System;
 
 namespace PhoneBook.Droid
 {
-    public static class ObjectExtensions
-    {
-        /// <summary>
-        /// Runs the action on the object and returns the object, so a new view can be set up where it is created.
-        /// </summary>
-        public static T Apply<T>(this T obj, Action<T> action)
-        {
-            action(obj);
-            return obj;
-        }
-    }
+	/// <summary>
+	/// Sets an object up in place: With and Apply run the action on the object and return it.
+	/// </summary>
+	public static class ObjectExtensions
+	{
+		public static T With<T>(this T obj, Action<T> action)
+		{
+			action(obj);
+			return obj;
+		}
+
+		public static T Apply<T>(this T obj, Action<T> action) => obj.With(action);
+	}
 }

@@ -1,6 +1,6 @@
-// Stand-in for Android.Media.MediaPlayer: the device plays no sound. It keeps the player's state
-// (source, prepared, playing, position) and raises Prepared on the main looper after PrepareAsync;
-// a source's duration is unknown here (0).
+// Stand-in for Android.Media.MediaPlayer: the stand-in device has no sound; a player keeps its
+// source and state, is prepared at once (a second long) and completes when started.
+using Android.Content;
 using Android.Runtime;
 
 namespace Android.Media
@@ -8,61 +8,33 @@ namespace Android.Media
 	[Register("android/media/MediaPlayer", DoNotGenerateAcw = true)]
 	public class MediaPlayer : Java.Lang.Object
 	{
-		private Android.Net.Uri source;
-		private bool prepared;
-		private int position;
-
 		public event EventHandler Prepared;
 		public event EventHandler Completion;
 
+		public Android.Net.Uri Source { get; private set; }
 		public bool IsPlaying { get; private set; }
+		public int Duration => Source == null ? 0 : 1000;
+		public int CurrentPosition { get; private set; }
 
-		public int Duration => 0;
-
-		public int CurrentPosition => position;
-
-		public void SetDataSource(Android.Content.Context context, Android.Net.Uri uri)
-		{
-			if (source != null)
-				throw new Java.Lang.IllegalStateException();
-			source = uri;
-		}
-
-		public void Prepare()
-		{
-			if (source == null)
-				throw new Java.Lang.IllegalStateException();
-			prepared = true;
-		}
-
-		public void PrepareAsync()
-		{
-			Prepare();
-			new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() => Prepared?.Invoke(this, EventArgs.Empty));
-		}
+		public void SetDataSource(Context context, Android.Net.Uri uri) => Source = uri;
+		public void SetDataSource(string path) => Source = Android.Net.Uri.Parse(path);
+		public void Prepare() { }
+		public void PrepareAsync() => Android.OS.Looper.MainLooper.Enqueue(() => Prepared?.Invoke(this, EventArgs.Empty));
 
 		public void Start()
 		{
-			if (!prepared)
-				throw new Java.Lang.IllegalStateException();
 			IsPlaying = true;
+			Android.OS.Looper.MainLooper.Enqueue(() => {
+				IsPlaying = false;
+				CurrentPosition = Duration;
+				Completion?.Invoke(this, EventArgs.Empty);
+			});
 		}
 
 		public void Pause() => IsPlaying = false;
-
-		public void Stop()
-		{
-			IsPlaying = false;
-			prepared = false;
-			position = 0;
-		}
-
-		public void SeekTo(int msec) => position = msec;
-
-		public void Reset()
-		{
-			Stop();
-			source = null;
-		}
+		public void Stop() => IsPlaying = false;
+		public void SeekTo(int msec) => CurrentPosition = msec;
+		public void Reset() { IsPlaying = false; Source = null; CurrentPosition = 0; }
+		public void Release() => Reset();
 	}
 }

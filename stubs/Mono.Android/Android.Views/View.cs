@@ -110,6 +110,7 @@ namespace Android.Views
 		public virtual int MinimumHeight { get; set; }
 		public void SetMinimumWidth(int minWidth) => MinimumWidth = minWidth;
 		public void SetMinimumHeight(int minHeight) => MinimumHeight = minHeight;
+		public virtual bool DefaultFocusHighlightEnabled { get; set; } = true;
 		public virtual Android.Views.Animations.Animation Animation { get; set; }
 
 		public virtual ViewGroup.LayoutParams LayoutParameters { get; set; }
@@ -314,6 +315,10 @@ namespace Android.Views
 		public void ScrollBy(int x, int y) => ScrollTo(ScrollX + x, ScrollY + y);
 
 		public virtual bool CanScrollVertically(int direction) => false;
+
+		public virtual void ComputeScroll()
+		{
+		}
 
 		public virtual bool CanScrollHorizontally(int direction) => false;
 
