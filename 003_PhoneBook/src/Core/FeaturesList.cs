@@ -112,6 +112,12 @@ fragment FeaturesListFragment on FeaturesList {
 		[JsonProperty("canUseForeignCertificateAuthentication")]
 		public bool CanUseForeignCertificateAuthentication { get; set; }
 
+		/// <summary>
+		/// The server address to use once a foreign certificate is bound.
+		/// </summary>
+		[JsonProperty("foreignCertificateHost")]
+		public string ForeignCertificateHost { get; set; }
+
 		[JsonProperty("defaultResolutionAction")]
 		public int? DefaultResolutionAction { get; set; }
 

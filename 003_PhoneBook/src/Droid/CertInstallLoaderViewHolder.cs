@@ -13,11 +13,11 @@ namespace PhoneBook.Droid
 		private readonly FrameLayout container;
 		private readonly ProgressBar progressBar;
 
-		public CertInstallLoaderViewHolder(FrameLayout container)
+		public CertInstallLoaderViewHolder(View container)
 		{
-			this.container = container;
+			this.container = (FrameLayout)container;
 			progressBar = new ProgressBar(container.Context) { Indeterminate = true };
-			container.AddView(progressBar);
+			this.container.AddView(progressBar);
 			container.Visibility = ViewStates.Gone;
 		}
 

@@ -160,6 +160,15 @@ namespace Android.App
 		Max = 5,
 	}
 
+	[Flags]
+	public enum NotificationDefaults
+	{
+		Sound = 1,
+		Vibrate = 2,
+		Lights = 4,
+		All = -1,
+	}
+
 	[Register("android/app/Notification", DoNotGenerateAcw = true)]
 	public class Notification : Java.Lang.Object
 	{
