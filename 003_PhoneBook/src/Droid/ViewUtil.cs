@@ -37,7 +37,7 @@ namespace PhoneBook.Droid
 		/// <summary>
 		/// The colour resource, with its alpha replaced when one is given (0 to 1).
 		/// </summary>
-		public static Color GetColor(int colorId, float? alpha = null)
+		public static Color GetColor(this int colorId, float? alpha = null)
 		{
 			var color = Android.App.Application.Context.GetColor(colorId);
 			return alpha.HasValue ? WithAlpha(color, alpha.Value) : color;
@@ -56,7 +56,7 @@ namespace PhoneBook.Droid
 		/// <summary>
 		/// A copy of the drawable resource tinted with the colour.
 		/// </summary>
-		public static Drawable GetColoredDrawable(int drawableId, Color color)
+		public static Drawable GetColoredDrawable(this int drawableId, Color color)
 		{
 			var drawable = Android.App.Application.Context.GetDrawable(drawableId).Mutate();
 			drawable.SetTint(color);
@@ -189,6 +189,16 @@ namespace PhoneBook.Droid
 		public static void SetIconAndText(TextView textView, int iconId, string text, bool iconBefore = true)
 		{
 			textView.TextFormatted = GetTextFormattedWithIcon(text, Android.App.Application.Context.GetDrawable(iconId), iconBefore);
+		}
+
+		/// <summary>
+		/// The text with the icon (if any) before it, the offset in pixels between them.
+		/// </summary>
+		public static void SetIconAndText(this TextView textView, Drawable icon, string text, int iconOffset)
+		{
+			textView.Text = text;
+			textView.CompoundDrawablePadding = iconOffset;
+			textView.SetCompoundDrawablesWithIntrinsicBounds(icon, null, null, null);
 		}
 	}
 }

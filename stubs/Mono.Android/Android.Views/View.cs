@@ -108,6 +108,8 @@ namespace Android.Views
 		public virtual StatusBarVisibility SystemUiVisibility { get; set; }
 		public virtual int MinimumWidth { get; set; }
 		public virtual int MinimumHeight { get; set; }
+		public void SetMinimumWidth(int minWidth) => MinimumWidth = minWidth;
+		public void SetMinimumHeight(int minHeight) => MinimumHeight = minHeight;
 		public virtual Android.Views.Animations.Animation Animation { get; set; }
 
 		public virtual ViewGroup.LayoutParams LayoutParameters { get; set; }

@@ -8,6 +8,8 @@ namespace Java.Lang
 	[Register("java/lang/Object", DoNotGenerateAcw = true)]
 	public class Object : IJavaObject, IJavaPeerable
 	{
+		public static implicit operator Object(float value) => new Float(value);
+		public static explicit operator float(Object value) => (float)Number.ValueOf(value);
 		static readonly JniPeerMembers _members = new XAPeerMembers("java/lang/Object", typeof(Object));
 
 		public IntPtr Handle { get; private set; }
