@@ -88,6 +88,28 @@ namespace OpenCV.Core {
 			}
 		}
 
+		[Register (".ctor", "(IIILjava/nio/ByteBuffer;J)V", "")]
+		public unsafe Mat (int rows, int cols, int type, global::Java.Nio.ByteBuffer data, long step) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		{
+			try {
+				JniArgumentValue* __args = stackalloc JniArgumentValue [5];
+				__args [0] = new JniArgumentValue (rows);
+				__args [1] = new JniArgumentValue (cols);
+				__args [2] = new JniArgumentValue (type);
+				__args [3] = new JniArgumentValue ((data == null) ? IntPtr.Zero : ((global::Java.Lang.Object) data).Handle);
+				__args [4] = new JniArgumentValue (step);
+				Create (_members, "(IIILjava/nio/ByteBuffer;J)V", __args);
+			} finally {
+				global::System.GC.KeepAlive (data);
+			}
+		}
+
+		[Register ("dataAddr", "()J", "")]
+		public virtual unsafe long DataAddr ()
+		{
+			return _members.InstanceMethods.InvokeVirtualInt64Method ("dataAddr.()J", this, null);
+		}
+
 		[Register ("cols", "()I", "")]
 		public virtual unsafe int Cols ()
 		{

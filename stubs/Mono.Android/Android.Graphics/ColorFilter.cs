@@ -47,6 +47,7 @@ namespace Android.Graphics
 
 		public float[] GetArray() => array;
 		public void Set(float[] src) => array = (float[])src.Clone();
+		public void Set(ColorMatrix src) => array = (float[])src.array.Clone();
 		public void Reset() => array = new float[] { 1, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0, 1, 0 };
 
 		public void SetSaturation(float sat)
@@ -67,8 +68,15 @@ namespace Android.Graphics
 	[Register("android/graphics/BitmapFactory", DoNotGenerateAcw = true)]
 	public static class BitmapFactory
 	{
-		/// <summary>The stand-in reads no image formats: a file gives a 1 x 1 bitmap, no file null.</summary>
-		public static Bitmap DecodeFile(string pathName) => System.IO.File.Exists(new Java.IO.File(pathName).AbsolutePath) ? Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888) : null;
+		/// <summary>
+		/// The stand-in reads its own photos (netpbm, see Netpbm.cs): any other file gives a 1 x 1
+		/// bitmap, no file null.
+		/// </summary>
+		public static Bitmap DecodeFile(string pathName)
+		{
+			var path = new Java.IO.File(pathName).AbsolutePath;
+			return System.IO.File.Exists(path) ? Netpbm.Read(path) ?? Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888) : null;
+		}
 
 		public static Bitmap DecodeFile(string pathName, Options opts) => DecodeFile(pathName);
 

@@ -26,7 +26,7 @@ namespace Android.Host
 		readonly List<(BroadcastReceiver receiver, IntentFilter filter)> receivers = new();
 		readonly Dictionary<string, Java.Lang.Object> systemServices = new();
 
-		Device(Assembly app, string root, IDictionary<string, string> environment)
+		Device(Assembly app, string root, IDictionary<string, string> environment, Type launcher = null)
 		{
 			App = app;
 			Root = Path.GetFullPath(root);
@@ -43,7 +43,7 @@ namespace Android.Host
 			ApplicationInfo = new ApplicationInfo { PackageName = PackageName, DataDir = DataDir, SourceDir = app.Location, NativeLibraryDir = AppFolder };
 			var types = app.GetTypes();
 			ApplicationType = types.FirstOrDefault(t => t.GetCustomAttribute<ApplicationAttribute>() != null) ?? typeof(Application);
-			MainLauncher = types.FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true)
+			MainLauncher = launcher ?? types.FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true)
 				?? throw new InvalidOperationException("The app has no [Activity(MainLauncher = true)].");
 		}
 
@@ -87,11 +87,12 @@ namespace Android.Host
 		/// <summary>
 		/// Starts the app on a new device whose file system is the folder <paramref name="root"/>:
 		/// makes the main thread's looper on the calling thread, runs the [Application], then opens the
-		/// main launcher activity and runs until idle. Every later call comes from this thread.
+		/// main launcher activity (or <paramref name="launcher"/>) and runs until idle. Every later
+		/// call comes from this thread.
 		/// </summary>
-		public static Device Start(Assembly app, string root, IDictionary<string, string> environment = null)
+		public static Device Start(Assembly app, string root, IDictionary<string, string> environment = null, Type launcher = null)
 		{
-			var device = new Device(app, root, environment);
+			var device = new Device(app, root, environment, launcher);
 			Current = device;
 			Looper.PrepareMainLooper();
 			SynchronizationContext.SetSynchronizationContext(new LooperSynchronizationContext(Looper.MainLooper));

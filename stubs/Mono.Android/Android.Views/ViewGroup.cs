@@ -57,6 +57,8 @@ namespace Android.Views
 		internal IReadOnlyList<View> Children => children;
 
 		public virtual bool ClipChildren { get; set; } = true;
+
+		public void SetClipChildren(bool clipChildren) => ClipChildren = clipChildren;
 		public virtual bool ClipToPadding { get; set; } = true;
 		public virtual DescendantFocusability DescendantFocusability { get; set; }
 		public virtual Android.Animation.LayoutTransition LayoutTransition { get; set; }

@@ -41,6 +41,15 @@ namespace JavaSide.OpenCV
 		{
 		}
 
+		/// <summary>A matrix over the buffer's bytes from its position on, in place (no copy).</summary>
+		[JavaMember("<init>.(IIILjava/nio/ByteBuffer;J)V")]
+		public Mat(int rows, int cols, int type, Java.Nio.ByteBuffer data, long step) : this(CvMat.FromPixelData(rows, cols, (MatType)type, data.Address + data.Position(), step))
+		{
+		}
+
+		[JavaMember("dataAddr.()J")]
+		public long DataAddr() => Native.Data.ToInt64();
+
 		[JavaMember("cols.()I")]
 		[JavaMember("width.()I")]
 		public int Cols() => Native.Cols;

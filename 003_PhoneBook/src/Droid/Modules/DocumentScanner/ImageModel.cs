@@ -1,5 +1,6 @@
 using Android.Graphics;
 using System.IO;
+using Path = System.IO.Path;
 
 namespace PhoneBook.Droid.Modules.DocumentScanner
 {

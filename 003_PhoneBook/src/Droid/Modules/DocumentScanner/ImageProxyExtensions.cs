@@ -1,5 +1,4 @@
 using Android.Graphics;
-using Android.Media;
 using AndroidX.Camera.Core;
 using Java.IO;
 using Java.Nio;
@@ -7,7 +6,6 @@ using OpenCV.Core;
 using OpenCV.ImgProc;
 using PhoneBook.Droid.Modules.DocumentScanner;
 using System;
-using static Android.Util.EventLogTags;
 
 
 namespace PhoneBook.Droid.Modules.DocumentScanner

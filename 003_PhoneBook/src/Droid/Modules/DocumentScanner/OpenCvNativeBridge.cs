@@ -12,9 +12,7 @@ using OpenCV.ImgProc;
 using OpenCV.Utils;
 using System;
 using System.Collections.Generic;
-using Java.Lang.Annotation;
 using Java.Util;
-using static Android.Icu.Text.CaseMap;
 using Point = OpenCV.Core.Point;
 
 namespace PhoneBook.Droid.Modules.DocumentScanner

@@ -8,6 +8,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Java.Lang;
+using Path = Android.Graphics.Path;
 
 namespace PhoneBook.Droid.Modules.DocumentScanner
 {

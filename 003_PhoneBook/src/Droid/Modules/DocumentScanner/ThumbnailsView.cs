@@ -9,7 +9,6 @@ using Android.Views;
 using Android.Widget;
 using PhoneBook.Droid.Modules.DocumentScanner;
 using PhoneBook.Droid.Utility;
-using static Android.Renderscripts.Sampler;
 
 namespace PhoneBook.Droid.Modules.DocumentScanner
 {

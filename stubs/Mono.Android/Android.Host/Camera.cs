@@ -1,0 +1,36 @@
+// The stand-in device's camera: it sees nothing until a picture is put in front of it
+// (Show); each bound image analysis then gets that picture as a YUV_420_888 frame, and a photo taken
+// is that picture.
+using Android.Graphics;
+using AndroidX.Camera.Core;
+
+namespace Android.Host
+{
+	public sealed class Camera
+	{
+		readonly List<UseCase> bound = new();
+
+		/// <summary>The picture in front of the lens; null while the camera sees nothing.</summary>
+		public Bitmap Picture { get; private set; }
+
+		/// <summary>Puts a picture in front of the lens: every bound analysis gets it as a frame.</summary>
+		public void Show(Bitmap picture)
+		{
+			Picture = picture;
+			foreach (var analysis in bound.OfType<ImageAnalysis>().ToList())
+				analysis.Deliver(picture);
+		}
+
+		internal void Bind(UseCase useCase)
+		{
+			if (!bound.Contains(useCase))
+				bound.Add(useCase);
+		}
+
+		internal void Unbind(UseCase useCase) => bound.Remove(useCase);
+
+		internal bool IsBound(UseCase useCase) => bound.Contains(useCase);
+
+		internal void UnbindAll() => bound.Clear();
+	}
+}

@@ -1,0 +1,76 @@
+using Android.App;
+using Android.Graphics;
+using Android.Host;
+using PhoneBook.Droid.Modules.DocumentScanner;
+using PhoneBook.Droid.Modules.DocumentScanner.Lib.UI.Components.ScanSurface;
+using Xunit;
+
+namespace PhoneBook.Tests;
+
+/// <summary>Tests that start the stand-in device: it is one per process and owns HOME, so they run alone.</summary>
+[CollectionDefinition("Device", DisableParallelization = true)]
+public class DeviceCollection
+{
+}
+
+[Collection("Device")]
+public class DocumentScannerTests
+{
+    const int Dark = unchecked((int)0xFF202020), Light = unchecked((int)0xFFE0E0E0);
+
+    sealed class Listener : IScanSurfaceListener
+    {
+        public string SavedPath;
+        public Exception Error;
+        public void ScanSurfacePictureTaken(string savedPath) => SavedPath = savedPath;
+        public void ScanSurfaceShowProgress() { }
+        public void ScanSurfaceHideProgress() { }
+        public void OnError(Exception ex) => Error = ex;
+    }
+
+    static bool IsLeft(float[] a, float[] b, int x, int y) => (b[0] - a[0]) * (y - a[1]) - (b[1] - a[1]) * (x - a[0]) > 0;
+
+    [OpenCvFact]
+    public void CameraFrameOfAPageIsCapturedAndCroppedToThePage()
+    {
+        // The app's own start screens are not in the build yet: the device opens a bare activity
+        // to hold the scanner's camera view, as CameraScreenFragment's layout does.
+        var device = Device.Start(typeof(PhoneBook.Droid.Resource).Assembly, System.IO.Path.Combine(TestHome.Path, "scanner"), launcher: typeof(Activity));
+        try
+        {
+            var listener = new Listener();
+            var surface = new ScanSurfaceView(device.TopActivity) { ImagesFolder = Directory.CreateDirectory(System.IO.Path.Combine(device.DataDir, "docscan")).FullName, Listener = listener };
+            surface.Layout(0, 0, 1080, 1440);
+            surface.Start();
+            device.RunUntilIdle();
+
+            // A page held slightly askew: a dark quadrilateral (corners clockwise) on a light ground.
+            float[][] corners = [[50, 60], [350, 70], [345, 470], [55, 465]];
+            var page = Bitmap.CreateBitmap(400, 534, Bitmap.Config.Argb8888);
+            for (int y = 0; y < page.Height; y++)
+                for (int x = 0; x < page.Width; x++)
+                    page.SetPixel(x, y, Enumerable.Range(0, 4).All(i => IsLeft(corners[i], corners[(i + 1) % 4], x, y)) ? Dark : Light);
+
+            // The camera frame: the page is found, stays for the countdown and is photographed.
+            device.Camera.Show(page);
+            device.RunUntilIdle();
+            Assert.Null(listener.Error);
+            Assert.NotNull(listener.SavedPath);
+
+            // The crop as ImageCropFragment does it: the page's corners in the photo, then the warp.
+            var photo = BitmapFactory.DecodeFile(listener.SavedPath);
+            var bridge = new OpenCvNativeBridge();
+            var p = bridge.GetContourEdgePoints(photo);
+            Assert.Equal(4, p.Count);
+            var cropped = bridge.GetScannedBitmap(photo, p[0].X, p[0].Y, p[1].X, p[1].Y, p[2].X, p[2].Y, p[3].X, p[3].Y);
+            Assert.InRange(cropped.Width, 290, 310);
+            Assert.InRange(cropped.Height, 390, 410);
+            Assert.All(new[] { (8, 8), (cropped.Width - 8, 8), (cropped.Width - 8, cropped.Height - 8), (8, cropped.Height - 8), (150, 200) },
+                c => Assert.Equal(Dark, cropped.GetPixel(c.Item1, c.Item2)));
+        }
+        finally
+        {
+            device.Stop();
+        }
+    }
+}
