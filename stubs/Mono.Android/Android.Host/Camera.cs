@@ -1,6 +1,6 @@
 // The stand-in device's camera: it sees nothing until a picture is put in front of it
-// (Show); each bound image analysis then gets that picture as a YUV_420_888 frame, and a photo taken
-// is that picture.
+// (Show); each bound image analysis then gets that picture as a YUV_420_888 frame, a running preview
+// as a preview frame, and a photo taken is that picture.
 using Android.Graphics;
 using AndroidX.Camera.Core;
 
@@ -13,10 +13,14 @@ namespace Android.Host
 		/// <summary>The picture in front of the lens; null while the camera sees nothing.</summary>
 		public Bitmap Picture { get; private set; }
 
-		/// <summary>Puts a picture in front of the lens: every bound analysis gets it as a frame.</summary>
+		/// <summary>Raised for each picture shown: a preview that runs (the barcode scanner's) takes it as a frame.</summary>
+		public event Action<Bitmap> PreviewFrame;
+
+		/// <summary>Puts a picture in front of the lens: every bound analysis and running preview gets it as a frame.</summary>
 		public void Show(Bitmap picture)
 		{
 			Picture = picture;
+			PreviewFrame?.Invoke(picture);
 			foreach (var analysis in bound.OfType<ImageAnalysis>().ToList())
 				analysis.Deliver(picture);
 		}

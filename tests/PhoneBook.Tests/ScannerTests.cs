@@ -3,6 +3,7 @@ using Android.Graphics;
 using Android.Host;
 using PhoneBook.Droid.Modules.DocumentScanner;
 using PhoneBook.Droid.Modules.DocumentScanner.Lib.UI.Components.ScanSurface;
+using PhoneBook.Droid.Views;
 using Xunit;
 
 namespace PhoneBook.Tests;
@@ -14,7 +15,7 @@ public class DeviceCollection
 }
 
 [Collection("Device")]
-public class DocumentScannerTests
+public class ScannerTests
 {
     const int Dark = unchecked((int)0xFF202020), Light = unchecked((int)0xFFE0E0E0);
 
@@ -28,14 +29,17 @@ public class DocumentScannerTests
         public void OnError(Exception ex) => Error = ex;
     }
 
+    static Device StartDevice() =>
+        // The app's own start screens are not in the build yet: the device opens a bare activity
+        // to hold the scanner's views, as the scanner's screens do.
+        Device.Start(typeof(PhoneBook.Droid.Resource).Assembly, System.IO.Path.Combine(TestHome.Path, "device"), launcher: typeof(Activity));
+
     static bool IsLeft(float[] a, float[] b, int x, int y) => (b[0] - a[0]) * (y - a[1]) - (b[1] - a[1]) * (x - a[0]) > 0;
 
     [OpenCvFact]
     public void CameraFrameOfAPageIsCapturedAndCroppedToThePage()
     {
-        // The app's own start screens are not in the build yet: the device opens a bare activity
-        // to hold the scanner's camera view, as CameraScreenFragment's layout does.
-        var device = Device.Start(typeof(PhoneBook.Droid.Resource).Assembly, System.IO.Path.Combine(TestHome.Path, "scanner"), launcher: typeof(Activity));
+        var device = StartDevice();
         try
         {
             var listener = new Listener();
@@ -67,6 +71,42 @@ public class DocumentScannerTests
             Assert.InRange(cropped.Height, 390, 410);
             Assert.All(new[] { (8, 8), (cropped.Width - 8, 8), (cropped.Width - 8, cropped.Height - 8), (8, cropped.Height - 8), (150, 200) },
                 c => Assert.Equal(Dark, cropped.GetPixel(c.Item1, c.Item2)));
+        }
+        finally
+        {
+            device.Stop();
+        }
+    }
+
+    [Fact]
+    public void QrCodeInFrontOfTheCameraGivesItsTextToTheScannersHandler()
+    {
+        var device = StartDevice();
+        try
+        {
+            // A part of a QR series as QrScanFragment reads it: a JSON header line, then the data.
+            const string text = "{\"Count\":2,\"Number\":1}\nMIIBAgEBMA0GCSqGSIb3DQEBAQUA";
+            var matrix = new ZXing.QrCode.QRCodeWriter().encode(text, ZXing.BarcodeFormat.QR_CODE, 240, 240);
+            var code = Bitmap.CreateBitmap(matrix.Width, matrix.Height, Bitmap.Config.Argb8888);
+            for (int y = 0; y < matrix.Height; y++)
+                for (int x = 0; x < matrix.Width; x++)
+                    code.SetPixel(x, y, matrix[x, y] ? Dark : Light);
+
+            var scanner = new QrScannerView(device.TopActivity, null);
+            string decoded = null;
+            scanner.ValueDecoded += (sender, result) => decoded = result.Text;
+            _ = scanner.Scan();
+            device.RunUntilIdle();
+            device.Camera.Show(code);
+            device.RunUntilIdle();
+            Assert.Equal(text, decoded);
+
+            // Paused, the scanner lets go of the camera and reads nothing more.
+            decoded = null;
+            scanner.Pause();
+            device.Camera.Show(code);
+            device.RunUntilIdle();
+            Assert.Null(decoded);
         }
         finally
         {
