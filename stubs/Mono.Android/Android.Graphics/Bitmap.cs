@@ -41,6 +41,7 @@ namespace Android.Graphics
 		/// </summary>
 		public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height, Matrix m, bool filter)
 		{
+			m ??= new Matrix();
 			var bounds = new RectF(0, 0, width, height);
 			m.MapRect(bounds);
 			var result = CreateBitmap((int)Math.Round(bounds.Width()), (int)Math.Round(bounds.Height()), source.config);
