@@ -14,6 +14,7 @@ namespace PhoneBook.Core
         Cabinet,
         Email,
         Fax,
-        DepartmentSeparate
+        DepartmentSeparate,
+        SwitchboardPhone
     }
 }

@@ -86,8 +86,8 @@ namespace PhoneBook.Droid
             adapter.SetData(adapterData);
         }
 
-        public override int AppBarColorResId => R.Color.white;
-        public override int StatusBarColorResId => R.Color.white;
+        public override int AppBarColorResId => R.Color.White;
+        public override int StatusBarColorResId => R.Color.White;
         public override int IconResId => Resource.Drawable.icon_close;
         public override IEnumerable<ToolbarBaseItem> RightButtonItems => new[] { searchButtonItem };
     }

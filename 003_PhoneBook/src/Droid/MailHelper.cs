@@ -4,6 +4,7 @@ using Microsoft.Maui.Devices;
 using PhoneBook.Core;
 using System.Text;
 using YandexMetricaPCL;
+using Uri = Android.Net.Uri;
 
 namespace PhoneBook.Droid
 {

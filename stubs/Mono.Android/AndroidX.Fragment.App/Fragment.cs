@@ -184,6 +184,13 @@ namespace AndroidX.Fragment.App
 		{
 		}
 
+		/// <summary>The device answers at once what it grants; the answer comes to this fragment.</summary>
+		public void RequestPermissions(string[] permissions, int requestCode)
+		{
+			var results = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(permissions, p => Activity.CheckSelfPermission(p)));
+			Android.OS.Looper.MainLooper.Enqueue(() => OnRequestPermissionsResult(requestCode, permissions, results));
+		}
+
 		public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig)
 		{
 		}
