@@ -33,7 +33,6 @@ fragment FeaturesListFragment on FeaturesList {
     supportMailAddress
     foreignCertificateAuthentication
     canUseForeignCertificateAuthentication
-    foreignCertificateHost
     defaultResolutionAction
     resolutionActions {
         type
@@ -113,6 +112,9 @@ fragment FeaturesListFragment on FeaturesList {
 		[JsonProperty("canUseForeignCertificateAuthentication")]
 		public bool CanUseForeignCertificateAuthentication { get; set; }
 
+		/// <summary>
+		/// The server address to use once a foreign certificate is bound.
+		/// </summary>
 		[JsonProperty("foreignCertificateHost")]
 		public string ForeignCertificateHost { get; set; }
 

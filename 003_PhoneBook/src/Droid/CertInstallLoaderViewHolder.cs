@@ -10,17 +10,14 @@ namespace PhoneBook.Droid
 	/// </summary>
 	public class CertInstallLoaderViewHolder
 	{
-		private readonly View container;
+		private readonly FrameLayout container;
 		private readonly ProgressBar progressBar;
 
-		/// <summary>
-		/// The loader in the container view (a view group in the layouts), a spinner added to it.
-		/// </summary>
 		public CertInstallLoaderViewHolder(View container)
 		{
-			this.container = container;
+			this.container = (FrameLayout)container;
 			progressBar = new ProgressBar(container.Context) { Indeterminate = true };
-			((ViewGroup)container).AddView(progressBar);
+			this.container.AddView(progressBar);
 			container.Visibility = ViewStates.Gone;
 		}
 

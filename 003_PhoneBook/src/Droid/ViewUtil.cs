@@ -37,7 +37,7 @@ namespace PhoneBook.Droid
 		/// <summary>
 		/// The colour resource, with its alpha replaced when one is given (0 to 1).
 		/// </summary>
-		public static Color GetColor(int colorId, float? alpha = null)
+		public static Color GetColor(this int colorId, float? alpha = null)
 		{
 			var color = Android.App.Application.Context.GetColor(colorId);
 			return alpha.HasValue ? WithAlpha(color, alpha.Value) : color;
@@ -64,7 +64,7 @@ namespace PhoneBook.Droid
 		}
 
 		/// <summary>
-		/// A copy of the drawable resource tinted with the colours of the state list.
+		/// A copy of the drawable resource tinted with the colour list.
 		/// </summary>
 		public static Drawable GetColoredDrawable(int drawableId, ColorStateList colors)
 		{
@@ -220,13 +220,13 @@ namespace PhoneBook.Droid
 		}
 
 		/// <summary>
-		/// The text with the icon drawn before it, iconOffset pixels apart.
+		/// The text with the icon (if any) before it, the offset in pixels between them.
 		/// </summary>
 		public static void SetIconAndText(this TextView textView, Drawable icon, string text, int iconOffset)
 		{
-			textView.SetCompoundDrawablesWithIntrinsicBounds(icon, null, null, null);
-			textView.CompoundDrawablePadding = iconOffset;
 			textView.Text = text;
+			textView.CompoundDrawablePadding = iconOffset;
+			textView.SetCompoundDrawablesWithIntrinsicBounds(icon, null, null, null);
 		}
 	}
 }
