@@ -82,6 +82,13 @@ namespace Android.Widget
 			}
 		}
 
+		/// <summary>
+		/// Called when the selected range changes (an editable text's SetSelection).
+		/// </summary>
+		protected virtual void OnSelectionChanged(int selStart, int selEnd)
+		{
+		}
+
 		protected virtual void OnTextChanged(ICharSequence text, int start, int lengthBefore, int lengthAfter)
 		{
 		}
@@ -230,12 +237,13 @@ namespace Android.Widget
 		public int SelectionStart { get; private set; }
 		public int SelectionEnd { get; private set; }
 
-		public void SetSelection(int index) => SelectionStart = SelectionEnd = index;
+		public void SetSelection(int index) => SetSelection(index, index);
 
 		public void SetSelection(int start, int stop)
 		{
 			SelectionStart = start;
 			SelectionEnd = stop;
+			OnSelectionChanged(start, stop);
 		}
 
 		public void SelectAll() => SetSelection(0, Length());

@@ -22,8 +22,6 @@ namespace Java.Lang
 		public bool IsInstance(Object obj) => Type.IsInstanceOfType(obj);
 		public bool IsInstance(Android.Runtime.IJavaObject obj) => Type.IsInstanceOfType(obj);
 
-		public bool IsInstance(Android.Runtime.IJavaObject obj) => Type.IsInstanceOfType(obj);
-
 		public override bool Equals(object obj) => obj is Class other && other.Type == Type;
 
 		public override int GetHashCode() => Type.GetHashCode();
