@@ -1,15 +1,17 @@
 // Starts the app on the stand-in device as Android would (its [Application], then its MainLauncher
 // activity), prints the screen, then reads a person's commands, one a line:
 //   screen            the current activity, its fragments and its windows' views
-//   tap ID            tap the view with that id
+//   tap ID            tap the view with that id (or, lacking one, with that text)
 //   type ID TEXT      type TEXT into the text field with that id
 //   item ID N         tap item N (from 0) of the list with that id
 //   back              the back key
 //   quit
-// Options: --device DIR (the folder that holds the device's files), --server URL (the server the
-// app talks to).
+// Options: --device DIR (the folder that holds the device's files), --server URL (a running
+// stubs/Server: the app's base address, and the server a login looks itself up on).
 using System.Reflection;
 using Android.Host;
+using PhoneBook.Core;
+using Utility;
 
 string deviceFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "PhoneBook", "device");
 string server = null;
@@ -27,10 +29,31 @@ try {
 	Console.WriteLine("FATAL EXCEPTION: " + e);
 	return 1;
 }
+if (server != null) {
+	DataManager.Instance.SetMainBaseAddress(server);
+	File.WriteAllText(Path.Combine(StorageHelper.GetPersonalPath(), "obtenor_servers"), server);
+}
 Console.Write(device.Screen());
 
-string line;
-while ((line = Console.ReadLine()) != null) {
+// The device's main thread runs here: while no command is waiting, it runs what the app posted
+// (replies from the network come back to it), as a phone's main thread would.
+var lines = new System.Collections.Concurrent.BlockingCollection<string>();
+new Thread(() => {
+	string read;
+	while ((read = Console.ReadLine()) != null)
+		lines.Add(read);
+	lines.CompleteAdding();
+}) { IsBackground = true }.Start();
+
+while (!lines.IsCompleted) {
+	if (!lines.TryTake(out string line, 50)) {
+		try {
+			device.RunUntilIdle();
+		} catch (Exception e) {
+			Console.WriteLine("FATAL EXCEPTION: " + e);
+		}
+		continue;
+	}
 	var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
 	if (words.Length == 0)
 		continue;
@@ -38,8 +61,8 @@ while ((line = Console.ReadLine()) != null) {
 		switch (words[0]) {
 			case "screen":
 				break;
-			case "tap" when words.Length == 2:
-				device.Tap(words[1]);
+			case "tap" when words.Length >= 2:
+				device.Tap(string.Join(' ', words.Skip(1)));
 				break;
 			case "type" when words.Length == 3:
 				device.Type(words[1], words[2]);

@@ -54,9 +54,13 @@ namespace Android.Content.Res
 					if (field.FieldType != typeof(int))
 						continue;
 					int id = (int)field.GetValue(null);
-					string name = package == null ? field.Name : package + ":" + field.Name;
+					// The framework's names as Android spells them ("transparent" for Transparent);
+					// the C# spelling finds the id too.
+					string name = package == null ? field.Name : package + ":" + char.ToLowerInvariant(field.Name[0]) + field.Name.Substring(1);
 					names.TryAdd(id, (type, name));
 					ids.TryAdd((type, name), id);
+					if (package != null)
+						ids.TryAdd((type, package + ":" + field.Name), id);
 				}
 			}
 		}

@@ -1,5 +1,6 @@
 // The stand-in host's screen and hands: what a person sees (the top activity, its fragments, its
-// windows' view trees) and does (tap, type, tap a list's item, back). Views are named by their id.
+// windows' view trees) and does (tap, type, tap a list's item, back). Views are named by their id
+// (or, lacking one, by their text).
 using System.Text;
 using Android.App;
 using Android.Content.Res;
@@ -78,25 +79,30 @@ namespace Android.Host
 
 		static IEnumerable<View> VisibleChildren(View view) => VisibleChildrenOf(view);
 
-		/// <summary>The first shown view with the id (by name), topmost window first.</summary>
+		/// <summary>
+		/// The first shown view with the id (by name), topmost window first; lacking one, the first
+		/// shown text view with that text (a view the app made without an id).
+		/// </summary>
 		public View Find(string idName)
 		{
-			foreach (var window in Windows) {
-				var found = Find(window.DecorView, idName);
-				if (found != null)
-					return found;
+			foreach (var byText in new[] { false, true }) {
+				foreach (var window in Windows) {
+					var found = Find(window.DecorView, idName, byText);
+					if (found != null)
+						return found;
+				}
 			}
 			return null;
 		}
 
-		static View Find(View view, string idName)
+		static View Find(View view, string name, bool byText)
 		{
 			if (view.Visibility != ViewStates.Visible)
 				return null;
-			if (view.Id != View.NoId && ResourceTable.Current.NameOf(view.Id) == idName)
+			if (byText ? view is TextView text && text.Text == name : view.Id != View.NoId && ResourceTable.Current.NameOf(view.Id) == name)
 				return view;
 			foreach (var child in VisibleChildren(view)) {
-				var found = Find(child, idName);
+				var found = Find(child, name, byText);
 				if (found != null)
 					return found;
 			}
