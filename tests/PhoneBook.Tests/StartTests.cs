@@ -1,0 +1,66 @@
+using Android.App;
+using Android.Host;
+using Android.Widget;
+using Xunit;
+using R = PhoneBook.Droid.Resource;
+
+namespace PhoneBook.Tests;
+
+/// <summary>A test of the app's start: it runs once the app's MainLauncher activity is in the build.</summary>
+sealed class StartFactAttribute : FactAttribute
+{
+    public StartFactAttribute()
+    {
+        if (!typeof(R).Assembly.GetTypes().Any(t => t.GetCustomAttributes(typeof(ActivityAttribute), false).OfType<ActivityAttribute>().Any(a => a.MainLauncher)))
+            Skip = "The app's MainLauncher activity is not in the build yet.";
+    }
+}
+
+[Collection("Device")]
+public class StartTests
+{
+    // Started as the launcher starts it: the app's [Application], then its MainLauncher activity.
+    static Device Start(string name, IDictionary<string, string> environment = null) =>
+        Device.Start(typeof(R).Assembly, Path.Combine(TestHome.Path, name), environment);
+
+    static string Text(Device device, string id) => ((TextView)device.Find(id)).Text;
+
+    [StartFact]
+    public void NewUserGetsTheOnboardingWhoseButtonsLeadToLogin()
+    {
+        var device = Start("start-new-user");
+        try
+        {
+            var app = device.TopActivity;
+            Assert.Equal(app.GetString(R.String.first_screen_header_statements_reports), Text(device, "titleTextView"));
+
+            device.Tap("nextButton");
+            Assert.Equal(app.GetString(R.String.first_screen_header_contracts), Text(device, "titleTextView"));
+
+            device.Tap(app.GetString(R.String.skip_btn));
+            Assert.NotNull(device.Find("login_field"));
+        }
+        finally
+        {
+            device.Stop();
+        }
+    }
+
+    [StartFact]
+    public void DeviceWithSuOnItsPathIsRefused()
+    {
+        var root = Path.Combine(TestHome.Path, "start-rooted");
+        Directory.CreateDirectory(Path.Combine(root, "sbin"));
+        File.WriteAllText(Path.Combine(root, "sbin", "su"), "");
+        var device = Start("start-rooted", new Dictionary<string, string> { ["PATH"] = "/system/bin:/sbin" });
+        try
+        {
+            Assert.StartsWith(device.TopActivity.GetString(R.String.error_root_detected), Text(device, "android:message"));
+            Assert.Null(device.Find("titleTextView"));
+        }
+        finally
+        {
+            device.Stop();
+        }
+    }
+}
