@@ -128,6 +128,17 @@ namespace AndroidX.Fragment.App
 
 		public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
 
+		/// <summary>
+		/// Transitions are not played: the enter transition starts at once whether postponed or not.
+		/// </summary>
+		public void PostponeEnterTransition()
+		{
+		}
+
+		public void StartPostponedEnterTransition()
+		{
+		}
+
 		public virtual void OnViewCreated(View view, Bundle savedInstanceState)
 		{
 		}
