@@ -33,6 +33,7 @@ fragment FeaturesListFragment on FeaturesList {
     supportMailAddress
     foreignCertificateAuthentication
     canUseForeignCertificateAuthentication
+    foreignCertificateHost
     defaultResolutionAction
     resolutionActions {
         type
