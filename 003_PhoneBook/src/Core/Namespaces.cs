@@ -36,6 +36,8 @@ namespace PhoneBook.Droid.Modules.DocCreation.Adapters.FileSelection { }
 namespace PhoneBook.Droid.Modules.DocCreation.ChooseItem { }
 namespace PhoneBook.Droid.Modules.DocCreation.Facades { }
 namespace Utility.Events { }
+namespace Utility.ThreadingPlatformDependent { }
+namespace Utility.ContextExtension { }
 namespace Android.Nfc { }
 namespace Android.Opengl { }
 namespace Java.Lang.Annotation { }

@@ -204,5 +204,15 @@ namespace PhoneBook.Droid
 			result.SetSpan(new ImageSpan(icon), 0, 1, SpanTypes.ExclusiveExclusive);
 			textView.TextFormatted = result;
 		}
+
+		/// <summary>
+		/// The text with the icon before it, iconOffset pixels apart.
+		/// </summary>
+		public static void SetIconAndText(this TextView textView, Drawable icon, string text, int iconOffset)
+		{
+			textView.SetCompoundDrawablesWithIntrinsicBounds(icon, null, null, null);
+			textView.CompoundDrawablePadding = iconOffset;
+			textView.Text = text;
+		}
 	}
 }

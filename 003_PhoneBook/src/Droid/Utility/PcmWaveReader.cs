@@ -27,7 +27,7 @@ namespace PhoneBook.Droid.Utility
                 byte b4 = array[i + 3];
 
                 if (b1 == 'd' && b2 == 'a' && b3 == 't' && b4 == 'a')
-                    return i + 4;
+                    return i + 8;
             }
 
             throw new Exception("Data section not found");
@@ -45,7 +45,7 @@ namespace PhoneBook.Droid.Utility
             short[] array = new short[(file.Length() - dataOffset) / 4];
             int shortIndex = 0;
 
-            for (int i = dataOffset; i + 4 < bytes.Length; i += 4)
+            for (int i = dataOffset; i + 4 <= bytes.Length; i += 4)
             {
                 var bytesOfOneShort = new byte[]{
                 bytes[i], bytes[i + 1],
