@@ -324,7 +324,7 @@ namespace PhoneBook.Droid
 
 		private int GetTitleWidth(string text, TextPaint paint)
 		{
-			Layout textLayout = new StaticLayout(text, paint, int.MaxValue, Layout.Alignment.AlignNormal, TitleView.LineSpacingMultiplier, TitleView.LineSpacingExtra, TitleView.IncludeFontPadding);
+			Android.Text.Layout textLayout = new StaticLayout(text, paint, int.MaxValue, Android.Text.Layout.Alignment.AlignNormal, TitleView.LineSpacingMultiplier, TitleView.LineSpacingExtra, TitleView.IncludeFontPadding);
 			int width = (int)Math.Round(textLayout.GetLineWidth(0));
 
 			return width;

@@ -289,7 +289,7 @@ namespace PhoneBook.Droid
 			}
 			catch (Exception ex)
 			{
-				LogManager.LogError(LogTag, ex.ToString(), Array.Empty<object>());
+				LogManager.LogError(LogTag, ex.ToString());
 			}
 			finally
 			{
