@@ -36,6 +36,16 @@ public class ScannerTests
 
     static bool IsLeft(float[] a, float[] b, int x, int y) => (b[0] - a[0]) * (y - a[1]) - (b[1] - a[1]) * (x - a[0]) > 0;
 
+    /// <summary>A camera frame: a dark quadrilateral page (corners clockwise) on a light ground.</summary>
+    static Bitmap Page(float[][] corners)
+    {
+        var page = Bitmap.CreateBitmap(400, 534, Bitmap.Config.Argb8888);
+        for (int y = 0; y < page.Height; y++)
+            for (int x = 0; x < page.Width; x++)
+                page.SetPixel(x, y, Enumerable.Range(0, 4).All(i => IsLeft(corners[i], corners[(i + 1) % 4], x, y)) ? Dark : Light);
+        return page;
+    }
+
     [OpenCvFact]
     public void CameraFrameOfAPageIsCapturedAndCroppedToThePage()
     {
@@ -48,15 +58,13 @@ public class ScannerTests
             surface.Start();
             device.RunUntilIdle();
 
-            // A page held slightly askew: a dark quadrilateral (corners clockwise) on a light ground.
-            float[][] corners = [[50, 60], [350, 70], [345, 470], [55, 465]];
-            var page = Bitmap.CreateBitmap(400, 534, Bitmap.Config.Argb8888);
-            for (int y = 0; y < page.Height; y++)
-                for (int x = 0; x < page.Width; x++)
-                    page.SetPixel(x, y, Enumerable.Range(0, 4).All(i => IsLeft(corners[i], corners[(i + 1) % 4], x, y)) ? Dark : Light);
+            // A page too far away (under 70% of the frame's width) is not photographed.
+            device.Camera.Show(Page([[120, 150], [280, 155], [278, 380], [122, 376]]));
+            device.RunUntilIdle();
+            Assert.Null(listener.SavedPath);
 
-            // The camera frame: the page is found, stays for the countdown and is photographed.
-            device.Camera.Show(page);
+            // A page held slightly askew: the page is found, stays for the countdown and is photographed.
+            device.Camera.Show(Page([[50, 60], [350, 70], [345, 470], [55, 465]]));
             device.RunUntilIdle();
             Assert.Null(listener.Error);
             Assert.NotNull(listener.SavedPath);

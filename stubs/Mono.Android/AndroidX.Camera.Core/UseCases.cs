@@ -78,7 +78,10 @@ namespace AndroidX.Camera.Core
 			this.analyzer = analyzer;
 		}
 
-		/// <summary>The picture to the analyzer as a planar YUV_420_888 frame (BT.601).</summary>
+		/// <summary>
+		/// The picture to the analyzer as a YUV_420_888 frame (BT.601) laid out as most cameras
+		/// give it: the chroma interleaved (NV21), U and V planes over the same bytes, pixel stride 2.
+		/// </summary>
 		internal void Deliver(Bitmap picture)
 		{
 			if (analyzer == null)
@@ -112,18 +115,23 @@ namespace AndroidX.Camera.Core
 			{
 				Width = picture.Width / 2 * 2;
 				Height = picture.Height / 2 * 2;
-				byte[] y = new byte[Width * Height], u = new byte[Width * Height / 4], v = new byte[Width * Height / 4];
+				byte[] y = new byte[Width * Height], vu = new byte[Width * Height / 2];
 				for (int row = 0; row < Height; row++)
 					for (int col = 0; col < Width; col++) {
 						int c = picture.GetPixel(col, row), r = (c >> 16) & 0xFF, g = (c >> 8) & 0xFF, b = c & 0xFF;
 						y[row * Width + col] = (byte)Math.Clamp((66 * r + 129 * g + 25 * b + 128 >> 8) + 16, 0, 255);
 						if (row % 2 == 0 && col % 2 == 0) {
-							int i = row / 2 * (Width / 2) + col / 2;
-							u[i] = (byte)Math.Clamp((-38 * r - 74 * g + 112 * b + 128 >> 8) + 128, 0, 255);
-							v[i] = (byte)Math.Clamp((112 * r - 94 * g - 18 * b + 128 >> 8) + 128, 0, 255);
+							int i = row / 2 * Width + col;
+							vu[i] = (byte)Math.Clamp((112 * r - 94 * g - 18 * b + 128 >> 8) + 128, 0, 255);
+							vu[i + 1] = (byte)Math.Clamp((-38 * r - 74 * g + 112 * b + 128 >> 8) + 128, 0, 255);
 						}
 					}
-				planes = new[] { new Plane(y, Width), new Plane(u, Width / 2), new Plane(v, Width / 2) };
+				var chroma = ByteBuffer.AllocateDirect(vu.Length + 1).Put(vu).Position(0);
+				planes = new[] {
+					new Plane(ByteBuffer.AllocateDirect(y.Length).Put(y).Position(0), Width, 1),
+					new Plane(chroma.Position(1).Slice(), Width, 2),
+					new Plane(chroma.Position(0).Slice(), Width, 2),
+				};
 			}
 
 			public int Format => (int)ImageFormatType.Yuv420888;
@@ -135,15 +143,16 @@ namespace AndroidX.Camera.Core
 
 		sealed class Plane : Java.Lang.Object, IImageProxyPlaneProxy
 		{
-			public Plane(byte[] bytes, int rowStride)
+			public Plane(ByteBuffer buffer, int rowStride, int pixelStride)
 			{
-				Buffer = ByteBuffer.AllocateDirect(bytes.Length).Put(bytes).Position(0);
+				Buffer = buffer;
 				RowStride = rowStride;
+				PixelStride = pixelStride;
 			}
 
 			public ByteBuffer Buffer { get; }
 			public int RowStride { get; }
-			public int PixelStride => 1;
+			public int PixelStride { get; }
 		}
 	}
 

@@ -9,16 +9,24 @@ namespace Java.Nio
 	public sealed class ByteBuffer : Java.Lang.Object
 	{
 		readonly byte[] bytes;
+		readonly int start;
 		int position;
 
-		ByteBuffer(byte[] bytes) => this.bytes = bytes;
+		ByteBuffer(byte[] bytes, int start)
+		{
+			this.bytes = bytes;
+			this.start = start;
+		}
 
-		public static ByteBuffer AllocateDirect(int capacity) => new ByteBuffer(GC.AllocateArray<byte>(capacity, pinned: true));
+		public static ByteBuffer AllocateDirect(int capacity) => new ByteBuffer(GC.AllocateArray<byte>(capacity, pinned: true), 0);
 
-		public int Capacity() => bytes.Length;
+		public int Capacity() => bytes.Length - start;
+
+		/// <summary>A buffer over the same bytes from this one's position on.</summary>
+		public ByteBuffer Slice() => new ByteBuffer(bytes, start + position);
 
 		/// <summary>The address of the first byte (what JNI's GetDirectBufferAddress gives).</summary>
-		public IntPtr Address => Marshal.UnsafeAddrOfPinnedArrayElement(bytes, 0);
+		public IntPtr Address => Marshal.UnsafeAddrOfPinnedArrayElement(bytes, start);
 
 		public int Position() => position;
 
@@ -30,14 +38,14 @@ namespace Java.Nio
 
 		public ByteBuffer Get(byte[] dst, int offset, int length)
 		{
-			Array.Copy(bytes, position, dst, offset, length);
+			Array.Copy(bytes, start + position, dst, offset, length);
 			position += length;
 			return this;
 		}
 
 		public ByteBuffer Put(byte[] src)
 		{
-			Array.Copy(src, 0, bytes, position, src.Length);
+			Array.Copy(src, 0, bytes, start + position, src.Length);
 			position += src.Length;
 			return this;
 		}
