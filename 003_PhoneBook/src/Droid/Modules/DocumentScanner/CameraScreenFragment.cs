@@ -1,7 +1,6 @@
 using Android;
 using Android.Content;
 using Android.Graphics;
-using Android.Hardware.Display;
 using Android.OS;
 using Android.Runtime;
 using Android.Util;
