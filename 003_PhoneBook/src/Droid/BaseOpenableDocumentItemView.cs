@@ -72,4 +72,30 @@ namespace PhoneBook.Droid
             ContentView.SetOpenMode(isOpen);
         }
     }
+
+    /// <summary>
+    /// The item view whose subclasses make a content view of the base content type.
+    /// </summary>
+    public abstract class BaseOpenableDocumentItemView : BaseOpenableDocumentItemView<BaseOpenableDocumentContentView>
+    {
+        public BaseOpenableDocumentItemView(Context context) : base(context)
+        {
+        }
+
+        public BaseOpenableDocumentItemView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public BaseOpenableDocumentItemView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        public BaseOpenableDocumentItemView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
+        {
+        }
+
+        protected BaseOpenableDocumentItemView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
 }

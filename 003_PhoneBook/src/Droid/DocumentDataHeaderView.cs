@@ -200,7 +200,7 @@ namespace PhoneBook.Droid
 			SetTextFormatted(TitleView, textFormatted);
 		}
 
-		public void SetTitleTypeFace(Typeface tf, TypefaceStyle style)
+		public void SetTitleTypeFace(Typeface tf, TypefaceStyle style = TypefaceStyle.Normal)
 		{
 			SetTypeFace(TitleView, tf, style);
 		}

@@ -13,6 +13,7 @@ using PhoneBook.Core;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
 using Utility.Scalable;
 using AView = Android.Views.View;
+using Organizer = PhoneBook.Core.BusinessLayer.Model.Documents.Organizer;
 
 namespace PhoneBook.Droid
 {

@@ -20,6 +20,7 @@ using PhoneBook.Droid.Views.Documents.Tags;
 using PhoneBook.Droid.Views.SwipeToPin;
 using AndroidX.Core.Content;
 using Math = System.Math;
+using Organizer = PhoneBook.Core.BusinessLayer.Model.Documents.Organizer;
 
 namespace PhoneBook.Droid
 {

@@ -378,7 +378,7 @@ namespace PhoneBook.Droid
             // the last line ends at this width.
             var builder = StaticLayout.Builder.Obtain(tv.Text, 0, tv.Text.Length, tv.Paint, width);
             using (var layout = builder
-                .SetAlignment(Layout.Alignment.AlignNormal)
+                .SetAlignment(Android.Text.Layout.Alignment.AlignNormal)
                 .SetLineSpacing(tv.LineSpacingExtra, tv.LineSpacingMultiplier)
                 .SetIncludePad(tv.IncludeFontPadding)
                 .Build())

@@ -8,7 +8,6 @@ using Android.Text.Style;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Utility.Android.Controls;
 using Utility.Scalable;
 using Debug = System.Diagnostics.Debug;
 

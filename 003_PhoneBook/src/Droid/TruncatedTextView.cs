@@ -60,9 +60,9 @@ namespace PhoneBook.Droid
 			var formatted = new SpannableString(text);
 			foreach (var span in spans)
 			{
-				int end = Math.Min(span.End, text.Length);
-				if (span.Start < end)
-					formatted.SetSpan(span.Span, span.Start, end, SpanTypes.ExclusiveExclusive);
+				int end = Math.Min(span.EndPosition, text.Length);
+				if (span.StartPosition < end)
+					formatted.SetSpan(span.Span, span.StartPosition, end, SpanTypes.ExclusiveExclusive);
 			}
 			TextFormatted = formatted;
 		}
@@ -75,13 +75,13 @@ namespace PhoneBook.Droid
 			public SpanInfo(Java.Lang.Object span, int start, int end)
 			{
 				Span = span;
-				Start = start;
-				End = end;
+				StartPosition = start;
+				EndPosition = end;
 			}
 
 			public Java.Lang.Object Span { get; }
-			public int Start { get; }
-			public int End { get; }
+			public int StartPosition { get; }
+			public int EndPosition { get; }
 		}
 	}
 }

@@ -68,8 +68,24 @@ namespace PhoneBook.Droid
 		/// </summary>
 		public static Drawable GetRoundedBgDrawable(int colorId, int cornerRadius)
 		{
+			return GetColor(colorId).GetRoundedBgDrawable(cornerRadius);
+		}
+
+		/// <summary>
+		/// Takes the view out of the group holding it, if any.
+		/// </summary>
+		public static void RemoveFromParent(this View view)
+		{
+			(view.Parent as ViewGroup)?.RemoveView(view);
+		}
+
+		/// <summary>
+		/// A rectangle filled with the colour, its corners rounded by the radius in pixels.
+		/// </summary>
+		public static GradientDrawable GetRoundedBgDrawable(this Color color, int cornerRadius)
+		{
 			var drawable = new GradientDrawable();
-			drawable.SetColor(GetColor(colorId));
+			drawable.SetColor(color);
 			drawable.SetCornerRadius(cornerRadius);
 			return drawable;
 		}

@@ -92,6 +92,9 @@ namespace Android.Text
 			int width;
 			Alignment alignment;
 
+			public static Builder Obtain(string source, int start, int end, TextPaint paint, int width) =>
+				Obtain(new Java.Lang.String(source), start, end, paint, width);
+
 			public static Builder Obtain(ICharSequence source, int start, int end, TextPaint paint, int width) =>
 				new Builder { source = source.SubSequenceFormatted(start, end), paint = paint, width = width };
 

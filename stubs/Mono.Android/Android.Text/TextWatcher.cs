@@ -104,6 +104,7 @@ namespace Android.Text
 
 		/// <summary>The stand-in measures no text, so nothing is cut.</summary>
 		public static ICharSequence Ellipsize(ICharSequence text, TextPaint p, float avail, TruncateAt where) => text;
+		public static string Ellipsize(string text, TextPaint p, float avail, TruncateAt where) => Ellipsize(new Java.Lang.String(text), p, avail, where).ToString();
 
 		public static string Join(string delimiter, IEnumerable<object> tokens) => string.Join(delimiter, tokens);
 

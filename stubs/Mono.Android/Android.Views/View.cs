@@ -108,6 +108,8 @@ namespace Android.Views
 		public virtual StatusBarVisibility SystemUiVisibility { get; set; }
 		public virtual int MinimumWidth { get; set; }
 		public virtual int MinimumHeight { get; set; }
+		public void SetMinimumWidth(int minWidth) => MinimumWidth = minWidth;
+		public void SetMinimumHeight(int minHeight) => MinimumHeight = minHeight;
 		public virtual Android.Views.Animations.Animation Animation { get; set; }
 
 		public virtual ViewGroup.LayoutParams LayoutParameters { get; set; }
@@ -254,6 +256,12 @@ namespace Android.Views
 		public void Invalidate()
 		{
 		}
+
+		public bool WillNotDraw() => willNotDraw;
+
+		public void SetWillNotDraw(bool willNotDraw) => this.willNotDraw = willNotDraw;
+
+		bool willNotDraw;
 
 		public void PostInvalidate()
 		{

@@ -41,6 +41,7 @@ namespace Android.Widget
 
 		public Android.Content.Res.ColorStateList ProgressTintList { get; set; }
 		public Android.Content.Res.ColorStateList IndeterminateTintList { get; set; }
+		public Android.Graphics.PorterDuff.Mode IndeterminateTintMode { get; set; }
 		public Android.Graphics.Drawables.Drawable ProgressDrawable { get; set; }
 		public Android.Graphics.Drawables.Drawable IndeterminateDrawable { get; set; }
 	}

@@ -52,6 +52,8 @@ namespace Android.Widget
 
 		public void SetText(string value) => Text = value;
 
+		protected virtual void OnSelectionChanged(int selStart, int selEnd) { }
+
 		public void SetText(ICharSequence value, BufferType type) => TextFormatted = value;
 
 		public void SetText(string value, BufferType type) => Text = value;
@@ -145,7 +147,8 @@ namespace Android.Widget
 		public Layout Layout => new StaticLayout(text, Paint, Width, Layout.Alignment.AlignNormal, 1, 0, false);
 		public TextUtils.TruncateAt Ellipsize { get; set; }
 		public void SetEllipsize(TextUtils.TruncateAt where) => Ellipsize = where;
-		public void SetIncludeFontPadding(bool includepad) { }
+		public void SetIncludeFontPadding(bool includepad) => IncludeFontPadding = includepad;
+		public bool IncludeFontPadding { get; set; } = true;
 		public void SetAllCaps(bool allCaps) => AllCaps = allCaps;
 		public bool AllCaps { get; private set; }
 		public void SetLineSpacing(float add, float mult) { LineSpacingExtra = add; LineSpacingMultiplier = mult; }

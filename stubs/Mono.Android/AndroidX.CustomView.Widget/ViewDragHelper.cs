@@ -31,6 +31,8 @@ namespace AndroidX.CustomView.Widget
 		public int ViewDragState => StateIdle;
 		public View CapturedView => null;
 		public void SetEdgeTrackingEnabled(int edgeFlags) { }
+		public int EdgeSize { get; set; }
+		public bool IsEdgeTouched(int edges, int pointerId) => false;
 		public bool ShouldInterceptTouchEvent(MotionEvent ev) => false;
 		public void ProcessTouchEvent(MotionEvent ev) { }
 		public bool ContinueSettling(bool deferCallbacks) => false;

@@ -20,6 +20,19 @@ namespace Java.Lang
 
 		protected virtual Type ThresholdType => typeof(Object);
 
+		public static implicit operator Object(string value) => value == null ? null : new String(value);
+		public static implicit operator Object(int value) => new Integer(value);
+		public static implicit operator Object(long value) => new Long(value);
+		public static implicit operator Object(float value) => new Float(value);
+		public static implicit operator Object(double value) => new Double(value);
+		public static implicit operator Object(bool value) => new Boolean(value);
+		public static explicit operator string(Object value) => value?.ToString();
+		public static explicit operator int(Object value) => ((Number)value).IntValue();
+		public static explicit operator long(Object value) => ((Number)value).LongValue();
+		public static explicit operator float(Object value) => ((Number)value).FloatValue();
+		public static explicit operator double(Object value) => ((Number)value).DoubleValue();
+		public static explicit operator bool(Object value) => ((Boolean)value).BooleanValue();
+
 		public Object()
 		{
 			SetHandle(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);

@@ -66,6 +66,8 @@ namespace Utility.Core.Droid.Utility
 
 		protected float GetDimension(int id) => Resources.GetDimension(id);
 
-		protected Color GetColor(int id) => Context.GetColor(id);
+		protected Color GetColor(int id, float? alpha = null) => global::PhoneBook.Droid.ViewUtil.GetColor(id, alpha);
+
+		protected global::Android.Content.Res.ColorStateList GetColorStateList(int id) => Context.GetColorStateList(id);
 	}
 }
