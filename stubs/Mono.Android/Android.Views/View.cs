@@ -110,6 +110,7 @@ namespace Android.Views
 		public virtual int MinimumHeight { get; set; }
 		public void SetMinimumWidth(int minWidth) => MinimumWidth = minWidth;
 		public void SetMinimumHeight(int minHeight) => MinimumHeight = minHeight;
+		public virtual bool DefaultFocusHighlightEnabled { get; set; } = true;
 		public virtual Android.Views.Animations.Animation Animation { get; set; }
 
 		public virtual ViewGroup.LayoutParams LayoutParameters { get; set; }
