@@ -82,6 +82,14 @@ namespace PhoneBook.Droid
 		}
 
 		/// <summary>
+		/// Takes the view out of the group holding it, if any.
+		/// </summary>
+		public static void RemoveFromParent(this View view)
+		{
+			(view.Parent as ViewGroup)?.RemoveView(view);
+		}
+
+		/// <summary>
 		/// A rectangle filled with the colour, its corners rounded by the radius in pixels.
 		/// </summary>
 		public static GradientDrawable GetRoundedBgDrawable(this Color color, int cornerRadius)

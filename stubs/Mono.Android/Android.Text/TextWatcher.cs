@@ -108,6 +108,7 @@ namespace Android.Text
 				length--;
 			return new SpannableStringBuilder(text.SubSequenceFormatted(0, length)).Append("\u2026");
 		}
+		public static string Ellipsize(string text, TextPaint p, float avail, TruncateAt where) => Ellipsize(new Java.Lang.String(text), p, avail, where).ToString();
 
 		public static string Join(string delimiter, IEnumerable<object> tokens) => string.Join(delimiter, tokens);
 

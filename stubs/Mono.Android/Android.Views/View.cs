@@ -254,11 +254,16 @@ namespace Android.Views
 		{
 		}
 
-		public void SetWillNotDraw(bool willNotDraw) { }
 
 		public void Invalidate()
 		{
 		}
+
+		public bool WillNotDraw() => willNotDraw;
+
+		public void SetWillNotDraw(bool willNotDraw) => this.willNotDraw = willNotDraw;
+
+		bool willNotDraw;
 
 		public void PostInvalidate()
 		{

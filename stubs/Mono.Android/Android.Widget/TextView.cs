@@ -52,6 +52,8 @@ namespace Android.Widget
 
 		public void SetText(string value) => Text = value;
 
+		protected virtual void OnSelectionChanged(int selStart, int selEnd) { }
+
 		public void SetText(ICharSequence value, BufferType type) => TextFormatted = value;
 
 		public void SetText(string value, BufferType type) => Text = value;
