@@ -20,14 +20,12 @@ public class ServerSyncCollection
 }
 
 /// <summary>
-/// The server stand-in (stubs/Server) on a free port of 127.0.0.1, used by the app's DataManager
-/// and, for its rules, asked the way the app asks.
+/// The server stand-in (stubs/Server) started for each test and stopped after it.
 /// </summary>
-[Collection(nameof(ServerSyncTests))]
-public class ServerSyncTests : IAsyncLifetime
+public abstract class ServerTest : IAsyncLifetime
 {
-    WebApplication server;
-    string address;
+    protected WebApplication server;
+    protected string address;
 
     public async Task InitializeAsync()
     {
@@ -36,23 +34,21 @@ public class ServerSyncTests : IAsyncLifetime
     }
 
     public Task DisposeAsync() => server.DisposeAsync().AsTask();
+}
+
+/// <summary>
+/// The server stand-in (stubs/Server) on a free port of 127.0.0.1, used by the app's DataManager
+/// and, for its rules, asked the way the app asks.
+/// </summary>
+[Collection(nameof(ServerSyncTests))]
+public class ServerSyncTests : ServerTest
+{
 
     [Fact]
     public async Task DataManagerSignsInSyncsAndTheOrderItCreatesIsOnTheServer()
     {
-        HttpHelper.CreateCurlHttpClientFunc = () => new HttpClientCurlTLS(true);
-        SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+        var (http, reply) = await SignInApp(address, "petrova", "petrova-pass");
         var dataManager = DataManager.Instance;
-
-        // Sign-in as the login screen does it: the server lookup, the login, then the reply applied.
-        var http = HttpHelper.CreateNewHttpClientCurlTLS();
-        var credentials = new JObject { ["login"] = "petrova", ["password"] = "petrova-pass", ["code"] = "042", ["config"] = 1 };
-        var found = JObject.Parse(await (await http.PostAsync(address + "/servers", new StringContent(credentials.ToString()))).Content.ReadAsStringAsync());
-        var login = await http.PostAsync($"{found["proto"]}://{found["host"]}{found["path"]}", new StringContent(credentials.ToString()));
-        var reply = JsonConvert.DeserializeObject<QrAuthReply>(await login.Content.ReadAsStringAsync());
-        dataManager.SetMainBaseAddress(reply.Cert.Host);
-        dataManager.StoreAndApplyQrAuthReply(reply);
-        dataManager.UpdateBaseUrlOfGostSynchronizations();
         Assert.True((await dataManager.DocumentsSynchronization.GetFeaturesList()).PushSettings);
         var message = await ClientMessageHelper.GetClientMessage(http, reply, "ru.phonebook", "1.0", ClientMessageHelper.Platform.Android, ClientMessageHelper.Action.Main, false, CancellationToken.None);
         Assert.Equal("Плановые работы", message.Title);
@@ -86,6 +82,26 @@ public class ServerSyncTests : IAsyncLifetime
         await dataManager.LogOut();
         Assert.NotEqual(SynchronizationState.Successful, (await dataManager.SynchronizeDataIfNotSyncingAsync(false)).SyncState);
         await dataManager.ClearStorage();
+    }
+
+    /// <summary>
+    /// Sign-in as the login screen does it: the server lookup, the login, then the reply applied
+    /// to the app's DataManager.
+    /// </summary>
+    internal static async Task<(IHttpClient Http, QrAuthReply Reply)> SignInApp(string address, string login, string password)
+    {
+        HttpHelper.CreateCurlHttpClientFunc = () => new HttpClientCurlTLS(true);
+        SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+        var dataManager = DataManager.Instance;
+        var http = HttpHelper.CreateNewHttpClientCurlTLS();
+        var credentials = new JObject { ["login"] = login, ["password"] = password, ["code"] = "042", ["config"] = 1 };
+        var found = JObject.Parse(await (await http.PostAsync(address + "/servers", new StringContent(credentials.ToString()))).Content.ReadAsStringAsync());
+        var answer = await http.PostAsync($"{found["proto"]}://{found["host"]}{found["path"]}", new StringContent(credentials.ToString()));
+        var reply = JsonConvert.DeserializeObject<QrAuthReply>(await answer.Content.ReadAsStringAsync());
+        dataManager.SetMainBaseAddress(reply.Cert.Host);
+        dataManager.StoreAndApplyQrAuthReply(reply);
+        dataManager.UpdateBaseUrlOfGostSynchronizations();
+        return (http, reply);
     }
 
     async Task<(HttpClient Client, JObject Reply)> SignIn(string login, string password)

@@ -169,7 +169,7 @@ public abstract class BaseModalFragment : BottomSheetDialogFragment, IBottomShee
 
     protected void ShowKeyboard(Android.Widget.EditText editText)
     {
-        KeyboardHelper.ShowKeyboard((Context)Activity, (View)editText);
+        KeyboardHelper.ShowKeyboard((Context)Activity, editText);
     }
 
     protected void HideKeyboard()

@@ -279,6 +279,14 @@ namespace PhoneBook.Droid
 			KeyboardHelper.ShowKeyboard(Context, editText);
 		}
 
+		/// <summary>
+		/// Limits the comment to the given number of characters.
+		/// </summary>
+		public void SetLimit(int limit)
+		{
+			editText.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(limit) });
+		}
+
 		public void SetTextColor(int colorId)
 		{
 			SetTextColor(GetColor(colorId));

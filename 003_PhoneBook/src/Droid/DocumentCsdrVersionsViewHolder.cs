@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
+using Version = PhoneBook.Core.BusinessLayer.Model.Documents.Version;
 using Utility.Scalable;
 
 namespace PhoneBook.Droid

@@ -301,7 +301,7 @@ namespace PhoneBook.Droid
             /// </summary>
             private void OnDataUpdated()
             {
-                var templates = this.templates.Where(x => x.Category == (IsPersonal ? TextTemplateCategory.MY : TextTemplateCategory.ORGANIZATION)).ToList();
+                var templates = this.templates.Where(x => x.Category == (IsPersonal ? TextTemplateCategory.PERSONAL : TextTemplateCategory.COMMON)).ToList();
                 // Roots are entries with a null ParentId; entries whose parent is missing from the
                 // filtered list never appear.
                 var rootItems = templates.Where(x => x.ParentId == null).ToList();

@@ -45,6 +45,11 @@ namespace Android.Text
 		ICharSequence FilterFormatted(ICharSequence source, int start, int end, ISpanned dest, int dstart, int dend);
 	}
 
+	public class InputFilterLengthFilter : InputFilter.LengthFilter
+	{
+		public InputFilterLengthFilter(int max) : base(max) { }
+	}
+
 	public static class InputFilter
 	{
 		public class LengthFilter : Java.Lang.Object, IInputFilter

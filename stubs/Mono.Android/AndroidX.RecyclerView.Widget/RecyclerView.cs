@@ -115,6 +115,11 @@ namespace AndroidX.RecyclerView.Widget
 		public View FindChildViewUnder(float x, float y) => null;
 
 		public void InvalidateItemDecorations() { }
+		public void GetDecoratedBoundsWithMargins(View view, Rect outBounds)
+		{
+			var margins = view.LayoutParameters as ViewGroup.MarginLayoutParams;
+			outBounds.Set(view.Left - (margins?.LeftMargin ?? 0), view.Top - (margins?.TopMargin ?? 0), view.Right + (margins?.RightMargin ?? 0), view.Bottom + (margins?.BottomMargin ?? 0));
+		}
 		public bool IsComputingLayout => false;
 		public bool IsAnimating => false;
 
