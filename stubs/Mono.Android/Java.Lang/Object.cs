@@ -8,8 +8,6 @@ namespace Java.Lang
 	[Register("java/lang/Object", DoNotGenerateAcw = true)]
 	public class Object : IJavaObject, IJavaPeerable
 	{
-		public static implicit operator Object(float value) => new Float(value);
-		public static explicit operator float(Object value) => (float)Number.ValueOf(value);
 		static readonly JniPeerMembers _members = new XAPeerMembers("java/lang/Object", typeof(Object));
 
 		public IntPtr Handle { get; private set; }
@@ -84,6 +82,19 @@ namespace Java.Lang
 				return (T)GetObject(JniHandles.Of(java), JniHandleOwnership.DoNotTransfer, typeof(T));
 			return (T)Convert.ChangeType(java, typeof(T));
 		}
+
+		public static implicit operator Object(string value) => value == null ? null : new String(value);
+		public static implicit operator Object(bool value) => Boolean.ValueOf(value);
+		public static implicit operator Object(int value) => new Integer(value);
+		public static implicit operator Object(long value) => new Long(value);
+		public static implicit operator Object(float value) => new Float(value);
+		public static implicit operator Object(double value) => new Double(value);
+		public static explicit operator string(Object value) => value?.ToString();
+		public static explicit operator bool(Object value) => ((Boolean)value).BooleanValue();
+		public static explicit operator int(Object value) => (int)Number.ValueOf(value);
+		public static explicit operator long(Object value) => (long)Number.ValueOf(value);
+		public static explicit operator float(Object value) => (float)Number.ValueOf(value);
+		public static explicit operator double(Object value) => Number.ValueOf(value);
 
 		public void Dispose()
 		{
