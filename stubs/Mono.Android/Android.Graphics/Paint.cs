@@ -24,6 +24,8 @@ namespace Android.Graphics
 		public float StrokeWidth { get; set; }
 		public PaintFlags Flags { get; set; }
 		public bool AntiAlias { get => Flags.HasFlag(PaintFlags.AntiAlias); set => Flags = value ? Flags | PaintFlags.AntiAlias : Flags & ~PaintFlags.AntiAlias; }
+		public bool Dither { get => Flags.HasFlag(PaintFlags.Dither); set => Flags = value ? Flags | PaintFlags.Dither : Flags & ~PaintFlags.Dither; }
+		public BlendMode BlendMode { get; set; }
 		public bool FakeBoldText { get; set; }
 		public bool UnderlineText { get; set; }
 		public int Alpha { get; set; } = 255;

@@ -22,6 +22,13 @@ namespace Android.Runtime
 		}
 	}
 
+	/// <summary>The API level a member needs; kept only as a mark.</summary>
+	[AttributeUsage(AttributeTargets.All)]
+	public class RequiresApiAttribute : Attribute
+	{
+		public int Value { get; set; }
+	}
+
 	public enum JniHandleOwnership
 	{
 		DoNotTransfer = 0,

@@ -28,7 +28,7 @@ namespace PhoneBook.Droid.Utility
                     return Resource.Drawable.ic_file_word;
                 case FileType.Archive:
                     return Resource.Drawable.ic_file_archive;
-                case FileType.Unknown:
+                case FileType.Other:
                 default:
                     return Resource.Drawable.ic_file_unknown;
             }

@@ -39,7 +39,7 @@ namespace PhoneBook.Droid.Modules.DocCreation
 			else if (folder.Count == 0)
 				countTextView.Text = "Документов нет";
 			else
-				countTextView.Text = $"{folder.Count} " + GetWordForm(folder.Count, "документ", "документа", "документов");
+				countTextView.Text = $"{folder.Count} " + folder.Count.GetWordForm("документ", "документа", "документов");
 
 			badgeTextView.Text = folder.Badge.ToString();
 			// Invisible rather than gone keeps the badge's space, so the layout does not shift
