@@ -70,6 +70,15 @@ public class ServerSyncTests : IAsyncLifetime
         Assert.Equal(new[] { "f1", "f2", "f3", "pf_1" }, folders.List.Select(x => x.ServerId));
         Assert.True(dataManager.CreateDocumentParams.HasRoute);
 
+        // The organizer's week (OrganizerMainFragment's rows) and a day's control list: the seeded
+        // document is due and on control on 20 November, the user its executor.
+        var week = await dataManager.DocumentsSynchronization.GetDailyStats(new DateTime(2024, 11, 18), new DateTime(2024, 11, 24));
+        Assert.Equal(new[] { 0, 0, 1, 0, 0, 0, 0 }, week.Select(x => x.OnControlOrderCount));
+        Assert.Equal(1, week[2].DeadlineDocumentCount);
+        var (incoming, outgoing) = await dataManager.DocumentsSynchronization.GetOrganizerControlDocumentList(true, week[2].Date, 20);
+        Assert.Equal("Вх-125/24", incoming.List.Single().Number);
+        Assert.Empty(outgoing.List);
+
         var todo = await dataManager.OrderSynchronization.GetOrdersByQuickFilter(QuickFilter.Active, null, true, 0);
         Assert.Equal("Подготовить приказ об отпусках", todo.Orders.Single().Text);
 
