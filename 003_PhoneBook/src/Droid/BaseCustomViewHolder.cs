@@ -1,24 +1,14 @@
-using Android.Content;
-using Android.Graphics;
 using Android.Views;
 
 namespace PhoneBook.Droid
 {
     /// <summary>
-    /// Holder of a view that is not a list item: it keeps the view and gives its context and
-    /// colours to the subclasses that look up and drive its children.
+    /// Base of the view holders that build their row from their own layout rather than a bound data view.
     /// </summary>
-    public class BaseCustomViewHolder
+    public class BaseCustomViewHolder : BaseViewHolder
     {
-        public BaseCustomViewHolder(View itemView)
+        public BaseCustomViewHolder(View itemView) : base(itemView)
         {
-            ItemView = itemView;
         }
-
-        public View ItemView { get; private set; }
-
-        protected Context Context => ItemView.Context;
-
-        protected Color GetColor(int colorId) => ViewUtil.GetColor(colorId);
     }
 }

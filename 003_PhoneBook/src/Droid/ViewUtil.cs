@@ -204,5 +204,15 @@ namespace PhoneBook.Droid
 			result.SetSpan(new ImageSpan(icon), 0, 1, SpanTypes.ExclusiveExclusive);
 			textView.TextFormatted = result;
 		}
+
+		/// <summary>
+		/// The text with the icon (if any) before it, the offset in pixels between them.
+		/// </summary>
+		public static void SetIconAndText(this TextView textView, Drawable icon, string text, int iconOffset)
+		{
+			textView.Text = text;
+			textView.CompoundDrawablePadding = iconOffset;
+			textView.SetCompoundDrawablesWithIntrinsicBounds(icon, null, null, null);
+		}
 	}
 }
