@@ -254,6 +254,7 @@ namespace Android.Views
 		{
 		}
 
+
 		public void Invalidate()
 		{
 		}

@@ -32,6 +32,9 @@ namespace AndroidX.CustomView.Widget
 		public View CapturedView => null;
 		public void SetEdgeTrackingEnabled(int edgeFlags) { }
 		public int EdgeSize { get; set; }
+		/// <summary>
+		/// False: no drag starts at an edge, as the stand-in drags nothing.
+		/// </summary>
 		public bool IsEdgeTouched(int edges, int pointerId) => false;
 		public bool ShouldInterceptTouchEvent(MotionEvent ev) => false;
 		public void ProcessTouchEvent(MotionEvent ev) { }
