@@ -64,7 +64,7 @@ namespace PhoneBook.Droid
 		}
 
 		/// <summary>
-		/// A copy of the drawable resource tinted with the colour list.
+		/// A copy of the drawable resource tinted with the colours of the state list.
 		/// </summary>
 		public static Drawable GetColoredDrawable(int drawableId, ColorStateList colors)
 		{
@@ -228,13 +228,13 @@ namespace PhoneBook.Droid
 		}
 
 		/// <summary>
-		/// The text with the icon (if any) before it, the offset in pixels between them.
+		/// The text with the icon drawn before it, iconOffset pixels apart.
 		/// </summary>
 		public static void SetIconAndText(this TextView textView, Drawable icon, string text, int iconOffset)
 		{
-			textView.Text = text;
-			textView.CompoundDrawablePadding = iconOffset;
 			textView.SetCompoundDrawablesWithIntrinsicBounds(icon, null, null, null);
+			textView.CompoundDrawablePadding = iconOffset;
+			textView.Text = text;
 		}
 	}
 }
