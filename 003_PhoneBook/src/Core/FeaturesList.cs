@@ -33,7 +33,6 @@ fragment FeaturesListFragment on FeaturesList {
     supportMailAddress
     foreignCertificateAuthentication
     canUseForeignCertificateAuthentication
-    foreignCertificateHost
     defaultResolutionAction
     resolutionActions {
         type

@@ -1,6 +1,5 @@
 using System;
 using Android.Content;
-using Android.Content.Res;
 using Android.Graphics;
 using Android.Runtime;
 using Android.Util;
