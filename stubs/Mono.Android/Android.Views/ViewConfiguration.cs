@@ -1,17 +1,26 @@
-// Stand-in for Android.Views.ViewConfiguration: the device's touch distances.
+// Stand-in for Android.Views.ViewConfiguration: the touch distances of the stand-in screen.
 using Android.Content;
+using Android.Runtime;
 
 namespace Android.Views
 {
+	[Register("android/view/ViewConfiguration", DoNotGenerateAcw = true)]
 	public class ViewConfiguration : Java.Lang.Object
 	{
-		readonly Context context;
+		const int TouchSlopDp = 8;
 
-		ViewConfiguration(Context context) { this.context = context; }
+		readonly float density;
 
-		public static ViewConfiguration Get(Context context) => new ViewConfiguration(context);
+		ViewConfiguration(float density)
+		{
+			this.density = density;
+		}
 
-		/// <summary>Android's 8 dp, in pixels of the device.</summary>
-		public int ScaledTouchSlop => (int)(8 * context.Resources.DisplayMetrics.Density + 0.5f);
+		public static ViewConfiguration Get(Context context) => new ViewConfiguration(context.Resources.DisplayMetrics.Density);
+
+		/// <summary>
+		/// How far a touch moves before it is a scroll, in pixels.
+		/// </summary>
+		public int ScaledTouchSlop => (int)(TouchSlopDp * density + 0.5f);
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using Android.Content;
+using Android.Content.Res;
 using Android.Graphics;
 using Android.Runtime;
 using Android.Util;
