@@ -52,7 +52,6 @@ namespace Android.Widget
 
 		public void SetText(string value) => Text = value;
 
-		protected virtual void OnSelectionChanged(int selStart, int selEnd) { }
 
 		public void SetText(ICharSequence value, BufferType type) => TextFormatted = value;
 
@@ -82,6 +81,13 @@ namespace Android.Widget
 					w.AfterTextChanged(editable);
 				AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(editable));
 			}
+		}
+
+		/// <summary>
+		/// Called when the selected range changes (an editable text's SetSelection).
+		/// </summary>
+		protected virtual void OnSelectionChanged(int selStart, int selEnd)
+		{
 		}
 
 		protected virtual void OnTextChanged(ICharSequence text, int start, int lengthBefore, int lengthAfter)
@@ -232,12 +238,13 @@ namespace Android.Widget
 		public int SelectionStart { get; private set; }
 		public int SelectionEnd { get; private set; }
 
-		public void SetSelection(int index) => SelectionStart = SelectionEnd = index;
+		public void SetSelection(int index) => SetSelection(index, index);
 
 		public void SetSelection(int start, int stop)
 		{
 			SelectionStart = start;
 			SelectionEnd = stop;
+			OnSelectionChanged(start, stop);
 		}
 
 		public void SelectAll() => SetSelection(0, Length());
