@@ -52,6 +52,7 @@ namespace Android.Widget
 
 		public void SetText(string value) => Text = value;
 
+
 		public void SetText(ICharSequence value, BufferType type) => TextFormatted = value;
 
 		public void SetText(string value, BufferType type) => Text = value;
