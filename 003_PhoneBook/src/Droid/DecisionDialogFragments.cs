@@ -331,11 +331,6 @@ namespace PhoneBook.Droid
             OnActionBtnClicked();
         }
 
-        private void HeaderView_CloseClicked(object sender, EventArgs e)
-        {
-            Dismiss();
-        }
-
         private void HandleHideKeyboard(object sender, EventArgs e)
         {
             HideKeyboard();
