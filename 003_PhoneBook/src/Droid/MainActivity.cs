@@ -37,7 +37,13 @@ namespace PhoneBook.Droid
 				var tab = FindViewById(tabId);
 				// A tab whose screen is not in the app yet is not shown.
 				tab.SetVisibility(CreateTabFragment(tabIndex) != null);
-				tab.Click += (s, e) => SelectTab(tabIndex);
+				tab.Click += (s, e) =>
+				{
+					if (tabIndex == Settings.Instance.LastSelectedTab && GetCurrentFragment() != null)
+						ResetTab();
+					else
+						SelectTab(tabIndex);
+				};
 			}
 
 			if (GetCurrentFragment() == null)
@@ -86,6 +92,16 @@ namespace PhoneBook.Droid
 
 			PopToRootFrag();
 			ReplaceFragment(fragment);
+		}
+
+		/// <summary>
+		/// A tap on the tab already shown goes back to its first screen, which resets itself
+		/// (ITabBarFragment).
+		/// </summary>
+		private void ResetTab()
+		{
+			PopToRootFrag();
+			(GetCurrentFragment() as ITabBarFragment)?.Reset();
 		}
 
 		public new Fragment GetCurrentFragment() => base.GetCurrentFragment();

@@ -104,7 +104,18 @@ namespace Android.Views
 				if (viewTypes.TryGetValue(name, out var known))
 					return known;
 				Type found = null;
+				// The app's own assemblies and the libraries it references (loaded or not yet).
 				var assemblies = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).ToList();
+				if (Android.Host.Device.Current?.App is Assembly app) {
+					foreach (var reference in app.GetReferencedAssemblies()) {
+						try {
+							var loaded = Assembly.Load(reference);
+							if (!assemblies.Contains(loaded))
+								assemblies.Add(loaded);
+						} catch (IOException) {
+						}
+					}
+				}
 				if (!name.Contains('.')) {
 					foreach (var ns in new[] { "Android.Widget.", "Android.Views.", "Android.Webkit." })
 						found ??= typeof(View).Assembly.GetType(ns + name);
