@@ -280,11 +280,11 @@ namespace PhoneBook.Droid
 		}
 
 		/// <summary>
-		/// Limits the comment to the given number of characters.
+		/// Caps the comment at this many characters.
 		/// </summary>
-		public void SetLimit(int limit)
+		public void SetLimit(int maxLength)
 		{
-			editText.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(limit) });
+			editText.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(maxLength) });
 		}
 
 		public void SetTextColor(int colorId)

@@ -112,14 +112,17 @@ namespace AndroidX.RecyclerView.Widget
 		public ViewHolder GetChildViewHolder(View child) => holders.FirstOrDefault(h => h.ItemView == child);
 		public int GetChildAdapterPosition(View child) => GetChildViewHolder(child)?.Position ?? NoPosition;
 		public int GetChildLayoutPosition(View child) => GetChildAdapterPosition(child);
+		/// <summary>
+		/// The child's bounds with its margins (the stand-in adds no decoration insets).
+		/// </summary>
+		public void GetDecoratedBoundsWithMargins(View view, Android.Graphics.Rect outBounds)
+		{
+			var lp = view.LayoutParameters as ViewGroup.MarginLayoutParams;
+			outBounds.Set(view.Left - (lp?.LeftMargin ?? 0), view.Top - (lp?.TopMargin ?? 0), view.Right + (lp?.RightMargin ?? 0), view.Bottom + (lp?.BottomMargin ?? 0));
+		}
 		public View FindChildViewUnder(float x, float y) => null;
 
 		public void InvalidateItemDecorations() { }
-		public void GetDecoratedBoundsWithMargins(View view, Rect outBounds)
-		{
-			var margins = view.LayoutParameters as ViewGroup.MarginLayoutParams;
-			outBounds.Set(view.Left - (margins?.LeftMargin ?? 0), view.Top - (margins?.TopMargin ?? 0), view.Right + (margins?.RightMargin ?? 0), view.Bottom + (margins?.BottomMargin ?? 0));
-		}
 		public bool IsComputingLayout => false;
 		public bool IsAnimating => false;
 
