@@ -70,3 +70,4 @@ namespace Java.Util.Jar { }
 namespace Android.Preferences { }
 namespace Android.Net.Wifi { }
 namespace PhoneBook.Core.BusinessLayer.UseCases.Organizations.Models { }
+namespace PhoneBook.Core.BusinessLayer.Api { }

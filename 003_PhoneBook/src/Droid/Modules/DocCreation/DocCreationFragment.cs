@@ -452,7 +452,7 @@ namespace PhoneBook.Droid.Modules.DocCreation
                 if (resp.ValidationErrors == null || !resp.ValidationErrors.Any())
                     FragmentActivity.Alert(title: "Ошибка при сохранении листа согласования",
                         message: resp.Error ?? "",
-                        okButtonText: "Ок");
+                        okBtnText: "Ок");
             }
 
             if (showHideLoader)
@@ -484,7 +484,7 @@ namespace PhoneBook.Droid.Modules.DocCreation
                 FragmentActivity.Alert(
                     title: "Ошибка при отправке документа на согласование",
                     message: resp.Error ?? "",
-                    okButtonText: "Ок");
+                    okBtnText: "Ок");
             }
             else
             {

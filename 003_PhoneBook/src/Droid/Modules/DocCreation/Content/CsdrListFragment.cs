@@ -26,7 +26,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content
 
         private ViewModel viewModel;
 
-        private Droid.Modules.DocCreation.BaseFragmentActivity FragmentActivity => Activity as Droid.Modules.DocCreation.BaseFragmentActivity;
+        private Droid.BaseFragmentActivity FragmentActivity => Activity as Droid.BaseFragmentActivity;
 
         private bool needLoadStartData = true;
 
@@ -332,7 +332,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content
         private void FragmentView_TypeControlChanged(object sender, (int blockPosition, int type) e)
         {
             // A type of 0 maps to Sequential, and any other value maps to Parallel.
-            CsdrGroupTypeEnum type = (e.type == 0) ? CsdrGroupTypeEnum.Sequential : CsdrGroupTypeEnum.Parallel;
+            CsdrGroupTypeEnum type = (e.type == 0) ? CsdrGroupTypeEnum.Serial : CsdrGroupTypeEnum.Parallel;
             viewModel.CsdrListEdit.Blocks[e.blockPosition].Type = type;
         }
 

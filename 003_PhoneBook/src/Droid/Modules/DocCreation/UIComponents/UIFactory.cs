@@ -77,7 +77,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
         {
             var textView = new ATextView(context)
             {
-                Text = "Не выбрано",
+                Text = UITexts.FieldPlaceholder,
                 Ellipsize = TextUtils.TruncateAt.End
             };
             textView.SetSingleLine();
@@ -141,5 +141,6 @@ namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
     {
         public static string CategoryFieldTitle => "Категория документа";
         public static string ErrorFieldNotFilled => "Необходимо заполнить поле";
+        public static string FieldPlaceholder => "Не выбрано";
     }
 }

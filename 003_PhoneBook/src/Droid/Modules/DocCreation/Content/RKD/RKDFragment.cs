@@ -531,7 +531,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content.RKD
                 adapter.NotifyFieldChanged(viewHolder.FieldPosition);
             };
 
-            List<Document> getDocumentList(List<DocumentFieldItem> documentFieldList)
+            List<Document> getDocumentList(List<LinkedDocument> documentFieldList)
             {
                 var newDocList = new List<Document>();
                 foreach (var item in documentFieldList)
@@ -723,15 +723,15 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content.RKD
         }
 
         /// <summary>
-        /// Each Document is copied field by field into a DocumentFieldItem, and getDocumentList
+        /// Each Document is copied field by field into a LinkedDocument, and getDocumentList
         /// does the reverse mapping. Keep the two mappings in step when fields are added.
         /// </summary>
-        internal static List<DocumentFieldItem> DocumentFieldList(List<Document> documents)
+        internal static List<LinkedDocument> DocumentFieldList(List<Document> documents)
         {
-            List<DocumentFieldItem> documentFieldList = new List<DocumentFieldItem>();
+            List<LinkedDocument> documentFieldList = new List<LinkedDocument>();
             foreach (var document in documents)
             {
-                documentFieldList.Add(new DocumentFieldItem
+                documentFieldList.Add(new LinkedDocument
                 {
                     ServerId = document.ServerId,
                     Number = document.Number,
