@@ -71,3 +71,5 @@ namespace Android.Preferences { }
 namespace Android.Net.Wifi { }
 namespace PhoneBook.Core.BusinessLayer.UseCases.Organizations.Models { }
 namespace PhoneBook.Core.BusinessLayer.Api { }
+namespace PhoneBook.Core.BusinessLayer.Events { }
+namespace PhoneBook.Droid.Helpers { }

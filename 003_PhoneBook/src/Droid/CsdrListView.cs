@@ -293,7 +293,7 @@ namespace PhoneBook.Droid
 
             protected override void UpdateOpenMode(bool isOpen)
             {
-                headerView.SetIsOpened(isOpen);
+                headerView.SetIsOpened(isOpen, false);
                 // The comment is shown only when the card is open and the text is non-empty.
                 ViewUtil.SetVisibility(commentView, isOpen && !string.IsNullOrEmpty(commentView.Text));
 
@@ -434,11 +434,11 @@ namespace PhoneBook.Droid
                     }
                 }
 
-                previewUserViews[0].ConfigureAsItem(previewUser.Number, previewUser, needsGlassesImage: false, isTopUser: true, needsBottomArrows: false);
+                previewUserViews[0].ConfigureAsItem(previewUser.Number, previewUser, false, true, false);
                 for (int i = 0; i < previewUser.Children.Count; ++i)
                 {
                     var child = previewUser.Children[i];
-                    previewUserViews[i + 1].ConfigureAsItem(child.Number, child, needsGlassesImage: false, isTopUser: true, needsBottomArrows: true);
+                    previewUserViews[i + 1].ConfigureAsItem(child.Number, child, false, true, true);
                 }
             }
 

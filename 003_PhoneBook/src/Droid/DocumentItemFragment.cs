@@ -377,7 +377,7 @@ namespace PhoneBook.Droid
 				if (loadedDocument.IsCsdr)
 				{
 					loadedCsdrList = await dataManager.DocumentsSynchronization.GetCsdrList(DocumentServerId, DocumentContext);
-					CsdrHelper.BuildCsdrList(loadedCsdrList);
+					PhoneBook.Core.Utility.CsdrHelper.BuildCsdrList(loadedCsdrList);
 					if (ShowDocActions)
 					{
 						actions.AddRange(loadedCsdrList.Groups.SelectMany(x => x.Members).SelectMany(x => x.Actions).Distinct());
@@ -955,7 +955,7 @@ namespace PhoneBook.Droid
 		{
 			var linkedDocs = new List<LinkedDocument>();
 			string title;
-			if (linkedDocumentsType == LinkedDocumentsType.FromExternalOrg)
+			if (linkedDocumentsType == LinkedDocumentsType.ToNumber)
 			{
 				title = GetString(Resource.String.linked_documents);
 				linkedDocs.AddRange(document.LinkedDocuments);
@@ -1258,12 +1258,7 @@ namespace PhoneBook.Droid
 		private DecisionResultDialogFragment GetResultDialog(int iconId, Typeface textFont, int textSize, ComplexUnitType textSizeUnitType)
 		{
 			var resultFragment = new DecisionResultDialogFragment();
-			resultFragment.Configure(
-				iconResId: iconId,
-				dateTimeText: GetCurrentDateTime(),
-				showWhiteCircle: true,
-				button1Info: null,
-				button2Info: null);
+			resultFragment.Configure(iconId, GetCurrentDateTime(), true, null, null);
 			resultFragment.SetTextAttrs(colorId: Resource.Color.decision_text, textFont, textSize, textSizeUnitType);
 			return resultFragment;
 		}
@@ -1295,12 +1290,7 @@ namespace PhoneBook.Droid
 			if (action == ResponseAction.WithoutSign)
 			{
 				var alertFr = new DecisionResultDialogFragment();
-				alertFr.Configure(
-					iconResId: null,
-					dateTimeText: null,
-					showWhiteCircle: false,
-					button1Info: (GetText(Resource.String.without_sign), withoutSignHandler),
-					button2Info: (GetText(Resource.String.cancel), null));
+				alertFr.Configure(null, null, false, (GetText(Resource.String.without_sign), withoutSignHandler), (GetText(Resource.String.cancel), null));
 				alertFr.SetText(result.Error);
 				ShowDialogFragment(alertFr);
 			}
@@ -1632,11 +1622,7 @@ namespace PhoneBook.Droid
 				if (tryAgainAvailable)
 				{
 					var alertFr = new DecisionResultDialogFragment();
-					alertFr.Configure(
-						iconResId: null,
-						dateTimeText: null,
-						showWhiteCircle: false,
-						button1Info: (GetText(Resource.String.again), responseHandler));
+					alertFr.Configure(null, null, false, (GetText(Resource.String.again), responseHandler));
 					alertFr.SetText(result.Error);
 					ShowDialogFragment(alertFr);
 					return;
@@ -1756,7 +1742,7 @@ namespace PhoneBook.Droid
 			if (forwardCsdrFr == null)
 			{
 				var searchFr = ProfileSearchFragment.NewInstance(GetText(Resource.String.select_csdr_executor_title),
-					QuickUserList.CsdrMember, null, true, docContext: DocumentContext);
+					QuickUserList.CsdrMember, null, true, documentContext: DocumentContext);
 
 				searchFr.UserSelected += (s, user) =>
 				{
@@ -1960,7 +1946,7 @@ namespace PhoneBook.Droid
 			if (forwardProjectsFr == null)
 			{
 				var searchFr = ProfileSearchFragment.NewInstance(GetText(Resource.String.resolver_search_title), QuickUserList.ResolutionExecutor, null, false,
-					docContext: DocumentContext);
+					documentContext: DocumentContext);
 
 				searchFr.UserSelected += (s, user) =>
 				{
@@ -2238,7 +2224,7 @@ namespace PhoneBook.Droid
 			QuickUserList contentLoad = QuickUserList.ResolutionExecutor;
 			var authReply = QrAuthReply.Load();
 			string lsearch = authReply?.UserId?.ToString();
-			var searchFr = ProfileSearchFragment.NewInstance(title, contentLoad, lsearch, false, docContext: DocumentContext);
+			var searchFr = ProfileSearchFragment.NewInstance(title, contentLoad, lsearch, false, documentContext: DocumentContext);
 			searchFr.CanNextBtnBeVisible = true;
 			searchFr.MultiSelect = true;
 			searchFr.Title = "Исполнитель";

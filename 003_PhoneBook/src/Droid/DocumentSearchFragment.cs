@@ -276,7 +276,7 @@ namespace PhoneBook.Droid
 
             DocumentItemFragment documentItemFragment = DocumentItemFragment.Builder.Create()
                 .SetDocumentsFr(this)
-                .SetFolder(FolderName, isSubfolder: false, isFavorite: false)
+                .SetFolder(FolderName, false, false)
                 .SetDocument(document)
                 .SetDocumentContext(DocumentContext)
                 .Build();

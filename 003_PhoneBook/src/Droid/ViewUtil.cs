@@ -24,7 +24,7 @@ namespace PhoneBook.Droid
 			return TypedValue.ApplyDimension(ComplexUnitType.Dip, dp, Resources.DisplayMetrics);
 		}
 
-		public static int DpToPxInt(float dp)
+		public static int DpToPxInt(this float dp)
 		{
 			return (int)Math.Round(DpToPx(dp));
 		}

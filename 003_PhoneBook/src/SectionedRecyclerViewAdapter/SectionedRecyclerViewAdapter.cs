@@ -10,17 +10,25 @@ namespace SectionedRecyclerViewAdapter
     /// </summary>
     public abstract class SectionedRecyclerViewAdapter<T> : RecyclerView.Adapter
     {
-        protected const int TitleViewType = 0;
-        protected const int SectionViewType = 1;
-        protected const int ItemViewType = 2;
+        /// <summary>
+        /// The kinds of rows, as their view types.
+        /// </summary>
+        protected enum ItemType
+        {
+            Title,
+            Section,
+            Item
+        }
 
         /// <summary>
-        /// A row's place: its section and its index in the section; a header row has no item index.
+        /// A row's place: its section and its index in the section (a header row has no item
+        /// index), and its position in the list.
         /// </summary>
         public class IndexPath
         {
             public int SectionIndex { get; set; }
             public int? ItemIndex { get; set; }
+            public int OriginalPosition { get; set; }
         }
 
         public virtual bool ShowTitle => false;
@@ -65,6 +73,7 @@ namespace SectionedRecyclerViewAdapter
         /// </summary>
         protected IndexPath GetIndexPathWithPosition(int position)
         {
+            int originalPosition = position;
             position -= TitleCount;
             if (position < 0)
                 return null;
@@ -74,13 +83,13 @@ namespace SectionedRecyclerViewAdapter
                 if (ShowHeader)
                 {
                     if (position == 0)
-                        return new IndexPath { SectionIndex = section };
+                        return new IndexPath { SectionIndex = section, OriginalPosition = originalPosition };
                     position--;
                 }
 
                 int rows = RowsInSection(section);
                 if (position < rows)
-                    return new IndexPath { SectionIndex = section, ItemIndex = position };
+                    return new IndexPath { SectionIndex = section, ItemIndex = position, OriginalPosition = originalPosition };
                 position -= rows;
             }
 
@@ -91,17 +100,17 @@ namespace SectionedRecyclerViewAdapter
         {
             var indexPath = GetIndexPathWithPosition(position);
             if (indexPath == null)
-                return TitleViewType;
-            return indexPath.ItemIndex == null ? SectionViewType : ItemViewType;
+                return (int)ItemType.Title;
+            return (int)(indexPath.ItemIndex == null ? ItemType.Section : ItemType.Item);
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
-            switch (viewType)
+            switch ((ItemType)viewType)
             {
-                case TitleViewType:
+                case ItemType.Title:
                     return OnCreateTitleViewHolder(parent);
-                case SectionViewType:
+                case ItemType.Section:
                     return OnCreateSectionViewHolder(parent);
                 default:
                     return OnCreateItemViewHolder(parent);

@@ -8,7 +8,7 @@ namespace Utility
 		/// The colour of an HTML hex code ("#RRGGBB" or "#AARRGGBB"); the fallback when there is none
 		/// or it cannot be read.
 		/// </summary>
-		public static Color GetColorFromHtml(string html, Color fallback)
+		public static Color GetColorFromHtml(this string html, Color fallback)
 		{
 			if (string.IsNullOrWhiteSpace(html))
 				return fallback;

@@ -87,6 +87,7 @@ namespace Android.Content.PM
 		Activities = 1,
 		MetaData = 128,
 		Signatures = 64,
+		MatchDefaultOnly = 65536,
 	}
 
 	public enum Permission

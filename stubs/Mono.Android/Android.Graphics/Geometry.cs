@@ -28,6 +28,7 @@ namespace Android.Graphics
 		public void OffsetTo(int newLeft, int newTop) => Set(newLeft, newTop, newLeft + Width(), newTop + Height());
 		public void Inset(int dx, int dy) => Set(Left + dx, Top + dy, Right - dx, Bottom - dy);
 		public bool Contains(int x, int y) => x >= Left && x < Right && y >= Top && y < Bottom;
+		public bool Contains(Rect r) => Left < Right && Top < Bottom && Left <= r.Left && Top <= r.Top && Right >= r.Right && Bottom >= r.Bottom;
 		public bool Intersect(Rect r)
 		{
 			if (Left < r.Right && r.Left < Right && Top < r.Bottom && r.Top < Bottom) {

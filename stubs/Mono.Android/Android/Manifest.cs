@@ -6,6 +6,7 @@ namespace Android
 		public static class Permission
 		{
 			public const string CallPhone = "android.permission.CALL_PHONE";
+			public const string Camera = "android.permission.CAMERA";
 		}
 	}
 }

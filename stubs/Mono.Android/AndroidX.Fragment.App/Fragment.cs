@@ -139,6 +139,15 @@ namespace AndroidX.Fragment.App
 		{
 		}
 
+		public Java.Lang.Object SharedElementEnterTransition { get; set; }
+
+		/// <summary>
+		/// A long press on the view would open the fragment's context menu; the stand-in has none.
+		/// </summary>
+		public void RegisterForContextMenu(View view)
+		{
+		}
+
 		public virtual void OnViewCreated(View view, Bundle savedInstanceState)
 		{
 		}

@@ -32,6 +32,7 @@ using Android.Util;
 using PhoneBook.Core.Utility.BindingExtensions;
 using PhoneBook.Droid.Modules.DocCreation.Content;
 using UIFactory = PhoneBook.Droid.Modules.DocCreation.UIComponents.UIFactory;
+using Logger = Utility.Logger;
 
 namespace PhoneBook.Droid.Modules.DocCreation
 {
@@ -502,8 +503,8 @@ namespace PhoneBook.Droid.Modules.DocCreation
         private void ShowResult(int iconId, string title, Action actionAfterHiding)
         {
             var diaglogFragment = new DecisionResultDialogFragment();
-            diaglogFragment.Configure(iconId, GetCurrentDateTime());
-            diaglogFragment.SetTextAttrs(2131100471, Font.Bold, size: 20, ComplexUnitType.Sp);
+            diaglogFragment.Configure(iconId, GetCurrentDateTime(), true);
+            diaglogFragment.SetTextAttrs(2131100471, Font.Bold, 20, ComplexUnitType.Sp);
             diaglogFragment.SetText(title);
             diaglogFragment.WasHidden += (_, __) => actionAfterHiding?.Invoke();
 
@@ -513,7 +514,7 @@ namespace PhoneBook.Droid.Modules.DocCreation
 
             // The dialog hides itself after half a second. Its WasHidden handler then runs the
             // follow-up action.
-            diaglogFragment.AutoHide(delay: TimeSpan.FromSeconds(0.5))
+            diaglogFragment.AutoHide(TimeSpan.FromSeconds(0.5))
                 .DoNotAwait();
         }
 
@@ -597,7 +598,7 @@ namespace PhoneBook.Droid.Modules.DocCreation
                     },
                     () => Dismiss(),
                     null,
-                    dismissOnOverlayClick: true);
+                    cancelable: true);
             }
             else
             {
@@ -606,7 +607,7 @@ namespace PhoneBook.Droid.Modules.DocCreation
                     "Отменить",
                     () => Dismiss(),
                     null,
-                    dismissOnOverlayClick: true);
+                    cancelable: true);
             }
         }
         
@@ -745,7 +746,7 @@ namespace PhoneBook.Droid.Modules.DocCreation
                                 // has already been cleared, so the loader overlay is what blocks
                                 // input during the send.
                                 Send().DoNotAwait();
-                            }, dismissOnOverlayClick: true);
+                            }, cancelable: true);
                     }
                     else
                     {

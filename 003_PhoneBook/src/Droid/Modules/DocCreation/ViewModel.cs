@@ -218,7 +218,7 @@ namespace PhoneBook.Droid.Modules.DocCreation
 
 		public DocumentPage GetPage(int index) => pages.TryGetValue(index, out var page) ? page : null;
 
-		public DocumentPageLoadState GetPageLoadState(int index) => pageStates.TryGetValue(index, out var state) ? state : DocumentPageLoadState.None;
+		public DocumentPageLoadState GetPageLoadState(int index) => pageStates.TryGetValue(index, out var state) ? state : DocumentPageLoadState.NotLoaded;
 
 		public Bitmap GetPageImage(int index) => pageImages.TryGetValue(index, out var image) ? image : null;
 
@@ -272,7 +272,7 @@ namespace PhoneBook.Droid.Modules.DocCreation
 		{
 			pageImages.Clear();
 			foreach (var index in pageStates.Keys.ToList())
-				pageStates[index] = DocumentPageLoadState.None;
+				pageStates[index] = DocumentPageLoadState.NotLoaded;
 			pages.Clear();
 		}
 

@@ -23,6 +23,7 @@ using System.Collections.Concurrent;
 using Android.Graphics.Pdf;
 using static Android.Graphics.Pdf.PdfDocument;
 using Android.Opengl;
+using PhoneBook.Droid.Utility.Lifecycle;
 
 namespace PhoneBook.Droid.Modules.DocumentScanner
 {

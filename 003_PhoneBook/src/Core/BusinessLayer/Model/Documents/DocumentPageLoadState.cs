@@ -5,7 +5,7 @@ namespace PhoneBook.Core.BusinessLayer.Model.Documents;
 /// </summary>
 public enum DocumentPageLoadState
 {
-	None,
+	NotLoaded,
 	Loading,
 	Loaded,
 	Failed,

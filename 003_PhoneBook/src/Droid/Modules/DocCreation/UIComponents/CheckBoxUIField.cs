@@ -9,14 +9,15 @@ using Android.Widget;
 namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
 {
 	/// <summary>
-	/// A check box with its title beside it and an optional hint below; a tap anywhere on the field
-	/// toggles it.
+	/// A check box with its title beside it and an optional hint and a check error below; a tap
+	/// anywhere on the field toggles it.
 	/// </summary>
-	public class CheckBoxUIField : BaseViewGroup
+	public class CheckBoxUIField : BaseViewGroup, IValidatableUIField
 	{
 		private CheckBox checkBox;
 		private TextView titleView;
 		private TextView hintView;
+		private TextView errorView;
 
 		public CheckBoxUIField(Context context) : base(context)
 		{
@@ -67,6 +68,18 @@ namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
 			hintView.SetVisibility(!string.IsNullOrEmpty(hint));
 		}
 
+		public void ShowError(string error)
+		{
+			errorView.Text = error;
+			errorView.MakeVisible();
+		}
+
+		public void ClearError()
+		{
+			errorView.Text = null;
+			errorView.MakeGone();
+		}
+
 		protected override void Initialize()
 		{
 			checkBox = new CheckBox(Context);
@@ -78,6 +91,10 @@ namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
 			hintView = UIFactory.CreateFieldPlaceholder(Context);
 			hintView.MakeGone();
 			AddView(hintView);
+
+			errorView = UIFactory.CreateFieldError(Context);
+			errorView.MakeGone();
+			AddView(errorView);
 
 			Click += (s, e) =>
 			{
@@ -94,17 +111,21 @@ namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
 				checkBox.Measure();
 				titleView.Measure(Math.Max(0, width - PaddingLeft - PaddingRight - checkBox.MeasuredWidth));
 				hintView.Measure(Math.Max(0, width - PaddingLeft - PaddingRight));
+				errorView.Measure(Math.Max(0, width - PaddingLeft - PaddingRight));
 			}
 			int rowHeight = Math.Max(checkBox.MeasuredHeight, titleView.MeasuredHeight);
 			int hintHeight = hintView.IsVisible() ? hintView.MeasuredHeight : 0;
+			int errorHeight = errorView.IsVisible() ? errorView.MeasuredHeight : 0;
 			if (needLayout)
 			{
 				checkBox.Layout(PaddingLeft, PaddingTop + (rowHeight - checkBox.MeasuredHeight) / 2);
 				titleView.Layout(PaddingLeft + checkBox.MeasuredWidth, PaddingTop + (rowHeight - titleView.MeasuredHeight) / 2);
 				if (hintView.IsVisible())
 					hintView.Layout(PaddingLeft, PaddingTop + rowHeight);
+				if (errorView.IsVisible())
+					errorView.Layout(PaddingLeft, PaddingTop + rowHeight + hintHeight);
 			}
-			return new Size(width, PaddingTop + rowHeight + hintHeight + PaddingBottom);
+			return new Size(width, PaddingTop + rowHeight + hintHeight + errorHeight + PaddingBottom);
 		}
 	}
 }

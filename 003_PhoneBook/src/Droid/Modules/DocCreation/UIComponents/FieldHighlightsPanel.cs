@@ -569,7 +569,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
                 {
                     switch (pagesSource!.GetPageLoadState(page))
                     {
-                        case DocumentPageLoadState.None:
+                        case DocumentPageLoadState.NotLoaded:
                             pagesSource!.LoadNextPages(page);
                             itemView.SetLoadingMode();
                             break;

@@ -91,7 +91,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content.Files
 
         void IActivityResultCallback.OnActivityResult(Java.Lang.Object? p0)
         {
-            if (p0 is ActivityResult result && result.ResultCode == (int)Result.Ok)
+            if (p0 is ActivityResult result && result.ResultCode == (int)Android.App.Result.Ok)
             {
                 // When several files are picked they come in ClipData. A single pick may only set
                 // Data, so both cases are handled.

@@ -17,6 +17,8 @@ using ScalableContainerLayout = Utility.Scalable.ScalableContainerLayout;
 
 namespace PhoneBook.Droid.Modules.DocCreation.Content.RKD
 {
+    using BaseViewHolder = Sections.BaseViewHolder;
+
     /// <summary>
     /// Adapter over one flat list: step title, category picker, one row per card field (a person
     /// list expands to one row per person plus an add row), then the document page previews. Field
