@@ -113,17 +113,9 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content
 			return true;
 		}
 
-		public void ShowError(string message)
-		{
-			errorView.Text = message;
-			errorView.MakeVisible();
-		}
+		public void ShowError(string message) => errorView.ShowFieldError(message);
 
-		public void ClearError()
-		{
-			errorView.Text = null;
-			errorView.MakeGone();
-		}
+		public void ClearError() => errorView.ClearFieldError();
 
 		public void ShowUserErrors(int memberPosition, string message)
 		{

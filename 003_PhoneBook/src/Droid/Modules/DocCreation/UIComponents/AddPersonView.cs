@@ -56,17 +56,9 @@ namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
 			placeholderView.SetVisibility(canShowPlaceholder);
 		}
 
-		public void ShowError(string error)
-		{
-			errorView.Text = error;
-			errorView.MakeVisible();
-		}
+		public void ShowError(string error) => errorView.ShowFieldError(error);
 
-		public void ClearError()
-		{
-			errorView.Text = null;
-			errorView.MakeGone();
-		}
+		public void ClearError() => errorView.ClearFieldError();
 
 		protected override void Initialize()
 		{

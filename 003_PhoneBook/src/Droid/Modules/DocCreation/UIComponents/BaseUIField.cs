@@ -59,17 +59,9 @@ namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
 			}
 		}
 
-		public void ShowError(string error)
-		{
-			errorView.Text = error;
-			errorView.MakeVisible();
-		}
+		public void ShowError(string error) => errorView.ShowFieldError(error);
 
-		public void ClearError()
-		{
-			errorView.Text = null;
-			errorView.MakeGone();
-		}
+		public void ClearError() => errorView.ClearFieldError();
 
 		private TextView valueTextView;
 

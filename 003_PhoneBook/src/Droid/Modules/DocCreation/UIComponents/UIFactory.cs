@@ -109,6 +109,24 @@ namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
         }
 
         /// <summary>
+        /// Shows the error in the field's error view.
+        /// </summary>
+        public static void ShowFieldError(this ATextView errorView, string error)
+        {
+            errorView.Text = error;
+            errorView.MakeVisible();
+        }
+
+        /// <summary>
+        /// Clears and hides the field's error view.
+        /// </summary>
+        public static void ClearFieldError(this ATextView errorView)
+        {
+            errorView.Text = null;
+            errorView.MakeGone();
+        }
+
+        /// <summary>
         /// The background is cleared and padding set to zero, so only the icon shows and it takes
         /// no extra space.
         /// </summary>
