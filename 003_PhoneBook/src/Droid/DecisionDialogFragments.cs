@@ -331,6 +331,11 @@ namespace PhoneBook.Droid
             OnActionBtnClicked();
         }
 
+        private void HeaderView_CloseClicked(object sender, EventArgs e)
+        {
+            Dismiss();
+        }
+
         private void HandleHideKeyboard(object sender, EventArgs e)
         {
             HideKeyboard();
