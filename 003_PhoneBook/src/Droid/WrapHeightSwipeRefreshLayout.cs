@@ -26,7 +26,7 @@ namespace PhoneBook.Droid
 		{
 		}
 
-		public override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+		protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
 		{
 			base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
 
