@@ -97,7 +97,7 @@ namespace PhoneBook.Core
 		/// Builds text such as "1 д 0 ч 0 м 5 с" for 1 day and 5 seconds: once a larger unit is
 		/// shown, smaller zero units are filled in down to the first nonzero one.
 		/// </summary>
-		public static string GetDurationInString(TimeSpan duration)
+		public static string GetDurationInString(this TimeSpan duration)
 		{
 			var durationText = string.Empty;
 

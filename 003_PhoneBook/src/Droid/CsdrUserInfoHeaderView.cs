@@ -85,9 +85,9 @@ namespace PhoneBook.Droid
                 ViewUtil.Layout(dragView, (screenWidth - dragView.MeasuredWidth) / 2, maxHeight);
             } else {
                 ViewUtil.Measure(dragView,
-                    widthMargin: GetDimensionInt(Resource.Dimension.bottom_sheet_drag_width_margin),
-                    heightMargin: GetDimensionInt(Resource.Dimension.bottom_sheet_drag_height_margin),
-                    increaseWidth: true, increaseHeight: true
+                    width: GetDimensionInt(Resource.Dimension.bottom_sheet_drag_width_margin),
+                    height: GetDimensionInt(Resource.Dimension.bottom_sheet_drag_height_margin),
+                    exactWidth: true, exactHeight: true
                 );
             }
             // dragTopOffset is added again, so the handle has the same offset above and below it.

@@ -504,7 +504,7 @@ public class CsdrUserView : BaseViewGroup
                 // file shows its own name.
                 if (count > 1)
                 {
-                    var d = DeclensionHelper.GetDeclension(count, "файл", "файла", "файлов");
+                    var d = global::Utility.StringUtils.GetWordForm(count, "файл", "файла", "файлов");
                     fileView.Text = $"{count} {d}";
                 }
                 else

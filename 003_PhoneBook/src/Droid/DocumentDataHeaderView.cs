@@ -235,7 +235,7 @@ namespace PhoneBook.Droid
 			SetTextFormatted(SubtitleView, textFormatted);
 		}
 
-		public void SetSubtitleTypeFace(Typeface tf, TypefaceStyle style)
+		public void SetSubtitleTypeFace(Typeface tf, TypefaceStyle style = TypefaceStyle.Normal)
 		{
 			SetTypeFace(SubtitleView, tf, style);
 		}

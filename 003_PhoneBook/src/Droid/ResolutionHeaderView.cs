@@ -253,7 +253,7 @@ namespace PhoneBook.Droid
             SetTextFormatted(SecondSubtitleView, textFormatted);
         }
 
-        public void SetSecondSubtitleTypeFace(Typeface tf, TypefaceStyle style)
+        public void SetSecondSubtitleTypeFace(Typeface tf, TypefaceStyle style = TypefaceStyle.Normal)
         {
             SetTypeFace(SecondSubtitleView, tf, style);
         }

@@ -14,6 +14,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using PhoneBook.Core.Utility;
+using PhoneBook.Droid.Aapt;
 using Utility;
 
 namespace PhoneBook.Droid 
@@ -70,7 +71,7 @@ namespace PhoneBook.Droid
 			get => headerView.IsOpened;
 			set
 			{
-				headerView.SetIsOpened(value, animated: false);
+				headerView.SetIsOpened(value, raiseEvent: false);
 
 				// With no order views, the bars, background and button are not refreshed here.
 				if (!orderViews.Any())
@@ -95,7 +96,7 @@ namespace PhoneBook.Droid
 
 					// This index is into resolution.Orders but is used against orderViews. It
 					// lines up because SetData creates one order view per order outside PROJECT
-					// and VISAING. When no order names the current user, the last view is shown.
+					// and CSDR_PROJECT. When no order names the current user, the last view is shown.
 					var visibleIndex = visibleOrder == null ? orderViews.Count - 1 : resolution.Orders.IndexOf(visibleOrder);
 					for (var i = 0; i < orderViews.Count; i++)
 					{
@@ -329,7 +330,7 @@ namespace PhoneBook.Droid
 			{
 				var icon = ViewUtil.GetWrappedDrawable(R.drawable.ic_digital_sign);
 				var titleFormatted = ViewUtil.GetTextFormattedWithIcon(author, icon,
-					reversed: false, separator: " ");
+					widthIsSize: true, separator: " ");
 				headerView.SetTitleFormatted(titleFormatted);
 			}
 			else
@@ -397,7 +398,7 @@ namespace PhoneBook.Droid
 				SpanTypes.ExclusiveExclusive);
 			headerView.SetSecondSubtitleFormatted(secondSubtitleFormatted);
 
-			// PROJECT and VISAING always use exactly one order view, filled from the description
+			// PROJECT and CSDR_PROJECT always use exactly one order view, filled from the description
 			// and the executive document numbers. Other types get one view per order, and none
 			// when Orders is null.
 			var orders = resolution.Orders;
@@ -405,7 +406,7 @@ namespace PhoneBook.Droid
 			switch (resolution.Type)
 			{
 				case ResolutionType.PROJECT:
-				case ResolutionType.VISAING:
+				case ResolutionType.CSDR_PROJECT:
 					orderCount = 1;
 					UpdateOrderViews(orderCount);
 

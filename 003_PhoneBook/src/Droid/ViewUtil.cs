@@ -43,7 +43,7 @@ namespace PhoneBook.Droid
 			return alpha.HasValue ? WithAlpha(color, alpha.Value) : color;
 		}
 
-		public static Color WithAlpha(Color color, float alpha)
+		public static Color WithAlpha(this Color color, float alpha)
 		{
 			return new Color(color.R, color.G, color.B, (int)Math.Round(Math.Clamp(alpha, 0f, 1f) * 255));
 		}
@@ -71,6 +71,15 @@ namespace PhoneBook.Droid
 			var drawable = Android.App.Application.Context.GetDrawable(drawableId).Mutate();
 			drawable.SetTintList(colors);
 			return drawable;
+		}
+
+		/// <summary>
+		/// A copy of the drawable resource that can be sized or tinted without changing the shared
+		/// one.
+		/// </summary>
+		public static Drawable GetWrappedDrawable(int drawableId)
+		{
+			return Android.App.Application.Context.GetDrawable(drawableId).Mutate();
 		}
 
 		/// <summary>

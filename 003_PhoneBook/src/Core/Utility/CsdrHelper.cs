@@ -16,7 +16,7 @@ namespace PhoneBook.Core.Utility
         /// None and AwaitingAcceptanceForWork show only the day count. expired can become true only
         /// when a date comparison is made.
         /// </summary>
-        public static string CsdrDeadlineToString(Member csdrMember, out bool expired)
+        public static string CsdrDeadlineToString(this Member csdrMember, out bool expired)
         {
             expired = false;
             DateTime? deadlineDate = csdrMember.DeadlineDate;

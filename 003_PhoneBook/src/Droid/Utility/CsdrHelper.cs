@@ -16,7 +16,7 @@ namespace PhoneBook.Droid.Utility
         /// <summary>
         /// Returns null for a status with no icon, so callers must hide or skip the image.
         /// </summary>
-        public static int? GetStatusIcon(Core.BusinessLayer.Model.Documents.Member member)
+        public static int? GetStatusIcon(this Core.BusinessLayer.Model.Documents.Member member)
         {
             switch (member.Status)
             {
@@ -50,7 +50,7 @@ namespace PhoneBook.Droid.Utility
         /// waiting one shows only the day count, and every other status counts to the decision
         /// date, or today if no decision date is set.
         /// </summary>
-        public static ISpannable GetCsdrDeadlineDetailedText(Core.BusinessLayer.Model.Documents.Member csdrMember)
+        public static ISpannable GetCsdrDeadlineDetailedText(this Core.BusinessLayer.Model.Documents.Member csdrMember)
         {
             DateTime? deadlineDate = csdrMember.DeadlineDate;
             int? deadlineDay = csdrMember.DeadlineDay;

@@ -158,7 +158,7 @@ public class QrScanFragment : CustomizableFragment
         {
             LayoutParameters = new AndroidX.AppCompat.Widget.Toolbar.LayoutParams(-2, -2)
             {
-                Gravity = (int)GravityFlags.Center
+                Gravity = GravityFlags.Center
             }
         };
         ViewUtil.SetPaddingBottom(titleView, ViewUtil.DpToPxInt(8f));
@@ -167,6 +167,13 @@ public class QrScanFragment : CustomizableFragment
         toolbar.AddView(toolbarTitleItem.TitleView as View);
         toolbar.SetNavigationIcon(PhoneBook.Droid.Resource.Drawable.ic_close);
         toolbar.LayoutParameters.Height = Resources.GetDimensionInt(PhoneBook.Droid.Resource.Dimension.collapsing_appbar_height_no_nav);
+    }
+    /// <summary>
+    /// The app's string resource named by the key.
+    /// </summary>
+    private string Localize(string key)
+    {
+        return GetText(Resources.GetIdentifier(key, "string", Context.PackageName));
     }
     private void CheckForCameraPermissions()
     {
@@ -302,7 +309,7 @@ public class QrScanFragment : CustomizableFragment
                         };
                         FragmentActivity.ShowDialogFragment(fragment2, "alertDialog");
                     }
-                    FragmentActivity.Alert(Localize("LocFNSSertPass"), base.GetText(PhoneBook.Droid.Resource.String.import_certificate_password_required), Localize("Cancel"), useOk: true);
+                    FragmentActivity.Alert(Localize("LocFNSSertPass"), base.GetText(PhoneBook.Droid.Resource.String.import_certificate_password_required), Localize("Cancel"));
                     // The temporary container is erased after the result is handled, whether the
                     // import succeeded or not.
                     StorageHelper.SafeEraseDirectory(tempDir);

@@ -746,7 +746,7 @@ namespace PhoneBook.Droid.Modules.DocCreation
                                 // has already been cleared, so the loader overlay is what blocks
                                 // input during the send.
                                 Send().DoNotAwait();
-                            }, cancelable: true);
+                            }, null, cancelable: true);
                     }
                     else
                     {

@@ -95,6 +95,13 @@ namespace PhoneBook.Core.BusinessLayer.Model.Documents
 
         [JsonIgnore]
         public bool IsAuto => Value?.IsAuto ?? false;
+
+        /// <summary>
+        /// The "prepared by" field: the one who prepared the document, picked from all users,
+        /// not only those a document can be sent to.
+        /// </summary>
+        [JsonIgnore]
+        public bool IsPreparedByField => Name == "preparedBy";
     }
 
     public class ListOfPersonField : Field

@@ -266,7 +266,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content
         {
             var searchFr = ProfileSearchFragment.NewInstance(
                 "Кому отправить на согласование",
-                quickUserList: QuickUserList.CsdrMember);
+                quickUserType: QuickUserList.CsdrMember);
             searchFr.Title = "Согласующий";
             searchFr.SetSearchTrustees(true);
             searchFr.UserSelected += SearchFr_UserSelected;
@@ -307,8 +307,8 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content
                 FragmentActivity.Alert(
                     GetText(Resource.String.whom_delegate),
                     errorText,
-                    textTop: GetText(Resource.String.issue_now),
-                    withCancel: true);
+                    okBtnText: GetText(Resource.String.issue_now),
+                    cancelable: true);
             }
         }
 

@@ -261,7 +261,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content
                 var docs = await dataManager.DocumentsSynchronization.SearchDocuments(null, 
                     DocumentRequestLimit, 
                     isReloading ? null : nextOffsetKey,
-                    filter);
+                    filter, null);
 
                 // A superseded request must not touch the list, the offset key or the loader,
                 // which now belong to the newer request.

@@ -44,7 +44,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
         {
             // Gone rather than Invisible, so a hidden warning icon frees its width for the file
             // name.
-            warningIcon?.SetVisibility(visible ? ViewStates.Visible : ViewStates.Gone);
+            warningIcon?.SetVisibility(visible);
         }
 
         private void Initialize()
@@ -59,9 +59,9 @@ namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
 
             // The same horizontal padding is used on both sides of each icon, so the icons sit
             // evenly spaced from the name.
-            int paddingHorizontal = context.Resources.GetDimension(Resource.Dimension.padding_standart_2).ToPx();
+            int paddingHorizontal = context.Resources.GetDimensionPixelSize(Resource.Dimension.padding_standart_2);
 
-            int icon_width = context.Resources.GetDimension(Resource.Dimension.size_24).ToPx();
+            int icon_width = context.Resources.GetDimensionPixelSize(Resource.Dimension.size_24);
             iconView = new ImageView(context);
             iconView.LayoutParameters = new ViewGroup.MarginLayoutParams(icon_width, icon_width);
             iconView.SetScaleType(ImageView.ScaleType.CenterInside);
@@ -81,7 +81,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
             warningIcon.SetScaleType(ImageView.ScaleType.CenterInside);
             ((MarginLayoutParams)warningIcon.LayoutParameters).SetMargins(paddingHorizontal, 0, paddingHorizontal, 0);
             // Starts hidden; only SetWarningIconVisibility shows it.
-            warningIcon.SetVisibility(ViewStates.Gone);
+            warningIcon.SetVisibility(false);
 
             // Children are added in the order they appear left to right: icon, name, warning.
             AddView(iconView);

@@ -250,9 +250,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content.RKD
         {
             var fr = ProfileSearchFragment.NewInstance(placeholder,
                 QuickUserList.CsdrMember,
-                null,
-                onlyConnected: false,
-                suggestedName: null);
+                null);
             fr.Title = title;
             fr.SetOnlyConnected(false);
 
@@ -273,9 +271,9 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content.RKD
 
             var selectFragment = new ChooseItemFragment<Reference>(field.Title, "Нет данных");
             selectFragment.SetData(
-                items: selectField.Reference,
+                data: selectField.Reference,
                 selectedIndex: selectedIndex,
-                unselectableIndexes: null);
+                disabledIndexes: null);
             selectFragment.Choosed += delegate (object s, Reference reference)
             {
                 selectField.Value = reference.ServerId;
@@ -358,7 +356,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content.RKD
             if (personValue?.IsAuto == true)
                 searchFr.SetAutoUsers(personValue.AutoUsers);
 
-            if (personValue?.SuggestedName.IsNotEmpty() == true)
+            if (!string.IsNullOrEmpty(personValue?.SuggestedName))
                 searchFr.SuggestedName = personValue.SuggestedName;
 
             searchFr.UserSelected += delegate (object s, IUser user)
@@ -471,7 +469,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content.RKD
             chooseDocumentCategoryFragment.SetData(
                 categories,
                 selectedIndex,
-                unselectableIndexes: null);
+                disabledIndexes: null);
             // Changing the category invalidates every field. Errors and sections are cleared and
             // the list is redrawn empty before the new card is loaded, so no fields from the old
             // category stay on screen.
