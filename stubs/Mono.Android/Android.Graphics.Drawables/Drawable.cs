@@ -19,9 +19,24 @@ namespace Android.Graphics.Drawables
 		internal static Drawable FromResource(Resources res, int id)
 		{
 			var table = ResourceTable.Current;
-			Drawable d = table.IsColor(id) ? new ColorDrawable(table.GetColor(id)) : new ResourceDrawable();
+			Drawable d = table.IsColor(id) ? new ColorDrawable(table.GetColor(id)) : LayerList(table, id) ?? new ResourceDrawable();
 			d.ResourceId = id;
 			return d;
+		}
+
+		/// <summary>A layer-list file gives its layers (a shape as a GradientDrawable) with their ids.</summary>
+		static Drawable LayerList(ResourceTable table, int id)
+		{
+			string path = table.TryGetName(id, out _, out string name) ? System.IO.Path.Combine(table.Folder ?? "", "drawable", name + ".xml") : null;
+			var root = System.IO.File.Exists(path) ? System.Xml.Linq.XDocument.Load(path).Root : null;
+			if (root?.Name.LocalName != "layer-list")
+				return null;
+			System.Xml.Linq.XNamespace android = "http://schemas.android.com/apk/res/android";
+			var items = root.Elements("item").ToList();
+			var layers = new LayerDrawable(items.Select(item => item.Element("shape") != null ? new GradientDrawable() : (Drawable)new ResourceDrawable()).ToArray());
+			for (int i = 0; i < items.Count; i++)
+				layers.SetId(i, table.IdOf("id", ((string)items[i].Attribute(android + "id"))?.Split('/').Last() ?? ""));
+			return layers;
 		}
 
 		public Rect Bounds { get => bounds; set => bounds = value; }
