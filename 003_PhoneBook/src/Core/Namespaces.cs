@@ -73,3 +73,5 @@ namespace PhoneBook.Core.BusinessLayer.UseCases.Organizations.Models { }
 namespace PhoneBook.Core.BusinessLayer.Api { }
 namespace PhoneBook.Core.BusinessLayer.Events { }
 namespace PhoneBook.Droid.Helpers { }
+namespace PhoneBook.Droid.Ui.Views { }
+namespace Utility.Helpers { }

@@ -218,7 +218,7 @@ namespace PhoneBook.Droid
 
         private void SettingPinCode()
         {
-            var intent = PinCodeActivity.GetPinCodeSettingIntent(Context);
+            var intent = PinCodeActivity.GetPinCodeSettingIntent(Context, false, null);
             Activity.StartActivity(intent);
         }
 

@@ -125,7 +125,7 @@ namespace PhoneBook.Droid
             }
 
             StartActivityHelper.OpenCoreIfNeeded();
-            var nextActivityIntent = StartActivityHelper.GetNextActivity(Context, bundle);
+            var nextActivityIntent = StartActivityHelper.GetNextActivity(Context, bundle, null);
             nextActivityIntent.AddFlags(ActivityFlags.ClearTop);
             // The unique id as request code keeps pending intents from different messages
             // separate; OneShot allows a single launch.

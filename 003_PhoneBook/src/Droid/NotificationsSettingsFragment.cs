@@ -591,9 +591,9 @@ namespace PhoneBook.Droid
                     title: "Выключить уведомления полностью?",
                     message:
                     "Текстовые уведомления выключаются вместе со счетчиком на иконке.\nРекомендуем оставить настройку включенной, чтобы продолжать видеть количество новых документов.",
-                    okButtonText: "Выключить",
-                    cancelButtonText: "Отменить",
-                    onOkButton: () => 
+                    positiveBtn: "Выключить",
+                    negativeBtn: "Отменить",
+                    positiveAction: () => 
                     {
                         // Events are suppressed so that setting the switch off here does not
                         // re-enter this handler and open the dialog again.
@@ -605,7 +605,7 @@ namespace PhoneBook.Droid
 
                         UpdateTextSettingsVisibility();
                         SendSettings();
-                    })
+                    }, negativeAction: null)
                 {
                     // Not cancelable, so the dialog can only close through one of its two buttons.
                     Cancelable = false
@@ -712,9 +712,9 @@ namespace PhoneBook.Droid
                 (Activity as BaseFragmentActivity)?.Alert("Ошибка",
                     "Не удалось получить значения настроек с сервера",
                     "Повторить попытку", "Ок",
-                    onLeftButton: SetNeedsUpdateData,
-                    onRightButton: () => Activity?.OnBackPressed(),
-                    cancellable: false);
+                    positiveAction: SetNeedsUpdateData,
+                    negativeAction: () => Activity?.OnBackPressed(),
+                    cancelable: false);
             }
         }
 
@@ -761,9 +761,9 @@ namespace PhoneBook.Droid
                 (Activity as BaseFragmentActivity)?.Alert("Ошибка",
                     "Не удалось применить настройки",
                     "Повторить попытку", "Ок",
-                    onLeftButton: SendSettings,
-                    onRightButton: RestoreCachedPushSettings,
-                    cancellable: false);
+                    positiveAction: SendSettings,
+                    negativeAction: RestoreCachedPushSettings,
+                    cancelable: false);
             }
         }
     }

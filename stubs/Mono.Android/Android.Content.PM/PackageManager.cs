@@ -67,6 +67,8 @@ namespace Android.Content.PM
 		public string SourceDir { get; set; }
 		public ApplicationInfoFlags Flags { get; set; }
 		public int TargetSdkVersion { get; set; } = 33;
+		// The first uid Android gives to an installed app.
+		public int Uid { get; set; } = 10000;
 	}
 
 	[Flags]

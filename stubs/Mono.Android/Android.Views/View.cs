@@ -203,6 +203,7 @@ namespace Android.Views
 		public const int MeasuredHeightStateShift = 16;
 		public const int MeasuredStateMask = unchecked((int)0xff000000);
 		public const int MeasuredSizeMask = 0x00ffffff;
+		public const int MeasuredStateTooSmall = 0x01000000;
 		public int SuggestedMinimumWidth => MinimumWidth;
 		public int SuggestedMinimumHeight => MinimumHeight;
 
@@ -215,18 +216,27 @@ namespace Android.Views
 		{
 			MeasuredWidth = measuredWidth & MeasuredSizeMask;
 			MeasuredHeight = measuredHeight & MeasuredSizeMask;
+			measuredWidthState = measuredWidth & MeasuredStateMask;
+			measuredHeightState = measuredHeight & MeasuredStateMask;
 		}
+
+		int measuredWidthState, measuredHeightState;
+
+		/// <summary>The width state in the high bits, the height state shifted down beside it.</summary>
+		public int MeasuredState => measuredWidthState | ((measuredHeightState >> MeasuredHeightStateShift) & (MeasuredStateMask >> MeasuredHeightStateShift));
+
+		public static int CombineMeasuredStates(int curState, int newState) => curState | newState;
 
 		public static int GetDefaultSize(int size, int measureSpec) =>
 			MeasureSpec.GetMode(measureSpec) == MeasureSpecMode.Unspecified ? size : MeasureSpec.GetSize(measureSpec);
 
-		public static int ResolveSize(int size, int measureSpec) => ResolveSizeAndState(size, measureSpec, 0);
+		public static int ResolveSize(int size, int measureSpec) => ResolveSizeAndState(size, measureSpec, 0) & MeasuredSizeMask;
 
-		public static int ResolveSizeAndState(int size, int measureSpec, int childMeasuredState) => MeasureSpec.GetMode(measureSpec) switch {
-			MeasureSpecMode.AtMost => Math.Min(size, MeasureSpec.GetSize(measureSpec)),
+		public static int ResolveSizeAndState(int size, int measureSpec, int childMeasuredState) => (MeasureSpec.GetMode(measureSpec) switch {
+			MeasureSpecMode.AtMost => size > MeasureSpec.GetSize(measureSpec) ? MeasureSpec.GetSize(measureSpec) | MeasuredStateTooSmall : size,
 			MeasureSpecMode.Exactly => MeasureSpec.GetSize(measureSpec),
 			_ => size,
-		};
+		}) | (childMeasuredState & MeasuredStateMask);
 
 		public void Layout(int l, int t, int r, int b)
 		{

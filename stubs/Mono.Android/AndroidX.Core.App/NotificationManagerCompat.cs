@@ -92,6 +92,7 @@ namespace AndroidX.Core.App
 			public Builder SetSound(Android.Net.Uri sound) => this;
 			public Builder SetVibrate(long[] pattern) => this;
 			public Builder SetOnlyAlertOnce(bool onlyAlertOnce) => this;
+			public Builder SetLargeIcon(Android.Graphics.Bitmap icon) => this;
 			public Notification Build() => notification;
 		}
 
