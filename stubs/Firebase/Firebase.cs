@@ -1,5 +1,6 @@
 // Stand-in for Firebase and Firebase.Messaging: plain, the app initialises it and may delete its
-// push token; no messages come (a test may hand one to the app's messaging service).
+// push token; no messages come unless a test sends one (FirebaseMessaging.Send), which reaches the
+// app's service registered for the messaging event, as the library's own delivery does.
 using Android.App;
 using Android.Content;
 using Android.Runtime;
@@ -26,6 +27,16 @@ namespace Firebase.Messaging
 		public Android.Gms.Tasks.Task DeleteToken() => Android.Gms.Tasks.Task.Succeeded(null);
 
 		public Android.Gms.Tasks.Task GetToken() => Android.Gms.Tasks.Task.Failed(new Java.Lang.Exception("No push service on this device"));
+
+		internal const string MessagingEvent = "com.google.firebase.MESSAGING_EVENT";
+		internal const string MessageExtra = "message";
+
+		/// <summary>
+		/// The push service hands a message to the device: the app's service registered for the
+		/// messaging event is started with it. False when the app registers none.
+		/// </summary>
+		public static bool Send(Context context, RemoteMessage message) =>
+			context.StartService(new Intent(MessagingEvent).SetPackage(context.PackageName).PutExtra(MessageExtra, message)) != null;
 	}
 
 	[Register("com/google/firebase/messaging/FirebaseMessagingService", DoNotGenerateAcw = true)]
@@ -39,11 +50,19 @@ namespace Firebase.Messaging
 		{
 		}
 
+		/// <summary>A messaging event carries its message, which goes to OnMessageReceived.</summary>
+		public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
+		{
+			if (intent?.Action == FirebaseMessaging.MessagingEvent && intent.GetParcelableExtra(FirebaseMessaging.MessageExtra) is RemoteMessage message)
+				OnMessageReceived(message);
+			return StartCommandResult.NotSticky;
+		}
+
 		public override Android.OS.IBinder OnBind(Intent intent) => null;
 	}
 
 	[Register("com/google/firebase/messaging/RemoteMessage", DoNotGenerateAcw = true)]
-	public class RemoteMessage : Java.Lang.Object
+	public class RemoteMessage : Java.Lang.Object, Android.OS.IParcelable
 	{
 		readonly Notification notification;
 

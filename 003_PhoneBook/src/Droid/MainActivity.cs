@@ -68,6 +68,8 @@ namespace PhoneBook.Droid
 			{
 				case PhoneBookApplication.DocumentsTabIndex:
 					return DocumentFoldersFragment.NewInstance();
+				case PhoneBookApplication.SettingsTabIndex:
+					return SettingsFragment.NewInstance();
 				default:
 					return null;
 			}

@@ -143,7 +143,7 @@ namespace Android.Host
 
 		internal void StartActivity(Activity from, Intent intent, int? requestCode)
 		{
-			var type = intent?.Component?.Type;
+			var type = intent?.Component?.Type ?? ResolveComponent(intent, typeof(Activity));
 			if (type != null && typeof(Service).IsAssignableFrom(type)) {
 				StartService(intent);
 				return;
@@ -301,7 +301,8 @@ namespace Android.Host
 
 		internal ComponentName StartService(Intent intent)
 		{
-			var type = intent?.Component?.Type;
+			// An implicit service intent must name the app's package, as on Android.
+			var type = intent?.Component?.Type ?? (intent?.Package != null ? ResolveComponent(intent, typeof(Service)) : null);
 			if (type == null)
 				return null;
 			Looper.MainLooper.Enqueue(() => {
@@ -314,7 +315,7 @@ namespace Android.Host
 				}
 				service.OnStartCommand(intent, 0, services.Count);
 			});
-			return intent.Component;
+			return intent.Component ?? new ComponentName(PackageName, type);
 		}
 
 		internal bool StopService(Intent intent)
