@@ -1,6 +1,7 @@
 // Stand-in for the component attributes of Android.App (Application, Activity, Service,
 // BroadcastReceiver, IntentFilter, MetaData): the stand-in host reads MainLauncher and the
-// [Application] class from them.
+// [Application] class from them, and resolves intents that name no component by the intent filters
+// (and Exported, for other apps' intents).
 using Android.Content.PM;
 using Android.Views;
 
