@@ -107,7 +107,7 @@ namespace PhoneBook.Droid
 
 	public class StatusViewHolder : TitleWithIconViewHolder
 	{
-		public StatusViewHolder(View itemView, int titleViewId, int iconViewId) : base(itemView, titleViewId, iconViewId)
+		public StatusViewHolder(View itemView, int iconViewId, int titleViewId) : base(itemView, iconViewId, titleViewId)
 		{
 			// Every instance starts out showing the Work status until SetStatus is called.
 			SetStatus(OrderStatus.Work);
@@ -122,7 +122,7 @@ namespace PhoneBook.Droid
 
 	public class TitleWithIconViewHolder : BaseCustomViewHolder
 	{
-		public TitleWithIconViewHolder(View itemView, int titleViewId, int iconViewId) : base(itemView)
+		public TitleWithIconViewHolder(View itemView, int iconViewId, int titleViewId) : base(itemView)
 		{
 			TitleView = itemView.FindViewById<TextView>(titleViewId);
 			IconView = itemView.FindViewById<ImageView>(iconViewId);
@@ -138,5 +138,11 @@ namespace PhoneBook.Droid
 		public TextView TitleView { get; private set; }
 
 		public ImageView IconView { get; private set; }
+
+		public bool IsVisible
+		{
+			get => ItemView.IsVisible();
+			set => ItemView.SetVisibility(value);
+		}
 	}
 }

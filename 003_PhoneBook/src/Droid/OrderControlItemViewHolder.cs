@@ -22,7 +22,7 @@ namespace PhoneBook.Droid
     {
         public OrderControlItemViewHolder(
             View itemView, 
-            Action<Order> clickAction)
+            Action<Order> clickAction = null)
             : base(itemView)
         {
             // The handler reads the order field when the click happens, not when it is attached,
@@ -175,8 +175,8 @@ namespace PhoneBook.Droid
 
         /// <summary>
         /// Returns null when no check mark should appear. Canceled orders never get one. A mark
-        /// appears for orders to do that are waiting for a check, and for sent orders that were
-        /// rejected or have a mark. A double check means the partner has seen the order.
+        /// appears for orders to do that are waiting for a check, and for sent orders that have a
+        /// mark (a rejection is the Bad mark). A double check means the partner has seen the order.
         /// </summary>
         private int? GetSeenIconResId(Order order, bool isTodoOrder)
         {
@@ -184,7 +184,7 @@ namespace PhoneBook.Droid
             if (status == OrderStatus.Canceled)
                 return null;
 
-            if (isTodoOrder && status == OrderStatus.Check || !isTodoOrder && (status == OrderStatus.Rejected || order.HasMark))
+            if (isTodoOrder && status == OrderStatus.Check || !isTodoOrder && order.HasMark)
                 return order.IsSeenByPartner ? Resource.Drawable.Ic_Double_Check : Resource.Drawable.Ic_Single_Check;
 
             return null;

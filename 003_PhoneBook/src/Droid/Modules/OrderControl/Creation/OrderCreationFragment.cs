@@ -1,0 +1,177 @@
+using System;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using PhoneBook.Core.BusinessLayer.Model.Documents;
+using PhoneBook.Core.Orders;
+
+namespace PhoneBook.Droid.Modules.OrderControl.Creation
+{
+    /// <summary>
+    /// The screen that makes a new order: given to an employee or fixed for oneself, its text,
+    /// an optional deadline and, when opened from a document, that document. Sending hands the
+    /// order to SaveOrder, whose subscriber sends it, and closes the screen.
+    /// </summary>
+    public class OrderCreationFragment : CustomizableFragment
+    {
+        /// <summary>
+        /// Kept in fields only, like the other screens opened with objects, so they are lost if
+        /// the system recreates the fragment.
+        /// </summary>
+        private FullDocument document;
+        private DocumentContext documentContext;
+
+        private OrderUser executor;
+
+        private OrderTypeSelectionView typeSelectionView;
+        private OrderTitleSubtitleViewHolder executorViewHolder;
+        private OrderTextAudioPanel textPanel;
+        private DatePickerViewHolder deadlineViewHolder;
+        private Button sendButton;
+
+        public event EventHandler<Order> SaveOrder;
+
+        public static OrderCreationFragment NewInstance()
+        {
+            return new OrderCreationFragment();
+        }
+
+        public static OrderCreationFragment NewInstance(FullDocument document, DocumentContext documentContext)
+        {
+            return new OrderCreationFragment
+            {
+                document = document,
+                documentContext = documentContext
+            };
+        }
+
+        public OrderCreationFragment()
+        {
+        }
+
+        private BaseFragmentActivity FragmentActivity => Activity as BaseFragmentActivity;
+
+        public override bool IsAppBarVisible => false;
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            // The view is kept across calls, so its listeners are attached only once.
+            if (view != null)
+            {
+                return view;
+            }
+
+            view = inflater.Inflate(Resource.Layout.fragment_order_creation, container, false);
+
+            var headerView = view.FindViewById<HeaderView>(Resource.Id.order_creation_header_view);
+            headerView.Title = GetText(Resource.String.order_creation_title);
+            headerView.Close += (_, _) => Activity.OnBackPressed();
+
+            typeSelectionView = view.FindViewById<OrderTypeSelectionView>(Resource.Id.order_creation_type_view);
+            typeSelectionView.ValueChanged += (_, _) => UpdateExecutorVisibility();
+
+            executorViewHolder = new OrderTitleSubtitleViewHolder(view.FindViewById(Resource.Id.order_creation_executor_layout))
+            {
+                TitleText = GetText(Resource.String.order_creation_executor)
+            };
+            executorViewHolder.Click += HandleExecutorClick;
+
+            textPanel = view.FindViewById<OrderTextAudioPanel>(Resource.Id.order_creation_text_panel);
+            // Audio is not recorded on this screen, so only the typed text is sent.
+            textPanel.SetAudioPanelVisibility(false);
+            textPanel.TextChanged += (_, _) => UpdateSendButtonState();
+            if (document != null)
+            {
+                textPanel.SetDocumentLink(document.Number, document.RegDate, OpenDocument);
+            }
+
+            deadlineViewHolder = new DatePickerViewHolder(view.FindViewById(Resource.Id.order_creation_deadline_layout), GetText(Resource.String.lbl_deadline_period))
+            {
+                MinimumDate = DateTime.Today
+            };
+
+            sendButton = view.FindViewById<Button>(Resource.Id.order_creation_send_button);
+            sendButton.Text = GetText(Resource.String.order_creation_send);
+            sendButton.Click += (_, _) => Send();
+
+            UpdateExecutorVisibility();
+
+            return view;
+        }
+
+        private void UpdateExecutorVisibility()
+        {
+            ViewUtil.SetVisibility(executorViewHolder.ItemView, !typeSelectionView.IsIncomingOrder);
+            UpdateSendButtonState();
+        }
+
+        /// <summary>
+        /// An order needs its text, and an order to an employee needs the employee.
+        /// </summary>
+        private void UpdateSendButtonState()
+        {
+            sendButton.Enabled = !string.IsNullOrWhiteSpace(textPanel.Text)
+                && (typeSelectionView.IsIncomingOrder || executor != null);
+        }
+
+        private void HandleExecutorClick(object sender, EventArgs e)
+        {
+            var fragment = OrderProfileSearchFragment.NewInstance(executorViewHolder.TitleText);
+            fragment.UserSelected += (_, user) =>
+            {
+                executor = user;
+                executorViewHolder.SubtitleText = user.ShortName;
+                UpdateSendButtonState();
+            };
+
+            FragmentActivity.ShowDialogFragment(fragment, "alertDialog");
+        }
+
+        private void OpenDocument()
+        {
+            var documentFragment = DocumentItemFragment.Builder.Create()
+                .SetDocument(document.ServerId)
+                .SetDocumentContext(documentContext)
+                .SetIsContentOnlyMode()
+                .Build();
+            FragmentActivity.AddFragment(documentFragment);
+        }
+
+        /// <summary>
+        /// An order fixed for oneself has no executor: that is how it is told from an order to an
+        /// employee, and the server makes its author the executor. The author is the user, so the
+        /// order can be listed while it is being sent.
+        /// </summary>
+        private void Send()
+        {
+            var user = dataManager.GetUserData();
+
+            var order = Order.CreateNewOrder();
+            order.Author = new OrderUser
+            {
+                ServerId = dataManager.MyUserId,
+                Fio = user?.Fio,
+                ShortName = user?.ShortName
+            };
+            order.Text = textPanel.Text;
+            order.DueDate = deadlineViewHolder.SelectedDate;
+
+            if (!typeSelectionView.IsIncomingOrder)
+            {
+                order.Executor = executor;
+                order.ToServerId = executor.ServerId;
+            }
+
+            if (document != null)
+            {
+                order.DocumentGlobalId = document.GlobalId;
+                order.DocumentNum = document.Number;
+                order.DocumentRDate = document.RegDate;
+            }
+
+            HideKeyboard();
+            SaveOrder?.Invoke(this, order);
+            Activity.OnBackPressed();
+        }
+    }
+}
