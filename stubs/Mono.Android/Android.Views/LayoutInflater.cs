@@ -209,7 +209,7 @@ namespace Android.Views
 				view.ContentDescription = description;
 			int padding = ReadDimension(attrs, "padding", 0);
 			int horizontal = ReadDimension(attrs, "paddingHorizontal", padding), vertical = ReadDimension(attrs, "paddingVertical", padding);
-			view.SetPadding(ReadDimension(attrs, "paddingLeft", ReadDimension(attrs, "paddingStart", horizontal)), ReadDimension(attrs, "paddingTop", vertical),
+			view.InternalSetPadding(ReadDimension(attrs, "paddingLeft", ReadDimension(attrs, "paddingStart", horizontal)), ReadDimension(attrs, "paddingTop", vertical),
 				ReadDimension(attrs, "paddingRight", ReadDimension(attrs, "paddingEnd", horizontal)), ReadDimension(attrs, "paddingBottom", vertical));
 			int background = ReadReference(attrs, "background");
 			if (background != 0)

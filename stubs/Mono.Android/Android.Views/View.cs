@@ -160,7 +160,10 @@ namespace Android.Views
 		public int PaddingStart => PaddingLeft;
 		public int PaddingEnd => PaddingRight;
 
-		public virtual void SetPadding(int left, int top, int right, int bottom)
+		public virtual void SetPadding(int left, int top, int right, int bottom) => InternalSetPadding(left, top, right, bottom);
+
+		/// <summary>What the constructor uses for the padding of the layout XML, as Android's does: no override runs.</summary>
+		internal void InternalSetPadding(int left, int top, int right, int bottom)
 		{
 			PaddingLeft = left;
 			PaddingTop = top;
