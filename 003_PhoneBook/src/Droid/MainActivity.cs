@@ -35,8 +35,6 @@ namespace PhoneBook.Droid
 			foreach (var (tabIndex, tabId) in Tabs)
 			{
 				var tab = FindViewById(tabId);
-				// A tab whose screen is not in the app yet is not shown.
-				tab.SetVisibility(CreateTabFragment(tabIndex) != null);
 				tab.Click += (s, e) =>
 				{
 					if (tabIndex == Settings.Instance.LastSelectedTab && GetCurrentFragment() != null)
@@ -60,7 +58,7 @@ namespace PhoneBook.Droid
 		};
 
 		/// <summary>
-		/// The first screen of a tab; null for a tab whose screen is not in the app yet.
+		/// The first screen of a tab; null for an index that names no tab.
 		/// </summary>
 		private static Fragment CreateTabFragment(int tabIndex)
 		{
@@ -68,16 +66,22 @@ namespace PhoneBook.Droid
 			{
 				case PhoneBookApplication.DocumentsTabIndex:
 					return DocumentFoldersFragment.NewInstance();
+				case PhoneBookApplication.PhonebookTabIndex:
+					return PhoneBookFragment.NewInstance();
+				case PhoneBookApplication.OrderControlTabIndex:
+					return OrderControlFragment.NewInstance();
 				case PhoneBookApplication.SettingsTabIndex:
 					return SettingsFragment.NewInstance();
+				case PhoneBookApplication.OrganizerTabIndex:
+					return OrganizerMainFragment.NewInstance();
 				default:
 					return null;
 			}
 		}
 
 		/// <summary>
-		/// Opens the tab's first screen in place of the current tab's screens; a tab that has none
-		/// opens the documents tab.
+		/// Opens the tab's first screen in place of the current tab's screens; an index that names
+		/// no tab opens the documents tab.
 		/// </summary>
 		public void SelectTab(int tabIndex)
 		{
