@@ -298,7 +298,7 @@ namespace PhoneBook.Droid
             // The shadow colour API only exists from Android 9 (P) onward.
             if (Build.VERSION.SdkInt >= BuildVersionCodes.P)
             {
-                addOrderButton.Elevation = Context.Resources.GetDimension(Resource.Dimen.add_order_button_elevation);
+                addOrderButton.Elevation = Context.Resources.GetDimension(Resource.Dimension.add_order_button_elevation);
                 addOrderButton.SetOutlineSpotShadowColor(GetColor(Resource.Color.add_order_button_shadow));
             }
 
@@ -808,8 +808,8 @@ namespace PhoneBook.Droid
             // The extra bottom padding that keeps items clear of the add button is used only while
             // the button is visible and the loader is hidden.
             var paddingResId = IsAddOrderButtonVisible && !IsLoaderShown
-                ? Resource.Dimen.order_list_bottom_padding_with_button
-                : Resource.Dimen.order_list_bottom_padding;
+                ? Resource.Dimension.order_list_bottom_padding_with_button
+                : Resource.Dimension.order_list_bottom_padding;
             var bottomPadding = DimensionExtension.GetDimensionInt(Context.Resources, paddingResId);
             RecyclerView.SetPadding(RecyclerView.PaddingLeft, RecyclerView.PaddingTop, RecyclerView.PaddingRight, bottomPadding);
         }

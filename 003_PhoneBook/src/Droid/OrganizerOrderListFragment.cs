@@ -70,7 +70,7 @@ namespace PhoneBook.Droid
 
         protected override OrderControlAdapter CreateAdapter()
         {
-            return new OrderControlAdapter(Context, isMyView: false)
+            return new OrderControlAdapter(Context, isForDocument: false)
             {
                 IsTitleVisible = false,
                 IsQuickFilterVisible = false,

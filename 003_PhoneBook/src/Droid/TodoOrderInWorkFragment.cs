@@ -20,7 +20,7 @@ namespace PhoneBook.Droid
         {
         }
 
-        public TodoOrderInWorkFragment(Order order, bool isOrderLoaded = false) : base(order, true, isOrderLoaded)
+        public TodoOrderInWorkFragment(Order order, bool isOrderLoaded = false, bool showBottomLayout = true) : base(order, true, isOrderLoaded, showBottomLayout)
         {
         }
 
