@@ -99,9 +99,10 @@ namespace PhoneBook.Droid
                 || SendingMark?.Status == SendingStatus.Error);
 
         /// <summary>
-        /// Comments can be written while the order is on the server and not finished.
+        /// The author comments while the order is on the server and not finished; the executor
+        /// writes through the report action instead.
         /// </summary>
-        protected bool IsCommentButtonVisible => !IsSending && !string.IsNullOrEmpty(Order.ServerId) && !Order.IsFinished;
+        protected bool IsCommentButtonVisible => !isTodo && !IsSending && !string.IsNullOrEmpty(Order.ServerId) && !Order.IsFinished;
 
         public override string Title => GetText(Resource.String.order_in_work_title);
 
