@@ -154,6 +154,22 @@ namespace PhoneBook.Droid
             };
         }
 
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            if (view != null)
+            {
+                return view;
+            }
+
+            editText = new EditText(Context) { Text = initialText, Hint = hint };
+            nestedScrollView = new NestedScrollView(Context);
+            nestedScrollView.AddView(editText);
+            view = nestedScrollView;
+            UpdateDoneButton();
+
+            return view;
+        }
+
         public override void OnResume()
         {
             base.OnResume();
