@@ -205,7 +205,7 @@ namespace PhoneBook.Droid
             FragmentActivity.AddFragment(fragment);
         }
 
-        protected async Task SendComment(string text)
+        private async Task SendComment(string text)
         {
             var comment = OrderComment.CreateNewComment(Order.ServerId);
             comment.Text = text;
