@@ -91,12 +91,10 @@ namespace PhoneBook.Droid
         protected bool IsCheck => Order.Status == OrderStatus.Check;
 
         /// <summary>
-        /// Shown when the order itself, one of its comments or its mark failed to go out.
+        /// Shown when the order itself failed to go out; a failed comment or mark is sent again by
+        /// a tap on its card.
         /// </summary>
-        protected bool IsRetryButtonVisible => !IsSending
-            && (Order.Status == OrderStatus.Error
-                || SendingComments.Any(x => x.Status == SendingStatus.Error)
-                || SendingMark?.Status == SendingStatus.Error);
+        protected bool IsRetryButtonVisible => Order.Status == OrderStatus.Error;
 
         /// <summary>
         /// The author comments while the order is on the server and not finished; the executor
@@ -148,6 +146,7 @@ namespace PhoneBook.Droid
             adapter.FileDownloadClicked += Adapter_FileDownloadClicked;
             adapter.CancelFileDownloadClicked += Adapter_CancelFileDownloadClicked;
             adapter.DocumentLinkClicked += Adapter_DocumentLinkClicked;
+            adapter.FailedItemClicked += Adapter_FailedItemClicked;
             return adapter;
         }
 
@@ -287,34 +286,18 @@ namespace PhoneBook.Droid
         }
 
         /// <summary>
-        /// An order that failed to be created is sent again as a whole; otherwise its failed
-        /// comments and mark are sent again.
+        /// An order that failed to be created is sent again as a whole.
         /// </summary>
         private async Task Retry()
         {
-            if (Order.Status == OrderStatus.Error)
+            var sendTask = OrderSender.Instance.Send(Order);
+            Update();
+            if (await sendTask)
             {
-                var sendTask = OrderSender.Instance.Send(Order);
-                Update();
-                if (await sendTask)
-                {
-                    DataChanged?.Invoke(this, EventArgs.Empty);
-                }
-
-                Update();
-                return;
+                DataChanged?.Invoke(this, EventArgs.Empty);
             }
 
-            foreach (var comment in SendingComments.Where(x => x.Status == SendingStatus.Error).ToList())
-            {
-                await SendComment(comment);
-            }
-
-            var mark = SendingMark;
-            if (mark?.Status == SendingStatus.Error)
-            {
-                await SendMark(mark);
-            }
+            Update();
         }
 
         private async Task ReloadOrder()
@@ -403,6 +386,18 @@ namespace PhoneBook.Droid
             await dataManager.OrderSynchronization.DownloadRecord(tempPath, Order.ServerId, CancellationToken.None);
             File.Move(tempPath, audioPath, true);
             Adapter.UpdateHeader();
+        }
+
+        private void Adapter_FailedItemClicked(object sender, object item)
+        {
+            if (item is OrderComment comment)
+            {
+                SendComment(comment).DoNotAwait();
+            }
+            else if (item is OrderMark mark)
+            {
+                SendMark(mark).DoNotAwait();
+            }
         }
 
         private void Adapter_FileClicked(object sender, OrderFile file)

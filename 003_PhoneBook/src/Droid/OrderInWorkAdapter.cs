@@ -37,6 +37,10 @@ namespace PhoneBook.Droid
         public event EventHandler<OrderFile> FileDownloadClicked;
         public event EventHandler<OrderFile> CancelFileDownloadClicked;
         public event EventHandler DocumentLinkClicked;
+        /// <summary>
+        /// A tap on a comment or mark that failed to go out.
+        /// </summary>
+        public event EventHandler<object> FailedItemClicked;
 
         public override int ItemCount => items.Count;
 
@@ -122,9 +126,12 @@ namespace PhoneBook.Droid
                     commentHolder.FileClicked += (s, f) => FileClicked?.Invoke(s, f);
                     commentHolder.FileDownloadClicked += (s, f) => FileDownloadClicked?.Invoke(s, f);
                     commentHolder.CancelFileDownloadClicked += (s, f) => CancelFileDownloadClicked?.Invoke(s, f);
+                    SubscribeFailedItemClick(commentHolder);
                     return commentHolder;
                 default:
-                    return new OrderMarkCardViewHolder(inflater.Inflate(Resource.Layout.item_order_mark_card, parent, false));
+                    var markHolder = new OrderMarkCardViewHolder(inflater.Inflate(Resource.Layout.item_order_mark_card, parent, false));
+                    SubscribeFailedItemClick(markHolder);
+                    return markHolder;
             }
         }
 
@@ -189,6 +196,19 @@ namespace PhoneBook.Droid
             {
                 holder.HideAudio();
             }
+        }
+
+        private void SubscribeFailedItemClick(BaseOrderCommentCardViewHolder holder)
+        {
+            holder.ItemView.Click += (s, e) =>
+            {
+                var item = items[holder.BindingAdapterPosition];
+                var status = item is OrderComment comment ? comment.Status : ((OrderMark)item).Status;
+                if (status == SendingStatus.Error)
+                {
+                    FailedItemClicked?.Invoke(this, item);
+                }
+            };
         }
 
         private void SubscribeFileEvents(OrderFilesView filesView)
