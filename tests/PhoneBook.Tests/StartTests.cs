@@ -63,4 +63,12 @@ public class StartTests
             device.Stop();
         }
     }
+
+    [StartFact]
+    public void LoginAndPinCodeOpenTheMainScreenWithTheUsersFolders()
+    {
+        using var app = new SignedInApp("start-login");
+        app.Until(() => app.Device.Find("document_folder_item_title") != null);
+        Assert.Equal("На рассмотрение", app.Text("document_folder_item_title"));
+    }
 }

@@ -1,0 +1,60 @@
+using Android.Host;
+using Microsoft.AspNetCore.Builder;
+using PhoneBook.Core;
+using Utility;
+
+namespace PhoneBook.Tests;
+
+/// <summary>
+/// The app started on a fresh device against the server stand-in and signed in through its own
+/// screens (onboarding skipped, login and password, a PIN code set twice): the main screen is on top.
+/// The device runs on the test's thread, as the launcher runs it.
+/// </summary>
+sealed class SignedInApp : IDisposable
+{
+    public readonly Device Device;
+    readonly WebApplication server;
+
+    public SignedInApp(string name, string login = "petrova")
+    {
+        server = PhoneBook.Server.Program.Start().GetAwaiter().GetResult();
+        string address = PhoneBook.Server.Program.Address(server);
+        Device = Device.Start(typeof(PhoneBook.Droid.Resource).Assembly, Path.Combine(TestHome.Path, name));
+        // As the launcher's --server does.
+        DataManager.Instance.SetMainBaseAddress(address);
+        File.WriteAllText(Path.Combine(StorageHelper.GetPersonalPath(), "obtenor_servers"), address);
+
+        Device.Tap("Пропустить");
+        Device.Type("login_field", login);
+        Device.Type("password_field", login + "-pass");
+        Device.Tap("login_btn");
+        Until(() => Device.Find("fragment_pin_code_keyboard_view") != null);
+        foreach (var digit in "1397")
+            Device.Tap(digit.ToString());
+        Until(() => Device.Find("fragment_pin_code_setting_retry_text_view") != null);
+        foreach (var digit in "1397")
+            Device.Tap(digit.ToString());
+        Until(() => Device.TopActivity is PhoneBook.Droid.MainActivity && Device.Find("main_tab_bar") != null);
+    }
+
+    /// <summary>Runs the device's main thread until the condition holds (replies from the server come back to it).</summary>
+    public void Until(Func<bool> condition)
+    {
+        var end = DateTime.Now.AddSeconds(20);
+        while (!condition())
+        {
+            if (DateTime.Now > end)
+                throw new TimeoutException("Not reached; the screen:\n" + Device.Screen());
+            Thread.Sleep(20);
+            Device.RunUntilIdle();
+        }
+    }
+
+    public string Text(string id) => ((Android.Widget.TextView)Device.Find(id))?.Text;
+
+    public void Dispose()
+    {
+        Device.Stop();
+        server.DisposeAsync().AsTask().GetAwaiter().GetResult();
+    }
+}
