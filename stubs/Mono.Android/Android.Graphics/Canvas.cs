@@ -1,5 +1,5 @@
 // Stand-in for Android.Graphics.Canvas, Path and Matrix: drawing calls that draw nothing; a canvas
-// on a bitmap knows its size.
+// on a bitmap knows its size; the texts drawn are kept (the device's screen shows them).
 using Android.Runtime;
 
 namespace Android.Graphics
@@ -11,9 +11,13 @@ namespace Android.Graphics
 
 		public Canvas() { }
 		public Canvas(Bitmap bitmap) { Width = bitmap.Width; Height = bitmap.Height; }
+		internal Canvas(int width, int height) { Width = width; Height = height; }
 
 		public int Width { get; }
 		public int Height { get; }
+
+		/// <summary>The texts drawn, in order.</summary>
+		internal List<string> Texts { get; } = new();
 
 		public int Save() => ++saves;
 		public void Restore() => saves = Math.Max(0, saves - 1);
@@ -45,10 +49,10 @@ namespace Android.Graphics
 		public void DrawArc(RectF oval, float startAngle, float sweepAngle, bool useCenter, Paint paint) { }
 		public void DrawPath(Path path, Paint paint) { }
 		public void DrawPoint(float x, float y, Paint paint) { }
-		public void DrawText(string text, float x, float y, Paint paint) { }
-		public void DrawText(string text, int start, int end, float x, float y, Paint paint) { }
-		public void DrawText(Java.Lang.ICharSequence text, int start, int end, float x, float y, Paint paint) { }
-		public void DrawText(char[] text, int index, int count, float x, float y, Paint paint) { }
+		public void DrawText(string text, float x, float y, Paint paint) => Texts.Add(text);
+		public void DrawText(string text, int start, int end, float x, float y, Paint paint) => Texts.Add(text[start..end]);
+		public void DrawText(Java.Lang.ICharSequence text, int start, int end, float x, float y, Paint paint) => Texts.Add(text.ToString()[start..end]);
+		public void DrawText(char[] text, int index, int count, float x, float y, Paint paint) => Texts.Add(new string(text, index, count));
 		public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { }
 		public void DrawBitmap(Bitmap bitmap, Rect src, Rect dst, Paint paint) { }
 		public void DrawBitmap(Bitmap bitmap, Rect src, RectF dst, Paint paint) { }

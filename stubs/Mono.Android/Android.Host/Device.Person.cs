@@ -61,6 +61,8 @@ namespace Android.Host
 			}
 			if (view is ImageView image && image.ImageResource != 0)
 				sb.Append(" @").Append(ResourceTable.Current.NameOf(image.ImageResource));
+			foreach (var drawn in DrawnTexts(view))
+				sb.Append(" drawn \"").Append(drawn).Append('"');
 			if (view is CompoundButton compound && compound.Checked)
 				sb.Append(" [checked]");
 			if (view.Visibility == ViewStates.Gone)
@@ -74,6 +76,17 @@ namespace Android.Host
 			return sb.ToString();
 		}
 
+		/// <summary>The texts a view of the app draws itself (its own OnDraw), as it would on the screen.</summary>
+		static List<string> DrawnTexts(View view)
+		{
+			var onDraw = view.GetType().GetMethod("OnDraw", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, new[] { typeof(Android.Graphics.Canvas) });
+			if (onDraw.DeclaringType.Assembly == typeof(View).Assembly)
+				return new List<string>();
+			var canvas = new Android.Graphics.Canvas(view.Width, view.Height);
+			view.Draw(canvas);
+			return canvas.Texts;
+		}
+
 		/// <summary>The children a person sees: a pager shows only its current page.</summary>
 		internal static Func<View, IEnumerable<View>> VisibleChildrenOf { get; set; } = v => v is ViewGroup g ? g.Children : Enumerable.Empty<View>();
 
@@ -81,7 +94,8 @@ namespace Android.Host
 
 		/// <summary>
 		/// The first shown view with the id (by name), topmost window first; lacking one, the first
-		/// shown text view with that text (a view the app made without an id).
+		/// shown text view with that text (a view the app made without an id) or image view showing
+		/// "@" and that image's name.
 		/// </summary>
 		public View Find(string idName)
 		{
@@ -99,7 +113,7 @@ namespace Android.Host
 		{
 			if (view.Visibility != ViewStates.Visible)
 				return null;
-			if (byText ? view is TextView text && text.Text == name : view.Id != View.NoId && ResourceTable.Current.NameOf(view.Id) == name)
+			if (byText ? view is TextView text && text.Text == name || view is ImageView image && image.ImageResource != 0 && "@" + ResourceTable.Current.NameOf(image.ImageResource) == name : view.Id != View.NoId && ResourceTable.Current.NameOf(view.Id) == name)
 				return view;
 			foreach (var child in VisibleChildren(view)) {
 				var found = Find(child, name, byText);

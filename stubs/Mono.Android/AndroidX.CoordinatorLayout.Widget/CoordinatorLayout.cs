@@ -1,5 +1,5 @@
 // Stand-in for AndroidX.CoordinatorLayout.Widget.CoordinatorLayout: a frame whose children carry a
-// behavior in their layout params.
+// behavior in their layout params (from layout XML: app:layout_behavior, the behavior's Java class).
 using Android.Content;
 using Android.Runtime;
 using Android.Util;
@@ -24,7 +24,14 @@ namespace AndroidX.CoordinatorLayout.Widget
 		{
 			public LayoutParams(int width, int height) : base(width, height) { }
 			public LayoutParams(ViewGroup.LayoutParams source) : base(source) { if (source is LayoutParams l) Behavior = l.Behavior; }
-			public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { }
+			public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs)
+			{
+				string jni = attrs?.GetAttributeValue(null, "layout_behavior")?.Replace('.', '/');
+				var type = jni == null ? null : typeof(Behavior).Assembly.GetTypes().FirstOrDefault(t =>
+					typeof(Behavior).IsAssignableFrom(t) && t.GetCustomAttributes(typeof(RegisterAttribute), false).OfType<RegisterAttribute>().Any(r => r.Name == jni));
+				if (type != null)
+					Behavior = (Behavior)Activator.CreateInstance(type);
+			}
 			public Behavior Behavior { get; set; }
 			public GravityFlags Gravity { get; set; }
 		}
