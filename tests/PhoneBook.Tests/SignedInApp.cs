@@ -52,8 +52,15 @@ sealed class SignedInApp : IDisposable
 
     public string Text(string id) => ((Android.Widget.TextView)Device.Find(id))?.Text;
 
+    /// <summary>
+    /// Signs out with the app's own exit (keys, storage, settings and PIN code cleared) before the
+    /// device stops: DataManager and the app's other singletons are one per process, so the next
+    /// signed-in app of the test run would find this user signed in.
+    /// </summary>
     public void Dispose()
     {
+        var exit = PhoneBook.Droid.PhoneBookApplication.ExitAsync(((AndroidX.Fragment.App.FragmentActivity)Device.TopActivity).SupportFragmentManager, invokeLogOut: false);
+        Until(() => exit.IsCompleted);
         Device.Stop();
         server.DisposeAsync().AsTask().GetAwaiter().GetResult();
     }

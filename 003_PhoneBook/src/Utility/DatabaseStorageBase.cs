@@ -66,6 +66,9 @@ namespace Utility
 		{
 			var connection = new SQLiteConnection(PathToDatabase);
 			connection.Execute("PRAGMA foreign_keys = ON");
+			// The storage's queries quote some string literals in double quotes (group_concat(phone, "|||")),
+			// which the device's SQLite accepts; the served build turns that off by default.
+			SQLitePCL.raw.sqlite3_db_config(connection.Handle, SQLitePCL.raw.SQLITE_DBCONFIG_DQS_DML, 1, out _);
 			return connection;
 		}
 
