@@ -12,14 +12,16 @@ namespace PhoneBook.Tests;
 /// </summary>
 sealed class SignedInApp : IDisposable
 {
-    public readonly Device Device;
+    public Device Device { get; private set; }
     readonly WebApplication server;
+    readonly string root;
 
     public SignedInApp(string name, string login = "petrova")
     {
         server = PhoneBook.Server.Program.Start().GetAwaiter().GetResult();
         string address = PhoneBook.Server.Program.Address(server);
-        Device = Device.Start(typeof(PhoneBook.Droid.Resource).Assembly, Path.Combine(TestHome.Path, name));
+        root = Path.Combine(TestHome.Path, name);
+        Device = Device.Start(typeof(PhoneBook.Droid.Resource).Assembly, root);
         // As the launcher's --server does.
         DataManager.Instance.SetMainBaseAddress(address);
         File.WriteAllText(Path.Combine(StorageHelper.GetPersonalPath(), "obtenor_servers"), address);
@@ -50,11 +52,28 @@ sealed class SignedInApp : IDisposable
         }
     }
 
+    /// <summary>The app's process ends and the app starts again on the same device.</summary>
+    public void Restart()
+    {
+        Device.Stop();
+        EndProcess();
+        Device = Device.Start(typeof(PhoneBook.Droid.Resource).Assembly, root);
+    }
+
+    /// <summary>What a new process would not know is forgotten: that the PIN code was entered.</summary>
+    static void EndProcess() =>
+        typeof(PhoneBook.Droid.AdditionalAuthentication).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+
     public string Text(string id) => ((Android.Widget.TextView)Device.Find(id))?.Text;
 
     public void Dispose()
     {
         Device.Stop();
+        // The next app of this process starts as on a new device: without the keys, which the app
+        // keeps in one folder per process (DataManager's key store).
+        foreach (var file in Directory.GetFiles(Path.GetDirectoryName(DataManager.CrtPath)))
+            File.Delete(file);
+        EndProcess();
         server.DisposeAsync().AsTask().GetAwaiter().GetResult();
     }
 }

@@ -1,0 +1,20 @@
+// The stand-in device's status bar: the notifications the app shows and a person's tap on one.
+using Android.App;
+using Android.Content;
+
+namespace Android.Host
+{
+	public sealed partial class Device
+	{
+		/// <summary>The notifications the app shows, as the status bar lists them.</summary>
+		public IEnumerable<Notification> Notifications =>
+			((NotificationManager)GetSystemService(Application, Context.NotificationService)).Active.Values;
+
+		/// <summary>A tap on a notification: the activity of its content intent starts, in a new task.</summary>
+		public void Tap(Notification notification)
+		{
+			StartActivity(null, new Intent(notification.ContentIntent.Intent).AddFlags(ActivityFlags.NewTask), null);
+			RunUntilIdle();
+		}
+	}
+}
