@@ -1,10 +1,100 @@
+using Android.Views.InputMethods;
+using Android.Widget;
+using Newtonsoft.Json.Linq;
 using PhoneBook.Droid.Utility;
 using Xunit;
 
 namespace PhoneBook.Tests;
 
+[Collection("Device")]
 public class OrderControlTests
 {
+    const string Order = "Подготовить приказ об отпусках";
+
+    /// <summary>The orders tab with the seed's order a1 (from ivanov to petrova) in its list.</summary>
+    static SignedInApp OpenOrders(string name, string login = "petrova")
+    {
+        var app = new SignedInApp(name, login);
+        app.Device.Tap("tab_order_control");
+        if (login != "petrova")
+            app.Device.Tap("От меня");
+        app.Until(() => app.Device.Find(Order) != null);
+        return app;
+    }
+
+    static JToken ServerOrder(SignedInApp app, string text) =>
+        app.ServerData["orders"].Single(x => (string)x["text"] == text);
+
+    [StartFact]
+    public void ExecutorSendsAReportAndTheOrderGoesOnCheck()
+    {
+        using var app = OpenOrders("orders-report");
+        app.Device.Tap(Order);
+        app.Until(() => app.Device.Find("Отправить") != null);
+        app.Device.Tap("Отправить");
+        app.Device.Type("Отчёт", "Приказ подготовлен");
+        app.Device.Tap("Готово");
+        app.Until(() => app.Text("date_text_view")?.StartsWith("Отправлено") == true);
+        app.Device.Back();
+
+        app.Until(() => app.Text("status_title_view") == "На проверке");
+        var order = ServerOrder(app, Order);
+        Assert.Equal(1, (int)order["status"]);
+        Assert.Equal("Приказ подготовлен", (string)order["comments"].Last["text"]);
+    }
+
+    [StartFact]
+    public void AuthorEvaluatesTheOrderAsGood()
+    {
+        using var app = OpenOrders("orders-evaluate", "ivanov");
+        app.Device.Tap(Order);
+        app.Until(() => app.Device.Find("Оценить") != null);
+        app.Device.Tap("Оценить");
+        app.Device.Tap("Хорошо");
+        app.Until(() => app.Device.Find("@ic_check_circle_24dp_highlighted") != null);
+        app.Device.Back();
+        app.Device.Tap("Завершённые");
+
+        app.Until(() => app.Text("status_title_view") == "Хорошо");
+        Assert.Equal(3, (int)ServerOrder(app, Order)["status"]);
+    }
+
+    [StartFact]
+    public void OrderCreatedFromTheListGoesToTheServer()
+    {
+        using var app = OpenOrders("orders-create");
+        app.Device.Tap("order_control_add_button");
+        app.Device.Type("Что нужно сделать?", "Сверить табель");
+        app.Device.Tap("Исполнитель");
+        app.Device.Type("Исполнитель", "Козлова");
+        app.Until(() => app.Device.Find("titleTv") != null);
+        app.Device.Tap("titleTv");
+        app.Device.Tap("order_creation_send_button");
+
+        app.Until(() => app.Device.Find("Сверить табель") != null && app.Text("status_title_view") == "В работе");
+        var order = ServerOrder(app, "Сверить табель");
+        Assert.Equal(("102", "104"), ((string)order["authorId"], (string)order["executorId"]));
+    }
+
+    [StartFact]
+    public void SearchShowsOnlyTheMatchingOrders()
+    {
+        using var app = OpenOrders("orders-search");
+        lock (app.ServerData.Lock)
+        {
+            var other = (JObject)ServerOrder(app, Order).DeepClone();
+            other["id"] = "a9";
+            other["text"] = "Сверить табель";
+            app.ServerData["orders"].Last.AddAfterSelf(other);
+        }
+        app.Device.Tap("@ic_search");
+        app.Device.Type("searchbar_edittext", "приказ");
+        ((TextView)app.Device.Find("searchbar_edittext")).OnEditorAction(ImeAction.Done);
+
+        app.Until(() => app.Device.Find(Order) != null);
+        Assert.Null(app.Device.Find("Сверить табель"));
+    }
+
     /// <summary>
     /// A voice note written as 16-bit stereo WAV reads back for the waveform as its first channel,
     /// every frame and nothing of the header.

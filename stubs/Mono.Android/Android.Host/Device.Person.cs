@@ -94,8 +94,8 @@ namespace Android.Host
 
 		/// <summary>
 		/// The first shown view with the id (by name), topmost window first; lacking one, the first
-		/// shown text view with that text (a view the app made without an id) or image view showing
-		/// "@" and that image's name.
+		/// shown text view with that text (or, empty, that hint) (a view the app made without an id) or
+		/// image view showing "@" and that image's name.
 		/// </summary>
 		public View Find(string idName)
 		{
@@ -113,7 +113,9 @@ namespace Android.Host
 		{
 			if (view.Visibility != ViewStates.Visible)
 				return null;
-			if (byText ? view is TextView text && text.Text == name || view is ImageView image && image.ImageResource != 0 && "@" + ResourceTable.Current.NameOf(image.ImageResource) == name : view.Id != View.NoId && ResourceTable.Current.NameOf(view.Id) == name)
+			if (byText ? view is TextView text && (text.Text == name || string.IsNullOrEmpty(text.Text) && text.Hint == name)
+					|| view is ImageView image && image.ImageResource != 0 && "@" + ResourceTable.Current.NameOf(image.ImageResource) == name
+				: view.Id != View.NoId && ResourceTable.Current.NameOf(view.Id) == name)
 				return view;
 			foreach (var child in VisibleChildren(view)) {
 				var found = Find(child, name, byText);

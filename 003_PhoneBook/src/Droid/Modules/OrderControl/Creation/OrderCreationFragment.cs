@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
@@ -155,6 +156,8 @@ namespace PhoneBook.Droid.Modules.OrderControl.Creation
             };
             order.Text = textPanel.Text;
             order.DueDate = deadlineViewHolder.SelectedDate;
+            // No voice note here, so there is no recognition for the sender to wait for.
+            order.RecognitionTask = Task.CompletedTask;
 
             if (!typeSelectionView.IsIncomingOrder)
             {
