@@ -349,8 +349,9 @@ static class OrdersApi
 	}
 
 	/// <summary>
-	/// Orders grouped by the other side: to-do orders by author, the user's own by executor. Each
-	/// group shows its newest order.
+	/// Orders grouped by the other side: to-do orders by author, the user's own by executor. A group
+	/// of one order carries that order; a larger one only its partner and counts (the app opens it
+	/// as a group).
 	/// </summary>
 	static JObject GroupedReply(DataStore store, IEnumerable<JObject> orders, bool isTodo, int page, string me)
 	{
@@ -360,7 +361,7 @@ static class OrdersApi
 		reply.Remove("assignments");
 		reply["groups"] = new JArray(groups.Skip(page * pageSize).Take(pageSize).Select(g => new JObject
 		{
-			["assignment"] = View(store, g.First(), me),
+			["assignment"] = g.Count() == 1 ? View(store, g.First(), me) : null,
 			["count"] = g.Count(),
 			["unseenCnt"] = g.Count(x => !Seen(x, me)),
 			["archivedCnt"] = g.Count(x => (bool)x["archived"]),

@@ -25,6 +25,18 @@ public class OrderControlTests
     static JToken ServerOrder(SignedInApp app, string text) =>
         app.ServerData["orders"].Single(x => (string)x["text"] == text);
 
+    /// <summary>A second order from ivanov to petrova, on the server only.</summary>
+    static void AddSecondOrder(SignedInApp app)
+    {
+        lock (app.ServerData.Lock)
+        {
+            var other = (JObject)ServerOrder(app, Order).DeepClone();
+            other["id"] = "a9";
+            other["text"] = "Сверить табель";
+            app.ServerData["orders"].Add(other);
+        }
+    }
+
     [StartFact]
     public void ExecutorSendsAReportAndTheOrderGoesOnCheck()
     {
@@ -80,19 +92,30 @@ public class OrderControlTests
     public void SearchShowsOnlyTheMatchingOrders()
     {
         using var app = OpenOrders("orders-search");
-        lock (app.ServerData.Lock)
-        {
-            var other = (JObject)ServerOrder(app, Order).DeepClone();
-            other["id"] = "a9";
-            other["text"] = "Сверить табель";
-            app.ServerData["orders"].Last.AddAfterSelf(other);
-        }
+        AddSecondOrder(app);
         app.Device.Tap("@ic_search");
         app.Device.Type("searchbar_edittext", "приказ");
         ((TextView)app.Device.Find("searchbar_edittext")).OnEditorAction(ImeAction.Done);
 
         app.Until(() => app.Device.Find(Order) != null);
         Assert.Null(app.Device.Find("Сверить табель"));
+    }
+
+    /// <summary>
+    /// Under "all" the orders of one partner are a group, which opens on its orders.
+    /// </summary>
+    [StartFact]
+    public void OrdersOfOnePartnerOpenThroughTheirGroup()
+    {
+        using var app = OpenOrders("orders-group");
+        AddSecondOrder(app);
+        app.Device.Tap("Все");
+        app.Until(() => app.Text("count_text_view") == "2");
+        app.Device.Tap("Иванов И. П.");
+        app.Until(() => app.Device.Find("Сверить табель") != null);
+        app.Device.Tap("Сверить табель");
+
+        app.Until(() => app.Text("orderCommentSubtitleView") == "Сверить табель");
     }
 
     /// <summary>
