@@ -163,6 +163,11 @@ namespace Android.Host
 			var type = intent?.Component?.Type;
 			if (type == null || !typeof(Activity).IsAssignableFrom(type)) {
 				OtherAppIntents.Add(intent);
+				if (intent?.Action == Intent.ActionGetContent && PickedFile != null) {
+					var picked = new Intent().SetData(Android.Net.Uri.FromFile(new Java.IO.File(PickedFile)));
+					Looper.MainLooper.Enqueue(() => callback((int)Result.Ok, picked));
+					return;
+				}
 				Looper.MainLooper.Enqueue(() => callback((int)Result.Canceled, null));
 				return;
 			}

@@ -24,7 +24,14 @@ namespace AndroidX.CoordinatorLayout.Widget
 		{
 			public LayoutParams(int width, int height) : base(width, height) { }
 			public LayoutParams(ViewGroup.LayoutParams source) : base(source) { if (source is LayoutParams l) Behavior = l.Behavior; }
-			public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { }
+			/// <summary>The behavior named by the layout's app:layout_behavior (its Java class name).</summary>
+			public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs)
+			{
+				var name = attrs?.GetAttributeValue(null, "layout_behavior");
+				var type = name == null ? null : typeof(Behavior).Assembly.GetTypes().FirstOrDefault(t => typeof(Behavior).IsAssignableFrom(t)
+					&& t.GetCustomAttributes(typeof(RegisterAttribute), false).OfType<RegisterAttribute>().Any(r => r.Name.Replace('/', '.') == name));
+				Behavior = type == null ? null : (Behavior)Activator.CreateInstance(type);
+			}
 			public Behavior Behavior { get; set; }
 			public GravityFlags Gravity { get; set; }
 		}
