@@ -318,7 +318,8 @@ static class DocumentsApi
 		}
 
 		/// <summary>
-		/// A new document from the card the user filled: its fields become the document's.
+		/// A new document from the card the user filled: its fields become the document's, the
+		/// files the user stored for it its files.
 		/// </summary>
 		JToken SaveDocument(JObject a)
 		{
@@ -339,7 +340,7 @@ static class DocumentsApi
 				["permissions"] = new JArray(),
 				["tags"] = new JArray(),
 				["folderIds"] = new JArray(),
-				["fileIds"] = new JArray(),
+				["fileIds"] = new JArray((store.Root["storedFiles"]?[me] ?? new JArray()).ToArray()),
 				["viewedBy"] = new JArray(me),
 				["pages"] = new JArray(),
 				["resolutions"] = new JArray()
@@ -476,20 +477,27 @@ static class DocumentsApi
 			return Status(true, null);
 		}
 
+		/// <summary>
+		/// The list the author edits: a document without one yet starts with one empty stage.
+		/// Stages and members may be added.
+		/// </summary>
 		JObject CsdrListEdit(JObject document)
 		{
 			var list = document?["csdrList"];
+			var groups = list?["groups"] ?? new JArray(new JObject { ["title"] = "Согласование", ["type"] = "SERIAL", ["members"] = new JArray() });
 			return new JObject
 			{
 				["routeName"] = null,
 				["routeId"] = null,
-				["permissions"] = new JArray(),
+				["permissions"] = new JArray("ADD"),
+				["blockTemplate"] = new JObject { ["permissions"] = new JArray("ADD", "TYPE") },
+				["userTemplate"] = new JObject { ["permissions"] = new JArray(), ["features"] = new JArray() },
 				["comments"] = list?["description"],
-				["blocks"] = new JArray((list?["groups"] ?? new JArray()).Select(g => new JObject
+				["blocks"] = new JArray(groups.Select(g => new JObject
 				{
 					["name"] = g["title"],
 					["cType"] = g["type"],
-					["permissions"] = new JArray(),
+					["permissions"] = new JArray("ADD", "TYPE"),
 					["users"] = new JArray(g["members"].Select(m => new JObject
 					{
 						["id"] = m["user"],
@@ -646,6 +654,8 @@ static class DocumentsApi
 			{
 				return new JObject { ["processed"] = false, ["pagesCount"] = 0, ["error"] = "Файл не найден: " + missing[0] };
 			}
+			var stored = (JObject)(store.Root["storedFiles"] ??= new JObject());
+			stored[me] = new JArray(names);
 			var scans = (JObject)(store.Root["scans"] ??= new JObject());
 			scans[me] = new JArray(files.Where(x => (bool?)x["createPages"] == true).Select(x => x["filename"]));
 			return FilesInfo();

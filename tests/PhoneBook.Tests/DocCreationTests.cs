@@ -1,72 +1,69 @@
 using Android.Graphics;
 using Android.Widget;
+using Newtonsoft.Json.Linq;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace PhoneBook.Tests;
 
 [Collection("Device")]
 public class DocCreationTests
 {
-    readonly ITestOutputHelper output;
-    public DocCreationTests(ITestOutputHelper output) => this.output = output;
+    static IEnumerable<Android.Views.View> All(Android.Views.View view) =>
+        new[] { view }.Concat(view is Android.Views.ViewGroup g ? Enumerable.Range(0, g.ChildCount).SelectMany(i => All(g.GetChildAt(i))) : []);
+
+    /// <summary>The shown text views of every window, topmost first.</summary>
+    static IEnumerable<TextView> Texts(SignedInApp app) =>
+        app.Device.Windows.SelectMany(w => All(w.DecorView)).OfType<TextView>().Where(t => t.IsShown);
+
+    /// <summary>Waits for a text (a button's may follow its icon) and taps it.</summary>
+    static void Tap(SignedInApp app, string text)
+    {
+        app.Until(() => Texts(app).Any(t => t.Text.Contains(text)));
+        app.Device.Tap(Texts(app).First(t => t.Text.Contains(text)));
+    }
 
     [StartFact]
     public void NewDocumentWithAFileIsSavedAndSentForApproval()
     {
         using var app = new SignedInApp("doccreation-file");
-        try
-        {
-        app.Until(() => app.Device.Find("Я готовлю к отправке") != null);
-        app.Device.Tap("Я готовлю к отправке");
-        app.Until(() => app.Device.Find("chooseDocSource") != null);
-        app.Device.Tap("chooseDocSource");
-        output.WriteLine(app.Device.Screen());
-        app.Device.Tap("Загрузить из файлов");
-        output.WriteLine(app.Device.Screen());
         var file = System.IO.Path.Combine(app.Device.Root, "sdcard", "Записка.png");
         Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
         using (var stream = File.Create(file))
             Bitmap.CreateBitmap(60, 80, Bitmap.Config.Argb8888).Compress(Bitmap.CompressFormat.Png, 100, stream);
         app.Device.PickedFile = file;
-        var add = Texts(app).First(t => t.Text.Contains("Добавить файл"));
-        app.Device.Tap(add);
-        app.Until(() => app.Device.Find("Далее") is Button { Enabled: true });
-        output.WriteLine(app.Device.Screen());
-        app.Device.Tap("Далее");
-        app.Until(() => app.Device.Find("Далее") is Button { Enabled: true });
-        output.WriteLine(app.Device.Screen());
-        app.Device.Tap("Далее");
-        app.Device.RunUntilIdle();
-        output.WriteLine(app.Device.Screen());
-        app.Device.Tap(Texts(app).First(t => t.Text.Contains("Категория")));
-        output.WriteLine(app.Device.Screen());
-        app.Device.Tap("Внутренний");
-        app.Until(() => app.Device.Find("Краткое содержание") != null);
-        app.Device.Tap("Краткое содержание");
-        output.WriteLine(app.Device.Screen());
+
+        // The create-document folder, its sheet: a file from the device, its pages.
+        Tap(app, "Я готовлю к отправке");
+        Tap(app, "Создать проект документа");
+        Tap(app, "Загрузить из файлов");
+        Tap(app, "Добавить файл");
+        app.Until(() => Texts(app).Any(t => t.Text == "Записка.png"));
+        Tap(app, "Далее");
+        app.Until(() => app.Device.Find("containerLayout") != null && app.Device.Find("Далее") is Button { Enabled: true });
+        Tap(app, "Далее");
+
+        // The card: category, short content, a recipient; saved, the document is on the server.
+        Tap(app, "Категория документа");
+        Tap(app, "Внутренний");
+        Tap(app, "Краткое содержание");
         Texts(app).OfType<EditText>().Single().Text = "О проведении инвентаризации";
-        app.Device.Tap("Готово");
-        output.WriteLine(app.Device.Screen());
-        app.Device.Tap("Добавить адресата");
-        app.Until(() => AllTexts(app).Any(t => t.Text.Contains("Сидоров")));
-        app.Device.Tap(AllTexts(app).First(t => t.Text.Contains("Сидоров")));
-        output.WriteLine(app.Device.Screen());
-        app.Device.Tap("Сохранить");
-        app.Device.RunUntilIdle();
-        output.WriteLine(app.Device.Screen());
-        }
-        catch
-        {
-            output.WriteLine(app.Device.Screen());
-            throw;
-        }
+        Tap(app, "Готово");
+        Tap(app, "Добавить адресата");
+        Tap(app, "Сидоров");
+        Tap(app, "Сохранить");
+
+        // The approval list: a member added to its stage, then sent.
+        Tap(app, "Добавить согласующего");
+        Tap(app, "Иванов");
+        Tap(app, "Готово");
+        Tap(app, "Отправить");
+        Tap(app, "Отправить");
+        var document = app.Server["documents"].OfType<JObject>().Single(d => (string)d["shortContent"] == "О проведении инвентаризации");
+        app.Until(() => (bool?)document["csdrList"]?["isActive"] == true);
+
+        Assert.Equal("103", (string)document["recipientList"].Single()["user"]);
+        Assert.Equal("Записка.png", (string)app.Server.Find("files", (string)document["fileIds"].Single())["name"]);
+        Assert.Equal("101", (string)document["csdrList"]["groups"].Single()["members"].Single()["user"]);
+        app.Until(() => app.Device.Find("chooseDocSource") != null);
     }
-
-    static IEnumerable<TextView> Texts(SignedInApp app) => All(app.Device.TopActivity.Window.DecorView).OfType<TextView>();
-
-    static IEnumerable<TextView> AllTexts(SignedInApp app) => app.Device.Windows.SelectMany(w => All(w.DecorView)).OfType<TextView>();
-
-    static IEnumerable<Android.Views.View> All(Android.Views.View view) =>
-        new[] { view }.Concat(view is Android.Views.ViewGroup g ? Enumerable.Range(0, g.ChildCount).SelectMany(i => All(g.GetChildAt(i))) : []);
 }

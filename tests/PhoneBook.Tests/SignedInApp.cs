@@ -64,6 +64,9 @@ sealed class SignedInApp : IDisposable
     static void EndProcess() =>
         typeof(PhoneBook.Droid.AdditionalAuthentication).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 
+    /// <summary>The server stand-in's data, as the app's calls left it.</summary>
+    public PhoneBook.Server.DataStore Server => PhoneBook.Server.Program.Data(server);
+
     public string Text(string id) => ((Android.Widget.TextView)Device.Find(id))?.Text;
 
     /// <summary>
