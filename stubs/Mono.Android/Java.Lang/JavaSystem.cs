@@ -13,8 +13,14 @@ namespace Java.Lang
 		/// </summary>
 		public static void LoadLibrary(string libName)
 		{
-			NativeLibrary.Load(libName, Assembly.GetCallingAssembly(), null);
+			NativeLibrary.Load(StandInLibraries.TryGetValue(libName, out var standIn) ? standIn : libName, Assembly.GetCallingAssembly(), null);
 		}
+
+		/// <summary>
+		/// Native libraries the app ships whose work a stand-in hands to a library of this machine:
+		/// OpenCV's Java binding (stubs/OpenCV) runs on OpenCvSharp's native library.
+		/// </summary>
+		static readonly Dictionary<string, string> StandInLibraries = new() { ["opencv_java4"] = "OpenCvSharpExtern" };
 
 		/// <summary>The device's environment, not this machine's.</summary>
 		public static string Getenv(string name) => Android.Host.Device.Getenv(name);
