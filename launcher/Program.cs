@@ -1,7 +1,7 @@
 // Starts the app on the stand-in device as Android would (its [Application], then its MainLauncher
 // activity), prints the screen, then reads a person's commands, one a line:
 //   screen            the current activity, its fragments and its windows' views
-//   tap ID            tap the view with that id (or, lacking one, with that text)
+//   tap ID            tap the view with that id (or, lacking one, with that text, or an image by @name)
 //   type ID TEXT      type TEXT into the text field with that id
 //   item ID N         tap item N (from 0) of the list with that id
 //   back              the back key

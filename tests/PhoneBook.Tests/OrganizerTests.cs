@@ -45,6 +45,10 @@ public class OrganizerTests
         Assert.Equal("1", Counter(app, Due, "Контроль"));
         Assert.Equal("", Counter(app, Due.AddDays(-1), "Документы"));
         Assert.Equal("", Counter(app, Due, "Задания"));
+
+        // The tab tapped again goes back to the current week.
+        app.Device.Tap("Органайзер");
+        app.Until(() => app.Device.Find(DateTime.Today.ToString("d MMMM")) != null);
     }
 
     [StartFact]
