@@ -24,26 +24,16 @@ public class PhoneBookTests
     /// <summary>Opens the search by the toolbar's button of that image and waits for what the query finds.</summary>
     static void Search(SignedInApp app, string button, string query)
     {
-        app.Device.Tap(Image(app, button));
+        app.Device.Tap("@" + button);
         app.Device.Type("editText", query);
         Shown(app, "titleTv");
     }
-
-    /// <summary>The shown image view (a toolbar button has no id) with the drawable of that name.</summary>
-    static View Image(SignedInApp app, string name)
-    {
-        int id = Res(typeof(PhoneBook.Droid.Resource.Drawable), name);
-        IEnumerable<View> All(View v) => v is ViewGroup g ? Enumerable.Range(0, g.ChildCount).Select(g.GetChildAt).SelectMany(All).Prepend(v) : new[] { v };
-        return app.Device.Windows.SelectMany(w => All(w.DecorView)).OfType<ImageView>().First(v => v.ImageResource == id && v.Visibility == ViewStates.Visible);
-    }
-
-    static int Res(Type kind, string name) => (int)kind.GetField(name).GetValue(null);
 
     /// <summary>The texts of the views with that id in a list's rows, in order.</summary>
     static string[] Texts(SignedInApp app, string list, string id)
     {
         var rows = (ViewGroup)app.Device.Find(list);
-        return Enumerable.Range(0, rows.ChildCount).Select(i => rows.GetChildAt(i).FindViewById<TextView>(Res(typeof(PhoneBook.Droid.Resource.Id), id))?.Text)
+        return Enumerable.Range(0, rows.ChildCount).Select(i => rows.GetChildAt(i).FindViewById<TextView>((int)typeof(PhoneBook.Droid.Resource.Id).GetField(id).GetValue(null))?.Text)
             .Where(t => t != null).ToArray();
     }
 
@@ -99,7 +89,7 @@ public class PhoneBookTests
         // The fax cannot be called: the toolbar's call button goes straight to the one work phone.
         app.Device.Tap("+7 (8182) 55-02-21");
         Assert.Null(app.Device.Find("android:message"));
-        app.Device.Tap(Image(app, "ic_toolbar_call"));
+        app.Device.Tap("@ic_toolbar_call");
         Assert.Equal("Позвонить по номеру +7 (8182) 55-02-20?", app.Text("android:message"));
         app.Device.Tap("Да");
         var call = app.Device.OtherAppIntents.Single();
