@@ -81,8 +81,8 @@ namespace PhoneBook.Droid
 	}
 
 	/// <summary>
-	/// A settings row that shows the item's title and, for a spinner or a section button, its
-	/// value text.
+	/// A settings row that shows the item's title (the user's name for the profile) and, for a
+	/// spinner or a section button, its value text; a selected radio row is shown selected.
 	/// </summary>
 	public class SettingsTitledItemViewHolder : SettingsBaseItemViewHolder<BaseSettingItem>
 	{
@@ -98,7 +98,8 @@ namespace PhoneBook.Droid
 
 		protected override void OnSetData(BaseSettingItem item)
 		{
-			titleTextView.Text = (item as BaseTitledSettingItem)?.Title;
+			titleTextView.Text = item is ProfileSettingItem profile ? profile.Subscriber?.Fio : (item as BaseTitledSettingItem)?.Title;
+			ItemView.Selected = (item as RadioSettingItem)?.IsSelected == true;
 			detailTextView.Text = item switch
 			{
 				SpinnerSettingItem spinner => spinner.SelectedText,

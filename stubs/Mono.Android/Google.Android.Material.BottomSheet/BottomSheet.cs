@@ -30,13 +30,13 @@ namespace Google.Android.Material.BottomSheet
 
 		public BottomSheetBehavior Behavior { get; }
 
-		public new void SetContentView(View view)
+		public override void SetContentView(View view)
 		{
 			sheet.RemoveAllViews();
 			sheet.AddView(view);
 		}
 
-		public new void SetContentView(int layoutResId)
+		public override void SetContentView(int layoutResId)
 		{
 			sheet.RemoveAllViews();
 			LayoutInflater.From(Context).Inflate(layoutResId, sheet, true);
