@@ -52,17 +52,16 @@ sealed class SignedInApp : IDisposable
         }
     }
 
-    /// <summary>The app's process ends and the app starts again on the same device.</summary>
+    /// <summary>
+    /// The app's process ends and the app starts again on the same device. What a new process
+    /// would not know is forgotten: that the PIN code was entered (the PIN lock is made anew).
+    /// </summary>
     public void Restart()
     {
         Device.Stop();
-        EndProcess();
+        typeof(PhoneBook.Droid.AdditionalAuthentication).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         Device = Device.Start(typeof(PhoneBook.Droid.Resource).Assembly, root);
     }
-
-    /// <summary>What a new process would not know is forgotten: that the PIN code was entered.</summary>
-    static void EndProcess() =>
-        typeof(PhoneBook.Droid.AdditionalAuthentication).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 
     public string Text(string id) => ((Android.Widget.TextView)Device.Find(id))?.Text;
 
@@ -76,11 +75,6 @@ sealed class SignedInApp : IDisposable
         var exit = PhoneBook.Droid.PhoneBookApplication.ExitAsync(((AndroidX.Fragment.App.FragmentActivity)Device.TopActivity).SupportFragmentManager, invokeLogOut: false);
         Until(() => exit.IsCompleted);
         Device.Stop();
-        // The next app of this process starts as on a new device: without the keys, which the app
-        // keeps in one folder per process (DataManager's key store).
-        foreach (var file in Directory.GetFiles(Path.GetDirectoryName(DataManager.CrtPath)))
-            File.Delete(file);
-        EndProcess();
         server.DisposeAsync().AsTask().GetAwaiter().GetResult();
     }
 }
