@@ -11,80 +11,80 @@ namespace PhoneBook.Tests;
 [Collection("Device")]
 public class SettingsTests
 {
-	static bool OnMainScreen(SignedInApp app) => app.Device.TopActivity is MainActivity && app.Device.Find("main_tab_bar") != null;
+    static bool OnMainScreen(SignedInApp app) => app.Device.TopActivity is MainActivity && app.Device.Find("main_tab_bar") != null;
 
-	// The value shown beside a settings row's title.
-	static string RowValue(SignedInApp app, string title) =>
-		((View)app.Device.Find(title).Parent).FindViewById<TextView>(Resource.Id.detailTextView).Text;
+    // The value shown beside a settings row's title.
+    static string RowValue(SignedInApp app, string title) =>
+        ((View)app.Device.Find(title).Parent).FindViewById<TextView>(Resource.Id.detailTextView).Text;
 
-	[StartFact]
-	public void ChosenSyncPeriodIsKeptInTheSettings()
-	{
-		using var app = new SignedInApp("settings-sync-period");
-		app.Device.Tap("tab_settings");
-		app.Device.Tap("Автообновление");
-		app.Device.Tap("1 час");
-		app.Device.Back();
-		app.Device.Tap("tab_documents");
-		app.Device.Tap("tab_settings");
+    [StartFact]
+    public void ChosenSyncPeriodIsKeptInTheSettings()
+    {
+        using var app = new SignedInApp("settings-sync-period");
+        app.Device.Tap("tab_settings");
+        app.Device.Tap("Автообновление");
+        app.Device.Tap("1 час");
+        app.Device.Back();
+        app.Device.Tap("tab_documents");
+        app.Device.Tap("tab_settings");
 
-		Assert.Equal("1 час", RowValue(app, "Автообновление"));
-		Assert.Contains("<string name=\"AutoSyncPeriodKey\">sync_1_0</string>",
-			File.ReadAllText(Path.Combine(app.Device.DataDir, "shared_prefs", app.Device.PackageName + "_preferences.xml")));
-	}
+        Assert.Equal("1 час", RowValue(app, "Автообновление"));
+        Assert.Contains("<string name=\"AutoSyncPeriodKey\">sync_1_0</string>",
+            File.ReadAllText(Path.Combine(app.Device.DataDir, "shared_prefs", app.Device.PackageName + "_preferences.xml")));
+    }
 
-	[StartFact]
-	public void LogoutReturnsToTheLoginScreen()
-	{
-		using var app = new SignedInApp("settings-logout");
-		app.Device.Tap("tab_settings");
-		app.Device.Tap("Выйти");
-		app.Until(() => app.Device.TopActivity is AuthorizationActivity && app.Device.Find("Пропустить") != null);
-		app.Device.Tap("Пропустить");
+    [StartFact]
+    public void LogoutReturnsToTheLoginScreen()
+    {
+        using var app = new SignedInApp("settings-logout");
+        app.Device.Tap("tab_settings");
+        app.Device.Tap("Выйти");
+        app.Until(() => app.Device.TopActivity is AuthorizationActivity && app.Device.Find("Пропустить") != null);
+        app.Device.Tap("Пропустить");
 
-		Assert.NotNull(app.Device.Find("login_field"));
-	}
+        Assert.NotNull(app.Device.Find("login_field"));
+    }
 
-	[StartFact]
-	public void NewStartAsksThePinCodeAndRefusesAWrongOne()
-	{
-		using var app = new SignedInApp("settings-pin");
-		app.Restart();
-		Assert.IsType<PinCodeActivity>(app.Device.TopActivity);
+    [StartFact]
+    public void NewStartAsksThePinCodeAndRefusesAWrongOne()
+    {
+        using var app = new SignedInApp("settings-pin");
+        app.Restart();
+        Assert.IsType<PinCodeActivity>(app.Device.TopActivity);
 
-		foreach (var digit in "2468")
-			app.Device.Tap(digit.ToString());
-		app.Until(() => app.Device.Find("Неверный код-пароль") != null);
-		Assert.IsType<PinCodeActivity>(app.Device.TopActivity);
+        foreach (var digit in "2468")
+            app.Device.Tap(digit.ToString());
+        app.Until(() => app.Device.Find("Неверный код-пароль") != null);
+        Assert.IsType<PinCodeActivity>(app.Device.TopActivity);
 
-		foreach (var digit in "1397")
-			app.Device.Tap(digit.ToString());
-		app.Until(() => OnMainScreen(app));
-	}
+        foreach (var digit in "1397")
+            app.Device.Tap(digit.ToString());
+        app.Until(() => OnMainScreen(app));
+    }
 
-	[StartFact]
-	public void PushMessageShowsANotificationThatOpensTheApp()
-	{
-		using var app = new SignedInApp("settings-push");
-		app.Device.Back();
-		Assert.Null(app.Device.TopActivity);
+    [StartFact]
+    public void PushMessageShowsANotificationThatOpensTheApp()
+    {
+        using var app = new SignedInApp("settings-push");
+        app.Device.Back();
+        Assert.Null(app.Device.TopActivity);
 
-		FirebaseMessaging.Send(app.Device.Application, new RemoteMessage("server", new Dictionary<string, string> { ["orderId"] = "1", ["body"] = "Новое поручение" }, null));
-		app.Device.RunUntilIdle();
-		var notification = Assert.Single(app.Device.Notifications);
-		Assert.Equal(("Задание", "Новое поручение"), (notification.Title, notification.Text));
+        FirebaseMessaging.Send(app.Device.Application, new RemoteMessage("server", new Dictionary<string, string> { ["orderId"] = "1", ["body"] = "Новое поручение" }, null));
+        app.Device.RunUntilIdle();
+        var notification = Assert.Single(app.Device.Notifications);
+        Assert.Equal(("Задание", "Новое поручение"), (notification.Title, notification.Text));
 
-		app.Device.Tap(notification);
-		app.Until(() => OnMainScreen(app));
-	}
+        app.Device.Tap(notification);
+        app.Until(() => OnMainScreen(app));
+    }
 
-	[StartFact]
-	public void DocumentLinkOpensTheApp()
-	{
-		using var app = new SignedInApp("settings-link");
-		app.Device.Back();
+    [StartFact]
+    public void DocumentLinkOpensTheApp()
+    {
+        using var app = new SignedInApp("settings-link");
+        app.Device.Back();
 
-		Assert.True(app.Device.Open(new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://app.docs.example/documents/1")).AddCategory(Intent.CategoryBrowsable)));
-		app.Until(() => OnMainScreen(app));
-	}
+        Assert.True(app.Device.Open(new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://app.docs.example/documents/1")).AddCategory(Intent.CategoryBrowsable)));
+        app.Until(() => OnMainScreen(app));
+    }
 }
