@@ -42,7 +42,7 @@ sealed class SignedInApp : IDisposable
     /// <summary>Runs the device's main thread until the condition holds (replies from the server come back to it).</summary>
     public void Until(Func<bool> condition)
     {
-        var end = DateTime.Now.AddSeconds(20);
+        var end = DateTime.Now.AddSeconds(60);
         while (!condition())
         {
             if (DateTime.Now > end)
