@@ -55,6 +55,13 @@ public class OrganizerTests
     public void ADaysListsOpenTheirDocumentsAndOrders()
     {
         using var app = OpenWeekOfDue("organizer-lists");
+        // The day's control list: the document is on control, none is off it.
+        app.Device.Tap(Tile(app, Due, "Контроль"));
+        app.Until(() => app.Text("titleTextView") == "Вх-125/24 от 05.11.2024");
+        app.Device.Tap("Снято с контроля");
+        app.Until(() => app.Text("txtNoDataTitle") == "Документов\nна контроле нет");
+        app.Device.Back();
+
         foreach (var list in new[] { "Документы", "Контроль" })
         {
             app.Device.Tap(Tile(app, Due, list));
