@@ -84,7 +84,7 @@ static class DocumentsApi
 			["documentListFiltered"] = a => Page(Filtered(InFolder((string)a["folderId"]), a["filter"] as JObject), a),
 			["document"] = a => OpenDocument((string)a["id"]),
 			["documentHTMLFiles"] = a => List(Files(Document(a)).Where(x => (string)x["mimeType"] == "text/html")),
-			["documentPages"] = a => List(Document(a)?["pages"].Skip((int?)a["offset"] ?? 0).Take((int?)a["pageSize"] ?? int.MaxValue) ?? Enumerable.Empty<JToken>()),
+			["documentPages"] = a => List(Document(a)?["pages"].Skip((int?)a["offset"] ?? 0).Take((int?)a["pageSize"] ?? int.MaxValue).OfType<JObject>().Select(PageView) ?? Enumerable.Empty<JToken>()),
 			["resolutionList"] = a => List(Document(a)?["resolutions"] ?? new JArray()),
 			["resolution"] = a => Resolution(Document(a), (string)a["id"]),
 			["resolutionFieldPermission"] = a => List(Resolution(Document(a), (string)a["id"])?["permissions"] ?? new JArray()),
@@ -256,6 +256,16 @@ static class DocumentsApi
 				((JArray)document["viewedBy"]).Add(me);
 			}
 			return DocumentView(document);
+		}
+
+		/// <summary>
+		/// A page with the address of its picture (one of the files).
+		/// </summary>
+		JObject PageView(JObject page)
+		{
+			var view = (JObject)page.DeepClone();
+			view["url"] = page["fileId"] == null ? null : $"{baseUrl}/files/{page["fileId"]}";
+			return view;
 		}
 
 		IEnumerable<JObject> Files(JObject document) =>

@@ -148,8 +148,10 @@ namespace PhoneBook.Droid
 				ClearPages();
 				if (loadedPages != null)
 				{
-					foreach (var (index, page) in loadedPages)
-						pages[index] = page;
+					// The first batch, keyed by the pages' own numbers: they take the first places.
+					int index = 0;
+					foreach (var page in loadedPages.OrderBy(x => x.Key).Select(x => x.Value))
+						pages[index++] = page;
 				}
 			}
 			UpdateItems();

@@ -63,9 +63,9 @@ namespace Android.App
 
 		public virtual string Title { get; set; }
 
-		public void SetContentView(int layoutResID) => Window.SetContentView(layoutResID);
+		public virtual void SetContentView(int layoutResID) => Window.SetContentView(layoutResID);
 
-		public void SetContentView(View view) => Window.SetContentView(view);
+		public virtual void SetContentView(View view) => Window.SetContentView(view);
 
 		public void SetContentView(View view, ViewGroup.LayoutParams @params)
 		{

@@ -162,7 +162,9 @@ namespace Android.Widget
 		public void SetLineSpacing(float add, float mult) { LineSpacingExtra = add; LineSpacingMultiplier = mult; }
 		public float LineSpacingExtra { get; private set; }
 		public float LineSpacingMultiplier { get; private set; } = 1f;
-		public int LineHeight { get; set; }
+		int? lineHeight;
+		/// <summary>The font's line spacing (about 1.17 of its size) with the line spacing set, unless a height was set.</summary>
+		public int LineHeight { get => lineHeight ?? (int)System.Math.Round(TextSize * 1.17f * LineSpacingMultiplier + LineSpacingExtra); set => lineHeight = value; }
 		public void SetMinWidth(int minPixels) => MinimumWidth = minPixels;
 		public void SetMinHeight(int minPixels) => MinimumHeight = minPixels;
 		public void SetMaxWidth(int maxPixels) => MaxWidth = maxPixels;

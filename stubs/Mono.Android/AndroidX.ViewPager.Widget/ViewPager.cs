@@ -1,5 +1,7 @@
-// Stand-in for AndroidX.ViewPager.Widget.ViewPager and PagerAdapter: the pager asks its adapter for
-// every page (InstantiateItem) and shows the current one; changing the page tells its listeners.
+// Stand-in for AndroidX.ViewPager.Widget.ViewPager and PagerAdapter: at its first layout (posted
+// after the adapter is set) and on every change later, the pager asks its adapter for the current
+// page and its neighbours within OffscreenPageLimit (InstantiateItem), destroys the pages out of
+// that window, and shows the current one; changing the page tells its listeners.
 using Android.Content;
 using Android.Runtime;
 using Android.Util;
@@ -17,9 +19,11 @@ namespace AndroidX.ViewPager.Widget
 		}
 
 		PagerAdapter adapter;
-		readonly List<Java.Lang.Object> pages = new();
+		readonly SortedDictionary<int, Java.Lang.Object> pages = new();
 		readonly List<IOnPageChangeListener> listeners = new();
 		int currentItem;
+		bool laidOut;
+		bool layoutScheduled;
 
 		public ViewPager(Context context) : this(context, null) { }
 		public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -32,16 +36,17 @@ namespace AndroidX.ViewPager.Widget
 			get => adapter;
 			set {
 				if (adapter != null) {
-					adapter.Changed -= Populate;
-					for (int i = 0; i < pages.Count; i++)
-						adapter.DestroyItem(this, i, pages[i]);
+					adapter.Changed -= DataSetChanged;
+					foreach (var page in pages)
+						adapter.DestroyItem(this, page.Key, page.Value);
 				}
 				pages.Clear();
 				adapter = value;
 				currentItem = 0;
+				laidOut = false;
 				if (adapter != null) {
-					adapter.Changed += Populate;
-					Populate();
+					adapter.Changed += DataSetChanged;
+					ScheduleLayout();
 				}
 				AdapterChanged?.Invoke(this, EventArgs.Empty);
 			}
@@ -66,6 +71,8 @@ namespace AndroidX.ViewPager.Widget
 			if (item == currentItem)
 				return;
 			currentItem = item;
+			if (laidOut)
+				Populate(false);
 			foreach (var l in listeners.ToList())
 				l.OnPageSelected(item);
 			PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
@@ -75,28 +82,50 @@ namespace AndroidX.ViewPager.Widget
 		public void RemoveOnPageChangeListener(IOnPageChangeListener listener) => listeners.Remove(listener);
 		public void ClearOnPageChangeListeners() => listeners.Clear();
 
-		void Populate()
+		void ScheduleLayout()
+		{
+			if (layoutScheduled)
+				return;
+			layoutScheduled = true;
+			Post(() => {
+				layoutScheduled = false;
+				laidOut = true;
+				Populate(false);
+			});
+		}
+
+		void DataSetChanged()
+		{
+			if (laidOut)
+				Populate(true);
+		}
+
+		/// <summary>Pages the adapter no longer places (PositionNone) and pages out of the window go; the window's missing pages are made.</summary>
+		void Populate(bool dataSetChanged)
 		{
 			if (adapter == null)
 				return;
-			adapter.StartUpdate(this);
-			for (int i = pages.Count; i < adapter.Count; i++)
-				pages.Add(adapter.InstantiateItem(this, i));
-			while (pages.Count > adapter.Count) {
-				adapter.DestroyItem(this, pages.Count - 1, pages[^1]);
-				pages.RemoveAt(pages.Count - 1);
-			}
-			adapter.FinishUpdate(this);
 			if (currentItem >= adapter.Count)
 				currentItem = Math.Max(0, adapter.Count - 1);
+			int first = currentItem - OffscreenPageLimit, last = Math.Min(currentItem + OffscreenPageLimit, adapter.Count - 1);
+			adapter.StartUpdate(this);
+			foreach (var page in pages.ToList()) {
+				if (page.Key < first || page.Key > last || (dataSetChanged && adapter.GetItemPosition(page.Value) == PagerAdapter.PositionNone)) {
+					adapter.DestroyItem(this, page.Key, page.Value);
+					pages.Remove(page.Key);
+				}
+			}
+			for (int i = Math.Max(0, first); i <= last; i++)
+				if (!pages.ContainsKey(i))
+					pages[i] = adapter.InstantiateItem(this, i);
+			adapter.FinishUpdate(this);
 		}
 
 		/// <summary>The views of the page shown now.</summary>
 		IEnumerable<View> CurrentPageViews()
 		{
-			if (adapter == null || currentItem >= pages.Count)
+			if (adapter == null || !pages.TryGetValue(currentItem, out var page))
 				return Enumerable.Empty<View>();
-			var page = pages[currentItem];
 			return Children.Where(c => adapter.IsViewFromObject(c, page)).ToList();
 		}
 

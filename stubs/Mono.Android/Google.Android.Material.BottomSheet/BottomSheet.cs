@@ -30,13 +30,13 @@ namespace Google.Android.Material.BottomSheet
 
 		public BottomSheetBehavior Behavior { get; }
 
-		public new void SetContentView(View view)
+		public override void SetContentView(View view)
 		{
 			sheet.RemoveAllViews();
 			sheet.AddView(view);
 		}
 
-		public new void SetContentView(int layoutResId)
+		public override void SetContentView(int layoutResId)
 		{
 			sheet.RemoveAllViews();
 			LayoutInflater.From(Context).Inflate(layoutResId, sheet, true);
@@ -77,8 +77,12 @@ namespace Google.Android.Material.BottomSheet
 				if (value == state)
 					return;
 				state = value;
-				foreach (var c in callbacks.ToList())
+				// The sheet settles at once: it has slid to its new place (1 expanded, 0 collapsed, -1 hidden).
+				float offset = value == StateExpanded ? 1f : value == StateHidden ? -1f : 0f;
+				foreach (var c in callbacks.ToList()) {
+					c.OnSlide(sheet, offset);
 					c.OnStateChanged(sheet, value);
+				}
 			}
 		}
 
