@@ -1,11 +1,13 @@
 using Android.Views;
+using Android.Views.InputMethods;
+using Android.Widget;
 using Xunit;
 
 namespace PhoneBook.Tests;
 
 /// <summary>
-/// The documents tab's jobs through the app's screens: a folder, a document's card and page, its
-/// linked document.
+/// The documents tab's jobs through the app's screens: a folder, a document's card and page, a
+/// decision on it, a search, its linked document.
 /// </summary>
 [Collection("Device")]
 public class DocumentsTests
@@ -45,5 +47,42 @@ public class DocumentsTests
 		app.Device.Tap("ВН-12/24");
 		app.Until(() => app.Device.Find("№ ВН-12/24") != null);
 		Assert.NotNull(app.Device.Find("Связанные документы"));
+	}
+
+	[StartFact]
+	public void ApprovalOnTheDocumentScreenIsOnTheServer()
+	{
+		using var app = new SignedInApp("docs-decision", "ivanov");
+		app.Until(() => app.Device.Find("На согласование") != null);
+		app.Device.Tap("На согласование");
+		app.Until(() => app.Device.Find("Исх-77/24 от 12.11.2024") != null);
+		app.Device.Tap("Исх-77/24 от 12.11.2024");
+		app.Until(() => app.Device.Find("Подпись файла") != null);
+
+		// The decision panel opens; its action opens the approval dialog.
+		app.Device.Tap("Подпись файла");
+		app.Device.Tap("Согласовать");
+		app.Until(() => app.Device.Find("Принять") != null);
+		app.Device.Tap("Принять");
+		app.Until(() => app.Device.Find("Документ согласован") != null);
+
+		var member = app.Data["documents"].Single(x => (string)x["id"] == "doc2")["csdrList"]["groups"][0]["members"][0];
+		Assert.Equal("AGREED", (string)member["status"]);
+	}
+
+	[StartFact]
+	public void SearchInTheFolderFindsTheDocument()
+	{
+		using var app = new SignedInApp("docs-search");
+		app.Until(() => app.Device.Find("На рассмотрение") != null);
+		app.Device.Tap("На рассмотрение");
+		app.Until(() => app.Device.Find("@ic_loupe") != null);
+		app.Device.Tap("@ic_loupe");
+		app.Device.Type("searchbar_edittext", "инвентаризац");
+		Assert.Null(app.Device.Find("Вх-125/24 от 05.11.2024"));
+
+		// The keyboard's Done runs the search.
+		((TextView)app.Device.Find("searchbar_edittext")).OnEditorAction(ImeAction.Done);
+		app.Until(() => app.Device.Find("Вх-125/24 от 05.11.2024") != null);
 	}
 }

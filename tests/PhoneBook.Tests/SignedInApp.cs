@@ -64,6 +64,9 @@ sealed class SignedInApp : IDisposable
     static void EndProcess() =>
         typeof(PhoneBook.Droid.AdditionalAuthentication).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 
+    /// <summary>The data the server stand-in answers from.</summary>
+    public PhoneBook.Server.DataStore Data => PhoneBook.Server.Program.Data(server);
+
     public string Text(string id) => ((Android.Widget.TextView)Device.Find(id))?.Text;
 
     /// <summary>
