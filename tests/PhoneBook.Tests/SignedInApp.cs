@@ -66,6 +66,9 @@ sealed class SignedInApp : IDisposable
     /// <summary>The server stand-in's data, as the app's calls left it.</summary>
     public PhoneBook.Server.DataStore Server => PhoneBook.Server.Program.Data(server);
 
+    /// <summary>The data the server stand-in answers from.</summary>
+    public PhoneBook.Server.DataStore Data => PhoneBook.Server.Program.Data(server);
+
     public string Text(string id) => ((Android.Widget.TextView)Device.Find(id))?.Text;
 
     /// <summary>

@@ -77,10 +77,11 @@ namespace Google.Android.Material.BottomSheet
 				if (value == state)
 					return;
 				state = value;
-				// The sheet moves to its new place at once: the slide ends at 1 expanded, 0 collapsed.
+				// The sheet settles at once: it has slid to its new place (1 expanded, 0 collapsed, -1 hidden).
+				float offset = value == StateExpanded ? 1f : value == StateHidden ? -1f : 0f;
 				foreach (var c in callbacks.ToList()) {
-					if (value == StateExpanded || value == StateCollapsed)
-						c.OnSlide(sheet, value == StateExpanded ? 1f : 0f);
+					if (value == StateExpanded || value == StateCollapsed || value == StateHidden)
+						c.OnSlide(sheet, offset);
 					c.OnStateChanged(sheet, value);
 				}
 			}
