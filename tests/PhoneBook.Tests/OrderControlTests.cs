@@ -23,17 +23,17 @@ public class OrderControlTests
     }
 
     static JToken ServerOrder(SignedInApp app, string text) =>
-        app.ServerData["orders"].Single(x => (string)x["text"] == text);
+        app.Data["orders"].Single(x => (string)x["text"] == text);
 
     /// <summary>A second order from ivanov to petrova, on the server only.</summary>
     static void AddSecondOrder(SignedInApp app)
     {
-        lock (app.ServerData.Lock)
+        lock (app.Data.Lock)
         {
             var other = (JObject)ServerOrder(app, Order).DeepClone();
             other["id"] = "a9";
             other["text"] = "Сверить табель";
-            app.ServerData["orders"].Add(other);
+            app.Data["orders"].Add(other);
         }
     }
 

@@ -71,9 +71,6 @@ sealed class SignedInApp : IDisposable
 
     public string Text(string id) => ((Android.Widget.TextView)Device.Find(id))?.Text;
 
-    /// <summary>The data the server stand-in answers from.</summary>
-    public PhoneBook.Server.DataStore ServerData => PhoneBook.Server.Program.Data(server);
-
     /// <summary>
     /// Signs out with the app's own exit (keys, storage, settings and PIN code cleared) before the
     /// device stops: DataManager and the app's other singletons are one per process, so the next
