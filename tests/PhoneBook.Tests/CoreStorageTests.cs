@@ -100,7 +100,7 @@ public class CoreStorageTests
         });
         using var _ = listener;
         HttpHelper.CreateCurlHttpClientFunc = () => new HttpClientCurlTLS(true);
-        SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+        SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
         var dataManager = DataManager.Instance;
         // The QR sign-in reply is how the app learns its modules' addresses.
         dataManager.StoreAndApplyQrAuthReply(new QrAuthReply

@@ -58,11 +58,11 @@ public class DocCreationTests
         Tap(app, "Готово");
         Tap(app, "Отправить");
         Tap(app, "Отправить");
-        var document = app.Server["documents"].OfType<JObject>().Single(d => (string)d["shortContent"] == "О проведении инвентаризации");
+        var document = app.Data["documents"].OfType<JObject>().Single(d => (string)d["shortContent"] == "О проведении инвентаризации");
         app.Until(() => (bool?)document["csdrList"]?["isActive"] == true);
 
         Assert.Equal("103", (string)document["recipientList"].Single()["user"]);
-        Assert.Equal("Записка.png", (string)app.Server.Find("files", (string)document["fileIds"].Single())["name"]);
+        Assert.Equal("Записка.png", (string)app.Data.Find("files", (string)document["fileIds"].Single())["name"]);
         Assert.Equal("101", (string)document["csdrList"]["groups"].Single()["members"].Single()["user"]);
         app.Until(() => app.Device.Find("chooseDocSource") != null);
     }

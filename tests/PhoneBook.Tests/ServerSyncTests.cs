@@ -100,7 +100,7 @@ public class ServerSyncTests : ServerTest
     internal static async Task<(IHttpClient Http, QrAuthReply Reply)> SignInApp(string address, string login, string password)
     {
         HttpHelper.CreateCurlHttpClientFunc = () => new HttpClientCurlTLS(true);
-        SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+        SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
         var dataManager = DataManager.Instance;
         var http = HttpHelper.CreateNewHttpClientCurlTLS();
         var credentials = new JObject { ["login"] = login, ["password"] = password, ["code"] = "042", ["config"] = 1 };

@@ -63,9 +63,6 @@ sealed class SignedInApp : IDisposable
         Device = Device.Start(typeof(PhoneBook.Droid.Resource).Assembly, root);
     }
 
-    /// <summary>The server stand-in's data, as the app's calls left it.</summary>
-    public PhoneBook.Server.DataStore Server => PhoneBook.Server.Program.Data(server);
-
     /// <summary>The data the server stand-in answers from.</summary>
     public PhoneBook.Server.DataStore Data => PhoneBook.Server.Program.Data(server);
 

@@ -17,3 +17,19 @@ static class TestHome
         Environment.SetEnvironmentVariable("HOME", Path);
     }
 }
+
+/// <summary>
+/// The main thread's context for the tests that make DataManager without a device: work goes to the
+/// thread pool, or, while a device runs, to its main thread, as DataManager keeps the context it was
+/// made on for the whole test run.
+/// </summary>
+sealed class MainThreadContext : SynchronizationContext
+{
+    public override void Post(SendOrPostCallback d, object state)
+    {
+        if (Android.Host.Device.Current != null)
+            new Android.OS.LooperSynchronizationContext(Android.OS.Looper.MainLooper).Post(d, state);
+        else
+            base.Post(d, state);
+    }
+}

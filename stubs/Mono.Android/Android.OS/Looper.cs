@@ -19,7 +19,7 @@ namespace Android.OS
 			Thread = thread;
 		}
 
-		public Thread Thread { get; }
+		public Thread Thread { get; private set; }
 
 		public bool IsCurrentThread => Thread == System.Threading.Thread.CurrentThread;
 
@@ -27,10 +27,21 @@ namespace Android.OS
 
 		public static Looper MyLooper() => current;
 
-		/// <summary>Makes the calling thread the main thread, with a new main looper.</summary>
+		/// <summary>
+		/// Makes the calling thread the main thread. A process has one main looper: a device started
+		/// again in the same process (a test run) gets it back, emptied, so that what the app keeps
+		/// for the process (DataManager's context) still reaches the main thread.
+		/// </summary>
 		public static void PrepareMainLooper()
 		{
-			main = current = new Looper(System.Threading.Thread.CurrentThread);
+			if (main == null) {
+				main = new Looper(System.Threading.Thread.CurrentThread);
+			} else {
+				lock (main.gate)
+					main.queue.Clear();
+				main.Thread = System.Threading.Thread.CurrentThread;
+			}
+			current = main;
 		}
 
 		internal static long Now => Environment.TickCount64;
