@@ -66,7 +66,7 @@ public class DocumentsTests
 		app.Device.Tap("Принять");
 		app.Until(() => app.Device.Find("Документ согласован") != null);
 
-		var member = app.Data["documents"].Single(x => (string)x["id"] == "doc2")["csdrList"]["groups"][0]["members"][0];
+		var member = app.Server["documents"].Single(x => (string)x["id"] == "doc2")["csdrList"]["groups"][0]["members"][0];
 		Assert.Equal("AGREED", (string)member["status"]);
 	}
 

@@ -77,10 +77,10 @@ namespace Google.Android.Material.BottomSheet
 				if (value == state)
 					return;
 				state = value;
-				// The sheet settles at once: it has slid to its new place (1 expanded, 0 collapsed, -1 hidden).
-				float offset = value == StateExpanded ? 1f : value == StateHidden ? -1f : 0f;
+				// The sheet moves to its new place at once: the slide ends at 1 expanded, 0 collapsed.
 				foreach (var c in callbacks.ToList()) {
-					c.OnSlide(sheet, offset);
+					if (value == StateExpanded || value == StateCollapsed)
+						c.OnSlide(sheet, value == StateExpanded ? 1f : 0f);
 					c.OnStateChanged(sheet, value);
 				}
 			}

@@ -1,0 +1,69 @@
+using Android.Graphics;
+using Android.Widget;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace PhoneBook.Tests;
+
+[Collection("Device")]
+public class DocCreationTests
+{
+    static IEnumerable<Android.Views.View> All(Android.Views.View view) =>
+        new[] { view }.Concat(view is Android.Views.ViewGroup g ? Enumerable.Range(0, g.ChildCount).SelectMany(i => All(g.GetChildAt(i))) : []);
+
+    /// <summary>The shown text views of every window, topmost first.</summary>
+    static IEnumerable<TextView> Texts(SignedInApp app) =>
+        app.Device.Windows.SelectMany(w => All(w.DecorView)).OfType<TextView>().Where(t => t.IsShown);
+
+    /// <summary>Waits for a text (a button's may follow its icon) and taps it.</summary>
+    static void Tap(SignedInApp app, string text)
+    {
+        app.Until(() => Texts(app).Any(t => t.Text.Contains(text)));
+        app.Device.Tap(Texts(app).First(t => t.Text.Contains(text)));
+    }
+
+    [StartFact]
+    public void NewDocumentWithAFileIsSavedAndSentForApproval()
+    {
+        using var app = new SignedInApp("doccreation-file");
+        var file = System.IO.Path.Combine(app.Device.Root, "sdcard", "Записка.png");
+        Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+        using (var stream = File.Create(file))
+            Bitmap.CreateBitmap(60, 80, Bitmap.Config.Argb8888).Compress(Bitmap.CompressFormat.Png, 100, stream);
+        app.Device.PickedFile = file;
+
+        // The create-document folder, its sheet: a file from the device, its pages.
+        Tap(app, "Я готовлю к отправке");
+        Tap(app, "Создать проект документа");
+        Tap(app, "Загрузить из файлов");
+        Tap(app, "Добавить файл");
+        app.Until(() => Texts(app).Any(t => t.Text == "Записка.png"));
+        Tap(app, "Далее");
+        app.Until(() => app.Device.Find("containerLayout") != null && app.Device.Find("Далее") is Button { Enabled: true });
+        Tap(app, "Далее");
+
+        // The card: category, short content, a recipient; saved, the document is on the server.
+        Tap(app, "Категория документа");
+        Tap(app, "Внутренний");
+        Tap(app, "Краткое содержание");
+        Texts(app).OfType<EditText>().Single().Text = "О проведении инвентаризации";
+        Tap(app, "Готово");
+        Tap(app, "Добавить адресата");
+        Tap(app, "Сидоров");
+        Tap(app, "Сохранить");
+
+        // The approval list: a member added to its stage, then sent.
+        Tap(app, "Добавить согласующего");
+        Tap(app, "Иванов");
+        Tap(app, "Готово");
+        Tap(app, "Отправить");
+        Tap(app, "Отправить");
+        var document = app.Server["documents"].OfType<JObject>().Single(d => (string)d["shortContent"] == "О проведении инвентаризации");
+        app.Until(() => (bool?)document["csdrList"]?["isActive"] == true);
+
+        Assert.Equal("103", (string)document["recipientList"].Single()["user"]);
+        Assert.Equal("Записка.png", (string)app.Server.Find("files", (string)document["fileIds"].Single())["name"]);
+        Assert.Equal("101", (string)document["csdrList"]["groups"].Single()["members"].Single()["user"]);
+        app.Until(() => app.Device.Find("chooseDocSource") != null);
+    }
+}
