@@ -30,6 +30,9 @@ public class DocumentsTests
 		Assert.NotNull(app.Device.Find("№ Вх-125/24"));
 		Assert.NotNull(app.Device.Find("Организовать инвентаризацию и доложить"));
 		app.Until(() => app.Device.Find("pageView") != null);
+		// The page's recognized text, its line as the page's layout places it.
+		app.Device.Tap("Текст");
+		app.Until(() => app.Device.Find("Прошу провести инвен") != null);
 
 		// The card's chevron opens its data.
 		var header = (ViewGroup)app.Device.Find("№Вх-125/24 от 05.11.2024").Parent;
