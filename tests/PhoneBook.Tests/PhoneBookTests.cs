@@ -11,6 +11,8 @@ public class PhoneBookTests
     /// <summary>Opens the tab and taps the rows with these texts, one screen after another.</summary>
     static void Open(SignedInApp app, params string[] rows)
     {
+        // The tab reads the tree when it opens: the sync after sign-in has ended first.
+        app.Until(() => PhoneBook.Core.DataManager.Instance.GetLastSyncResult() != null && !PhoneBook.Core.DataManager.Instance.IsPerformingFullSync);
         app.Device.Tap("tab_phonebook");
         foreach (var row in rows)
         {
