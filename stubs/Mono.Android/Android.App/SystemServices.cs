@@ -25,6 +25,15 @@ namespace Android.App
 
 		public int MemoryClass => 256;
 
+		/// <summary>The device's memory is this machine's.</summary>
+		public void GetMemoryInfo(MemoryInfo outInfo) => outInfo.TotalMem = GC.GetGCMemoryInfo().TotalAvailableMemoryBytes;
+
+		[Register("android/app/ActivityManager$MemoryInfo", DoNotGenerateAcw = true)]
+		public class MemoryInfo : Java.Lang.Object
+		{
+			public long TotalMem { get; set; }
+		}
+
 		[Register("android/app/ActivityManager$RunningAppProcessInfo", DoNotGenerateAcw = true)]
 		public class RunningAppProcessInfo : Java.Lang.Object
 		{

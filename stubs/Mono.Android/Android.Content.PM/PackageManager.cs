@@ -14,16 +14,18 @@ namespace Android.Content.PM
 			this.device = device;
 		}
 
-		public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
+		public PackageInfo GetPackageInfo(string packageName, Android.Content.PM.PackageInfoFlags flags)
 		{
 			if (packageName != device.PackageName)
 				throw new NameNotFoundException(packageName);
 			return new PackageInfo { PackageName = device.PackageName, VersionName = device.VersionName, VersionCode = device.VersionCode, LongVersionCode = device.VersionCode };
 		}
 
-		public PackageInfo GetPackageInfo(string packageName, int flags) => GetPackageInfo(packageName, (PackageInfoFlags)flags);
+		public PackageInfo GetPackageInfo(string packageName, int flags) => GetPackageInfo(packageName, (Android.Content.PM.PackageInfoFlags)flags);
 
-		public ApplicationInfo GetApplicationInfo(string packageName, PackageInfoFlags flags) =>
+		public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags) => GetPackageInfo(packageName, (Android.Content.PM.PackageInfoFlags)flags.Value);
+
+		public ApplicationInfo GetApplicationInfo(string packageName, Android.Content.PM.PackageInfoFlags flags) =>
 			packageName == device.PackageName ? device.ApplicationInfo : throw new NameNotFoundException(packageName);
 
 		/// <summary>The intent that starts the app's launcher activity.</summary>
@@ -32,9 +34,20 @@ namespace Android.Content.PM
 
 		public bool HasSystemFeature(string name) => false;
 
-		public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags) => new List<ResolveInfo>();
+		public IList<ResolveInfo> QueryIntentActivities(Intent intent, Android.Content.PM.PackageInfoFlags flags) => new List<ResolveInfo>();
 
-		public ResolveInfo ResolveActivity(Intent intent, PackageInfoFlags flags) => null;
+		public ResolveInfo ResolveActivity(Intent intent, Android.Content.PM.PackageInfoFlags flags) => null;
+
+		/// <summary>The flags of Android 13's GetPackageInfo, as a value (inside this class the enum is named in full).</summary>
+		[Register("android/content/pm/PackageManager$PackageInfoFlags", DoNotGenerateAcw = true)]
+		public sealed class PackageInfoFlags : Java.Lang.Object
+		{
+			PackageInfoFlags(long value) => Value = value;
+
+			public long Value { get; }
+
+			public static PackageInfoFlags Of(long value) => new PackageInfoFlags(value);
+		}
 
 		[Register("android/content/pm/PackageManager$NameNotFoundException", DoNotGenerateAcw = true)]
 		public class NameNotFoundException : Java.Lang.Exception

@@ -43,6 +43,16 @@ namespace Java.Nio
 			return this;
 		}
 
+		/// <summary>The two bytes at the position, in Java's default (big-endian) order; the position moves past them.</summary>
+		public short Short
+		{
+			get {
+				short value = (short)(bytes[start + position] << 8 | bytes[start + position + 1]);
+				position += 2;
+				return value;
+			}
+		}
+
 		public ByteBuffer Put(byte[] src)
 		{
 			Array.Copy(src, 0, bytes, start + position, src.Length);
