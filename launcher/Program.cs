@@ -1,9 +1,22 @@
 // Starts the app on the stand-in device as Android would (its [Application], then its MainLauncher
 // activity), prints the screen, then reads a person's commands, one a line:
-//   screen            the current activity, its fragments and its windows' views
-//   tap ID            tap the view with that id (or, lacking one, with that text, or an image by @name)
+//   screen            the current activity, its fragments and its windows' views; the status bar's
+//                     notifications and what the app last handed to another app
+//   tap ID            tap the view with that id (or, lacking one, with that text or hint, in quotes
+//                     to keep spaces: tap "  Добавить файл"; or an image by @name); ID#N: the Nth
+//                     of the views so named (tap Контроль#2)
 //   type ID TEXT      type TEXT into the text field with that id
+//   action ID         the keyboard's action key on the text field (its editor action)
 //   item ID N         tap item N (from 0) of the list with that id
+//   pull ID           pull the list down to refresh it
+//   slide ID N        move the slider's thumb to N
+//   day ID yyyy-MM-dd tap that day in the calendar
+//   pick PATH         the next file or folder pick returns PATH (a file or folder of this machine)
+//   camera FILE       the camera sees the picture in FILE (netpbm P6)
+//   finger            a finger on the biometric sensor
+//   open URL          another app opens the link
+//   push K=V ...      a push message with that data arrives (K="V W" keeps spaces)
+//   notification N    tap notification N (from 0) of the status bar
 //   back              the back key
 //   quit
 // Options: --device DIR (the folder that holds the device's files), --server URL (a running
@@ -54,21 +67,62 @@ while (!lines.IsCompleted) {
 		}
 		continue;
 	}
-	var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-	if (words.Length == 0)
+	string command = line.Trim(), rest = "";
+	if (command.IndexOf(' ') is int space and > 0)
+		(command, rest) = (command[..space], command[space..].Trim());
+	// The last word, and the name before it (item ID N, slide ID N, day ID yyyy-MM-dd).
+	int last = rest.LastIndexOf(' ');
+	string name = last > 0 ? Unquote(rest[..last].Trim()) : null, value = rest[(last + 1)..];
+	if (command.Length == 0)
 		continue;
 	try {
-		switch (words[0]) {
+		switch (command) {
 			case "screen":
 				break;
-			case "tap" when words.Length >= 2:
-				device.Tap(string.Join(' ', words.Skip(1)));
+			case "tap" when rest.Length > 0:
+				device.Tap(Unquote(rest));
 				break;
-			case "type" when words.Length == 3:
-				device.Type(words[1], words[2]);
+			case "type" when rest.Length > 0:
+				var (field, text) = First(rest);
+				device.Type(field, Unquote(text));
 				break;
-			case "item" when words.Length == 3 && int.TryParse(words[2], out int index):
-				device.Item(words[1], index);
+			case "action" when rest.Length > 0:
+				device.Action(Unquote(rest));
+				break;
+			case "item" when name != null && int.TryParse(value, out int index):
+				device.Item(name, index);
+				break;
+			case "pull" when rest.Length > 0:
+				device.Pull(Unquote(rest));
+				break;
+			case "slide" when name != null && int.TryParse(value, out int progress):
+				device.Slide(name, progress);
+				break;
+			case "day" when name != null && DateTime.TryParseExact(value, "yyyy-MM-dd", null, System.Globalization.DateTimeStyles.None, out DateTime day):
+				device.Day(name, day);
+				break;
+			case "pick" when rest.Length > 0:
+				device.PickNext(Unquote(rest));
+				break;
+			case "camera" when rest.Length > 0:
+				device.Camera.Show(Unquote(rest));
+				device.RunUntilIdle();
+				break;
+			case "finger":
+				device.Finger();
+				break;
+			case "open" when rest.Length > 0:
+				if (!device.Open(new Android.Content.Intent(Android.Content.Intent.ActionView, Android.Net.Uri.Parse(rest)).AddCategory(Android.Content.Intent.CategoryBrowsable)))
+					Console.WriteLine("No activity of the app opens " + rest);
+				device.RunUntilIdle();
+				break;
+			case "push" when rest.Length > 0:
+				var data = System.Text.RegularExpressions.Regex.Matches(rest, "([^\\s=]+)=(\"[^\"]*\"|\\S*)").ToDictionary(m => m.Groups[1].Value, m => Unquote(m.Groups[2].Value));
+				Firebase.Messaging.FirebaseMessaging.Send(device.Application, new Firebase.Messaging.RemoteMessage("server", data, null));
+				device.RunUntilIdle();
+				break;
+			case "notification" when int.TryParse(rest, out int number):
+				device.TapNotification(number);
 				break;
 			case "back":
 				device.Back();
@@ -76,7 +130,7 @@ while (!lines.IsCompleted) {
 			case "quit":
 				return 0;
 			default:
-				Console.WriteLine("commands: screen, tap ID, type ID TEXT, item ID N, back, quit");
+				Console.WriteLine("commands: screen, tap ID, type ID TEXT, action ID, item ID N, pull ID, slide ID N, day ID yyyy-MM-dd, pick PATH, camera FILE, finger, open URL, push K=V ..., notification N, back, quit");
 				continue;
 		}
 		Console.Write(device.Screen());
@@ -87,3 +141,15 @@ while (!lines.IsCompleted) {
 	}
 }
 return 0;
+
+// A text in quotes without them, with what follows the closing quote ("  Добавить файл"#2); other text as it is.
+static string Unquote(string text) =>
+	text.StartsWith('"') && text.IndexOf('"', 1) is int close and > 0 ? text[1..close] + text[(close + 1)..] : text;
+
+// The first argument (a word, or a text in quotes with what follows the closing quote) and the rest.
+static (string first, string rest) First(string text)
+{
+	int close = text.StartsWith('"') ? text.IndexOf('"', 1) : 0;
+	int end = text.IndexOf(' ', Math.Max(close, 0));
+	return end < 0 ? (Unquote(text), "") : (Unquote(text[..end]), text[(end + 1)..].TrimStart());
+}

@@ -25,6 +25,10 @@ namespace Android.Host
 				analysis.Deliver(picture);
 		}
 
+		/// <summary>Puts a picture file in front of the lens (netpbm P6, the stand-in's own picture format).</summary>
+		public void Show(string file) =>
+			Show((File.Exists(file) ? Netpbm.Read(file) : null) ?? throw new ArgumentException($"{file} is not a netpbm (P6) picture."));
+
 		internal void Bind(UseCase useCase)
 		{
 			if (!bound.Contains(useCase))

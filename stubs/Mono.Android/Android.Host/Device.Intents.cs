@@ -22,6 +22,20 @@ namespace Android.Host
 			return true;
 		}
 
+		/// <summary>The last intent the app handed to another app (a chooser's, its target): action, data, type, extras.</summary>
+		string LastSentLine()
+		{
+			var intent = OtherAppIntents.LastOrDefault();
+			if (intent?.Action == "android.intent.action.CHOOSER" && intent.GetParcelableExtra("android.intent.extra.INTENT") is Intent target)
+				intent = target;
+			if (intent == null)
+				return null;
+			var extras = intent.Extras;
+			var words = new[] { intent.Action, intent.Data?.ToString(), intent.Type }
+				.Concat(extras?.KeySet().Select(k => k + "=" + (extras.Get(k) is string[] many ? string.Join(",", many) : extras.Get(k))) ?? Enumerable.Empty<string>());
+			return "sent to another app: " + string.Join(" ", words.Where(w => w != null));
+		}
+
 		/// <summary>
 		/// The app's component of the kind (Activity, Service) whose intent filter matches the
 		/// intent, or null. An activity is started only through a filter with the default category.

@@ -10,6 +10,13 @@ namespace Android.Host
 		public IEnumerable<Notification> Notifications =>
 			((NotificationManager)GetSystemService(Application, Context.NotificationService)).Active.Values;
 
+		/// <summary>The status bar as text: each notification with its number (from 0), title and text.</summary>
+		IEnumerable<string> NotificationLines() => Notifications.Select((n, i) => $"notification {i} \"{n.Title}\" \"{n.Text}\"");
+
+		/// <summary>A tap on the notification with that number (from 0).</summary>
+		public void TapNotification(int index) =>
+			Tap(Notifications.ElementAtOrDefault(index) ?? throw new ArgumentException($"The status bar has {Notifications.Count()} notifications."));
+
 		/// <summary>A tap on a notification: the activity of its content intent starts, in a new task.</summary>
 		public void Tap(Notification notification)
 		{

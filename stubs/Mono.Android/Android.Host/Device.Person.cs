@@ -17,7 +17,7 @@ namespace Android.Host
 			var sb = new StringBuilder();
 			var top = TopActivity;
 			if (top == null)
-				return "(no activity)\n";
+				return "(no activity)\n" + StatusLines();
 			sb.Append("activity ").Append(top.GetType().FullName).Append('\n');
 			if (!string.IsNullOrEmpty(top.Title))
 				sb.Append("title \"").Append(top.Title).Append("\"\n");
@@ -29,8 +29,11 @@ namespace Android.Host
 			}
 			if (LastToast != null)
 				sb.Append("toast \"").Append(LastToast).Append("\"\n");
-			return sb.ToString();
+			return sb.Append(StatusLines()).ToString();
 		}
+
+		/// <summary>The notifications and what the app last handed to another app, a line each.</summary>
+		string StatusLines() => string.Concat(NotificationLines().Append(LastSentLine()).Where(l => l != null).Select(l => l + "\n"));
 
 		/// <summary>The fragments an activity shows (set by AndroidX's FragmentActivity).</summary>
 		internal static Func<Activity, IEnumerable<string>> FragmentLines { get; set; } = a => Enumerable.Empty<string>();
@@ -95,34 +98,29 @@ namespace Android.Host
 		/// <summary>
 		/// The first shown view with the id (by name), topmost window first; lacking one, the first
 		/// shown text view with that text (or, empty, that hint) (a view the app made without an id) or
-		/// image view showing "@" and that image's name.
+		/// image view showing "@" and that image's name. "NAME#N" is the Nth (from 1) of those.
 		/// </summary>
 		public View Find(string idName)
 		{
-			foreach (var byText in new[] { false, true }) {
-				foreach (var window in Windows) {
-					var found = Find(window.DecorView, idName, byText);
-					if (found != null)
-						return found;
-				}
-			}
-			return null;
+			var nth = System.Text.RegularExpressions.Regex.Match(idName, "^(.+)#([1-9][0-9]*)$");
+			var name = nth.Success ? nth.Groups[1].Value : idName;
+			var found = new List<View>();
+			foreach (var byText in new[] { false, true })
+				foreach (var window in Windows)
+					Find(window.DecorView, name, byText, found);
+			return found.ElementAtOrDefault(nth.Success ? int.Parse(nth.Groups[2].Value) - 1 : 0);
 		}
 
-		static View Find(View view, string name, bool byText)
+		static void Find(View view, string name, bool byText, List<View> found)
 		{
 			if (view.Visibility != ViewStates.Visible)
-				return null;
+				return;
 			if (byText ? view is TextView text && (text.Text == name || string.IsNullOrEmpty(text.Text) && text.Hint == name)
 					|| view is ImageView image && image.ImageResource != 0 && "@" + ResourceTable.Current.NameOf(image.ImageResource) == name
 				: view.Id != View.NoId && ResourceTable.Current.NameOf(view.Id) == name)
-				return view;
-			foreach (var child in VisibleChildren(view)) {
-				var found = Find(child, name, byText);
-				if (found != null)
-					return found;
-			}
-			return null;
+				found.Add(view);
+			foreach (var child in VisibleChildren(view))
+				Find(child, name, byText, found);
 		}
 
 		View Require(string idName) => Find(idName) ?? throw new ArgumentException($"No view #{idName} on the screen.");
@@ -145,6 +143,55 @@ namespace Android.Host
 				throw new ArgumentException($"#{idName} is not a text field.");
 			field.RequestFocus();
 			field.Text = text;
+			RunUntilIdle();
+		}
+
+		/// <summary>The keyboard's action key on a text field: the field's editor action, the one it declares (imeOptions), or Done.</summary>
+		public void Action(string idName)
+		{
+			if (Require(idName) is not TextView field)
+				throw new ArgumentException($"#{idName} is not a text field.");
+			field.OnEditorAction(field.ImeOptions == Android.Views.InputMethods.ImeAction.Unspecified ? Android.Views.InputMethods.ImeAction.Done : field.ImeOptions);
+			RunUntilIdle();
+		}
+
+		/// <summary>A finger pulls a list down: the pull to refresh layout that holds it (or is it) refreshes.</summary>
+		public void Pull(string idName)
+		{
+			View view = Require(idName);
+			while (view is not AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout && view != null)
+				view = view.Parent as View;
+			if (view is not AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout layout || !layout.Enabled)
+				throw new ArgumentException($"#{idName} can't be pulled to refresh.");
+			layout.Pull();
+			RunUntilIdle();
+		}
+
+		/// <summary>A finger moves a slider's thumb to the value.</summary>
+		public void Slide(string idName, int value)
+		{
+			if (Require(idName) is not SeekBar slider)
+				throw new ArgumentException($"#{idName} is not a slider.");
+			slider.Slide(value);
+			RunUntilIdle();
+		}
+
+		/// <summary>A tap on a day of a calendar; days outside its limits can't be tapped.</summary>
+		public void Day(string idName, DateTime day)
+		{
+			if (Require(idName) is not CalendarView calendar)
+				throw new ArgumentException($"#{idName} is not a calendar.");
+			long at = new DateTimeOffset(day.Date, TimeSpan.Zero).ToUnixTimeMilliseconds();
+			if (at < calendar.MinDate - 86399999 || at > calendar.MaxDate)
+				throw new ArgumentException($"{day:yyyy-MM-dd} is outside the calendar's days.");
+			calendar.Pick(day.Year, day.Month - 1, day.Day);
+			RunUntilIdle();
+		}
+
+		/// <summary>A finger on the biometric sensor: the shown prompt succeeds.</summary>
+		public void Finger()
+		{
+			(AndroidX.Biometric.BiometricPrompt.Shown ?? throw new ArgumentException("No biometric prompt on the screen.")).Touch();
 			RunUntilIdle();
 		}
 

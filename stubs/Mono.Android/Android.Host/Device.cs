@@ -150,8 +150,10 @@ namespace Android.Host
 			}
 			if (type == null || !typeof(Activity).IsAssignableFrom(type)) {
 				OtherAppIntents.Add(intent);
-				if (from != null && requestCode != null)
-					Looper.MainLooper.Enqueue(() => from.DeliverResult(requestCode.Value, Result.Canceled, null));
+				if (from != null && requestCode != null) {
+					var picked = Picked(intent);
+					Looper.MainLooper.Enqueue(() => from.DeliverResult(requestCode.Value, picked != null ? Result.Ok : Result.Canceled, picked));
+				}
 				return;
 			}
 			Looper.MainLooper.Enqueue(() => Launch(type, new Intent(intent), from, requestCode));
@@ -163,12 +165,8 @@ namespace Android.Host
 			var type = intent?.Component?.Type;
 			if (type == null || !typeof(Activity).IsAssignableFrom(type)) {
 				OtherAppIntents.Add(intent);
-				if (intent?.Action == Intent.ActionGetContent && PickedFile != null) {
-					var picked = new Intent().SetData(Android.Net.Uri.FromFile(new Java.IO.File(PickedFile)));
-					Looper.MainLooper.Enqueue(() => callback((int)Result.Ok, picked));
-					return;
-				}
-				Looper.MainLooper.Enqueue(() => callback((int)Result.Canceled, null));
+				var picked = Picked(intent);
+				Looper.MainLooper.Enqueue(() => callback((int)(picked != null ? Result.Ok : Result.Canceled), picked));
 				return;
 			}
 			Looper.MainLooper.Enqueue(() => Launch(type, new Intent(intent), null, null, callback));

@@ -36,6 +36,8 @@ namespace Android.OS
 				values[pair.Key] = pair.Value;
 		}
 
+		internal object Get(string key) => Read<object>(key, null);
+
 		T Read<T>(string key, T defaultValue) => values.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
 
 		public void PutString(string key, string value) => values[key] = value;

@@ -57,7 +57,19 @@ namespace Android.Widget
 		public event EventHandler<StartTrackingTouchEventArgs> StartTrackingTouch;
 		public event EventHandler<StopTrackingTouchEventArgs> StopTrackingTouch;
 
-		internal override void OnProgressChanged(int value) => ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, value, false));
+		bool fromUser;
+
+		internal override void OnProgressChanged(int value) => ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, value, fromUser));
+
+		/// <summary>A finger touches the thumb, moves it to the value and lets go.</summary>
+		public void Slide(int value)
+		{
+			StartTrackingTouch?.Invoke(this, new StartTrackingTouchEventArgs());
+			fromUser = true;
+			Progress = value;
+			fromUser = false;
+			StopTrackingTouch?.Invoke(this, new StopTrackingTouchEventArgs());
+		}
 
 		public Android.Graphics.Drawables.Drawable Thumb { get; set; }
 

@@ -30,6 +30,8 @@ namespace Android.Widget
 			Gravity = LayoutInflater.ReadGravity(attrs, "gravity");
 			if (int.TryParse(attrs?.GetAttributeValue(LayoutInflater.AndroidUri, "maxLines"), out int maxLines))
 				MaxLines = maxLines;
+			if (System.Enum.TryParse(attrs?.GetAttributeValue(LayoutInflater.AndroidUri, "imeOptions")?.Split('|').FirstOrDefault(o => o.StartsWith("action"))?.Substring(6), true, out Android.Views.InputMethods.ImeAction action))
+				ImeOptions = action;
 		}
 		protected TextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 

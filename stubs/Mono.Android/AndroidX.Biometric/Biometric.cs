@@ -60,6 +60,16 @@ namespace AndroidX.Biometric
 		{
 		}
 
+		/// <summary>The prompt on the screen, waiting for a finger; null while none is.</summary>
+		internal static BiometricPrompt Shown { get; set; }
+
+		/// <summary>A finger on the sensor while the prompt is shown: the app hears it succeeded.</summary>
+		internal void Touch()
+		{
+			Shown = null;
+			executor.Execute(new Java.Lang.Runnable(() => callback.OnAuthenticationSucceeded(new AuthenticationResult())));
+		}
+
 		[Register("androidx/biometric/BiometricPrompt$AuthenticationCallback", DoNotGenerateAcw = true)]
 		public abstract class AuthenticationCallback : Java.Lang.Object
 		{

@@ -112,7 +112,9 @@ namespace AndroidX.Fragment.App
 
 		public void StartActivity(Intent intent) => RequireActivity().StartActivity(intent);
 
-		public void StartActivityForResult(Intent intent, int requestCode) => RequireActivity().StartActivityForResult(intent, requestCode);
+		/// <summary>The result comes back to this fragment, as AndroidX's activity hands it on.</summary>
+		public void StartActivityForResult(Intent intent, int requestCode) =>
+			Android.Host.Device.Current.StartActivityForCallback(RequireActivity(), intent, (code, data) => OnActivityResult(requestCode, code, data));
 
 		#region Lifecycle callbacks
 
