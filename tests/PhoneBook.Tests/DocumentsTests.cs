@@ -1,6 +1,4 @@
 using Android.Views;
-using Android.Views.InputMethods;
-using Android.Widget;
 using Xunit;
 
 namespace PhoneBook.Tests;
@@ -85,7 +83,7 @@ public class DocumentsTests
 		Assert.Null(app.Device.Find("Вх-125/24 от 05.11.2024"));
 
 		// The keyboard's Done runs the search.
-		((TextView)app.Device.Find("searchbar_edittext")).OnEditorAction(ImeAction.Done);
+		app.Device.Action("searchbar_edittext");
 		app.Until(() => app.Device.Find("Вх-125/24 от 05.11.2024") != null);
 	}
 }

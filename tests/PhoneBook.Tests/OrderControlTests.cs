@@ -1,5 +1,3 @@
-using Android.Views.InputMethods;
-using Android.Widget;
 using Newtonsoft.Json.Linq;
 using PhoneBook.Droid.Utility;
 using Xunit;
@@ -95,7 +93,7 @@ public class OrderControlTests
         AddSecondOrder(app);
         app.Device.Tap("@ic_search");
         app.Device.Type("searchbar_edittext", "приказ");
-        ((TextView)app.Device.Find("searchbar_edittext")).OnEditorAction(ImeAction.Done);
+        app.Device.Action("searchbar_edittext");
 
         app.Until(() => app.Device.Find(Order) != null);
         Assert.Null(app.Device.Find("Сверить табель"));

@@ -63,6 +63,21 @@ public class SettingsTests
     }
 
     [StartFact]
+    public void ContainerFolderPickedInTheSigningSettingsIsImported()
+    {
+        using var app = new SignedInApp("settings-cert-import");
+        var folder = System.IO.Path.Combine(app.Device.Root, "sdcard", "petrova-key");
+        ACSPClientApp.KeyContainer.Create(folder, "petrova-key", null, ACSPClientApp.Gost.R2012Short);
+        app.Device.Tap("tab_settings");
+        app.Device.Tap("Электронная подпись");
+        app.Device.PickedFile = folder;
+        app.Device.Tap("Импорт сертификата");
+
+        app.Until(() => app.Device.Find("Новый сертификат импортирован") != null);
+        Assert.Equal("petrova-key", Settings.Instance.SignCryptoContainerAlias);
+    }
+
+    [StartFact]
     public void PushMessageShowsANotificationThatOpensTheApp()
     {
         using var app = new SignedInApp("settings-push");

@@ -177,6 +177,8 @@ namespace Android.App
 		public string Text { get; set; }
 		public PendingIntent ContentIntent { get; set; }
 		public Bundle Extras { get; set; } = new Bundle();
+		/// <summary>A tap on it takes it off the status bar.</summary>
+		public bool AutoCancel { get; set; }
 	}
 
 	[Register("android/app/Service", DoNotGenerateAcw = true)]

@@ -66,6 +66,8 @@ namespace Android.Host
 				sb.Append(" @").Append(ResourceTable.Current.NameOf(image.ImageResource));
 			foreach (var drawn in DrawnTexts(view))
 				sb.Append(" drawn \"").Append(drawn).Append('"');
+			if (view is SeekBar slider)
+				sb.Append(" [").Append(slider.Progress).Append('/').Append(slider.Max).Append(']');
 			if (view is CompoundButton compound && compound.Checked)
 				sb.Append(" [checked]");
 			if (view.Visibility == ViewStates.Gone)
@@ -99,6 +101,7 @@ namespace Android.Host
 		/// The first shown view with the id (by name), topmost window first; lacking one, the first
 		/// shown text view with that text (or, empty, that hint) (a view the app made without an id) or
 		/// image view showing "@" and that image's name. "NAME#N" is the Nth (from 1) of those.
+		/// A name is matched as a person reads it (Seen).
 		/// </summary>
 		public View Find(string idName)
 		{
@@ -115,13 +118,16 @@ namespace Android.Host
 		{
 			if (view.Visibility != ViewStates.Visible)
 				return;
-			if (byText ? view is TextView text && (text.Text == name || string.IsNullOrEmpty(text.Text) && text.Hint == name)
+			if (byText ? view is TextView text && (Seen(text.Text) == name || string.IsNullOrEmpty(text.Text) && Seen(text.Hint) == name)
 					|| view is ImageView image && image.ImageResource != 0 && "@" + ResourceTable.Current.NameOf(image.ImageResource) == name
 				: view.Id != View.NoId && ResourceTable.Current.NameOf(view.Id) == name)
 				found.Add(view);
 			foreach (var child in VisibleChildren(view))
 				Find(child, name, byText, found);
 		}
+
+		/// <summary>A text as a person sees it: a no-break space (an icon's gap) is a space.</summary>
+		static string Seen(string text) => text?.Replace('\u00A0', ' ');
 
 		View Require(string idName) => Find(idName) ?? throw new ArgumentException($"No view #{idName} on the screen.");
 
