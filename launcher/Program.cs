@@ -134,7 +134,7 @@ while (!lines.IsCompleted) {
 				continue;
 		}
 		Console.Write(device.Screen());
-	} catch (ArgumentException e) {
+	} catch (ArgumentException e) when (e.GetType() == typeof(ArgumentException)) {
 		Console.WriteLine(e.Message);
 	} catch (Exception e) {
 		Console.WriteLine("FATAL EXCEPTION: " + e);

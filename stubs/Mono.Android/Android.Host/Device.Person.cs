@@ -1,6 +1,7 @@
 // The stand-in host's screen and hands: what a person sees (the top activity, its fragments, its
-// windows' view trees) and does (tap, type, tap a list's item, back). Views are named by their id
-// (or, lacking one, by their text).
+// windows' view trees) and does (tap, type, the keyboard's action key, tap a list's item, pull a
+// list, move a slider, tap a calendar's day, a finger on the sensor, back). Views are named by
+// their id (or, lacking one, by their text).
 using System.Text;
 using Android.App;
 using Android.Content.Res;
