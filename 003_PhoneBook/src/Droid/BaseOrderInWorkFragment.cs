@@ -10,6 +10,7 @@ using Android.Widget;
 using PhoneBook.Core;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
 using PhoneBook.Core.Orders;
+using PhoneBook.Droid.Modules.OrderControl;
 using PhoneBook.Droid.Utility;
 using Utility;
 using Utility.Logger;
@@ -32,6 +33,8 @@ namespace PhoneBook.Droid
 
         private View bottomLayout;
         private Button commentButton;
+        private Button commentFileButton;
+        private OrderFilePicker filePicker;
 
         protected BaseOrderInWorkFragment()
         {
@@ -114,6 +117,16 @@ namespace PhoneBook.Droid
 
         protected override int RecyclerViewId => Resource.Id.order_in_work_recycler_view;
 
+        /// <summary>
+        /// A file picked for a comment opens the comment's editor; the comment goes with the file.
+        /// </summary>
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            filePicker = new OrderFilePicker(this);
+            filePicker.Picked += (s, file) => ShowCommentCreationFr(file.FriendlyName, GetText(Resource.String.order_in_work_comment_hint), file);
+        }
+
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             if (view != null)
@@ -133,6 +146,9 @@ namespace PhoneBook.Droid
             commentButton.Click += (s, e) => ShowCommentCreationFr(
                 GetText(Resource.String.order_in_work_comment_action),
                 GetText(Resource.String.order_in_work_comment_hint));
+            commentFileButton = view.FindViewById<Button>(Resource.Id.order_in_work_comment_file_button);
+            commentFileButton.Text = "Комментарий с файлом";
+            commentFileButton.Click += (s, e) => filePicker.Pick();
 
             Update();
 
@@ -177,6 +193,7 @@ namespace PhoneBook.Droid
             ViewUtil.SetVisibility(FirstActionButton, IsRetryButtonVisible);
             ViewUtil.SetVisibility(SecondActionButton, false);
             ViewUtil.SetVisibility(commentButton, IsCommentButtonVisible);
+            ViewUtil.SetVisibility(commentFileButton, IsCommentButtonVisible);
         }
 
         protected virtual void HandleFirstActionButtonClick()
@@ -192,23 +209,29 @@ namespace PhoneBook.Droid
         }
 
         /// <summary>
-        /// Opens the text editor; the text saved there goes out as a comment of the order.
+        /// Opens the text editor; the text saved there goes out as a comment of the order, with the
+        /// file if one is given (then the text may be empty).
         /// </summary>
-        protected void ShowCommentCreationFr(string title, string hint)
+        protected void ShowCommentCreationFr(string title, string hint, OrderFile file = null)
         {
             var fragment = new EditTextFragment.Builder()
                 .SetTitle(title)
                 .SetHint(hint)
+                .SetCanSaveEmptyString(file != null)
                 .Create();
-            fragment.Saved += (s, text) => SendComment(text).DoNotAwait();
+            fragment.Saved += (s, text) => SendComment(text, file).DoNotAwait();
             FragmentActivity.AddFragment(fragment);
         }
 
-        private async Task SendComment(string text)
+        private async Task SendComment(string text, OrderFile file)
         {
             var comment = OrderComment.CreateNewComment(Order.ServerId);
             comment.Text = text;
             comment.Date = DateTime.Now;
+            if (file != null)
+            {
+                comment.Files.Add(file);
+            }
             dataManager.sendingOrderComments.Add(comment);
 
             await SendComment(comment);
@@ -234,6 +257,15 @@ namespace PhoneBook.Droid
 
             try
             {
+                // A file already uploaded (the comment failed after it) is not sent again.
+                foreach (var file in comment.Files.Where(x => x.IsLocal))
+                {
+                    var serverName = await dataManager.OrderSynchronization.AttachFileToComment(Order.ServerId, file.LocalPath, file.FriendlyName);
+                    File.Move(file.LocalPath, dataManager.FilePath(serverName), true);
+                    file.ServerName = serverName;
+                    file.LocalPath = null;
+                    comment.FilePaths.Add(serverName);
+                }
                 await dataManager.OrderSynchronization.AddComment(comment, Order.ServerId);
                 dataManager.sendingOrderComments.Remove(comment);
                 await ReloadOrder();

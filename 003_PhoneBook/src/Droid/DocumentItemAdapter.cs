@@ -16,10 +16,10 @@ namespace PhoneBook.Droid
 {
 	/// <summary>
 	/// The rows of a document's screen, top to bottom: its data, its approval list (with the
-	/// versions to choose from), its resolutions, the orders made on it, the switch between the
-	/// pages as they are and their recognized text, and its pages. The pages after the first batch
-	/// and their images load as they come into view. A document marked "ДСП" shows only a notice,
-	/// and the content-only mode (a linked document) only the pages.
+	/// versions to choose from), its resolutions, the orders made on it, its files, the switch
+	/// between the pages as they are and their recognized text, and its pages. The pages after the
+	/// first batch and their images load as they come into view. A document marked "ДСП" shows only
+	/// a notice, and the content-only mode (a linked document) only the files and pages.
 	/// </summary>
 	public class DocumentItemAdapter : RecyclerView.Adapter
 	{
@@ -35,6 +35,7 @@ namespace PhoneBook.Droid
 			Csdr,
 			Resolutions,
 			LinkedOrders,
+			Files,
 			ModeSwitcher,
 			Page
 		}
@@ -75,6 +76,8 @@ namespace PhoneBook.Droid
 		public event EventHandler<LinkedDocumentsType> ShowLinkedDocumentsClicked;
 		public event EventHandler<View> MetaDataViewCreated;
 		public event EventHandler<LinkedDocument> LinkedDocumentViewClicked;
+		public event EventHandler<DocumentFile> FileClicked;
+		public event EventHandler<DocumentFile> FileDownloadClicked;
 
 		/// <summary>
 		/// A linked document: only its pages are shown.
@@ -227,6 +230,8 @@ namespace PhoneBook.Droid
 					if (ordersCount != null)
 						items.Add(ItemViewType.LinkedOrders);
 				}
+				if (!IsDocTextOnlyMode && document.HtmlFiles?.Any() == true)
+					items.Add(ItemViewType.Files);
 				if (HasPageContent())
 				{
 					if (!IsDocTextOnlyMode)
@@ -270,6 +275,11 @@ namespace PhoneBook.Droid
 					var ordersView = new LinkedOrdersView(context);
 					ordersView.Click += (s, e) => OrderViewClick?.Invoke(this, EventArgs.Empty);
 					return new ScalableViewHolder<LinkedOrdersView>(ordersView);
+				case ItemViewType.Files:
+					var filesView = new DocumentFilesView(context);
+					filesView.FileClicked += (s, file) => FileClicked?.Invoke(s, file);
+					filesView.FileDownloadClicked += (s, file) => FileDownloadClicked?.Invoke(s, file);
+					return new BaseViewHolder<DocumentFilesView>(filesView);
 				case ItemViewType.ModeSwitcher:
 					var switcherHolder = new DocumentModeSwitcherViewHolder((ScalableContainerLayout)inflater.Inflate(Resource.Layout.item_document_mode_switcher, parent, false));
 					switcherHolder.ModeSwitcher.SetAttrs("PDF", "Текст", null, null);
@@ -310,6 +320,18 @@ namespace PhoneBook.Droid
 					break;
 				case ScalableViewHolder<LinkedOrdersView> orders:
 					orders.ItemView.SetData(ordersCount);
+					break;
+				case BaseViewHolder<DocumentFilesView> files:
+					// A file is kept on the device under its own name (the HTML made of the source
+					// file), which ServerName gives.
+					files.ItemView.SetData(document.HtmlFiles.Select(x => new DocumentFile
+					{
+						Name = x.Name,
+						SourceFileName = x.Name,
+						MimeType = x.MimeType,
+						Size = long.TryParse(x.Size, out var size) ? size : 0,
+						Url = x.Url
+					}).ToList());
 					break;
 				case DocumentModeSwitcherViewHolder switcher:
 					switcher.ModeSwitcher.SetSelectedSegment(SelectedModeSegment, false);

@@ -314,6 +314,8 @@ namespace PhoneBook.Droid
 			adapter.ShowLinkedDocumentsClicked += HandleShowLinkedDocumentsClicked;
 			adapter.MetaDataViewCreated += HandleMetaDataViewCreated;
 			adapter.LinkedDocumentViewClicked += HandleLinkedDocumentViewClicked;
+			adapter.FileClicked += (s, file) => OpenFile((FileItemView<DocumentFile>)s, file, true).DoNotAwait();
+			adapter.FileDownloadClicked += (s, file) => OpenFile((FileItemView<DocumentFile>)s, file, false).DoNotAwait();
 
 			return adapter;
 		}
@@ -1021,6 +1023,36 @@ namespace PhoneBook.Droid
 			};
 
 			MainActivity.AddFragment(linkedDocFr);
+		}
+
+		/// <summary>
+		/// A tap on a file opens it in another app, once it is downloaded (the row shows the
+		/// download's progress); its download button only downloads it.
+		/// </summary>
+		private async Task OpenFile(FileItemView<DocumentFile> itemView, DocumentFile file, bool open)
+		{
+			var path = dataManager.FilePath(file.ServerName);
+			if (!System.IO.File.Exists(path))
+			{
+				if (itemView.CurrentStatus == FileItemView<DocumentFile>.Status.Loading)
+					return;
+				var tempPath = System.IO.Path.Combine(dataManager.PathToTemp, file.ServerName);
+				itemView.SetState(FileItemView<DocumentFile>.Status.Loading);
+				try
+				{
+					await dataManager.DocumentsSynchronization.DownloadFile(tempPath, file.Url, CancellationToken.None, itemView);
+					System.IO.File.Move(tempPath, path, true);
+					itemView.SetState(FileItemView<DocumentFile>.Status.Loaded);
+				}
+				catch (Exception ex)
+				{
+					LogManager.LogError(LogTag, ex.ToString());
+					itemView.SetState(FileItemView<DocumentFile>.Status.NotLoaded);
+					return;
+				}
+			}
+			if (open)
+				FileHelper.ShowFile(MainActivity, path);
 		}
 
 		private void HandleShareDocClick()

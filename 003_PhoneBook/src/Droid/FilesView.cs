@@ -11,8 +11,8 @@ namespace PhoneBook.Droid
 {
 	/// <summary>
 	/// A list of files, one row each: a row shows whether the file is on the device already, and
-	/// passes on taps on the file and on its download and cancel buttons with the row as the
-	/// sender.
+	/// passes on taps on the file and on its download, cancel and (editable) remove buttons with the
+	/// row as the sender.
 	/// </summary>
 	public class FilesView<FileT> : BaseViewGroup where FileT : IFile
 	{
@@ -43,6 +43,8 @@ namespace PhoneBook.Droid
 
 		public event EventHandler<FileT> CancelFileDownloadClicked;
 
+		public event EventHandler<FileT> FileDeleteClicked;
+
 		public void SetMode(Mode mode)
 		{
 			this.mode = mode;
@@ -50,7 +52,7 @@ namespace PhoneBook.Droid
 				itemView.SetMode(mode);
 		}
 
-		public void SetData(List<FileT> files)
+		public void SetData(List<FileT> files, bool isEditable = false)
 		{
 			foreach (var itemView in itemViews)
 				RemoveView(itemView);
@@ -59,10 +61,11 @@ namespace PhoneBook.Droid
 			{
 				var itemView = new FileItemView<FileT>(Context);
 				itemView.SetMode(mode);
-				itemView.SetData(file, false, IsOnDevice(file) ? FileItemView<FileT>.Status.Loaded : FileItemView<FileT>.Status.NotLoaded);
+				itemView.SetData(file, isEditable, IsOnDevice(file) ? FileItemView<FileT>.Status.Loaded : FileItemView<FileT>.Status.NotLoaded);
 				itemView.Click += (s, e) => FileClicked?.Invoke(itemView, file);
 				itemView.DownloadDocumentClicked += (s, f) => FileDownloadClicked?.Invoke(itemView, f);
 				itemView.CancelDocumentDownloadClicked += (s, f) => CancelFileDownloadClicked?.Invoke(itemView, f);
+				itemView.DeleteDocumentClicked += (s, f) => FileDeleteClicked?.Invoke(itemView, f);
 				itemViews.Add(itemView);
 				AddView(itemView);
 			}

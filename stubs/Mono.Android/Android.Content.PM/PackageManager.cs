@@ -1,5 +1,5 @@
 // Stand-in for Android.Content.PM: the device's package manager knows the one installed app, as
-// its AndroidManifest.xml describes it.
+// its AndroidManifest.xml describes it, and the device's file viewer.
 using Android.Runtime;
 
 namespace Android.Content.PM
@@ -32,7 +32,14 @@ namespace Android.Content.PM
 
 		public bool HasSystemFeature(string name) => false;
 
-		public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags) => new List<ResolveInfo>();
+		/// <summary>
+		/// The activities that take the intent: the app's own whose filter matches it, and the
+		/// device's file viewer (another app) for a file the app shows by its content address.
+		/// </summary>
+		public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags) =>
+			device.ResolveComponent(intent, typeof(Android.App.Activity)) != null || intent.Action == Intent.ActionView && intent.Data?.Scheme == "content"
+				? new List<ResolveInfo> { new ResolveInfo() }
+				: new List<ResolveInfo>();
 
 		public ResolveInfo ResolveActivity(Intent intent, PackageInfoFlags flags) => null;
 

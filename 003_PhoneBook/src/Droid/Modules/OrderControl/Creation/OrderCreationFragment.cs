@@ -1,17 +1,21 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Threading.Tasks;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
 using PhoneBook.Core.Orders;
+using PhoneBook.Droid.Utility;
 
 namespace PhoneBook.Droid.Modules.OrderControl.Creation
 {
     /// <summary>
-    /// The screen that makes a new order: given to an employee or fixed for oneself, its text,
-    /// an optional deadline and, when opened from a document, that document. Sending hands the
-    /// order to SaveOrder, whose subscriber sends it, and closes the screen.
+    /// The screen that makes a new order: given to an employee or fixed for oneself, its text or
+    /// voice note, its files, an optional deadline and, when opened from a document, that
+    /// document. Sending hands the order to SaveOrder, whose subscriber sends it, and closes the
+    /// screen.
     /// </summary>
     public class OrderCreationFragment : CustomizableFragment
     {
@@ -23,10 +27,15 @@ namespace PhoneBook.Droid.Modules.OrderControl.Creation
         private DocumentContext documentContext;
 
         private OrderUser executor;
+        private readonly List<OrderFile> files = new List<OrderFile>();
+        private string audioName;
+        private WavRecorder recorder;
+        private OrderFilePicker filePicker;
 
         private OrderTypeSelectionView typeSelectionView;
         private OrderTitleSubtitleViewHolder executorViewHolder;
         private OrderTextAudioPanel textPanel;
+        private OrderFilesView filesView;
         private DatePickerViewHolder deadlineViewHolder;
         private Button sendButton;
 
@@ -54,6 +63,17 @@ namespace PhoneBook.Droid.Modules.OrderControl.Creation
 
         public override bool IsAppBarVisible => false;
 
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            filePicker = new OrderFilePicker(this);
+            filePicker.Picked += (_, file) =>
+            {
+                files.Add(file);
+                filesView.SetData(files, true);
+            };
+        }
+
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             // The view is kept across calls, so its listeners are attached only once.
@@ -78,13 +98,23 @@ namespace PhoneBook.Droid.Modules.OrderControl.Creation
             executorViewHolder.Click += HandleExecutorClick;
 
             textPanel = view.FindViewById<OrderTextAudioPanel>(Resource.Id.order_creation_text_panel);
-            // Audio is not recorded on this screen, so only the typed text is sent.
-            textPanel.SetAudioPanelVisibility(false);
             textPanel.TextChanged += (_, _) => UpdateSendButtonState();
+            textPanel.RecordAudio += HandleRecordAudio;
+            textPanel.DeleteAudio += HandleDeleteAudio;
             if (document != null)
             {
                 textPanel.SetDocumentLink(document.Number, document.RegDate, OpenDocument);
             }
+
+            filesView = view.FindViewById<OrderFilesView>(Resource.Id.order_creation_files_view);
+            filesView.FileDeleteClicked += (_, file) =>
+            {
+                files.Remove(file);
+                filesView.SetData(files, true);
+            };
+            var addFileButton = view.FindViewById<Button>(Resource.Id.order_creation_add_file_button);
+            addFileButton.Text = "Добавить файл";
+            addFileButton.Click += (_, _) => filePicker.Pick();
 
             deadlineViewHolder = new DatePickerViewHolder(view.FindViewById(Resource.Id.order_creation_deadline_layout), GetText(Resource.String.lbl_deadline_period))
             {
@@ -107,12 +137,42 @@ namespace PhoneBook.Droid.Modules.OrderControl.Creation
         }
 
         /// <summary>
-        /// An order needs its text, and an order to an employee needs the employee.
+        /// An order needs its text or a voice note recorded to the end, and an order to an
+        /// employee needs the employee.
         /// </summary>
         private void UpdateSendButtonState()
         {
-            sendButton.Enabled = !string.IsNullOrWhiteSpace(textPanel.Text)
+            sendButton.Enabled = (!string.IsNullOrWhiteSpace(textPanel.Text) || audioName != null && recorder == null)
                 && (typeSelectionView.IsIncomingOrder || executor != null);
+        }
+
+        /// <summary>
+        /// The microphone records from one tap to the next; the recording then shows in the panel
+        /// and goes with the order as its voice note.
+        /// </summary>
+        private async void HandleRecordAudio(object sender, EventArgs e)
+        {
+            if (recorder == null)
+            {
+                audioName = Guid.NewGuid() + ".wav";
+                recorder = new WavRecorder();
+                recorder.Start(dataManager.GetAudioPath(audioName));
+                Toast.MakeText(Context, "Идёт запись. Нажмите на микрофон ещё раз, чтобы закончить", ToastLength.Long).Show();
+                return;
+            }
+
+            await recorder.Stop();
+            recorder = null;
+            textPanel.SetAudio(dataManager.GetAudioPath(audioName), null);
+            UpdateSendButtonState();
+        }
+
+        private void HandleDeleteAudio(object sender, EventArgs e)
+        {
+            File.Delete(dataManager.GetAudioPath(audioName));
+            audioName = null;
+            textPanel.ClearAudio();
+            UpdateSendButtonState();
         }
 
         private void HandleExecutorClick(object sender, EventArgs e)
@@ -156,8 +216,12 @@ namespace PhoneBook.Droid.Modules.OrderControl.Creation
             };
             order.Text = textPanel.Text;
             order.DueDate = deadlineViewHolder.SelectedDate;
-            // No voice note here, so there is no recognition for the sender to wait for.
+            order.AudioName = audioName;
+            order.HasAudio = audioName != null;
+            // The voice note is not recognized on the device, so there is nothing for the sender
+            // to wait for.
             order.RecognitionTask = Task.CompletedTask;
+            order.Files = files;
 
             if (!typeSelectionView.IsIncomingOrder)
             {
