@@ -12,14 +12,14 @@ namespace PhoneBook.Tests;
 [Collection("Device")]
 public class DocumentsTests
 {
-	/// <summary>From the main screen: folder "На рассмотрение", then its document Вх-125/24.</summary>
-	static void OpenDocument(SignedInApp app)
+	/// <summary>From the main screen: the folder (by default "На рассмотрение"), then its document (Вх-125/24).</summary>
+	static void OpenDocument(SignedInApp app, string folder = "На рассмотрение", string document = "Вх-125/24 от 05.11.2024")
 	{
-		app.Until(() => app.Device.Find("На рассмотрение") != null);
-		app.Device.Tap("На рассмотрение");
-		app.Until(() => app.Device.Find("Вх-125/24 от 05.11.2024") != null);
-		app.Device.Tap("Вх-125/24 от 05.11.2024");
-		app.Until(() => app.Device.Find("№Вх-125/24 от 05.11.2024") != null);
+		app.Until(() => app.Device.Find(folder) != null);
+		app.Device.Tap(folder);
+		app.Until(() => app.Device.Find(document) != null);
+		app.Device.Tap(document);
+		app.Until(() => app.Device.Find("№" + document) != null);
 	}
 
 	[StartFact]
@@ -52,14 +52,25 @@ public class DocumentsTests
 		Assert.NotNull(app.Device.Find("Связанные документы"));
 	}
 
+	/// <summary>A document without pages shows its file; a tap opens it in the device's viewer.</summary>
+	[StartFact]
+	public void DocumentsFileOpensFromItsCard()
+	{
+		using var app = new SignedInApp("docs-file");
+		OpenDocument(app, "На согласование", "Исх-77/24 от 12.11.2024");
+		app.Until(() => app.Device.Find("Смета.html") != null);
+		app.Device.Tap("Смета.html");
+
+		app.Until(() => app.Device.OtherAppIntents.Any(x => x.Action == Android.Content.Intent.ActionView));
+		Assert.EndsWith("/Смета.html", app.Device.OtherAppIntents.Last().Data.ToString());
+		Assert.Contains("Ремонт кровли", File.ReadAllText(PhoneBook.Core.DataManager.Instance.FilePath("Смета.html")));
+	}
+
 	[StartFact]
 	public void ApprovalOnTheDocumentScreenIsOnTheServer()
 	{
 		using var app = new SignedInApp("docs-decision", "ivanov");
-		app.Until(() => app.Device.Find("На согласование") != null);
-		app.Device.Tap("На согласование");
-		app.Until(() => app.Device.Find("Исх-77/24 от 12.11.2024") != null);
-		app.Device.Tap("Исх-77/24 от 12.11.2024");
+		OpenDocument(app, "На согласование", "Исх-77/24 от 12.11.2024");
 		app.Until(() => app.Device.Find("Подпись файла") != null);
 
 		// The decision panel opens; its action opens the approval dialog.

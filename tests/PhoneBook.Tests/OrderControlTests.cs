@@ -88,6 +88,59 @@ public class OrderControlTests
         Assert.Equal(("102", "104"), ((string)order["authorId"], (string)order["executorId"]));
     }
 
+    /// <summary>A note on the device's card, as the file picker hands it.</summary>
+    static void PickNote(SignedInApp app, string name)
+    {
+        var file = Path.Combine(app.Device.Root, "sdcard", name);
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, "Табель за ноябрь");
+        app.Device.PickedFile = file;
+    }
+
+    static string ServerFileText(SignedInApp app, JToken fileIds) =>
+        System.Text.Encoding.UTF8.GetString(app.Data.GetFile((string)fileIds.Single()).Value.Bytes);
+
+    /// <summary>
+    /// The microphone records from one tap to the next: the server holds the voice note as WAV of
+    /// that length (16-bit mono, 16 kHz), and the picked file.
+    /// </summary>
+    [StartFact]
+    public void OrderWithAVoiceNoteAndAFileIsOnTheServer()
+    {
+        using var app = OpenOrders("orders-voice");
+        PickNote(app, "Табель.txt");
+        app.Device.Tap("order_control_add_button");
+        app.Device.Tap("@ic_microphone");
+        Thread.Sleep(1000);
+        app.Device.Tap("@ic_microphone");
+        app.Until(() => app.Device.Find("@ic_trash") != null);
+        app.Device.Tap("Добавить файл");
+        app.Until(() => app.Device.Find("Табель.txt") != null);
+        app.Device.Tap("Зафиксировать себе");
+        app.Device.Tap("order_creation_send_button");
+
+        app.Until(() => app.Data["orders"].Any(x => x["audio"].Type != JTokenType.Null));
+        var order = app.Data["orders"].Single(x => x["audio"].Type != JTokenType.Null);
+        var audio = app.Data.GetFile((string)order["audio"]).Value.Bytes;
+        Assert.Equal("RIFF", System.Text.Encoding.ASCII.GetString(audio, 0, 4));
+        Assert.InRange(audio.Length - 44, 32000, 96000);
+        Assert.Equal("Табель за ноябрь", ServerFileText(app, order["fileIds"]));
+    }
+
+    [StartFact]
+    public void AuthorsCommentWithAFileIsOnTheServer()
+    {
+        using var app = OpenOrders("orders-comment-file", "ivanov");
+        PickNote(app, "Замечания.txt");
+        app.Device.Tap(Order);
+        app.Until(() => app.Device.Find("Комментарий с файлом") != null);
+        app.Device.Tap("Комментарий с файлом");
+        app.Device.Tap("Готово");
+
+        app.Until(() => ServerOrder(app, Order)["comments"].Any(x => x["fileIds"].Any()));
+        Assert.Equal("Табель за ноябрь", ServerFileText(app, ServerOrder(app, Order)["comments"].Last["fileIds"]));
+    }
+
     [StartFact]
     public void SearchShowsOnlyTheMatchingOrders()
     {

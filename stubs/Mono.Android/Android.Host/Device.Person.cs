@@ -29,6 +29,8 @@ namespace Android.Host
 			}
 			if (LastToast != null)
 				sb.Append("toast \"").Append(LastToast).Append("\"\n");
+			if (OtherAppIntents.Count > 0)
+				sb.Append("other app \"").Append(OtherAppIntents[^1].Action).Append(' ').Append(OtherAppIntents[^1].Data).Append("\"\n");
 			return sb.ToString();
 		}
 

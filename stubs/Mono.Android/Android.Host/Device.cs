@@ -30,6 +30,7 @@ namespace Android.Host
 		{
 			App = app;
 			Root = Path.GetFullPath(root);
+			roots.Add(Root);
 			Environment = new Dictionary<string, string>(environment ?? new Dictionary<string, string>());
 			Environment.TryAdd("PATH", DefaultPath);
 			AppFolder = Path.GetDirectoryName(app.Location);
@@ -122,6 +123,12 @@ namespace Android.Host
 			Looper.MainLooper.RunUntilIdle();
 		}
 
+		/// <summary>
+		/// The folders of the devices started in this process: a path in one is a path of this
+		/// machine already (the app's singletons keep the paths of the device they were made on).
+		/// </summary>
+		static readonly List<string> roots = new();
+
 		/// <summary>A device path as a path of this machine: inside the device's folder.</summary>
 		public static string HostPath(string path)
 		{
@@ -130,7 +137,7 @@ namespace Android.Host
 				return path;
 			if (!Path.IsPathRooted(path))
 				path = "/" + path;
-			if (path == device.Root || path.StartsWith(device.Root + "/"))
+			if (roots.Any(root => path == root || path.StartsWith(root + "/")))
 				return path;
 			return device.Root + path;
 		}
