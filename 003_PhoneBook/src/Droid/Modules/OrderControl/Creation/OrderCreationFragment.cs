@@ -8,6 +8,7 @@ using Android.Widget;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
 using PhoneBook.Core.Orders;
 using PhoneBook.Droid.Utility;
+using Utility;
 
 namespace PhoneBook.Droid.Modules.OrderControl.Creation
 {
@@ -137,12 +138,13 @@ namespace PhoneBook.Droid.Modules.OrderControl.Creation
         }
 
         /// <summary>
-        /// An order needs its text or a voice note recorded to the end, and an order to an
-        /// employee needs the employee.
+        /// An order needs its text or voice note, and an order to an employee needs the employee;
+        /// nothing is sent while the microphone records.
         /// </summary>
         private void UpdateSendButtonState()
         {
-            sendButton.Enabled = (!string.IsNullOrWhiteSpace(textPanel.Text) || audioName != null && recorder == null)
+            sendButton.Enabled = recorder == null
+                && (!string.IsNullOrWhiteSpace(textPanel.Text) || audioName != null)
                 && (typeSelectionView.IsIncomingOrder || executor != null);
         }
 
@@ -158,6 +160,7 @@ namespace PhoneBook.Droid.Modules.OrderControl.Creation
                 recorder = new WavRecorder();
                 recorder.Start(dataManager.GetAudioPath(audioName));
                 Toast.MakeText(Context, "Идёт запись. Нажмите на микрофон ещё раз, чтобы закончить", ToastLength.Long).Show();
+                UpdateSendButtonState();
                 return;
             }
 
@@ -173,6 +176,15 @@ namespace PhoneBook.Droid.Modules.OrderControl.Creation
             audioName = null;
             textPanel.ClearAudio();
             UpdateSendButtonState();
+        }
+
+        /// <summary>
+        /// Leaving the screen while the microphone records stops it.
+        /// </summary>
+        public override void OnDestroy()
+        {
+            recorder?.Stop().DoNotAwait();
+            base.OnDestroy();
         }
 
         private void HandleExecutorClick(object sender, EventArgs e)
