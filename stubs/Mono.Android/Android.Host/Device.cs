@@ -100,6 +100,8 @@ namespace Android.Host
 			Directory.CreateDirectory(device.DataDir);
 			Directory.CreateDirectory(device.ExternalDataDir);
 			// .NET's own folders (Personal, LocalApplicationData) are the device's: the app's files.
+			if (System.Environment.GetEnvironmentVariable("HOME") is { Length: > 1 } home)
+				roots.Add(home);
 			System.Environment.SetEnvironmentVariable("HOME", Path.Combine(device.DataDir, "files"));
 			System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(device.DataDir, "files"));
 			Directory.CreateDirectory(Path.Combine(device.DataDir, "files"));
@@ -124,8 +126,9 @@ namespace Android.Host
 		}
 
 		/// <summary>
-		/// The folders of the devices started in this process: a path in one is a path of this
-		/// machine already (the app's singletons keep the paths of the device they were made on).
+		/// The folders of the devices started in this process and the home folders they replaced: a
+		/// path in one is a path of this machine already (the app's singletons keep the paths of the
+		/// device, or the process, they were made on).
 		/// </summary>
 		static readonly List<string> roots = new();
 
