@@ -30,6 +30,7 @@ namespace Android.Host
 		{
 			App = app;
 			Root = Path.GetFullPath(root);
+			roots.Add(Root);
 			Environment = new Dictionary<string, string>(environment ?? new Dictionary<string, string>());
 			Environment.TryAdd("PATH", DefaultPath);
 			AppFolder = Path.GetDirectoryName(app.Location);
@@ -99,6 +100,8 @@ namespace Android.Host
 			Directory.CreateDirectory(device.DataDir);
 			Directory.CreateDirectory(device.ExternalDataDir);
 			// .NET's own folders (Personal, LocalApplicationData) are the device's: the app's files.
+			if (System.Environment.GetEnvironmentVariable("HOME") is { Length: > 1 } home)
+				roots.Add(home);
 			System.Environment.SetEnvironmentVariable("HOME", Path.Combine(device.DataDir, "files"));
 			System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(device.DataDir, "files"));
 			Directory.CreateDirectory(Path.Combine(device.DataDir, "files"));
@@ -122,6 +125,13 @@ namespace Android.Host
 			Looper.MainLooper.RunUntilIdle();
 		}
 
+		/// <summary>
+		/// The folders of the devices started in this process and the home folders they replaced: a
+		/// path in one is a path of this machine already (the app's singletons keep the paths of the
+		/// device, or the process, they were made on).
+		/// </summary>
+		static readonly List<string> roots = new();
+
 		/// <summary>A device path as a path of this machine: inside the device's folder.</summary>
 		public static string HostPath(string path)
 		{
@@ -130,7 +140,7 @@ namespace Android.Host
 				return path;
 			if (!Path.IsPathRooted(path))
 				path = "/" + path;
-			if (path == device.Root || path.StartsWith(device.Root + "/"))
+			if (roots.Any(root => path == root || path.StartsWith(root + "/")))
 				return path;
 			return device.Root + path;
 		}
