@@ -2,7 +2,6 @@
 // them. The stand-in device reads one kind of media: WAV files (RIFF, 16-bit PCM), whose one track
 // is "audio/raw"; its one decoder, for "audio/raw", hands on the samples as they come. Other
 // files and types are refused as a device without their extractor or codec refuses them.
-using System.Text;
 using Android.Runtime;
 using Android.Views;
 using Java.Nio;
@@ -37,12 +36,12 @@ namespace Android.Media
 		public void SetDataSource(string path)
 		{
 			var file = File.ReadAllBytes(path);
-			if (file.Length < 12 || Encoding.ASCII.GetString(file, 0, 4) != "RIFF" || Encoding.ASCII.GetString(file, 8, 4) != "WAVE")
+			if (file.Length < 12 || System.Text.Encoding.ASCII.GetString(file, 0, 4) != "RIFF" || System.Text.Encoding.ASCII.GetString(file, 8, 4) != "WAVE")
 				throw new Java.IO.IOException("Failed to instantiate extractor.");
 			format = new MediaFormat();
 			format.Values[MediaFormat.KeyMime] = "audio/raw";
 			for (int at = 12; at + 8 <= file.Length;) {
-				string id = Encoding.ASCII.GetString(file, at, 4);
+				string id = System.Text.Encoding.ASCII.GetString(file, at, 4);
 				int size = Math.Min(BitConverter.ToInt32(file, at + 4), file.Length - at - 8);
 				if (id == "fmt ") {
 					int channels = BitConverter.ToInt16(file, at + 10);
