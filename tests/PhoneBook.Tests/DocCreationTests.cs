@@ -52,10 +52,13 @@ public class DocCreationTests
         Tap(app, "Сидоров");
         Tap(app, "Сохранить");
 
-        // The approval list: a member added to its stage, then sent.
+        // The approval list: a member added to its stage, given a deadline in days, then sent.
         Tap(app, "Добавить согласующего");
         Tap(app, "Иванов");
         Tap(app, "Готово");
+        app.Device.Tap("@ic_create");
+        app.Device.Type("daysInputField", "7");
+        app.Device.Tap("done_button");
         Tap(app, "Отправить");
         Tap(app, "Отправить");
         var document = app.Data["documents"].OfType<JObject>().Single(d => (string)d["shortContent"] == "О проведении инвентаризации");
@@ -63,7 +66,20 @@ public class DocCreationTests
 
         Assert.Equal("103", (string)document["recipientList"].Single()["user"]);
         Assert.Equal("Записка.png", (string)app.Data.Find("files", (string)document["fileIds"].Single())["name"]);
-        Assert.Equal("101", (string)document["csdrList"]["groups"].Single()["members"].Single()["user"]);
+        var member = document["csdrList"]["groups"].Single()["members"].Single();
+        Assert.Equal("101", (string)member["user"]);
+        Assert.Equal(DateTime.Today.AddDays(7).ToString("dd.MM.yyyy"), (string)member["deadlineDate"]);
         app.Until(() => app.Device.Find("chooseDocSource") != null);
+    }
+
+    [StartFact]
+    public void QuickFilterOfTheCreationFolderShowsItsCalendar()
+    {
+        using var app = new SignedInApp("doccreation-quick-filter");
+        Tap(app, "Я готовлю к отправке");
+        Assert.DoesNotContain(Texts(app), t => t.Text == "Список документов пуст" || t.Text == "Нет документов");
+        app.Device.Tap("@calendar_button_icon");
+
+        Assert.True(app.Device.Find("root_header_calendar_view").IsShown);
     }
 }
