@@ -101,6 +101,31 @@ public class OrderControlTests
         Assert.Null(app.Device.Find("Сверить табель"));
     }
 
+    [StartFact]
+    public void SearchingForTheLogOpensTheLogViewer()
+    {
+        using var app = OpenOrders("orders-log-viewer");
+        app.Device.Tap("@ic_search");
+        app.Device.Type("searchbar_edittext", "Журнал");
+        app.Until(() => app.Device.Find("TagText") != null);
+        app.Device.Item("listView1", 0);
+
+        Assert.False(string.IsNullOrEmpty(app.Text("txt_dev2")));
+    }
+
+    [StartFact]
+    public void StatisticsCountThePartnersOrders()
+    {
+        using var app = OpenOrders("orders-stats");
+        lock (app.Data.Lock)
+            ServerOrder(app, Order)["createdAt"] = DateTime.Now;
+        app.Device.Tap("@ic_stats");
+        app.Until(() => app.Device.Find("Иванов И. П.") != null);
+        app.Device.Tap("Иванов И. П.");
+
+        Assert.Equal(("Всего", "1"), (app.Text("title_view"), app.Text("value_view")));
+    }
+
     /// <summary>
     /// Under "all" the orders of one partner are a group, which opens on its orders.
     /// </summary>

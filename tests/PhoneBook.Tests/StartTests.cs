@@ -65,6 +65,27 @@ public class StartTests
     }
 
     [StartFact]
+    public void LoginInformationListsTheStepsUntilClosed()
+    {
+        var device = Start("start-login-info");
+        try
+        {
+            var app = device.TopActivity;
+            device.Tap(app.GetString(R.String.skip_btn));
+            device.Tap("info_btn");
+            Assert.Equal("1.", Text(device, "number"));
+            Assert.NotNull(device.Find(app.GetString(R.String.login_instruction_step_3)));
+
+            device.Tap("confirmButton");
+            Assert.Null(device.Find("instructionStep"));
+        }
+        finally
+        {
+            device.Stop();
+        }
+    }
+
+    [StartFact]
     public void LoginAndPinCodeOpenTheMainScreenWithTheUsersFolders()
     {
         using var app = new SignedInApp("start-login");
