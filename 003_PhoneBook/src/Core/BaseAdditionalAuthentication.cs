@@ -39,6 +39,7 @@ namespace PhoneBook.Core
 
 		protected BaseAdditionalAuthentication()
 		{
+			_ = AutoLockIntervalValues.AutoLockIntervalDict;
 			var interval = AutoLockInterval;
 			// Stored intervals of -1 or less become 0, which keeps the idle timer from starting.
 			idleTimer = new IdleTimer((uint)(interval > 0 ? interval : 0));

@@ -15,7 +15,7 @@ namespace PhoneBook.Core
 		[JsonProperty("codeCanBeDisabled")]
 		public bool CodeCanBeDisabled { get; set; }
 
-		[JsonProperty("codeLengths")]
+		[JsonProperty("codeLengths", ObjectCreationHandling = ObjectCreationHandling.Replace)]
 		public List<int> CodeLengths { get; set; } = new List<int>(DefaultCodeLengths);
 	}
 }

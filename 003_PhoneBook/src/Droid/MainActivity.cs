@@ -1,11 +1,16 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using Android.App;
+using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
 using AndroidX.AppCompat.Widget;
+using PhoneBook.Core;
 using Utility;
+using Utility.Logger;
 using Fragment = AndroidX.Fragment.App.Fragment;
 
 namespace PhoneBook.Droid
@@ -13,9 +18,11 @@ namespace PhoneBook.Droid
 	/// <summary>
 	/// The main screen of a signed-in user: the tab bar (documents, phone book, order control,
 	/// settings, organizer, by the tab indexes of PhoneBookApplication) over the current tab's
-	/// screens, which are stacked with AddFragment. The tab last chosen opens again.
+	/// screens, which are stacked with AddFragment. The tab last chosen opens again. The intent it
+	/// is started with (a push's data in its extras, a document link as its data) opens what it
+	/// names, also when the screen is open already.
 	/// </summary>
-	[Activity(ScreenOrientation = ScreenOrientation.Portrait)]
+	[Activity(ScreenOrientation = ScreenOrientation.Portrait, LaunchMode = LaunchMode.SingleTop)]
 	public class MainActivity : BaseFragmentActivity
 	{
 		private Toolbar toolbar;
@@ -46,6 +53,73 @@ namespace PhoneBook.Droid
 
 			if (GetCurrentFragment() == null)
 				SelectTab(Settings.Instance.LastSelectedTab);
+
+			if (savedInstanceState == null)
+			{
+				Open(Intent);
+				ShowClientMessage().DoNotAwait();
+			}
+		}
+
+		protected override void OnNewIntent(Intent intent)
+		{
+			base.OnNewIntent(intent);
+			Open(intent);
+		}
+
+		/// <summary>
+		/// A document link (DocumentItemFragment's share link, its "id") opens the document's card;
+		/// a push's data (MyFirebaseMessagingService) opens its order ("orderId") or the documents
+		/// tab ("folderIds").
+		/// </summary>
+		private void Open(Intent intent)
+		{
+			var documentServerId = intent?.Data?.GetQueryParameter("id");
+			var orderServerId = intent?.GetStringExtra("orderId");
+			if (!string.IsNullOrEmpty(documentServerId))
+			{
+				SelectTab(PhoneBookApplication.DocumentsTabIndex);
+				AddFragment(DocumentItemFragment.Builder.Create().SetDocument(documentServerId).Build());
+			}
+			else if (intent?.HasExtra("folderIds") == true)
+			{
+				SelectTab(PhoneBookApplication.DocumentsTabIndex);
+			}
+			else if (!string.IsNullOrEmpty(orderServerId))
+			{
+				OpenOrder(orderServerId).DoNotAwait();
+			}
+		}
+
+		private async Task OpenOrder(string orderServerId)
+		{
+			try
+			{
+				var order = await dataManager.OrderSynchronization.GetOrder(orderServerId);
+				SelectTab(PhoneBookApplication.OrderControlTabIndex);
+				AddFragment(order.Executor?.ServerId == dataManager.MyUserId
+					? new TodoOrderInWorkFragment(order)
+					: new MyOrderInWorkFragment(order));
+			}
+			catch (Exception e)
+			{
+				LogManager.LogError(nameof(MainActivity), e.ToString());
+			}
+		}
+
+		/// <summary>
+		/// The server's message for the main screen, shown as the login's is (LoginFragment); the
+		/// one last received stands in while the server can't be reached.
+		/// </summary>
+		private async Task ShowClientMessage()
+		{
+			var qrAuthReply = QrAuthReply.Load();
+			if (qrAuthReply == null)
+				return;
+			var clientMessage = await PhoneBookApplication.GetClientMessage(HttpHelper.CreateNewHttpClientCurlTLS(), qrAuthReply,
+				ClientMessageHelper.Action.Main, CancellationToken.None, cache: true);
+			if (!clientMessage.IsEmpty && !IsFinishing)
+				ShowDialogFragment(new ClientMessageDialogFragment(clientMessage), nameof(ClientMessageDialogFragment));
 		}
 
 		private static readonly (int TabIndex, int ViewId)[] Tabs =

@@ -23,7 +23,7 @@ namespace PhoneBook.Droid
     /// Screen for entering the signing provider licence key. The key is reformatted as it is typed,
     /// and the button stays enabled only for a valid key.
     /// </summary>
-    public class NortaVioLicenseEntryFragment : CustomizableFragment
+    public partial class NortaVioLicenseEntryFragment : CustomizableFragment
     {
         private const String LogTag = nameof(NortaVioLicenseEntryFragment);
         private const String ShowCertInfoArgKey = "showCertInfoArg";

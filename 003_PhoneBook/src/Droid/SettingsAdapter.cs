@@ -81,23 +81,32 @@ namespace PhoneBook.Droid
 	}
 
 	/// <summary>
-	/// A settings row that shows the item's title (the user's name for the profile) and, for a
-	/// spinner or a section button, its value text; a selected radio row is shown selected.
+	/// A settings row that shows the item's icon and title (the user's name for the profile) and,
+	/// for a spinner or a section button, its value text, with the section button's alert dot; a
+	/// selected radio row is shown selected. The certificate row tells whether the certificate is
+	/// installed and is shown disabled while signing is off.
 	/// </summary>
 	public class SettingsTitledItemViewHolder : SettingsBaseItemViewHolder<BaseSettingItem>
 	{
+		private readonly ImageView iconView;
 		private readonly TextView titleTextView;
 		private readonly TextView detailTextView;
+		private readonly View alertIndicatorView;
 
 		public SettingsTitledItemViewHolder(View itemView)
 			: base(itemView)
 		{
+			iconView = itemView.FindViewById<ImageView>(Resource.Id.iconView);
 			titleTextView = itemView.FindViewById<TextView>(Resource.Id.titleTextView);
 			detailTextView = itemView.FindViewById<TextView>(Resource.Id.detailTextView);
+			alertIndicatorView = itemView.FindViewById(Resource.Id.alertIndicatorView);
 		}
 
 		protected override void OnSetData(BaseSettingItem item)
 		{
+			var icon = (item as BaseTitledSettingItemWithIcon)?.Icon;
+			iconView.SetImageDrawable(icon);
+			ViewUtil.SetVisibility(iconView, icon != null);
 			titleTextView.Text = item is ProfileSettingItem profile ? profile.Subscriber?.Fio : (item as BaseTitledSettingItem)?.Title;
 			ItemView.Selected = (item as RadioSettingItem)?.IsSelected == true;
 			detailTextView.Text = item switch
@@ -105,8 +114,13 @@ namespace PhoneBook.Droid
 				SpinnerSettingItem spinner => spinner.SelectedText,
 				SectionButtonSettingItem sectionButton => sectionButton.DetailedText,
 				MultilineSettingItem multiline => multiline.DetailedText,
+				CertSettingItem cert => cert.State is CertSettingItem.CertState.HasCert_Enabled or CertSettingItem.CertState.HasCert_Disabled
+					? "Установлен" : "Не установлен",
 				_ => null,
 			};
+			var disabled = (item as CertSettingItem)?.State is CertSettingItem.CertState.HasCert_Disabled or CertSettingItem.CertState.NoCert_Disabled;
+			titleTextView.Enabled = detailTextView.Enabled = !disabled;
+			ViewUtil.SetVisibility(alertIndicatorView, (item as SectionButtonSettingItem)?.NeedToShowAlertIndicator == true);
 		}
 	}
 }

@@ -181,9 +181,20 @@ namespace Android.Host
 					Destroy(old);
 			} else if (intent.Flags.HasFlag(ActivityFlags.ClearTop)) {
 				int index = activities.FindLastIndex(a => a.GetType() == type);
+				// A single-top activity stays and gets the intent as a new one.
+				bool singleTop = intent.Flags.HasFlag(ActivityFlags.SingleTop) || type.GetCustomAttribute<ActivityAttribute>()?.LaunchMode == LaunchMode.SingleTop;
 				if (index >= 0)
-					foreach (var old in activities.Skip(index).Reverse().ToList())
+					foreach (var old in activities.Skip(singleTop ? index + 1 : index).Reverse().ToList())
 						Destroy(old);
+				if (index >= 0 && singleTop) {
+					var kept = activities[index];
+					kept.DeliverNewIntent(intent);
+					if (kept.State == LifecycleState.Stopped)
+						kept.PerformRestart();
+					if (kept.State != LifecycleState.Resumed)
+						kept.PerformResume();
+					return;
+				}
 			}
 			var previous = TopActivity;
 			if (previous != null && previous.State == LifecycleState.Resumed)

@@ -3,7 +3,7 @@ using System.IO;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
-using Newtonsoft.Json.Linq;
+using Newtonsoft.Json;
 
 namespace PhoneBook.Core.Utility
 {
@@ -22,7 +22,7 @@ namespace PhoneBook.Core.Utility
 		{
 			var configResponse = await httpClient.GetAsync(configUrl);
 			configResponse.EnsureSuccessStatusCode();
-			var subject = JObject.Parse(await configResponse.Content.ReadAsStringAsync());
+			var subject = JsonConvert.DeserializeObject<CsrConfigReply>(await configResponse.Content.ReadAsStringAsync()).Config;
 
 			if (newKey || DataManager.KeyBytes == null)
 			{
@@ -34,7 +34,7 @@ namespace PhoneBook.Core.Utility
 
 			var key = DataManager.KeyBytes;
 			Directory.CreateDirectory(Path.GetDirectoryName(DataManager.CsrPath));
-			var request = OpenSSL.generate_cert_req(key, key.Length, (string)subject["C"], (string)subject["ST"], (string)subject["L"], (string)subject["O"], (string)subject["CN"]);
+			var request = OpenSSL.generate_cert_req(key, key.Length, subject.C, subject.ST, subject.L, subject.O, subject.CN);
 			if (request == IntPtr.Zero || OpenSSL.save_cert_req(request, DataManager.CsrPath) <= 0)
 				throw new InvalidOperationException("The certificate request could not be made");
 
