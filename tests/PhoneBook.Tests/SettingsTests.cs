@@ -1,3 +1,5 @@
+using System.Reflection;
+using System.Text.RegularExpressions;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
@@ -60,6 +62,9 @@ public class SettingsTests
         foreach (var digit in "1397")
             app.Device.Tap(digit.ToString());
         app.Until(() => OnMainScreen(app));
+        // The default auto-lock ("Через 10 минут") counts from the code's entry.
+        var timer = typeof(PhoneBook.Core.BaseAdditionalAuthentication).GetField("idleTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AdditionalAuthentication.Instance);
+        Assert.Equal((true, 10u), ((bool)timer.GetType().GetProperty("IsStarted").GetValue(timer), (uint)timer.GetType().GetProperty("IntervalInMinutes").GetValue(timer)));
     }
 
     [StartFact]
@@ -69,22 +74,48 @@ public class SettingsTests
         app.Device.Back();
         Assert.Null(app.Device.TopActivity);
 
-        FirebaseMessaging.Send(app.Device.Application, new RemoteMessage("server", new Dictionary<string, string> { ["orderId"] = "1", ["body"] = "Новое поручение" }, null));
+        FirebaseMessaging.Send(app.Device.Application, new RemoteMessage("server", new Dictionary<string, string> { ["orderId"] = "a1", ["body"] = "Новое поручение" }, null));
         app.Device.RunUntilIdle();
         var notification = Assert.Single(app.Device.Notifications);
         Assert.Equal(("Задание", "Новое поручение"), (notification.Title, notification.Text));
 
         app.Device.Tap(notification);
-        app.Until(() => OnMainScreen(app));
+        app.Until(() => (app.Device.TopActivity as MainActivity)?.GetCurrentFragment() is TodoOrderInWorkFragment);
+        app.Until(() => app.Device.Find("Подготовить приказ об отпусках") != null);
     }
 
     [StartFact]
-    public void DocumentLinkOpensTheApp()
+    public void DocumentLinkOpensTheDocumentInTheOpenApp()
     {
         using var app = new SignedInApp("settings-link");
-        app.Device.Back();
 
-        Assert.True(app.Device.Open(new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://app.docs.example/documents/1")).AddCategory(Intent.CategoryBrowsable)));
-        app.Until(() => OnMainScreen(app));
+        Assert.True(app.Device.Open(new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://app.docs.example/?id=doc1")).AddCategory(Intent.CategoryBrowsable)));
+        app.Until(() => (app.Device.TopActivity as MainActivity)?.GetCurrentFragment() is DocumentItemFragment);
+        app.Until(() => app.Device.Find("№ Вх-125/24") != null);
+    }
+
+    [StartFact]
+    public void PinCodeLengthsAreOfferedOnceEach()
+    {
+        using var app = new SignedInApp("settings-pin-lengths");
+        app.Device.Tap("tab_settings");
+        app.Device.Tap("Код-пароль");
+        app.Device.Tap("Сменить код-пароль");
+        foreach (var digit in "1397")
+            app.Device.Tap(digit.ToString());
+        app.Until(() => app.Device.Find("fragment_pin_code_setting_select_type_button") != null);
+        app.Device.Tap("fragment_pin_code_setting_select_type_button");
+
+        Assert.Equal(new[] { "4-значный", "6-значный" }, Regex.Matches(app.Device.Screen(), "\"(\\d-значный)\"").Select(m => m.Groups[1].Value));
+    }
+
+    [StartFact]
+    public void CryptoSettingsTellTheCertificatesState()
+    {
+        using var app = new SignedInApp("settings-crypto");
+        app.Device.Tap("tab_settings");
+        app.Device.Tap("Электронная подпись");
+
+        Assert.Equal("Не установлен", RowValue(app, "Сертификат"));
     }
 }

@@ -37,6 +37,9 @@ sealed class SignedInApp : IDisposable
         foreach (var digit in "1397")
             Device.Tap(digit.ToString());
         Until(() => Device.TopActivity is PhoneBook.Droid.MainActivity && Device.Find("main_tab_bar") != null);
+        // The server's message for the main screen (the seed's) comes up over it.
+        Until(() => Device.Find("Понятно") != null);
+        Device.Tap("Понятно");
     }
 
     /// <summary>Runs the device's main thread until the condition holds (replies from the server come back to it).</summary>
@@ -54,12 +57,15 @@ sealed class SignedInApp : IDisposable
 
     /// <summary>
     /// The app's process ends and the app starts again on the same device. What a new process
-    /// would not know is forgotten: that the PIN code was entered (the PIN lock is made anew).
+    /// would not know is forgotten: that the PIN code was entered (the PIN lock is made anew), the
+    /// auto-lock's choices.
     /// </summary>
     public void Restart()
     {
         Device.Stop();
         typeof(PhoneBook.Droid.AdditionalAuthentication).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        typeof(AutoLockIntervalValues).GetField("autoLockIntervalDict", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        typeof(AutoLockIntervalValues).GetProperty(nameof(AutoLockIntervalValues.AutoLockIntervalDefaultValue)).SetValue(null, 0);
         Device = Device.Start(typeof(PhoneBook.Droid.Resource).Assembly, root);
     }
 

@@ -70,5 +70,7 @@ public class StartTests
         using var app = new SignedInApp("start-login");
         app.Until(() => app.Device.Find("document_folder_item_title") != null);
         Assert.Equal("На рассмотрение", app.Text("document_folder_item_title"));
+        // The device's certificate, issued at sign-in, names the user.
+        Assert.Contains("CN=Петрова", new System.Security.Cryptography.X509Certificates.X509Certificate2(PhoneBook.Core.DataManager.CrtPath).Subject);
     }
 }

@@ -125,7 +125,7 @@ namespace Android.Views
 						Type[] types;
 						try { types = assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
 						found = types.FirstOrDefault(t => typeof(View).IsAssignableFrom(t) &&
-							(t.GetCustomAttribute<RegisterAttribute>(false)?.Name == jni || string.Equals(t.FullName, name, StringComparison.OrdinalIgnoreCase)));
+							(t.GetCustomAttribute<RegisterAttribute>(false)?.Name == jni || string.Equals(t.FullName.Replace('+', '.'), name, StringComparison.OrdinalIgnoreCase)));
 						if (found != null)
 							break;
 					}
