@@ -118,4 +118,23 @@ public class SettingsTests
 
         Assert.Equal("Не установлен", RowValue(app, "Сертификат"));
     }
+
+    [StartFact]
+    public void SecureConnectionAsksTheLicenceAndTheKitRefusesTheKey()
+    {
+        using var app = new SignedInApp("settings-licence");
+        // A key container the device holds already, chosen for signing.
+        var folder = Directory.CreateTempSubdirectory().FullName;
+        ACSPClientApp.KeyContainer.Create(folder, "licence-test", null, ACSPClientApp.Gost.R2012Short);
+        Settings.Instance.SignCryptoContainerAlias = DocumentManager2.Common.Sign.SignNative.Instance.ImportContainer(folder);
+
+        app.Device.Tap("titleLabel");
+        app.Device.Tap("Подключить");
+        app.Until(() => app.Device.Find("Ключ лицензии") != null);
+        app.Device.Type("Ключ лицензии", "abcde12345abcde12345abcde");
+        Assert.NotNull(app.Device.Find("ABCDE-12345-ABCDE-12345-ABCDE"));
+        app.Device.Tap("ОК");
+
+        Assert.NotNull(app.Device.Find("Не удалось установить лицензию"));
+    }
 }
