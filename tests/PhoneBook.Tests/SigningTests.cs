@@ -1,6 +1,9 @@
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using Android.Widget;
 using DocumentManager2.Common.Sign;
+using PhoneBook.Droid.Utility.msspi;
 using RU.NortaVio.ACSPClientApp.Client.Example;
 using RU.NortaVio.ACSPClientApp.Util;
 using Xunit;
@@ -94,6 +97,25 @@ public class SigningTests : IDisposable
         new TransportEnvelopedCMSExample(adapter).GetResult();
         Assert.Equal("OK", status.Text);
         Assert.Contains("Decrypted message is the original one.", log.Text);
+    }
+
+    [Fact]
+    public void SecureConnectionRefusesTheContainersWrongPassword()
+    {
+        // A container with a password, beside the test's own.
+        KeyContainer.Create(Path.Combine(folder, "pw"), alias + "-pw", "secret".ToCharArray(), Gost.R2012Short);
+        SignNative.Instance.ImportContainer(Path.Combine(folder, "pw"));
+        Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        using var app = new TcpClient();
+        app.Connect((IPEndPoint)listener.LocalEndpoint);
+        using var worker = listener.AcceptTcpClient();
+
+        new MyTcpWorker(worker.GetStream(), "127.0.0.1", alias + "-pw", "wrong".ToCharArray());
+        var reply = new byte[1024];
+        Assert.EndsWith("Неправильный пароль контейнера", Encoding.GetEncoding(1251).GetString(reply, 0, app.GetStream().Read(reply)));
+        listener.Stop();
     }
 
     [Fact]

@@ -80,23 +80,42 @@ namespace Java.Security
 namespace Java.Security
 {
 	/// <summary>
-	/// The device's key store: the stand-in device holds no keys.
+	/// The device's key stores: a provider's (the signing SDK's) by its type; the device's own
+	/// holds no keys.
 	/// </summary>
 	[Register("java/security/KeyStore", DoNotGenerateAcw = true)]
 	public class KeyStore : Java.Lang.Object
 	{
+		static readonly Dictionary<string, Func<string, char[], IKey>> providers = new();
+		readonly Func<string, char[], IKey> getKey;
+
+		KeyStore(Func<string, char[], IKey> getKey) => this.getKey = getKey;
+
 		public static string DefaultType => "BKS";
 
-		public static KeyStore GetInstance(string type) => new KeyStore();
+		/// <summary>
+		/// A provider's store type: its keys by alias and password (null: no key has the alias).
+		/// </summary>
+		public static void AddProvider(string type, Func<string, char[], IKey> getKey)
+		{
+			lock (providers)
+				providers[type] = getKey;
+		}
+
+		public static KeyStore GetInstance(string type)
+		{
+			lock (providers)
+				return new KeyStore(providers.GetValueOrDefault(type));
+		}
 
 		public void Load(System.IO.Stream stream, char[] password)
 		{
 		}
 
 		/// <summary>
-		/// Null: no key has the alias.
+		/// Null: no key has the alias; a wrong password throws UnrecoverableKeyException.
 		/// </summary>
-		public IKey GetKey(string alias, char[] password) => null;
+		public IKey GetKey(string alias, char[] password) => getKey?.Invoke(alias, password);
 	}
 
 	[Register("java/security/UnrecoverableKeyException", DoNotGenerateAcw = true)]
