@@ -115,8 +115,11 @@ public class SettingsTests
         using var app = new SignedInApp("settings-crypto");
         app.Device.Tap("tab_settings");
         app.Device.Tap("Электронная подпись");
+        Assert.False(app.Device.Find("Сертификат").Enabled);
 
-        Assert.Equal("Не установлен", RowValue(app, "Сертификат"));
+        // Signing on: the certificate's row is in force.
+        app.Device.Tap("Настройки подписи");
+        Assert.True(app.Device.Find("Сертификат").Enabled);
     }
 
     [StartFact]
@@ -136,5 +139,8 @@ public class SettingsTests
         app.Device.Tap("ОК");
 
         Assert.NotNull(app.Device.Find("Не удалось установить лицензию"));
+        // The signing kit is one per process: the next test's device holds no container.
+        DocumentManager2.Common.Sign.SignNative.Instance.DeleteCert("licence-test");
+        DocumentManager2.Common.Sign.SignNative.Instance.ResetCertificate();
     }
 }
