@@ -63,6 +63,17 @@ public class SettingsTests
     }
 
     [StartFact]
+    public void FingerprintOfferedAfterThePinCodeOpensTheAppOnANewStart()
+    {
+        using var app = new SignedInApp("settings-biometrics", biometrics: true);
+        app.Restart();
+        Assert.Equal("Приложите палец для входа", app.Text("android:title"));
+
+        app.Device.Finger();
+        app.Until(() => OnMainScreen(app));
+    }
+
+    [StartFact]
     public void PushMessageShowsANotificationThatOpensTheApp()
     {
         using var app = new SignedInApp("settings-push");

@@ -7,7 +7,8 @@ namespace PhoneBook.Tests;
 
 /// <summary>
 /// The app started on a fresh device against the server stand-in and signed in through its own
-/// screens (onboarding skipped, login and password, a PIN code set twice): the main screen is on top.
+/// screens (onboarding skipped, login and password, a PIN code set twice, the fingerprint offered
+/// then taken or not): the main screen is on top.
 /// The device runs on the test's thread, as the launcher runs it.
 /// </summary>
 sealed class SignedInApp : IDisposable
@@ -16,7 +17,7 @@ sealed class SignedInApp : IDisposable
     readonly WebApplication server;
     readonly string root;
 
-    public SignedInApp(string name, string login = "petrova")
+    public SignedInApp(string name, string login = "petrova", bool biometrics = false)
     {
         server = PhoneBook.Server.Program.Start().GetAwaiter().GetResult();
         string address = PhoneBook.Server.Program.Address(server);
@@ -36,6 +37,9 @@ sealed class SignedInApp : IDisposable
         Until(() => Device.Find("fragment_pin_code_setting_retry_text_view") != null);
         foreach (var digit in "1397")
             Device.Tap(digit.ToString());
+        // The device has a fingerprint enrolled: the app offers it for signing in.
+        Until(() => Device.Find("Использовать биометрию для входа?") != null);
+        Device.Tap(biometrics ? "Да" : "Нет");
         Until(() => Device.TopActivity is PhoneBook.Droid.MainActivity && Device.Find("main_tab_bar") != null);
     }
 

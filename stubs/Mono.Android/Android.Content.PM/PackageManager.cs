@@ -1,5 +1,6 @@
-// Stand-in for Android.Content.PM: the device's package manager knows the one installed app, as
-// its AndroidManifest.xml describes it.
+// Stand-in for Android.Content.PM: the device's package manager knows the installed app, as its
+// AndroidManifest.xml describes it, and finds the activities (its own, the phone's other apps') that
+// take an intent.
 using Android.Runtime;
 
 namespace Android.Content.PM
@@ -32,9 +33,9 @@ namespace Android.Content.PM
 
 		public bool HasSystemFeature(string name) => false;
 
-		public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags) => new List<ResolveInfo>();
+		public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags) => device.ResolveActivities(intent);
 
-		public ResolveInfo ResolveActivity(Intent intent, PackageInfoFlags flags) => null;
+		public ResolveInfo ResolveActivity(Intent intent, PackageInfoFlags flags) => device.ResolveActivities(intent).FirstOrDefault();
 
 		[Register("android/content/pm/PackageManager$NameNotFoundException", DoNotGenerateAcw = true)]
 		public class NameNotFoundException : Java.Lang.Exception

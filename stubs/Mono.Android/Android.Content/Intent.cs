@@ -112,7 +112,7 @@ namespace Android.Content
 		public Java.Lang.Object GetParcelableExtra(string name) => extras?.GetParcelable(name);
 		public Bundle GetBundleExtra(string name) => extras?.GetBundle(name);
 
-		public PM.ResolveInfo ResolveActivity(PM.PackageManager pm) => null;
+		public PM.ResolveInfo ResolveActivity(PM.PackageManager pm) => pm.ResolveActivity(this, PM.PackageInfoFlags.MatchDefaultOnly);
 
 		public static Intent CreateChooser(Intent target, string title) =>
 			new Intent("android.intent.action.CHOOSER").PutExtra("android.intent.extra.INTENT", target).PutExtra("android.intent.extra.TITLE", title);

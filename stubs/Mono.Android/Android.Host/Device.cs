@@ -1,8 +1,9 @@
 // The stand-in host's device: it plays Android's part for one app. It reads the app's manifest and
 // resources, makes the [Application] and runs it, starts activities from intents and runs their
 // lifecycle, keeps the windows on the screen (activities and dialogs), services and broadcast
-// receivers, and the device's own environment and files: a folder of this machine stands for the
-// device's file system.
+// receivers, and the device's own environment, locale and files: a folder of this machine stands for
+// the device's file system.
+using System.Globalization;
 using System.Reflection;
 using System.Xml.Linq;
 using Android.App;
@@ -94,6 +95,9 @@ namespace Android.Host
 		{
 			var device = new Device(app, root, environment, launcher);
 			Current = device;
+			// The device's locale (Java's default) is .NET's culture on its threads, as on a phone.
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture =
+				new CultureInfo(Java.Util.Locale.Default.ToLanguageTag());
 			Looper.PrepareMainLooper();
 			SynchronizationContext.SetSynchronizationContext(new LooperSynchronizationContext(Looper.MainLooper));
 			Directory.CreateDirectory(device.DataDir);
@@ -110,6 +114,8 @@ namespace Android.Host
 			device.Application = application;
 			Application.Context = application;
 			application.OnCreate();
+			// The device has booted: the receivers that the app declares for it hear so.
+			device.SendBroadcast(new Intent(Intent.ActionBootCompleted));
 			device.StartActivity(null, application.PackageManager.GetLaunchIntentForPackage(device.PackageName), null);
 			device.RunUntilIdle();
 			return device;
@@ -346,11 +352,11 @@ namespace Android.Host
 
 		internal void UnregisterReceiver(BroadcastReceiver receiver) => receivers.RemoveAll(r => r.receiver == receiver);
 
-		/// <summary>Delivers a broadcast to the receivers registered for its action or component.</summary>
+		/// <summary>Delivers a broadcast to the receivers registered for its action, or to its component or the app's receiver whose [IntentFilter] matches it.</summary>
 		internal void SendBroadcast(Intent intent)
 		{
 			var targets = receivers.Where(r => intent.Action != null && r.filter.HasAction(intent.Action)).Select(r => r.receiver).ToList();
-			var type = intent.Component?.Type;
+			var type = intent.Component?.Type ?? ResolveComponent(intent, typeof(BroadcastReceiver));
 			if (type != null && typeof(BroadcastReceiver).IsAssignableFrom(type))
 				targets.Add((BroadcastReceiver)Activator.CreateInstance(type));
 			foreach (var receiver in targets)

@@ -97,7 +97,7 @@ namespace Android.Views
 			}
 		}
 
-		/// <summary>The C# class of a view named in layout XML.</summary>
+		/// <summary>The C# class of a view named in layout XML (a nested class as Outer$Inner or Outer.Inner).</summary>
 		public static Type FindViewType(string name)
 		{
 			lock (viewTypes) {
@@ -125,7 +125,7 @@ namespace Android.Views
 						Type[] types;
 						try { types = assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
 						found = types.FirstOrDefault(t => typeof(View).IsAssignableFrom(t) &&
-							(t.GetCustomAttribute<RegisterAttribute>(false)?.Name == jni || string.Equals(t.FullName, name, StringComparison.OrdinalIgnoreCase)));
+							(t.GetCustomAttribute<RegisterAttribute>(false)?.Name == jni || string.Equals(t.FullName.Replace('+', '.'), name.Replace('$', '.'), StringComparison.OrdinalIgnoreCase)));
 						if (found != null)
 							break;
 					}

@@ -93,10 +93,11 @@ namespace Android.Views
 			return OnTouchEvent(e);
 		}
 
+		/// <summary>A clickable view takes the touch (its parent gets none), and a finger lifted on it clicks it.</summary>
 		public virtual bool OnTouchEvent(MotionEvent e)
 		{
 			if (e.Action == MotionEventActions.Up && Clickable && Enabled)
-				return PerformClick();
+				PerformClick();
 			return Clickable;
 		}
 

@@ -49,6 +49,10 @@ namespace Android.Views
 
 		public virtual int Id { get; set; } = NoId;
 
+		/// <summary>An id for a view made in code: counts up from 1, below the resources' ids.</summary>
+		public static int GenerateViewId() => Interlocked.Increment(ref lastGeneratedId);
+		static int lastGeneratedId;
+
 		public virtual Java.Lang.Object Tag { get; set; }
 
 		public Java.Lang.Object GetTag(int key) => keyedTags != null && keyedTags.TryGetValue(key, out var v) ? v : null;

@@ -1,5 +1,6 @@
 // Stand-in for Android.Widget.CompoundButton and its kinds (CheckBox, Switch, RadioButton) and
-// RadioGroup: checked state with its change event; a click toggles it.
+// RadioGroup (which gives a radio button added without an id a generated one): checked state with
+// its change event; a click toggles it.
 using Android.Content;
 using Android.Runtime;
 using Android.Util;
@@ -131,6 +132,14 @@ namespace Android.Widget
 		}
 
 		public void ClearCheck() => Check(-1);
+
+		/// <summary>A radio button added without an id gets a generated one, so that its group can name it checked.</summary>
+		public override void OnViewAdded(View child)
+		{
+			base.OnViewAdded(child);
+			if (child is RadioButton && child.Id == NoId)
+				child.Id = GenerateViewId();
+		}
 
 		internal void OnChildChecked(RadioButton checkedButton)
 		{

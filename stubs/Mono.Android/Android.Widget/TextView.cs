@@ -184,7 +184,23 @@ namespace Android.Widget
 		public PaintFlags PaintFlags { get; set; }
 		public virtual InputTypes InputType { get; set; }
 		public virtual Android.Views.InputMethods.ImeAction ImeOptions { get; set; }
-		public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
+		/// <summary>A text with a movement method takes touches (they go to the method too).</summary>
+		public Android.Text.Method.IMovementMethod MovementMethod
+		{
+			get => movementMethod;
+			set {
+				movementMethod = value;
+				if (value != null)
+					Clickable = true;
+			}
+		}
+		Android.Text.Method.IMovementMethod movementMethod;
+
+		public override bool OnTouchEvent(MotionEvent e)
+		{
+			bool handled = base.OnTouchEvent(e);
+			return movementMethod != null && text is ISpannable spannable && movementMethod.OnTouchEvent(this, spannable, e) || handled;
+		}
 		public Android.Text.Method.ITransformationMethod TransformationMethod { get; set; }
 		public Android.Text.Method.IKeyListener KeyListener { get; set; }
 		public bool LinksClickable { get; set; } = true;

@@ -1,5 +1,6 @@
 // Stand-in for AndroidX.AppCompat.App.AppCompatActivity and ActionBar: a fragment activity with a
-// support action bar set from a toolbar; the toolbar's navigation button is the home item.
+// support action bar set from a toolbar; the toolbar's navigation button is the home item, which
+// goes through the window's callback to the options items (the activity's, then its fragments').
 using Android.Content;
 using Android.Runtime;
 using Android.Views;
@@ -25,7 +26,7 @@ namespace AndroidX.AppCompat.App
 			SupportActionBar = toolbar == null ? null : new ToolbarActionBar(toolbar);
 			if (toolbar != null) {
 				toolbar.Title = Title;
-				toolbar.NavigationClick += (s, e) => OnOptionsItemSelected(HomeItem.Create());
+				toolbar.NavigationClick += (s, e) => Window.Callback.OnMenuItemSelected(0, HomeItem.Create());
 			}
 		}
 

@@ -1,5 +1,6 @@
-// Stand-in for AndroidX.Biometric: the stand-in device has no biometric hardware, so
-// CanAuthenticate answers "no hardware" and a prompt reports that it cannot be shown.
+// Stand-in for AndroidX.Biometric: the stand-in device has a fingerprint sensor with a finger
+// enrolled, so CanAuthenticate answers success; a prompt is a dialog (its title and negative button)
+// that waits for a finger on the sensor (Device.Finger), its negative button or back.
 using Android.Runtime;
 
 namespace AndroidX.Biometric
@@ -16,9 +17,9 @@ namespace AndroidX.Biometric
 
 		public static BiometricManager From(Android.Content.Context context) => new BiometricManager();
 
-		public int CanAuthenticate() => BiometricErrorNoHardware;
+		public int CanAuthenticate() => BiometricSuccess;
 
-		public int CanAuthenticate(int authenticators) => BiometricErrorNoHardware;
+		public int CanAuthenticate(int authenticators) => BiometricSuccess;
 
 		public static class Authenticators
 		{
@@ -37,24 +38,48 @@ namespace AndroidX.Biometric
 		public const int ErrorHwNotPresent = 12;
 		public const int ErrorNegativeButton = 13;
 
+		readonly Func<Android.App.Activity> activity;
 		readonly Java.Util.Concurrent.IExecutor executor;
 		readonly AuthenticationCallback callback;
 
 		public BiometricPrompt(AndroidX.Fragment.App.Fragment fragment, Java.Util.Concurrent.IExecutor executor, AuthenticationCallback callback)
 		{
+			activity = () => fragment.Activity;
 			this.executor = executor;
 			this.callback = callback;
 		}
 
 		public BiometricPrompt(AndroidX.Fragment.App.FragmentActivity activity, Java.Util.Concurrent.IExecutor executor, AuthenticationCallback callback)
 		{
+			this.activity = () => activity;
 			this.executor = executor;
 			this.callback = callback;
 		}
 
-		/// <summary>No sensor: the callback hears that the hardware is not present.</summary>
-		public void Authenticate(PromptInfo info) =>
-			executor.Execute(new Java.Lang.Runnable(() => callback.OnAuthenticationError(ErrorHwNotPresent, new Java.Lang.String("No biometric hardware"))));
+		/// <summary>The prompt last shown (its dialog may be gone since).</summary>
+		internal static BiometricPrompt Shown { get; private set; }
+
+		internal Android.App.AlertDialog Dialog { get; private set; }
+
+		/// <summary>Shows the prompt's dialog; the callback hears the outcome on the executor.</summary>
+		public void Authenticate(PromptInfo info)
+		{
+			Dialog = new Android.App.AlertDialog.Builder(activity()).SetTitle(info.Title)
+				.SetNegativeButton(info.NegativeButtonText, (s, e) => Report(c => c.OnAuthenticationError(ErrorNegativeButton, new Java.Lang.String(info.NegativeButtonText))))
+				.Create();
+			Dialog.CancelEvent += (s, e) => Report(c => c.OnAuthenticationError(ErrorUserCanceled, new Java.Lang.String("Authentication canceled by user")));
+			Dialog.Show();
+			Shown = this;
+		}
+
+		/// <summary>The enrolled finger on the sensor: the prompt closes and authentication succeeds.</summary>
+		internal void Succeed()
+		{
+			Dialog.Dismiss();
+			Report(c => c.OnAuthenticationSucceeded(new AuthenticationResult()));
+		}
+
+		void Report(Action<AuthenticationCallback> outcome) => executor.Execute(new Java.Lang.Runnable(() => outcome(callback)));
 
 		public void CancelAuthentication()
 		{

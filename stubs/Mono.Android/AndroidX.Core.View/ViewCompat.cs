@@ -16,8 +16,7 @@ namespace AndroidX.Core.View
 		public static void SetBackgroundTintList(Android.Views.View view, Android.Content.Res.ColorStateList tint) => view.BackgroundTintList = tint;
 		public static void SetImportantForAccessibility(Android.Views.View view, int mode) => view.ImportantForAccessibility = (ImportantForAccessibility)mode;
 		public static void PostOnAnimation(Android.Views.View view, Action action) => view.Post(action);
-		public static int GenerateViewId() => Interlocked.Increment(ref nextId);
-		static int nextId = 1;
+		public static int GenerateViewId() => Android.Views.View.GenerateViewId();
 	}
 
 	[Register("androidx/core/view/WindowCompat", DoNotGenerateAcw = true)]

@@ -73,6 +73,10 @@ namespace AndroidX.Fragment.App
 		{
 		}
 
+		/// <summary>The activity's options item, else its fragments' (the options panel's items).</summary>
+		public override bool OnMenuItemSelected(int featureId, Android.Views.IMenuItem item) =>
+			base.OnMenuItemSelected(featureId, item) || featureId == 0 && SupportFragmentManager.DispatchOptionsItemSelected(item);
+
 		public void SupportInvalidateOptionsMenu()
 		{
 		}

@@ -286,6 +286,10 @@ namespace AndroidX.Fragment.App
 			}
 		}
 
+		/// <summary>An options item goes to the shown fragments that have a menu (and their children) until one handles it.</summary>
+		internal bool DispatchOptionsItemSelected(Android.Views.IMenuItem item) =>
+			added.ToList().Any(f => !f.IsHidden && (f.HasOptionsMenu && f.OnOptionsItemSelected(item) || f.ChildManagerIfAny?.DispatchOptionsItemSelected(item) == true));
+
 		internal void DispatchViewCreated()
 		{
 			if (hostState < FragmentState.ViewCreated)
