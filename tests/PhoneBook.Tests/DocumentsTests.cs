@@ -41,6 +41,16 @@ public class DocumentsTests
 	}
 
 	[StartFact]
+	public void SecureConnectionOpensItsDialog()
+	{
+		using var app = new SignedInApp("docs-secure-connection");
+		app.Until(() => app.Device.Find("titleLabel") != null);
+		app.Device.Tap("titleLabel");
+
+		Assert.NotNull(app.Device.Find("fr_secure_connect_description"));
+	}
+
+	[StartFact]
 	public void LinkedDocumentOpensFromTheCard()
 	{
 		using var app = new SignedInApp("docs-linked");

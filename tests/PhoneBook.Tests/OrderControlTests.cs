@@ -56,6 +56,17 @@ public class OrderControlTests
     }
 
     [StartFact]
+    public void OrdersDocumentLinkOpensTheDocument()
+    {
+        using var app = OpenOrders("orders-document-link");
+        app.Device.Tap(Order);
+        app.Until(() => app.Text("orderCommentDocTitleView") == "К документу №ВН-12/24 от 28.10.2024");
+        app.Device.Tap("orderCommentDocTitleView");
+
+        app.Until(() => app.Device.Find("№ВН-12/24 от 28.10.2024") != null);
+    }
+
+    [StartFact]
     public void AuthorEvaluatesTheOrderAsGood()
     {
         using var app = OpenOrders("orders-evaluate", "ivanov");

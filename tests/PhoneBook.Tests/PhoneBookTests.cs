@@ -101,4 +101,30 @@ public class PhoneBookTests
         var contact = app.Device.OtherAppIntents.Last();
         Assert.Equal((Android.Content.Intent.ActionInsertOrEdit, "Павел Андреевич Сидоров"), (contact.Action, contact.GetStringExtra(Android.Provider.ContactsContract.Intents.Insert.Name)));
     }
+
+    [StartFact]
+    public void MailFromAProfileGoesToTheMailApp()
+    {
+        using var app = new SignedInApp("phonebook-mail");
+        Open(app, "АО «Северный завод»", "Бухгалтерия", "Сидоров");
+        Shown(app, "sidorov@sever.example");
+        app.Device.Tap("sidorov@sever.example");
+        app.Device.Tap("Да");
+
+        var mail = app.Device.OtherAppIntents.Single();
+        Assert.Equal((Android.Content.Intent.ActionSendto, "mailto:sidorov@sever.example"), (mail.Action, mail.Data.ToString()));
+    }
+
+    [StartFact]
+    public void ToolbarBackAndCloseReturnToTheOrganisations()
+    {
+        using var app = new SignedInApp("phonebook-back");
+        Open(app, "АО «Северный завод»", "Бухгалтерия");
+        Shown(app, "Сидоров");
+        app.Device.Tap("@ic_arrow_back_black_24dp");
+        Shown(app, "Бухгалтерия");
+        app.Device.Tap("@icon_close");
+
+        Assert.IsType<PhoneBook.Droid.PhoneBookFragment>(((AndroidX.Fragment.App.FragmentActivity)app.Device.TopActivity).SupportFragmentManager.Fragments.Single());
+    }
 }

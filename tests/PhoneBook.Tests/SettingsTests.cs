@@ -34,6 +34,33 @@ public class SettingsTests
     }
 
     [StartFact]
+    public void UrgentOnlyTextNotificationsAreKept()
+    {
+        using var app = new SignedInApp("settings-notifications");
+        app.Device.Tap("tab_settings");
+        app.Device.Tap("Уведомления");
+        app.Until(() => app.Device.Find("Только по срочным") != null);
+        app.Device.Tap("Только по срочным");
+        app.Device.Back();
+        app.Device.Tap("Уведомления");
+
+        // The group's second button, "Только по срочным" (the switches' details then say so too).
+        app.Until(() => ((RadioButton)((ViewGroup)app.Device.Find("По всем").Parent).GetChildAt(1)).Checked);
+    }
+
+    [StartFact]
+    public void SigningSwitchTurnsSigningOn()
+    {
+        using var app = new SignedInApp("settings-signing");
+        app.Device.Tap("tab_settings");
+        app.Device.Tap("Электронная подпись");
+        app.Device.Tap("switchView");
+        app.Device.Back();
+
+        Assert.Equal("Вкл.", RowValue(app, "Электронная подпись"));
+    }
+
+    [StartFact]
     public void LogoutReturnsToTheLoginScreen()
     {
         using var app = new SignedInApp("settings-logout");
