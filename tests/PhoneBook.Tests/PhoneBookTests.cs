@@ -82,7 +82,7 @@ public class PhoneBookTests
     }
 
     [StartFact]
-    public void ProfileCallsThroughTheDialerAfterConfirmationAndAddsTheContact()
+    public void ProfileCallsThroughTheDialerAfterConfirmationMailsAndAddsTheContact()
     {
         using var app = new SignedInApp("phonebook-profile");
         Open(app, "АО «Северный завод»", "Бухгалтерия", "Сидоров");
@@ -97,22 +97,15 @@ public class PhoneBookTests
         var call = app.Device.OtherAppIntents.Single();
         Assert.Equal((Android.Content.Intent.ActionCall, "tel:+7 (8182) 55-02-20"), (call.Action, call.Data.ToString()));
 
+        // The phone's mail app takes the letter (the app checks for one first).
+        app.Device.Tap("sidorov@sever.example");
+        app.Device.Tap("Да");
+        var mail = app.Device.OtherAppIntents.Last();
+        Assert.Equal((Android.Content.Intent.ActionSendto, "mailto:sidorov@sever.example"), (mail.Action, mail.Data.ToString()));
+
         app.Device.Tap("addContactButton");
         var contact = app.Device.OtherAppIntents.Last();
         Assert.Equal((Android.Content.Intent.ActionInsertOrEdit, "Павел Андреевич Сидоров"), (contact.Action, contact.GetStringExtra(Android.Provider.ContactsContract.Intents.Insert.Name)));
-    }
-
-    [StartFact]
-    public void MailFromAProfileGoesToTheMailApp()
-    {
-        using var app = new SignedInApp("phonebook-mail");
-        Open(app, "АО «Северный завод»", "Бухгалтерия", "Сидоров");
-        Shown(app, "sidorov@sever.example");
-        app.Device.Tap("sidorov@sever.example");
-        app.Device.Tap("Да");
-
-        var mail = app.Device.OtherAppIntents.Single();
-        Assert.Equal((Android.Content.Intent.ActionSendto, "mailto:sidorov@sever.example"), (mail.Action, mail.Data.ToString()));
     }
 
     [StartFact]

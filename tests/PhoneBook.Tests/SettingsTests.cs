@@ -17,14 +17,21 @@ public class SettingsTests
     static string RowValue(SignedInApp app, string title) =>
         ((View)app.Device.Find(title).Parent).FindViewById<TextView>(Resource.Id.detailTextView).Text;
 
+    /// <summary>From the settings tab: the row's screen, the choice on it once shown, back.</summary>
+    static void Choose(SignedInApp app, string row, string choice)
+    {
+        app.Device.Tap("tab_settings");
+        app.Device.Tap(row);
+        app.Until(() => app.Device.Find(choice) != null);
+        app.Device.Tap(choice);
+        app.Device.Back();
+    }
+
     [StartFact]
     public void ChosenSyncPeriodIsKeptInTheSettings()
     {
         using var app = new SignedInApp("settings-sync-period");
-        app.Device.Tap("tab_settings");
-        app.Device.Tap("Автообновление");
-        app.Device.Tap("1 час");
-        app.Device.Back();
+        Choose(app, "Автообновление", "1 час");
         app.Device.Tap("tab_documents");
         app.Device.Tap("tab_settings");
 
@@ -37,11 +44,7 @@ public class SettingsTests
     public void UrgentOnlyTextNotificationsAreKept()
     {
         using var app = new SignedInApp("settings-notifications");
-        app.Device.Tap("tab_settings");
-        app.Device.Tap("Уведомления");
-        app.Until(() => app.Device.Find("Только по срочным") != null);
-        app.Device.Tap("Только по срочным");
-        app.Device.Back();
+        Choose(app, "Уведомления", "Только по срочным");
         app.Device.Tap("Уведомления");
 
         // The group's second button, "Только по срочным" (the switches' details then say so too).
@@ -52,10 +55,7 @@ public class SettingsTests
     public void SigningSwitchTurnsSigningOn()
     {
         using var app = new SignedInApp("settings-signing");
-        app.Device.Tap("tab_settings");
-        app.Device.Tap("Электронная подпись");
-        app.Device.Tap("switchView");
-        app.Device.Back();
+        Choose(app, "Электронная подпись", "switchView");
 
         Assert.Equal("Вкл.", RowValue(app, "Электронная подпись"));
     }
