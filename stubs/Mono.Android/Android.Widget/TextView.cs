@@ -201,6 +201,7 @@ namespace Android.Widget
 			bool handled = base.OnTouchEvent(e);
 			return movementMethod != null && text is ISpannable spannable && movementMethod.OnTouchEvent(this, spannable, e) || handled;
 		}
+
 		public Android.Text.Method.ITransformationMethod TransformationMethod { get; set; }
 		public Android.Text.Method.IKeyListener KeyListener { get; set; }
 		public bool LinksClickable { get; set; } = true;

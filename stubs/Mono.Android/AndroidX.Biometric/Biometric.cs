@@ -11,7 +11,6 @@ namespace AndroidX.Biometric
 		public const int BiometricSuccess = 0;
 		public const int BiometricErrorHwUnavailable = 1;
 		public const int BiometricErrorNoneEnrolled = 11;
-		public const int BiometricErrorNoHardware = 12;
 
 		BiometricManager() { }
 
@@ -35,7 +34,6 @@ namespace AndroidX.Biometric
 		public const int ErrorHwUnavailable = 1;
 		public const int ErrorCanceled = 5;
 		public const int ErrorUserCanceled = 10;
-		public const int ErrorHwNotPresent = 12;
 		public const int ErrorNegativeButton = 13;
 
 		readonly Func<Android.App.Activity> activity;
