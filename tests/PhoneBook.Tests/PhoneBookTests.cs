@@ -82,7 +82,7 @@ public class PhoneBookTests
     }
 
     [StartFact]
-    public void ProfileCallsThroughTheDialerAfterConfirmationAndAddsTheContact()
+    public void ProfileCallsThroughTheDialerAfterConfirmationMailsAndAddsTheContact()
     {
         using var app = new SignedInApp("phonebook-profile");
         Open(app, "АО «Северный завод»", "Бухгалтерия", "Сидоров");
@@ -97,8 +97,27 @@ public class PhoneBookTests
         var call = app.Device.OtherAppIntents.Single();
         Assert.Equal((Android.Content.Intent.ActionCall, "tel:+7 (8182) 55-02-20"), (call.Action, call.Data.ToString()));
 
+        // The phone's mail app takes the letter (the app checks for one first).
+        app.Device.Tap("sidorov@sever.example");
+        app.Device.Tap("Да");
+        var mail = app.Device.OtherAppIntents.Last();
+        Assert.Equal((Android.Content.Intent.ActionSendto, "mailto:sidorov@sever.example"), (mail.Action, mail.Data.ToString()));
+
         app.Device.Tap("addContactButton");
         var contact = app.Device.OtherAppIntents.Last();
         Assert.Equal((Android.Content.Intent.ActionInsertOrEdit, "Павел Андреевич Сидоров"), (contact.Action, contact.GetStringExtra(Android.Provider.ContactsContract.Intents.Insert.Name)));
+    }
+
+    [StartFact]
+    public void ToolbarBackAndCloseReturnToTheOrganisations()
+    {
+        using var app = new SignedInApp("phonebook-back");
+        Open(app, "АО «Северный завод»", "Бухгалтерия");
+        Shown(app, "Сидоров");
+        app.Device.Tap("@ic_arrow_back_black_24dp");
+        Shown(app, "Бухгалтерия");
+        app.Device.Tap("@icon_close");
+
+        Assert.IsType<PhoneBook.Droid.PhoneBookFragment>(((AndroidX.Fragment.App.FragmentActivity)app.Device.TopActivity).SupportFragmentManager.Fragments.Single());
     }
 }

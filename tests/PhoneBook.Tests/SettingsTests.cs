@@ -19,20 +19,47 @@ public class SettingsTests
     static string RowValue(SignedInApp app, string title) =>
         ((View)app.Device.Find(title).Parent).FindViewById<TextView>(Resource.Id.detailTextView).Text;
 
+    /// <summary>From the settings tab: the row's screen, the choice on it once shown, back.</summary>
+    static void Choose(SignedInApp app, string row, string choice)
+    {
+        app.Device.Tap("tab_settings");
+        app.Device.Tap(row);
+        app.Until(() => app.Device.Find(choice) != null);
+        app.Device.Tap(choice);
+        app.Device.Back();
+    }
+
     [StartFact]
     public void ChosenSyncPeriodIsKeptInTheSettings()
     {
         using var app = new SignedInApp("settings-sync-period");
-        app.Device.Tap("tab_settings");
-        app.Device.Tap("Автообновление");
-        app.Device.Tap("1 час");
-        app.Device.Back();
+        Choose(app, "Автообновление", "1 час");
         app.Device.Tap("tab_documents");
         app.Device.Tap("tab_settings");
 
         Assert.Equal("1 час", RowValue(app, "Автообновление"));
         Assert.Contains("<string name=\"AutoSyncPeriodKey\">sync_1_0</string>",
             File.ReadAllText(Path.Combine(app.Device.DataDir, "shared_prefs", app.Device.PackageName + "_preferences.xml")));
+    }
+
+    [StartFact]
+    public void UrgentOnlyTextNotificationsAreKept()
+    {
+        using var app = new SignedInApp("settings-notifications");
+        Choose(app, "Уведомления", "Только по срочным");
+        app.Device.Tap("Уведомления");
+
+        // The group's second button, "Только по срочным" (the switches' details then say so too).
+        app.Until(() => ((RadioButton)((ViewGroup)app.Device.Find("По всем").Parent).GetChildAt(1)).Checked);
+    }
+
+    [StartFact]
+    public void SigningSwitchTurnsSigningOn()
+    {
+        using var app = new SignedInApp("settings-signing");
+        Choose(app, "Электронная подпись", "switchView");
+
+        Assert.Equal("Вкл.", RowValue(app, "Электронная подпись"));
     }
 
     [StartFact]
@@ -80,6 +107,17 @@ public class SettingsTests
 
         app.Until(() => app.Device.Find("Новый сертификат импортирован") != null);
         Assert.Equal("petrova-key", Settings.Instance.SignCryptoContainerAlias);
+    }
+
+    [StartFact]
+    public void FingerprintOfferedAfterThePinCodeOpensTheAppOnANewStart()
+    {
+        using var app = new SignedInApp("settings-biometrics", biometrics: true);
+        app.Restart();
+        Assert.Equal("Приложите палец для входа", app.Text("android:title"));
+
+        app.Device.Finger();
+        app.Until(() => OnMainScreen(app));
     }
 
     [StartFact]

@@ -1,5 +1,6 @@
-// Stand-in for Android.Content.PM: the device's package manager knows the one installed app, as
-// its AndroidManifest.xml describes it, and the device's file viewer.
+// Stand-in for Android.Content.PM: the device's package manager knows the installed app, as its
+// AndroidManifest.xml describes it, and finds the activities (its own, the phone's other apps') that
+// take an intent.
 using Android.Runtime;
 
 namespace Android.Content.PM
@@ -34,16 +35,9 @@ namespace Android.Content.PM
 
 		public bool HasSystemFeature(string name) => false;
 
-		/// <summary>
-		/// The activities that take the intent: the app's own whose filter matches it, and the
-		/// device's file viewer (another app) for a file the app shows by its content address.
-		/// </summary>
-		public IList<ResolveInfo> QueryIntentActivities(Intent intent, Android.Content.PM.PackageInfoFlags flags) =>
-			device.ResolveComponent(intent, typeof(Android.App.Activity)) != null || intent.Action == Intent.ActionView && intent.Data?.Scheme == "content"
-				? new List<ResolveInfo> { new ResolveInfo() }
-				: new List<ResolveInfo>();
+		public IList<ResolveInfo> QueryIntentActivities(Intent intent, Android.Content.PM.PackageInfoFlags flags) => device.ResolveActivities(intent);
 
-		public ResolveInfo ResolveActivity(Intent intent, Android.Content.PM.PackageInfoFlags flags) => null;
+		public ResolveInfo ResolveActivity(Intent intent, Android.Content.PM.PackageInfoFlags flags) => device.ResolveActivities(intent).FirstOrDefault();
 
 		/// <summary>The flags of Android 13's GetPackageInfo, as a value (inside this class the enum is named in full).</summary>
 		[Register("android/content/pm/PackageManager$PackageInfoFlags", DoNotGenerateAcw = true)]

@@ -195,13 +195,6 @@ namespace Android.Host
 			RunUntilIdle();
 		}
 
-		/// <summary>A finger on the biometric sensor: the shown prompt succeeds.</summary>
-		public void Finger()
-		{
-			(AndroidX.Biometric.BiometricPrompt.Shown ?? throw new ArgumentException("No biometric prompt on the screen.")).Touch();
-			RunUntilIdle();
-		}
-
 		/// <summary>Taps item <paramref name="index"/> (from 0) of a list.</summary>
 		public void Item(string idName, int index)
 		{
