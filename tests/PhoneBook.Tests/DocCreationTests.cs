@@ -1,5 +1,7 @@
 using Android.Graphics;
 using Android.Widget;
+using iTextSharp.text.pdf;
+using PhoneBook.Core;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -65,5 +67,42 @@ public class DocCreationTests
         Assert.Equal("Записка.png", (string)app.Data.Find("files", (string)document["fileIds"].Single())["name"]);
         Assert.Equal("101", (string)document["csdrList"]["groups"].Single()["members"].Single()["user"]);
         app.Until(() => app.Device.Find("chooseDocSource") != null);
+    }
+
+    [OpenCvFact]
+    public void ScannedPageIsCroppedAtItsCornersAndSavedAsPdf()
+    {
+        using var app = new SignedInApp("doccreation-scan");
+        Tap(app, "Я готовлю к отправке");
+        Tap(app, "Создать проект документа");
+        Tap(app, "Отсканировать документ");
+        app.Until(() => app.Device.Find("surface") != null);
+        // The app's storage is one a process (made on the test run's first device or on none): the
+        // camera's Java side writes the scans into this device's copy of its scans folder.
+        Directory.CreateDirectory(Android.Host.Device.HostPath(DataManager.Instance.PathToDocScan));
+
+        // A dark page (300 x 410) on a light desk before the camera: it is photographed, and the
+        // crop screen shows the photo across the screen.
+        var page = Bitmap.CreateBitmap(400, 534, Bitmap.Config.Argb8888);
+        for (int y = 0; y < page.Height; y++)
+            for (int x = 0; x < page.Width; x++)
+                page.SetPixel(x, y, x >= 50 && x < 350 && y >= 60 && y < 470 ? unchecked((int)0xFF202020) : unchecked((int)0xFFE0E0E0));
+        app.Device.Camera.Show(page);
+        app.Until(() => app.Device.Find("imagePreview") != null);
+        Assert.Equal(1080, app.Device.Find("imagePreview").Width);
+        Tap(app, "Оставить");
+        Tap(app, "Сохранить");
+        app.Until(() => Texts(app).Any(t => t.Text == "Отсканированные страницы.pdf"));
+
+        // The PDF's page holds the page cropped at the corners the crop screen found.
+        var pdf = new PdfReader(System.IO.Path.Combine(DataManager.Instance.PathToTemp, "my.pdf"));
+        Assert.Equal(1, pdf.NumberOfPages);
+        var images = pdf.GetPageN(1).GetAsDict(PdfName.Resources).GetAsDict(PdfName.Xobject);
+        Assert.All(images.Keys, key =>
+        {
+            var image = (PdfDictionary)PdfReader.GetPdfObject(images.Get(key));
+            Assert.InRange(image.GetAsNumber(PdfName.Width).IntValue, 290, 310);
+            Assert.InRange(image.GetAsNumber(PdfName.Height).IntValue, 395, 420);
+        });
     }
 }

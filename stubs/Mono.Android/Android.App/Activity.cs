@@ -68,7 +68,7 @@ namespace Android.App
 
 		public View CurrentFocus => Window.CurrentFocus;
 
-		public IWindowManager WindowManager => null;
+		public IWindowManager WindowManager { get; } = new DisplayWindowManager();
 
 		public LayoutInflater LayoutInflater => LayoutInflater.From(this);
 

@@ -1,5 +1,5 @@
-// Part of the stand-in for Android.Graphics.Bitmap: writing a bitmap out. The stand-in has one
-// image file format (see Netpbm), so every format asked for is written as it.
+// Part of the stand-in for Android.Graphics.Bitmap: writing a bitmap out. The stand-in has no
+// JPEG codec, so every format asked for is written as PNG (see Png.cs).
 using Android.Runtime;
 
 namespace Android.Graphics
@@ -15,7 +15,7 @@ namespace Android.Graphics
 
 		public bool Compress(CompressFormat format, int quality, System.IO.Stream stream)
 		{
-			Netpbm.Write(this, stream);
+			Png.Write(this, stream);
 			return true;
 		}
 	}

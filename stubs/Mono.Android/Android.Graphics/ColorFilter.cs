@@ -69,13 +69,13 @@ namespace Android.Graphics
 	public static class BitmapFactory
 	{
 		/// <summary>
-		/// The stand-in reads its own photos (netpbm, see Netpbm.cs): any other file gives a 1 x 1
+		/// The stand-in reads its own photos (netpbm, see Netpbm.cs) and PNG: any other file gives a 1 x 1
 		/// bitmap, no file null.
 		/// </summary>
 		public static Bitmap DecodeFile(string pathName)
 		{
 			var path = new Java.IO.File(pathName).AbsolutePath;
-			return System.IO.File.Exists(path) ? Netpbm.Read(path) ?? Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888) : null;
+			return System.IO.File.Exists(path) ? Netpbm.Read(path) ?? Png.Read(path) ?? Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888) : null;
 		}
 
 		public static Bitmap DecodeFile(string pathName, Options opts) => DecodeFile(pathName);

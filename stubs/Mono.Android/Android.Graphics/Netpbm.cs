@@ -1,5 +1,5 @@
-// The stand-in's one image file format: binary netpbm (P6, RGB). The stand-in camera saves its
-// photos so, and BitmapFactory reads them back; it has no JPEG or PNG codec.
+// The stand-in camera's image file format: binary netpbm (P6, RGB). The camera saves its photos
+// so, and BitmapFactory reads them back; it has no JPEG codec (what the app writes is PNG, Png.cs).
 namespace Android.Graphics
 {
 	static class Netpbm

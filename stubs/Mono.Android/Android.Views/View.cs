@@ -1,6 +1,7 @@
 // Stand-in for Android.Views.View: a view with its state (id, tag, visibility, enabled, selected,
 // layout params, padding, background), its listeners and its place in the tree. It draws nothing;
-// Measure and Layout run the view's own OnMeasure and OnLayout when the app calls them.
+// Measure and Layout run the view's own OnMeasure and OnLayout, from its window's layout pass or
+// when the app calls them; RequestLayout asks the window for a pass.
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -58,7 +59,12 @@ namespace Android.Views
 		public virtual ViewStates Visibility
 		{
 			get => visibility;
-			set => visibility = value;
+			set {
+				bool gone = visibility == ViewStates.Gone;
+				visibility = value;
+				if (gone != (value == ViewStates.Gone))
+					RequestLayout();
+			}
 		}
 
 		public virtual bool Enabled
@@ -113,7 +119,16 @@ namespace Android.Views
 		public virtual bool DefaultFocusHighlightEnabled { get; set; } = true;
 		public virtual Android.Views.Animations.Animation Animation { get; set; }
 
-		public virtual ViewGroup.LayoutParams LayoutParameters { get; set; }
+		public virtual ViewGroup.LayoutParams LayoutParameters
+		{
+			get => layoutParameters;
+			set {
+				layoutParameters = value;
+				RequestLayout();
+			}
+		}
+
+		ViewGroup.LayoutParams layoutParameters;
 
 		public IViewParent Parent { get; internal set; }
 
@@ -259,9 +274,7 @@ namespace Android.Views
 		{
 		}
 
-		public virtual void RequestLayout()
-		{
-		}
+		public virtual void RequestLayout() => Parent?.RequestLayout();
 
 		public void ForceLayout()
 		{

@@ -1,5 +1,6 @@
 // Stand-in for Android.Views.ViewGroup: a view holding child views in order, with their layout
-// params; adding a child to an attached group attaches it to the window.
+// params; adding a child to an attached group attaches it to the window. A group that lays out
+// nothing of its own (the stand-in's toolbar, pager, lists) holds its children as a frame does.
 using Android.Content;
 using Android.Runtime;
 using Android.Util;
@@ -93,6 +94,7 @@ namespace Android.Views
 			child.Parent = this;
 			if (windowToken != null)
 				child.DispatchAttachedToWindow(windowToken);
+			RequestLayout();
 			OnViewAdded(child);
 			ChildViewAdded?.Invoke(this, new ChildViewAddedEventArgs(this, child));
 		}
@@ -121,6 +123,7 @@ namespace Android.Views
 			if (windowToken != null)
 				child.DispatchDetachedFromWindow();
 			child.Parent = null;
+			RequestLayout();
 			OnViewRemoved(child);
 			ChildViewRemoved?.Invoke(this, new ChildViewRemovedEventArgs(this, child));
 		}
@@ -240,6 +243,46 @@ namespace Android.Views
 			var lp = child.LayoutParameters as MarginLayoutParams;
 			child.Measure(GetChildMeasureSpec(parentWidthMeasureSpec, PaddingLeft + PaddingRight + (lp?.LeftMargin ?? 0) + (lp?.RightMargin ?? 0) + widthUsed, child.LayoutParameters?.Width ?? LayoutParams.WrapContent),
 				GetChildMeasureSpec(parentHeightMeasureSpec, PaddingTop + PaddingBottom + (lp?.TopMargin ?? 0) + (lp?.BottomMargin ?? 0) + heightUsed, child.LayoutParameters?.Height ?? LayoutParams.WrapContent));
+		}
+
+		/// <summary>As a frame: each child in the padding and its margins, the group as large as its largest child.</summary>
+		protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+		{
+			int width = 0, height = 0;
+			foreach (var child in children.Where(c => c.Visibility != ViewStates.Gone)) {
+				MeasureChildWithMargins(child, widthMeasureSpec, 0, heightMeasureSpec, 0);
+				var (w, h) = MeasuredWithMargins(child);
+				width = Math.Max(width, w);
+				height = Math.Max(height, h);
+			}
+			SetMeasuredDimension(ResolveSize(Math.Max(width + PaddingLeft + PaddingRight, SuggestedMinimumWidth), widthMeasureSpec),
+				ResolveSize(Math.Max(height + PaddingTop + PaddingBottom, SuggestedMinimumHeight), heightMeasureSpec));
+		}
+
+		internal static (int width, int height) MeasuredWithMargins(View child)
+		{
+			var lp = child.LayoutParameters as MarginLayoutParams;
+			return (child.MeasuredWidth + (lp?.LeftMargin ?? 0) + (lp?.RightMargin ?? 0), child.MeasuredHeight + (lp?.TopMargin ?? 0) + (lp?.BottomMargin ?? 0));
+		}
+
+		/// <summary>As a frame: each child at the top left, or where a frame's layout_gravity puts it.</summary>
+		protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
+		{
+			foreach (var child in children.Where(c => c.Visibility != ViewStates.Gone)) {
+				var lp = child.LayoutParameters as MarginLayoutParams;
+				int gravity = child.LayoutParameters is Android.Widget.FrameLayout.LayoutParams f && (int)f.Gravity != -1 ? (int)f.Gravity : 0;
+				int x = (gravity & 7) switch {
+					1 => PaddingLeft + (right - left - PaddingLeft - PaddingRight - child.MeasuredWidth) / 2 + (lp?.LeftMargin ?? 0) - (lp?.RightMargin ?? 0),
+					5 => right - left - PaddingRight - child.MeasuredWidth - (lp?.RightMargin ?? 0),
+					_ => PaddingLeft + (lp?.LeftMargin ?? 0),
+				};
+				int y = (gravity & 0x70) switch {
+					0x10 => PaddingTop + (bottom - top - PaddingTop - PaddingBottom - child.MeasuredHeight) / 2 + (lp?.TopMargin ?? 0) - (lp?.BottomMargin ?? 0),
+					0x50 => bottom - top - PaddingBottom - child.MeasuredHeight - (lp?.BottomMargin ?? 0),
+					_ => PaddingTop + (lp?.TopMargin ?? 0),
+				};
+				child.Layout(x, y, x + child.MeasuredWidth, y + child.MeasuredHeight);
+			}
 		}
 
 		public static int GetChildMeasureSpec(int spec, int padding, int childDimension)

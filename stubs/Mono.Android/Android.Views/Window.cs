@@ -1,6 +1,8 @@
 // Stand-in for Android.Views.Window: one window of the device (an activity's or a dialog's) with
 // its decor view, content frame and callback, flags and bar colours. Touches reach it through its
-// callback, as on a device.
+// callback, as on a device. Shown, and whenever a view of it requests layout, it runs a layout
+// pass on the main looper: the decor view measured in the display's size (or the window's own
+// width and height), then laid out.
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -48,7 +50,35 @@ namespace Android.Views
 		public SoftInput SoftInputMode { get; private set; }
 
 		/// <summary>Attaches the decor view to this window (the window is shown).</summary>
-		internal void Attach() => decor.DispatchAttachedToWindow(new WindowToken());
+		internal void Attach()
+		{
+			decor.DispatchAttachedToWindow(new WindowToken());
+			ScheduleLayoutPass();
+		}
+
+		bool layoutPassScheduled;
+
+		/// <summary>One pass for the requests that come before it; requests made during the pass are dropped.</summary>
+		void ScheduleLayoutPass()
+		{
+			if (layoutPassScheduled || !IsAttached)
+				return;
+			layoutPassScheduled = true;
+			Android.OS.Looper.MainLooper.Enqueue(() => {
+				if (IsAttached) {
+					var display = Android.Util.DisplayMetrics.Device;
+					decor.Measure(Spec(Attributes.Width, display.WidthPixels), Spec(Attributes.Height, display.HeightPixels));
+					decor.Layout(0, 0, decor.MeasuredWidth, decor.MeasuredHeight);
+				}
+				layoutPassScheduled = false;
+			});
+		}
+
+		static int Spec(int size, int displaySize) => size switch {
+			ViewGroup.LayoutParams.MatchParent => View.MeasureSpec.MakeMeasureSpec(displaySize, MeasureSpecMode.Exactly),
+			ViewGroup.LayoutParams.WrapContent => View.MeasureSpec.MakeMeasureSpec(displaySize, MeasureSpecMode.AtMost),
+			_ => View.MeasureSpec.MakeMeasureSpec(size, MeasureSpecMode.Exactly),
+		};
 
 		internal void Detach() => decor.DispatchDetachedFromWindow();
 
@@ -143,6 +173,8 @@ namespace Android.Views
 			public Window Window { get; set; }
 
 			public View FocusedView { get; set; }
+
+			public override void RequestLayout() => Window?.ScheduleLayoutPass();
 		}
 
 		sealed class WindowToken : Java.Lang.Object, Android.OS.IBinder
@@ -202,9 +234,15 @@ namespace Android.Views
 	}
 
 	[Register("android/view/WindowManager", DoNotGenerateAcw = true)]
-	public interface IWindowManager : IViewManager
+	public interface IWindowManager : IJavaObject
 	{
 		Display DefaultDisplay { get; }
+	}
+
+	/// <summary>An activity's window manager, as far as the app asks it: the display.</summary>
+	sealed class DisplayWindowManager : Java.Lang.Object, IWindowManager
+	{
+		public Display DefaultDisplay { get; } = new Display();
 	}
 
 	[Register("android/view/Display", DoNotGenerateAcw = true)]

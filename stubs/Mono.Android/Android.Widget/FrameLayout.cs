@@ -1,5 +1,6 @@
 // Stand-in for Android.Widget.FrameLayout, LinearLayout and RelativeLayout: view groups with their
-// own layout params; they keep children and lay out nothing.
+// own layout params. A linear layout puts its children one after another (weights not read); the
+// frame and, plainly, the relative layout lay them out as a frame (ViewGroup's).
 using Android.Content;
 using Android.Runtime;
 using Android.Util;
@@ -58,6 +59,35 @@ namespace Android.Widget
 		public int DividerPadding { get; set; }
 
 		public void SetGravity(GravityFlags gravity) => Gravity = gravity;
+
+		protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+		{
+			bool vertical = Orientation == Orientation.Vertical;
+			int along = 0, across = 0;
+			foreach (var child in Children.Where(c => c.Visibility != ViewStates.Gone)) {
+				MeasureChildWithMargins(child, widthMeasureSpec, vertical ? 0 : along, heightMeasureSpec, vertical ? along : 0);
+				var (w, h) = MeasuredWithMargins(child);
+				along += vertical ? h : w;
+				across = Math.Max(across, vertical ? w : h);
+			}
+			SetMeasuredDimension(ResolveSize(Math.Max((vertical ? across : along) + PaddingLeft + PaddingRight, SuggestedMinimumWidth), widthMeasureSpec),
+				ResolveSize(Math.Max((vertical ? along : across) + PaddingTop + PaddingBottom, SuggestedMinimumHeight), heightMeasureSpec));
+		}
+
+		protected override void OnLayout(bool changed, int l, int t, int r, int b)
+		{
+			int x = PaddingLeft, y = PaddingTop;
+			foreach (var child in Children.Where(c => c.Visibility != ViewStates.Gone)) {
+				var lp = child.LayoutParameters as MarginLayoutParams;
+				child.Layout(x + (lp?.LeftMargin ?? 0), y + (lp?.TopMargin ?? 0), x + (lp?.LeftMargin ?? 0) + child.MeasuredWidth, y + (lp?.TopMargin ?? 0) + child.MeasuredHeight);
+				var (w, h) = MeasuredWithMargins(child);
+				if (Orientation == Orientation.Vertical)
+					y += h;
+				else
+					x += w;
+			}
+		}
+
 		public void SetHorizontalGravity(GravityFlags gravity) => Gravity = (Gravity & GravityFlags.FillVertical) | gravity;
 		public void SetVerticalGravity(GravityFlags gravity) => Gravity = (Gravity & GravityFlags.FillHorizontal) | gravity;
 

@@ -1,5 +1,5 @@
 // Stand-in for Android.Widget.ImageView and ImageButton: keep the image they are given (resource,
-// drawable or bitmap) and its scale type.
+// drawable or bitmap) and its scale type; wrap_content measures the image's own size.
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -32,15 +32,22 @@ namespace Android.Widget
 		{
 			ImageResource = resId;
 			Drawable = resId == 0 ? null : Context.GetDrawable(resId);
+			RequestLayout();
 		}
 
 		public virtual void SetImageDrawable(Drawable drawable)
 		{
 			ImageResource = 0;
 			Drawable = drawable;
+			RequestLayout();
 		}
 
-		public virtual void SetImageBitmap(Bitmap bm) => SetImageDrawable(bm == null ? null : new BitmapDrawable(Context.Resources, bm));
+		protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) =>
+			SetMeasuredDimension(ResolveSize(Math.Max(Math.Max(0, Drawable?.IntrinsicWidth ?? 0) + PaddingLeft + PaddingRight, SuggestedMinimumWidth), widthMeasureSpec),
+				ResolveSize(Math.Max(Math.Max(0, Drawable?.IntrinsicHeight ?? 0) + PaddingTop + PaddingBottom, SuggestedMinimumHeight), heightMeasureSpec));
+
+		/// <summary>As Android does, a null bitmap too gives a drawable (one with no bitmap, of no size).</summary>
+		public virtual void SetImageBitmap(Bitmap bm) => SetImageDrawable(new BitmapDrawable(Context.Resources, bm));
 
 		public void SetImageURI(Android.Net.Uri uri) => SetImageDrawable(null);
 

@@ -1,5 +1,6 @@
 // Stand-in for Android.Widget.TextView: keeps its text (plain or spanned), hint, colours, size,
-// typeface and the rest of its state, and tells its watchers when the text changes.
+// typeface and the rest of its state, and tells its watchers when the text changes. Its text is
+// not measured: wrap_content gives its padding (or its minimum size).
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -32,6 +33,10 @@ namespace Android.Widget
 				MaxLines = maxLines;
 		}
 		protected TextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) =>
+			SetMeasuredDimension(ResolveSize(System.Math.Max(PaddingLeft + PaddingRight, SuggestedMinimumWidth), widthMeasureSpec),
+				ResolveSize(System.Math.Max(PaddingTop + PaddingBottom, SuggestedMinimumHeight), heightMeasureSpec));
 
 		public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
 		public event EventHandler<TextChangedEventArgs> TextChanged;
