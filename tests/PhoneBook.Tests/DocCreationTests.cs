@@ -77,7 +77,7 @@ public class DocCreationTests
         Tap(app, "Создать проект документа");
         Tap(app, "Отсканировать документ");
         app.Until(() => app.Device.Find("surface") != null);
-        // The app's storage is one a process (made on the test run's first device or on none): the
+        // The app's storage is one per process (made on the test run's first device or on none): the
         // camera's Java side writes the scans into this device's copy of its scans folder.
         Directory.CreateDirectory(Android.Host.Device.HostPath(DataManager.Instance.PathToDocScan));
 

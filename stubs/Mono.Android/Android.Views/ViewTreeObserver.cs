@@ -1,5 +1,5 @@
-// Stand-in for Android.Views.ViewTreeObserver: keeps the app's listeners; the stand-in runs no
-// layout or drawing passes, so they are not called.
+// Stand-in for Android.Views.ViewTreeObserver: keeps the app's listeners; they are not called (the
+// stand-in's layout pass tells no listener, as the app adds none, and it runs no drawing passes).
 using Android.Runtime;
 
 namespace Android.Views
