@@ -152,7 +152,7 @@ public class SettingsTests
     {
         using var app = new SignedInApp("settings-pin-lengths");
         app.Device.Tap("tab_settings");
-        app.Device.Tap("Код-пароль");
+        app.Device.Tap("Код-пароль и биометрия");
         app.Device.Tap("Сменить код-пароль");
         foreach (var digit in "1397")
             app.Device.Tap(digit.ToString());
