@@ -258,7 +258,7 @@ namespace PhoneBook.Droid
                     else if (toolbarItem is ToolbarStatusItem statusItem)
                     {
                         if (statusItem.View == null)
-                            statusItem.SetView(inflateView(context, Resource.Layout.item_status_toolbar, layout), Resource.Id.iconImageView, Resource.Id.textTextView);
+                            statusItem.SetView(inflateView(context, Resource.Layout.item_status_toolbar, layout), Resource.Id.textTextView, Resource.Id.iconImageView);
                         else
                             layout.AddView(statusItem.View);
 
