@@ -1,8 +1,8 @@
 // Stand-in for Android.Views.LayoutInflater: builds views from the layout XML in the app's
 // resources at run time. Framework widgets go by their simple name (TextView), library and app
 // views by their full name: the Java name a C# class registers (androidx.recyclerview.widget.
-// RecyclerView) or the C# class name (phonebook.droid.CustomLinearLayout), made through their
-// (Context, IAttributeSet) constructor.
+// RecyclerView) or the C# class name (phonebook.droid.CustomLinearLayout, a nested one as
+// Outer$Inner), made through their (Context, IAttributeSet) constructor.
 using System.Reflection;
 using System.Xml.Linq;
 using Android.Content;
@@ -125,7 +125,7 @@ namespace Android.Views
 						Type[] types;
 						try { types = assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
 						found = types.FirstOrDefault(t => typeof(View).IsAssignableFrom(t) &&
-							(t.GetCustomAttribute<RegisterAttribute>(false)?.Name == jni || string.Equals(t.FullName, name, StringComparison.OrdinalIgnoreCase)));
+							(t.GetCustomAttribute<RegisterAttribute>(false)?.Name == jni || string.Equals(t.FullName.Replace('+', '$'), name, StringComparison.OrdinalIgnoreCase)));
 						if (found != null)
 							break;
 					}
