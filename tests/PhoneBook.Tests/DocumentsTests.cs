@@ -7,7 +7,8 @@ namespace PhoneBook.Tests;
 
 /// <summary>
 /// The documents tab's jobs through the app's screens: a folder, a document's card and page, a
-/// decision on it, a search, its linked document.
+/// decision on it (with a text template), an earlier version of its approval list, a search, its
+/// linked document.
 /// </summary>
 [Collection("Device")]
 public class DocumentsTests
@@ -71,6 +72,37 @@ public class DocumentsTests
 
 		var member = app.Data["documents"].Single(x => (string)x["id"] == "doc2")["csdrList"]["groups"][0]["members"][0];
 		Assert.Equal("AGREED", (string)member["status"]);
+	}
+
+	[StartFact]
+	public void ExecutionCommentTakesATextTemplate()
+	{
+		using var app = new SignedInApp("docs-templates");
+		app.Until(() => app.Device.Find("Рассмотренные") != null);
+		app.Device.Tap("Рассмотренные");
+		app.Until(() => app.Device.Find("ВН-12/24 от 28.10.2024") != null);
+		app.Device.Tap("ВН-12/24 от 28.10.2024");
+		app.Until(() => app.Device.Find("Подпись файла") != null);
+		app.Device.Tap("Подпись файла");
+		app.Device.Tap("Исполнить");
+		app.Until(() => app.Device.Find("@comment_templates") != null);
+		app.Device.Tap("@comment_templates");
+		app.Until(() => app.Device.Find("Исполнено") != null);
+		app.Device.Tap("Исполнено");
+		Assert.NotNull(app.Device.Find("Исполнено в полном объёме"));
+	}
+
+	[StartFact]
+	public void EarlierVersionOfTheApprovalListOpens()
+	{
+		using var app = new SignedInApp("docs-versions");
+		app.Until(() => app.Device.Find("На согласование") != null);
+		app.Device.Tap("На согласование");
+		app.Until(() => app.Device.Find("Исх-77/24 от 12.11.2024") != null);
+		app.Device.Tap("Исх-77/24 от 12.11.2024");
+		app.Until(() => app.Device.Find("Версия 1") != null);
+		app.Device.Tap("Версия 1");
+		app.Until(() => app.Device.Find("№Исх-77/24 от 05.11.2024") != null);
 	}
 
 	[StartFact]
