@@ -13,14 +13,14 @@ namespace PhoneBook.Tests;
 [Collection("Device")]
 public class DocumentsTests
 {
-	/// <summary>From the main screen: folder "На рассмотрение", then its document Вх-125/24.</summary>
-	static void OpenDocument(SignedInApp app)
+	/// <summary>From the main screen: a folder (by default "На рассмотрение"), then its document's row (Вх-125/24), until the text shown.</summary>
+	static void OpenDocument(SignedInApp app, string folder = "На рассмотрение", string row = "Вх-125/24 от 05.11.2024", string shown = "№Вх-125/24 от 05.11.2024")
 	{
-		app.Until(() => app.Device.Find("На рассмотрение") != null);
-		app.Device.Tap("На рассмотрение");
-		app.Until(() => app.Device.Find("Вх-125/24 от 05.11.2024") != null);
-		app.Device.Tap("Вх-125/24 от 05.11.2024");
-		app.Until(() => app.Device.Find("№Вх-125/24 от 05.11.2024") != null);
+		app.Until(() => app.Device.Find(folder) != null);
+		app.Device.Tap(folder);
+		app.Until(() => app.Device.Find(row) != null);
+		app.Device.Tap(row);
+		app.Until(() => app.Device.Find(shown) != null);
 	}
 
 	[StartFact]
@@ -78,11 +78,7 @@ public class DocumentsTests
 	public void ExecutionCommentTakesATextTemplate()
 	{
 		using var app = new SignedInApp("docs-templates");
-		app.Until(() => app.Device.Find("Рассмотренные") != null);
-		app.Device.Tap("Рассмотренные");
-		app.Until(() => app.Device.Find("ВН-12/24 от 28.10.2024") != null);
-		app.Device.Tap("ВН-12/24 от 28.10.2024");
-		app.Until(() => app.Device.Find("Подпись файла") != null);
+		OpenDocument(app, "Рассмотренные", "ВН-12/24 от 28.10.2024", "Подпись файла");
 		app.Device.Tap("Подпись файла");
 		app.Device.Tap("Исполнить");
 		app.Until(() => app.Device.Find("@comment_templates") != null);
@@ -96,11 +92,7 @@ public class DocumentsTests
 	public void EarlierVersionOfTheApprovalListOpens()
 	{
 		using var app = new SignedInApp("docs-versions");
-		app.Until(() => app.Device.Find("На согласование") != null);
-		app.Device.Tap("На согласование");
-		app.Until(() => app.Device.Find("Исх-77/24 от 12.11.2024") != null);
-		app.Device.Tap("Исх-77/24 от 12.11.2024");
-		app.Until(() => app.Device.Find("Версия 1") != null);
+		OpenDocument(app, "На согласование", "Исх-77/24 от 12.11.2024", "Версия 1");
 		app.Device.Tap("Версия 1");
 		app.Until(() => app.Device.Find("№Исх-77/24 от 05.11.2024") != null);
 	}
