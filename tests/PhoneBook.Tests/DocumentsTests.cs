@@ -5,19 +5,20 @@ namespace PhoneBook.Tests;
 
 /// <summary>
 /// The documents tab's jobs through the app's screens: a folder, a document's card and page, a
-/// decision on it, a search, its linked document.
+/// decision on it (with a text template), an earlier version of its approval list, a search, its
+/// linked document.
 /// </summary>
 [Collection("Device")]
 public class DocumentsTests
 {
-	/// <summary>From the main screen: the folder (by default "На рассмотрение"), then its document (Вх-125/24).</summary>
-	static void OpenDocument(SignedInApp app, string folder = "На рассмотрение", string document = "Вх-125/24 от 05.11.2024")
+	/// <summary>From the main screen: a folder (by default "На рассмотрение"), then its document's row (Вх-125/24), until the text shown (by default its number).</summary>
+	static void OpenDocument(SignedInApp app, string folder = "На рассмотрение", string row = "Вх-125/24 от 05.11.2024", string shown = null)
 	{
 		app.Until(() => app.Device.Find(folder) != null);
 		app.Device.Tap(folder);
-		app.Until(() => app.Device.Find(document) != null);
-		app.Device.Tap(document);
-		app.Until(() => app.Device.Find("№" + document) != null);
+		app.Until(() => app.Device.Find(row) != null);
+		app.Device.Tap(row);
+		app.Until(() => app.Device.Find(shown ?? "№" + row) != null);
 	}
 
 	[StartFact]
@@ -90,6 +91,29 @@ public class DocumentsTests
 
 		var member = app.Data["documents"].Single(x => (string)x["id"] == "doc2")["csdrList"]["groups"][0]["members"][0];
 		Assert.Equal("AGREED", (string)member["status"]);
+	}
+
+	[StartFact]
+	public void ExecutionCommentTakesATextTemplate()
+	{
+		using var app = new SignedInApp("docs-templates");
+		OpenDocument(app, "Рассмотренные", "ВН-12/24 от 28.10.2024", "Подпись файла");
+		app.Device.Tap("Подпись файла");
+		app.Device.Tap("Исполнить");
+		app.Until(() => app.Device.Find("@comment_templates") != null);
+		app.Device.Tap("@comment_templates");
+		app.Until(() => app.Device.Find("Исполнено") != null);
+		app.Device.Tap("Исполнено");
+		Assert.NotNull(app.Device.Find("Исполнено в полном объёме"));
+	}
+
+	[StartFact]
+	public void EarlierVersionOfTheApprovalListOpens()
+	{
+		using var app = new SignedInApp("docs-versions");
+		OpenDocument(app, "На согласование", "Исх-77/24 от 12.11.2024", "Версия 1");
+		app.Device.Tap("Версия 1");
+		app.Until(() => app.Device.Find("№Исх-77/24 от 05.11.2024") != null);
 	}
 
 	[StartFact]

@@ -1,8 +1,8 @@
 // Stand-in for Android.Views.LayoutInflater: builds views from the layout XML in the app's
 // resources at run time. Framework widgets go by their simple name (TextView), library and app
 // views by their full name: the Java name a C# class registers (androidx.recyclerview.widget.
-// RecyclerView) or the C# class name (phonebook.droid.CustomLinearLayout), made through their
-// (Context, IAttributeSet) constructor.
+// RecyclerView) or the C# class name (phonebook.droid.CustomLinearLayout, a nested one as
+// Outer$Inner), made through their (Context, IAttributeSet) constructor.
 using System.Reflection;
 using System.Xml.Linq;
 using Android.Content;
