@@ -39,6 +39,7 @@ namespace PhoneBook.Core
 
 		protected BaseAdditionalAuthentication()
 		{
+			// The default interval is set when the choices are first built: they are built before it is read.
 			_ = AutoLockIntervalValues.AutoLockIntervalDict;
 			var interval = AutoLockInterval;
 			// Stored intervals of -1 or less become 0, which keeps the idle timer from starting.
