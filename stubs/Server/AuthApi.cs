@@ -31,9 +31,14 @@ static class AuthApi
 		});
 
 		// Sign-in with login and password: a new device for the user and the reply the app keeps.
-		// An account that confirms new devices answers 423 until the device's code is confirmed.
+		// An account with a web password first answers 202 (where to check the secure connection,
+		// that the password is needed), then 423 until the device sends the password (401 when
+		// wrong). An account that confirms new devices answers 423 until the device's code is
+		// confirmed.
 		var pendingCodes = new Dictionary<string, string>();
 		var confirmedCodes = new HashSet<(string, string)>();
+		var passwordAsked = new HashSet<(string, string)>();
+		var passwordGiven = new HashSet<(string, string)>();
 		app.MapPost("/auth/login", async (HttpRequest request) =>
 		{
 			var body = await Http.ReadJson(request);
@@ -46,11 +51,25 @@ static class AuthApi
 				}
 				var login = (string)account["login"];
 				var code = (string)body["code"];
+				if (account["webPassword"] != null && !passwordGiven.Contains((login, code)))
+				{
+					if (body["user_password"] == null)
+					{
+						return passwordAsked.Add((login, code)) ? Http.Json(PasswordNeeded(store, new Uri(Program.SecureAddress(app)).Authority, account), 202) : Results.StatusCode(423);
+					}
+					if ((string)body["user_password"] != (string)account["webPassword"])
+					{
+						return Results.StatusCode(401);
+					}
+					passwordGiven.Add((login, code));
+				}
 				if ((bool?)account["confirmDevice"] == true && !confirmedCodes.Remove((login, code)))
 				{
 					pendingCodes[login] = code;
 					return Results.StatusCode(423);
 				}
+				passwordAsked.Remove((login, code));
+				passwordGiven.Remove((login, code));
 				return Http.Json(AuthReply(store, request, (string)account["userId"]));
 			}
 		});
@@ -86,19 +105,36 @@ static class AuthApi
 			}
 		});
 
-		// The message for this platform and action, or an empty one.
-		app.MapGet("/client_message", (string platform, string action) =>
+		// The message for this platform and action (and user, when it names one), or an empty one.
+		app.MapGet("/client_message", (string platform, string action, string user_id) =>
 		{
 			lock (store.Lock)
 			{
 				var message = store["clientMessages"].OfType<JObject>()
-					.FirstOrDefault(x => (string)x["platform"] == platform && (string)x["action"] == action);
+					.FirstOrDefault(x => (string)x["platform"] == platform && (string)x["action"] == action && ((string)x["userId"] ?? user_id) == user_id);
 				var reply = message == null ? new JObject() : (JObject)message.DeepClone();
 				reply.Remove("platform");
 				reply.Remove("action");
+				reply.Remove("userId");
 				return Http.Json(reply);
 			}
 		});
+	}
+
+	/// <summary>
+	/// The reply to a sign-in that waits for the web password: the TLS listener to check the
+	/// secure connection with, and whose sign-in it is.
+	/// </summary>
+	static JObject PasswordNeeded(DataStore store, string secureHost, JObject account)
+	{
+		var person = store.Person((string)account["userId"]);
+		return new JObject
+		{
+			["certificates"] = new JArray(new JObject { ["key"] = "auth", ["host"] = secureHost }),
+			["password_needed"] = true,
+			["org_name"] = store.Organization((string)person["dep_id"])?["name"],
+			["user_name"] = person["fio"]
+		};
 	}
 
 	static JObject Account(DataStore store, JToken body) =>

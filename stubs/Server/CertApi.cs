@@ -80,8 +80,9 @@ static class CertApi
 				{
 					return Http.Error(400, "Неверный запрос на сертификат");
 				}
-				var certificate = ca.Issue(csr, device);
+				var certificate = ca.Issue(csr, device, (int?)store.Account(store.DeviceUser(device))?["certificateDays"] ?? 365);
 				issued[device] = certificate;
+				store.RevokedDevices.Remove(device);
 				var writer = new StringWriter();
 				new PemWriter(writer).WriteObject(certificate);
 				return Results.Text(writer.ToString(), "application/x-pem-file");
@@ -93,6 +94,23 @@ static class CertApi
 			lock (store.Lock)
 			{
 				return issued.ContainsKey(device) && store.DeviceUser(device) != null ? Http.Json(new JObject { ["status"] = true }) : Results.NotFound();
+			}
+		});
+
+		// The organisation revokes a user's certificates (a person does it by hand, see README): the
+		// user's devices are answered 495 on documents requests until they get a new certificate.
+		app.MapPost("/cert/revoke", async (HttpRequest request) =>
+		{
+			var login = (string)(await Http.ReadJson(request))["login"];
+			lock (store.Lock)
+			{
+				var account = store["accounts"].OfType<JObject>().FirstOrDefault(x => (string)x["login"] == login);
+				if (account == null)
+				{
+					return Results.NotFound();
+				}
+				store.RevokedDevices.UnionWith(issued.Keys.Where(x => store.DeviceUser(x) == (string)account["userId"]));
+				return Http.Json(new JObject { ["status"] = true });
 			}
 		});
 
@@ -125,19 +143,22 @@ static class CertApi
 			certificate = Build(name, key.Public, 1);
 		}
 
-		Org.BouncyCastle.X509.X509Certificate Build(Org.BouncyCastle.Asn1.X509.X509Name subject, AsymmetricKeyParameter publicKey, long serial)
+		Org.BouncyCastle.X509.X509Certificate Build(Org.BouncyCastle.Asn1.X509.X509Name subject, AsymmetricKeyParameter publicKey, long serial, int days = 365)
 		{
 			var generator = new X509V3CertificateGenerator();
 			generator.SetSerialNumber(BigInteger.ValueOf(serial));
 			generator.SetIssuerDN(certificate?.SubjectDN ?? subject);
 			generator.SetSubjectDN(subject);
 			generator.SetNotBefore(DateTime.UtcNow.AddDays(-1));
-			generator.SetNotAfter(DateTime.UtcNow.AddYears(1));
+			generator.SetNotAfter(DateTime.UtcNow.AddDays(days));
 			generator.SetPublicKey(publicKey);
 			return generator.Generate(new Asn1SignatureFactory(signatureAlgorithm, key.Private));
 		}
 
-		public Org.BouncyCastle.X509.X509Certificate Issue(Pkcs10CertificationRequest csr, int device) =>
-			Build(csr.GetCertificationRequestInfo().Subject, csr.GetPublicKey(), 1000 + device);
+		/// <summary>
+		/// The device's certificate, valid for the days its account's certificates are given.
+		/// </summary>
+		public Org.BouncyCastle.X509.X509Certificate Issue(Pkcs10CertificationRequest csr, int device, int days) =>
+			Build(csr.GetCertificationRequestInfo().Subject, csr.GetPublicKey(), 1000 + device, days);
 	}
 }

@@ -31,6 +31,15 @@ public class DataStore
 	public DataStore(JObject seed)
 	{
 		data = seed;
+		// Dates written "today", "today+3" or "today-2T10:00:00" are days from the day the server starts.
+		foreach (var value in seed.Descendants().OfType<JValue>().Where(x => x.Type == JTokenType.String).ToList())
+		{
+			var match = System.Text.RegularExpressions.Regex.Match((string)value, @"^today([+-]\d+)?(T.+)?$");
+			if (match.Success)
+			{
+				value.Value = DateTime.Today.AddDays(match.Groups[1].Success ? int.Parse(match.Groups[1].Value) : 0) + (match.Groups[2].Success ? TimeSpan.Parse(match.Groups[2].Value[1..]) : TimeSpan.Zero);
+			}
+		}
 		foreach (var name in new[] { "departments", "orgs", "subscribers" })
 		{
 			foreach (JObject item in this[name])
@@ -54,6 +63,23 @@ public class DataStore
 	}
 
 	public JArray this[string collection] => (JArray)data[collection];
+
+	/// <summary>
+	/// The server listens at its address: the seed's photo file ids become the addresses the app loads them from.
+	/// </summary>
+	public void Listening(string address)
+	{
+		foreach (JObject subscriber in this["subscribers"])
+		{
+			foreach (var field in new[] { "photo_url", "original_photo_url" })
+			{
+				if (subscriber[field]?.Type == JTokenType.String && GetFile((string)subscriber[field]) != null)
+				{
+					subscriber[field] = $"{address}/{AuthApi.PhonebookApi}/photos/{subscriber[field]}";
+				}
+			}
+		}
+	}
 
 	public JObject Root => data;
 
@@ -91,6 +117,13 @@ public class DataStore
 	}
 
 	public void DropDevice(int number) => devices.Remove(number);
+
+	/// <summary>
+	/// Devices whose certificate was revoked: the documents API answers them 495.
+	/// </summary>
+	public HashSet<int> RevokedDevices { get; } = new();
+
+	public JObject Account(string userId) => this["accounts"].OfType<JObject>().FirstOrDefault(x => (string)x["userId"] == userId);
 
 	public string IssueOrderToken(string userId)
 	{

@@ -28,6 +28,10 @@ static class DocumentsApi
 				{
 					return Results.Unauthorized();
 				}
+				if (store.RevokedDevices.Contains(store.DeviceNumber(context).Value))
+				{
+					return Results.StatusCode(495);
+				}
 				var session = new Session(store, me, store.DeviceNumber(context).Value, Http.BaseUrl(context.Request));
 				try
 				{
@@ -77,19 +81,19 @@ static class DocumentsApi
 
 		public GraphQlExecutor Executor() => new(new Dictionary<string, Func<JObject, JToken>>
 		{
-			["featuresList"] = a => store.Root["features"],
+			["featuresList"] = a => Features(),
 			["createDocumentParams"] = a => store.Root["createDocumentParams"],
 			["folderList"] = a => List(store["folders"].OfType<JObject>().Where(x => (string)x["parentId"] == (string)a["parentId"]).Select(FolderView)),
 			["documentList"] = a => Page(InFolder((string)a["folderId"]), a),
-			["documentListFiltered"] = a => Page(Filtered(InFolder((string)a["folderId"]), a["filter"] as JObject), a),
+			["documentListFiltered"] = a => Page(Filtered(InFolder((string)a["folderId"], (string)a["context"]?["transferRightsUserId"]), a["filter"] as JObject), a),
 			["document"] = a => OpenDocument((string)a["id"]),
 			["documentHTMLFiles"] = a => List(Files(Document(a)).Where(x => (string)x["mimeType"] == "text/html")),
 			["documentPages"] = a => List(Document(a)?["pages"].Skip((int?)a["offset"] ?? 0).Take((int?)a["pageSize"] ?? int.MaxValue).OfType<JObject>().Select(PageView) ?? Enumerable.Empty<JToken>()),
-			["resolutionList"] = a => List(Document(a)?["resolutions"] ?? new JArray()),
-			["resolution"] = a => Resolution(Document(a), (string)a["id"]),
+			["resolutionList"] = a => List((Document(a)?["resolutions"] ?? new JArray()).OfType<JObject>().Select(ResolutionView)),
+			["resolution"] = a => ResolutionView(Resolution(Document(a), (string)a["id"])),
 			["resolutionFieldPermission"] = a => List(Resolution(Document(a), (string)a["id"])?["permissions"] ?? new JArray()),
 			["resolutionOrderReferenceList"] = a => ResolutionOrderReferences(Document(a), a),
-			["csdrList"] = a => Document(a)?["csdrList"],
+			["csdrList"] = a => CsdrListView(Document(a)),
 			["csdrListEdit"] = a => CsdrListEdit(Document(a)),
 			["csdrRouteList"] = a => store.Root["csdrRoutes"],
 			["csdrDecisionSignData"] = SignData,
@@ -103,8 +107,9 @@ static class DocumentsApi
 			["user"] = a => Person((string)a["id"] ?? me),
 			["searchUser"] = a => SearchUser(a),
 			["quickUserList"] = a => UserPage(People().Where(x => x != me), a),
-			["transferRightsUserList"] = a => List(Enumerable.Empty<JToken>()),
-			["transferRightsFolderList"] = a => List(Enumerable.Empty<JToken>()),
+			["transferRightsUserList"] = a => List(TransferRights().Select(TransferRightsUserView)),
+			["transferRightsFolderList"] = a => List(TransferRights().SelectMany(x => x["folderIds"].Values<string>()).Distinct()
+				.Select(id => store.Find("folders", id)).Select(x => new JObject { ["id"] = x["id"], ["name"] = x["name"] })),
 			["pushSettings"] = a => PushSettings(),
 			["organizerSummary"] = a => OrganizerSummary(a),
 			["organizerDeadlineDocumentList"] = a => Page(Documents().Where(x => OnDay(x["execDate"], a["date"])), a),
@@ -214,8 +219,57 @@ static class DocumentsApi
 
 		IEnumerable<JObject> Documents() => store["documents"].OfType<JObject>();
 
-		IEnumerable<JObject> InFolder(string folderId) =>
-			folderId == null ? Documents() : Documents().Where(x => x["folderIds"].Values<string>().Contains(folderId));
+		/// <summary>
+		/// The documents of a folder (all without one); in a transfer of rights, only those of the
+		/// user who gave the rights to this user.
+		/// </summary>
+		IEnumerable<JObject> InFolder(string folderId, string transferRightsUserId = null) =>
+			(transferRightsUserId == null ? Documents() : TransferRights().Any(x => (string)x["userId"] == transferRightsUserId) ? Documents().Where(x => Concerns(x, transferRightsUserId)) : Enumerable.Empty<JObject>())
+				.Where(x => folderId == null || x["folderIds"].Values<string>().Contains(folderId));
+
+		/// <summary>
+		/// Whether the user is the document's author, recipient, executor, creator or on its approval list.
+		/// </summary>
+		bool Concerns(JObject document, string user) =>
+			document["authorList"].Concat(document["recipientList"]).Select(x => (string)x["user"])
+				.Concat(new[] { (string)document["executorUser"], (string)document["creatorUser"] })
+				.Concat(Members(document).Select(x => (string)x["user"])).Contains(user);
+
+		/// <summary>
+		/// The transfers of rights to this user: who gave them and the folders they cover.
+		/// </summary>
+		IEnumerable<JObject> TransferRights() => store["transferRights"].OfType<JObject>().Where(x => (string)x["trusteeId"] == me);
+
+		JObject TransferRightsUserView(JObject transfer)
+		{
+			var user = (string)transfer["userId"];
+			var documents = InFolder(null, user).ToList();
+			return new JObject
+			{
+				["id"] = user,
+				["user"] = user,
+				["counters"] = new JObject { ["all"] = documents.Count, ["new"] = documents.Count(x => !x["viewedBy"].Values<string>().Contains(user)) },
+				["context"] = new JObject { ["transferRightsUserId"] = user, ["substitutionUserId"] = null, ["linkedOrganizationId"] = null }
+			};
+		}
+
+		/// <summary>
+		/// The features for everyone, with those of the user's account over them.
+		/// </summary>
+		JObject Features()
+		{
+			var features = (JObject)store.Root["features"].DeepClone();
+			if (store.Account(me)?["features"] is JObject own)
+			{
+				features.Merge(own);
+			}
+			return features;
+		}
+
+		/// <summary>
+		/// Actions are kept for everyone (a list) or by user (an object of lists by user id): those of this user.
+		/// </summary>
+		JToken ActionsFor(JToken actions) => actions is JObject byUser ? byUser[me] ?? new JArray() : actions ?? new JArray();
 
 		bool Viewed(JObject document) => document["viewedBy"].Values<string>().Contains(me);
 
@@ -233,6 +287,7 @@ static class DocumentsApi
 		JObject DocumentView(JObject document)
 		{
 			var view = DataStore.Public(document);
+			view["actions"] = ActionsFor(document["actions"]);
 			view["isViewed"] = Viewed(document);
 			view["pageCount"] = document["pages"].Count();
 			view["folders"] = new JArray(document["folderIds"].Values<string>().Select(id => store.Find("folders", id)).Select(x => new JObject { ["id"] = x["id"], ["name"] = x["name"] }));
@@ -400,13 +455,19 @@ static class DocumentsApi
 
 		/// <summary>
 		/// A resolution the user writes or changes: kept in the document with the user as author.
+		/// A new one under a resolution or the document that let the user create it (forwarding)
+		/// takes that action from the user; the app goes on to the next document.
 		/// </summary>
 		JToken SaveResolution(JObject data)
 		{
 			var document = store.Find("documents", (string)data["documentId"]);
 			if (document == null)
 			{
-				return Status(false, "Документ не найден");
+				return Reply(false, "Документ не найден", "NONE");
+			}
+			if (Resolution(document, (string)data["id"]) == null)
+			{
+				Take(Resolution(document, (string)data["parentId"]) ?? document, "RESOLUTION_CREATE");
 			}
 			var resolutions = (JArray)document["resolutions"];
 			var resolution = Resolution(document, (string)data["id"]);
@@ -419,6 +480,9 @@ static class DocumentsApi
 			resolution["date"] = DateTime.Now;
 			resolution["authorUser"] = me;
 			resolution["parentId"] = data["parentId"];
+			resolution["isForMyConsideration"] = false;
+			resolution["actions"] ??= new JArray();
+			document["hasChildren"] = true;
 			resolution["orders"] = new JArray((data["orders"] ?? new JArray()).Select(o => new JObject
 			{
 				["id"] = store.NewId("ro"),
@@ -433,58 +497,234 @@ static class DocumentsApi
 					["execDate"] = e["execDate"],
 					["isCentralizedControl"] = (bool?)e["isCentralizedControl"] ?? false,
 					["isResp"] = (bool?)e["isResp"] ?? false,
-					["isPlus"] = (bool?)e["isPlus"] ?? false
+					["isPlus"] = (bool?)e["isPlus"] ?? false,
+					["execFlag"] = 0
 				}))
 			}));
-			return Status(true, null);
+			return Reply(true, null, "GO_NEXT");
 		}
 
 		/// <summary>
-		/// A project approved: the given resolution is saved and the project becomes approved.
+		/// The user has taken an action on a resolution or document: it is no longer offered.
+		/// </summary>
+		void Take(JObject item, params string[] actions)
+		{
+			if (item["actions"] is JObject byUser)
+			{
+				byUser[me] = new JArray(ActionsFor(byUser).Values<string>().Except(actions));
+			}
+			else if (item["actions"] is JArray all)
+			{
+				item["actions"] = new JArray(all.Values<string>().Except(actions));
+			}
+		}
+
+		/// <summary>
+		/// A project approved: the given resolution is saved in its place, under the project's own
+		/// parent, and becomes approved; its parent offers the user no more decisions on projects.
 		/// </summary>
 		JToken ApproveResolution(JObject a)
 		{
 			var data = (JObject)a["data"];
-			data["id"] = a["projectId"] ?? data["id"];
+			var document = store.Find("documents", (string)data["documentId"]);
+			var project = Resolution(document, (string)a["projectId"] ?? (string)data["id"]);
+			data["id"] = project?["id"] ?? data["id"];
+			data["parentId"] = project?["parentId"] ?? data["parentId"];
 			data["type"] = "APPROVED";
+			var parent = Resolution(document, (string)data["parentId"]);
+			if (parent != null)
+			{
+				Take(parent, "RESOLUTION_APPROVE", "RESOLUTION_APPROVE_WITH_REVISION", "RESOLUTION_FORWARD");
+				parent["isForMyConsideration"] = false;
+			}
 			return SaveResolution(data);
 		}
 
+		/// <summary>
+		/// The user's execution of the resolution: the user's orders there are executed and the
+		/// resolution asks it no more; a final one takes the document from "На рассмотрение" to
+		/// "Рассмотренные".
+		/// </summary>
 		JToken SaveExecutionMark(JObject a)
 		{
+			var data = (JObject)a["data"];
 			var document = Document(a);
-			if (document == null)
+			var resolution = Resolution(document, (string)data["resolutionId"]);
+			if (resolution == null || !ActionsFor(resolution["actions"]).Values<string>().Contains("EXECUTION_MARK_CREATE"))
 			{
-				return Status(false, "Документ не найден");
+				return Reply(false, "Нет резолюции, ожидающей вашего исполнения", "REFRESH");
 			}
-			var marks = (JArray)(document["executionMarks"] ??= new JArray());
-			var mark = (JObject)a["data"].DeepClone();
+			var mark = (JObject)data.DeepClone();
 			mark["author"] = me;
 			mark["date"] = DateTime.Now;
-			marks.Add(mark);
-			return Status(true, null);
+			((JArray)(document["executionMarks"] ??= new JArray())).Add(mark);
+			if ((bool?)data["isInterim"] == true)
+			{
+				return Reply(true, null, "REFRESH");
+			}
+			foreach (var executor in resolution["orders"].SelectMany(o => o["executors"]).Where(x => (string)x["user"] == me))
+			{
+				executor["execFlag"] = 1;
+			}
+			Take(resolution, "EXECUTION_MARK_CREATE");
+			Move(document, "f1", "4");
+			return Reply(true, null, "GO_NEXT");
 		}
 
 		IEnumerable<JObject> Members(JObject document) =>
 			document?["csdrList"]?["groups"].SelectMany(g => g["members"].OfType<JObject>()) ?? Enumerable.Empty<JObject>();
 
 		/// <summary>
-		/// The user's decision on a document in approval, in the user's own place that waits for it:
-		/// "AGREE" agrees, any other action refuses.
+		/// A resolution with the actions this user may take on it.
+		/// </summary>
+		JObject ResolutionView(JObject resolution)
+		{
+			if (resolution == null)
+			{
+				return null;
+			}
+			var view = (JObject)resolution.DeepClone();
+			view["actions"] = ActionsFor(resolution["actions"]);
+			return view;
+		}
+
+		/// <summary>
+		/// The approval list: a member's actions go to the member's user only.
+		/// </summary>
+		JObject CsdrListView(JObject document)
+		{
+			var list = (JObject)document?["csdrList"]?.DeepClone();
+			foreach (var member in list?["groups"].SelectMany(g => g["members"]).OfType<JObject>() ?? Enumerable.Empty<JObject>())
+			{
+				member["actions"] = (string)member["user"] == me ? member["actions"] ?? new JArray() : new JArray();
+			}
+			return list;
+		}
+
+		static JObject Reply(bool status, string error, string action) => new() { ["status"] = status, ["error"] = error, ["action"] = action };
+
+		/// <summary>
+		/// Takes a document out of a folder into another (not when it is not in the first).
+		/// </summary>
+		static void Move(JObject document, string from, string to)
+		{
+			var folders = (JArray)document["folderIds"];
+			var index = folders.Select(x => (string)x).ToList().IndexOf(from);
+			if (index >= 0)
+			{
+				folders.RemoveAt(index);
+				if (!folders.Any(x => (string)x == to))
+				{
+					folders.Add(to);
+				}
+			}
+		}
+
+		/// <summary>
+		/// A member whose decision is awaited: on signing, with the actions of an approver.
+		/// </summary>
+		static void Await(JObject member)
+		{
+			member["status"] = "ON_SIGNING";
+			member["startDate"] = DateTime.Now;
+			member["actions"] = new JArray("AGREE", "REFUSE", "FORWARD");
+		}
+
+		/// <summary>
+		/// When no member's decision is awaited, the next stage's members are (one by one in a
+		/// serial stage); when none is left, the approval is over and the document leaves
+		/// "На согласование" for "Рассмотренные".
+		/// </summary>
+		void AwaitNext(JObject document)
+		{
+			var members = Members(document).ToList();
+			if (members.Any(x => (string)x["status"] is "ON_SIGNING" or "AWAITING_ACCEPTANCE_FOR_WORK"))
+			{
+				return;
+			}
+			var group = document["csdrList"]["groups"].FirstOrDefault(g => g["members"].Any(x => (string)x["status"] == "NONE"));
+			if (group == null)
+			{
+				Move(document, "f2", "4");
+				return;
+			}
+			var waiting = group["members"].OfType<JObject>().Where(x => (string)x["status"] == "NONE");
+			foreach (var member in (string)group["type"] == "PARALLEL" ? waiting.ToList() : waiting.Take(1).ToList())
+			{
+				Await(member);
+			}
+		}
+
+		/// <summary>
+		/// The user's decision in the user's own place on the approval list, as the action says:
+		/// taken to work, the member decides next (the document comes to "На согласование");
+		/// agreed or approved; refused (returned to the initiator: the approval stops); forwarded
+		/// (the forward group's members decide in the member's stead). The reply's action tells
+		/// the app to show the document again or go on to the next one.
 		/// </summary>
 		JToken CsdrMakeDecision(JObject a)
 		{
 			var data = (JObject)a["data"];
-			var member = Members(Document(a)).FirstOrDefault(x => (string)x["user"] == me && (string)x["status"] == "ON_SIGNING"
+			var document = Document(a);
+			var action = (string)data["action"];
+			var member = Members(document).FirstOrDefault(x => (string)x["user"] == me && (x["actions"]?.Values<string>().Contains(action) ?? false)
 				&& (data["memberId"] == null || (string)x["id"] == (string)data["memberId"]));
 			if (member == null)
 			{
-				return Status(false, "Нет согласования, ожидающего вашего решения");
+				return Reply(false, "Нет согласования, ожидающего вашего решения", "REFRESH");
 			}
-			member["status"] = (string)data["action"] == "AGREE" ? "AGREED" : "DISAGREED";
+			if ((bool?)data["onlyValidate"] == true)
+			{
+				return Reply(true, null, "NONE");
+			}
+			if (action == "TAKE_TO_WORK")
+			{
+				Await(member);
+				Move(document, "f1", "f2");
+				return Reply(true, null, "REFRESH");
+			}
 			member["decisionComment"] = data["comment"];
 			member["decisionDate"] = DateTime.Now;
-			return Status(true, null);
+			member["actions"] = new JArray();
+			switch (action)
+			{
+				case "REFUSE":
+					member["status"] = "DISAGREED";
+					document["csdrList"]["isActive"] = false;
+					foreach (var other in Members(document).Where(x => (string)x["status"] == "ON_SIGNING"))
+					{
+						other["status"] = "INTERRUPTED";
+						other["actions"] = new JArray();
+					}
+					Move(document, "f2", "4");
+					break;
+				case "FORWARD":
+				case "APPROVE_WITH_REVISION":
+					member["status"] = "REDIRECTED";
+					var members = (JArray)document["csdrList"]["groups"].First(g => g["members"].Contains(member))["members"];
+					foreach (var forward in data["forwardGroup"]?["members"] ?? new JArray())
+					{
+						var child = new JObject
+						{
+							["id"] = store.NewId("m"),
+							["parentId"] = member["id"],
+							["title"] = "Согласование",
+							["user"] = forward["id"],
+							["deadlineDay"] = forward["deadlineDay"],
+							["deadlineDate"] = forward["deadlineDate"],
+							["decisionFileList"] = new JArray(),
+							["isInternal"] = true
+						};
+						Await(child);
+						members.Add(child);
+					}
+					break;
+				default:
+					member["status"] = "AGREED";
+					break;
+			}
+			AwaitNext(document);
+			return Reply(true, null, "GO_NEXT");
 		}
 
 		/// <summary>
@@ -498,7 +738,7 @@ static class DocumentsApi
 			return new JObject
 			{
 				["routeName"] = null,
-				["routeId"] = null,
+				["routeId"] = list?["routeId"],
 				["permissions"] = new JArray("ADD"),
 				["blockTemplate"] = new JObject { ["permissions"] = new JArray("ADD", "TYPE") },
 				["userTemplate"] = new JObject { ["permissions"] = new JArray(), ["features"] = new JArray() },
@@ -535,6 +775,9 @@ static class DocumentsApi
 			}
 			var list = (JObject)(document["csdrList"] ??= new JObject { ["isActive"] = false, ["initiatorUser"] = me, ["versions"] = new JArray() });
 			list["description"] = data["comments"];
+			list["routeId"] = data["routeId"];
+			list["urgency"] = data["urgency"];
+			list["forwardRestricted"] = data["forwardRestricted"];
 			list["groups"] = new JArray((data["blocks"] ?? new JArray()).Select(b => new JObject
 			{
 				["title"] = b["name"],
@@ -544,15 +787,22 @@ static class DocumentsApi
 					["id"] = store.NewId("m"),
 					["user"] = u["id"],
 					["status"] = "NONE",
+					["actions"] = new JArray(),
 					["deadlineDate"] = u["deadline"],
-					["isInternal"] = (int?)u["isInternal"] != 0
+					["isInternal"] = (int?)u["isInternal"] != 0,
+					["isCompactPresentation"] = (bool?)u["isCompactPresentation"] ?? false,
+					["isAssign"] = u["isAssign"],
+					["mandatorySign"] = (bool?)u["isAssignEds"] ?? false,
+					["trusteeForUserId"] = u["trusteeForUserId"],
+					["decisionFileList"] = new JArray()
 				}))
 			}));
 			return new JObject { ["status"] = true, ["error"] = null, ["validationErrors"] = new JArray() };
 		}
 
 		/// <summary>
-		/// Sends the approval list: it becomes active and its members wait for decisions.
+		/// Sends the approval list: it becomes active, its first members' decisions are awaited and
+		/// the document is "На согласование".
 		/// </summary>
 		JToken CsdrListSend(JObject a)
 		{
@@ -564,10 +814,8 @@ static class DocumentsApi
 			document["csdrList"]["isActive"] = true;
 			document["csdrList"]["startDate"] = DateTime.Now;
 			document["isCsdr"] = true;
-			foreach (var member in Members(document))
-			{
-				member["status"] = "ON_SIGNING";
-			}
+			((JArray)document["folderIds"]).Add("f2");
+			AwaitNext(document);
 			return Status(true, null);
 		}
 

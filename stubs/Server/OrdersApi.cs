@@ -380,7 +380,7 @@ static class OrdersApi
 			return new JObject
 			{
 				["inWork"] = orders.Count(x => activeStatuses.Contains((int)x["status"])),
-				["expired"] = orders.Count(x => activeStatuses.Contains((int)x["status"]) && (DateTime?)x["deadlineAt"] < DateTime.Now),
+				["expired"] = orders.Count(x => activeStatuses.Contains((int)x["status"]) && ((DateTime?)x["deadlineAt"])?.Date < DateTime.Today),
 				["completed"] = orders.Count(x => finishedStatuses.Contains((int)x["status"])),
 				["overall"] = orders.Count
 			};
