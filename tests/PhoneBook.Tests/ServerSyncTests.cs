@@ -63,7 +63,7 @@ public class ServerSyncTests : ServerTest
         Assert.Equal(2, dataManager.GetOrganizationUnitWithSubscribers("g1").Count);
 
         var folders = await dataManager.GetFoldersAndInitialData();
-        Assert.Equal(new[] { "f1", "f2", "f3", "pf_1", "dc_1" }, folders.List.Select(x => x.ServerId));
+        Assert.Equal(new[] { "f1", "f2", "4", "tr_1", "pf_1", "dc_1" }, folders.List.Select(x => x.ServerId));
         Assert.True(dataManager.CreateDocumentParams.HasRoute);
 
         // The organizer's week (OrganizerMainFragment's rows) and a day's control list: the seeded
@@ -172,7 +172,7 @@ public class ServerSyncTests : ServerTest
             from = (string)page["sync_key"];
         }
         while ((bool)page["more"]);
-        Assert.Equal(new[] { "101", "102", "103", "104", "105" }, subscribers);
+        Assert.Equal(new[] { "101", "102", "103", "104", "105", "107", "108" }, subscribers);
         Assert.Equal(new[] { "106" }, deleted);
         Assert.Equal(key, from);
 
@@ -218,13 +218,13 @@ public class ServerSyncTests : ServerTest
         const string folders = @"fragment F on FolderList { list { id counters { all new } } }
             query($parentId: ID) { folderList(parentId: $parentId) { ...F } }";
         var before = await GraphQl(client, folders);
-        Assert.Equal(1, (int)before["data"]["folderList"]["list"].Single(x => (string)x["id"] == "f1")["counters"]["new"]);
+        Assert.Equal(4, (int)before["data"]["folderList"]["list"].Single(x => (string)x["id"] == "f1")["counters"]["new"]);
 
         var document = await GraphQl(client, "query($id: ID!) { document(id: $id) { number executorUser { shortName } } }", new { id = "doc1" });
         Assert.Equal(JToken.Parse("{\"number\":\"Вх-125/24\",\"executorUser\":{\"shortName\":\"Петрова А. С.\"}}"), document["data"]["document"]);
 
         var after = await GraphQl(client, folders);
-        Assert.Equal(0, (int)after["data"]["folderList"]["list"].Single(x => (string)x["id"] == "f1")["counters"]["new"]);
+        Assert.Equal(3, (int)after["data"]["folderList"]["list"].Single(x => (string)x["id"] == "f1")["counters"]["new"]);
         Assert.NotNull((await GraphQl(client, "{ noSuchField }"))["errors"]);
     }
 }

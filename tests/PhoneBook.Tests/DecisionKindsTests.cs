@@ -1,0 +1,82 @@
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace PhoneBook.Tests;
+
+/// <summary>
+/// Each kind of decision on the document screen changes the document on the server stand-in as
+/// its action says (seed.json: petrova approves ВН-41, takes ВН-42 to work, executes Вх-210).
+/// </summary>
+[Collection("Device")]
+public class DecisionKindsTests
+{
+    /// <summary>From the main screen: the folder, then the document of that number registered that many days ago.</summary>
+    static void Open(SignedInApp app, string folder, string number, int daysAgo)
+    {
+        var title = $"{number} от {DateTime.Today.AddDays(-daysAgo):dd.MM.yyyy}";
+        app.Until(() => app.Device.Find(folder) != null);
+        app.Device.Tap(folder);
+        app.Until(() => app.Device.Find(title) != null);
+        app.Device.Tap(title);
+        app.Until(() => app.Device.Find("Подпись файла") != null || app.Device.Find("Взять в работу") is { IsShown: true });
+    }
+
+    static JObject Document(SignedInApp app, string id) => app.Data.Find("documents", id);
+
+    [StartFact]
+    public void TakenToWorkTheDocumentAwaitsTheUsersApproval()
+    {
+        using var app = new SignedInApp("decision-work");
+        Open(app, "На рассмотрение", "ВН-42", 2);
+        app.Device.Tap("Взять в работу");
+        app.Until(() => app.Device.Find("Подпись файла") is { IsShown: true });
+
+        var member = Document(app, "doc5")["csdrList"]["groups"][0]["members"][0];
+        Assert.Equal("ON_SIGNING", (string)member["status"]);
+        Assert.Equal(new[] { "f2" }, Document(app, "doc5")["folderIds"].Values<string>());
+    }
+
+    [StartFact]
+    public void ReturnedToTheInitiatorTheApprovalStops()
+    {
+        using var app = new SignedInApp("decision-return");
+        Open(app, "На согласование", "ВН-41", 1);
+        app.Device.Tap("Подпись файла");
+        app.Device.Tap("Возвращено отправителю");
+        app.Until(() => app.Device.Find("Вернуть инициатору") != null);
+        app.Device.Tap("Вернуть инициатору");
+        app.Until(() => (bool)Document(app, "doc4")["csdrList"]["isActive"] == false);
+
+        Assert.Equal("DISAGREED", (string)Document(app, "doc4")["csdrList"]["groups"][0]["members"][0]["status"]);
+        Assert.Equal(new[] { "4" }, Document(app, "doc4")["folderIds"].Values<string>());
+    }
+
+    [StartFact]
+    public void ExecutedTheDocumentIsConsidered()
+    {
+        using var app = new SignedInApp("decision-execute");
+        Open(app, "На рассмотрение", "Вх-210", 1);
+        app.Device.Tap("Подпись файла");
+        app.Device.Tap("Исполнить");
+        app.Until(() => app.Device.Find("Исполнение") != null);
+        app.Device.Tap("Исполнить");
+        app.Until(() => Document(app, "doc6")["folderIds"].Values<string>().Contains("4"));
+
+        Assert.Equal(1, (int)Document(app, "doc6")["resolutions"][0]["orders"][0]["executors"][0]["execFlag"]);
+    }
+
+    /// <summary>The next approver of ВН-41 is offered nothing while petrova's decision is awaited.</summary>
+    [StartFact]
+    public void OnlyTheAwaitedApproverIsOfferedTheDecision()
+    {
+        using var app = new SignedInApp("decision-other", "ivanov");
+        app.Until(() => app.Device.Find("На согласование") != null);
+        app.Device.Tap("На согласование");
+        var title = $"ВН-41 от {DateTime.Today.AddDays(-1):dd.MM.yyyy}";
+        app.Until(() => app.Device.Find(title) != null);
+        app.Device.Tap(title);
+        app.Until(() => app.Device.Find("Инициатор Козлова М. И.") != null);
+
+        Assert.Null(app.Device.Find("Согласовать"));
+    }
+}
