@@ -31,8 +31,7 @@ static class AuthApi
 		});
 
 		// Sign-in with login and password: a new device for the user and the reply the app keeps.
-		// An account with a web password first answers 202 (where to check the secure connection,
-		// that the password is needed), then 423 until the device sends the password (401 when
+		// An account with a web password first answers 202 (the password is needed), then 423 until the device sends the password (401 when
 		// wrong). An account that confirms new devices answers 423 until the device's code is
 		// confirmed.
 		var pendingCodes = new Dictionary<string, string>();
@@ -55,7 +54,7 @@ static class AuthApi
 				{
 					if (body["user_password"] == null)
 					{
-						return passwordAsked.Add((login, code)) ? Http.Json(PasswordNeeded(store, new Uri(Program.SecureAddress(app)).Authority, account), 202) : Results.StatusCode(423);
+						return passwordAsked.Add((login, code)) ? Http.Json(PasswordNeeded(store, account), 202) : Results.StatusCode(423);
 					}
 					if ((string)body["user_password"] != (string)account["webPassword"])
 					{
@@ -122,15 +121,14 @@ static class AuthApi
 	}
 
 	/// <summary>
-	/// The reply to a sign-in that waits for the web password: the TLS listener to check the
-	/// secure connection with, and whose sign-in it is.
+	/// The reply to a sign-in that waits for the web password: that it is needed and whose sign-in
+	/// it is. It names no secure (GOST) host to check the connection with: the stand-in has none.
 	/// </summary>
-	static JObject PasswordNeeded(DataStore store, string secureHost, JObject account)
+	static JObject PasswordNeeded(DataStore store, JObject account)
 	{
 		var person = store.Person((string)account["userId"]);
 		return new JObject
 		{
-			["certificates"] = new JArray(new JObject { ["key"] = "auth", ["host"] = secureHost }),
 			["password_needed"] = true,
 			["org_name"] = store.Organization((string)person["dep_id"])?["name"],
 			["user_name"] = person["fio"]

@@ -4,8 +4,6 @@
 // in memory, seeded from its own seed.json, and changes that data when the app posts. It listens on
 // 127.0.0.1 only: `PhoneBook.Server --urls http://127.0.0.1:5080`, or a free port when no --urls is
 // given.
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;
@@ -40,16 +38,8 @@ public static class Program
 	/// <summary>
 	/// The address the server listens on, e.g. "http://127.0.0.1:41234".
 	/// </summary>
-	public static string Address(WebApplication app) => Addresses(app).First(x => x.StartsWith("http:"));
-
-	/// <summary>
-	/// The address of its TLS listener (a certificate of its own), where a device checks that it can
-	/// make a secure connection: e.g. "https://127.0.0.1:41235".
-	/// </summary>
-	public static string SecureAddress(WebApplication app) => Addresses(app).First(x => x.StartsWith("https:"));
-
-	static ICollection<string> Addresses(WebApplication app) =>
-		app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses;
+	public static string Address(WebApplication app) =>
+		app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
 
 	/// <summary>
 	/// The data the running server answers from.
@@ -60,9 +50,10 @@ public static class Program
 	{
 		var builder = WebApplication.CreateBuilder(args);
 		builder.Logging.SetMinimumLevel(LogLevel.Warning);
-		var urls = builder.Configuration["urls"];
-		builder.WebHost.UseUrls((string.IsNullOrEmpty(urls) ? $"http://127.0.0.1:{port}" : urls) + ";https://127.0.0.1:0");
-		builder.WebHost.ConfigureKestrel(kestrel => kestrel.ConfigureHttpsDefaults(https => https.ServerCertificate = SelfSigned()));
+		if (string.IsNullOrEmpty(builder.Configuration["urls"]))
+		{
+			builder.WebHost.UseUrls($"http://127.0.0.1:{port}");
+		}
 		builder.Services.AddSingleton(DataStore.LoadSeed());
 		var app = builder.Build();
 		AuthApi.Map(app);
@@ -71,13 +62,5 @@ public static class Program
 		OrdersApi.Map(app);
 		DocumentsApi.Map(app);
 		return app;
-	}
-
-	static X509Certificate2 SelfSigned()
-	{
-		using var key = RSA.Create(2048);
-		using var certificate = new CertificateRequest("CN=127.0.0.1", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
-			.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1));
-		return X509CertificateLoader.LoadPkcs12(certificate.Export(X509ContentType.Pfx), null);
 	}
 }
