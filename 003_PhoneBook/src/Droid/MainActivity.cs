@@ -125,6 +125,24 @@ namespace PhoneBook.Droid
 		public void Logout() => ExitAsync().DoNotAwait();
 
 		/// <summary>
+		/// A documents request answered 495 (the certificate revoked) signs the user out without
+		/// asking the server; the launch screen then shows the revoked certificate's instruction.
+		/// </summary>
+		protected override void OnResume()
+		{
+			base.OnResume();
+			PhoneBook.Core.DataManager.Instance.ClearDataAndLogoutRequested += HandleClearDataAndLogoutRequested;
+		}
+
+		protected override void OnPause()
+		{
+			base.OnPause();
+			PhoneBook.Core.DataManager.Instance.ClearDataAndLogoutRequested -= HandleClearDataAndLogoutRequested;
+		}
+
+		private void HandleClearDataAndLogoutRequested(object sender, EventArgs e) => ExitAsync(invokeLogOut: false).DoNotAwait();
+
+		/// <summary>
 		/// Once the user's documents are shown, the window may not be captured: no screenshots and
 		/// no preview among the recent apps.
 		/// </summary>
