@@ -23,6 +23,9 @@ public class DecisionKindsTests
 
     static JObject Document(SignedInApp app, string id) => app.Data.Find("documents", id);
 
+    /// <summary>The reply's action done: the app has gone on from the document to the next one.</summary>
+    static void GoneOn(SignedInApp app, string number) => app.Until(() => app.Device.Find("№ " + number) == null);
+
     [StartFact]
     public void TakenToWorkTheDocumentAwaitsTheUsersApproval()
     {
@@ -46,9 +49,28 @@ public class DecisionKindsTests
         app.Until(() => app.Device.Find("Вернуть инициатору") != null);
         app.Device.Tap("Вернуть инициатору");
         app.Until(() => (bool)Document(app, "doc4")["csdrList"]["isActive"] == false);
+        GoneOn(app, "ВН-41");
 
         Assert.Equal("DISAGREED", (string)Document(app, "doc4")["csdrList"]["groups"][0]["members"][0]["status"]);
         Assert.Equal(new[] { "4" }, Document(app, "doc4")["folderIds"].Values<string>());
+    }
+
+    [StartFact]
+    public void ForwardedTheMembersDecisionPassesToTheChosenUser()
+    {
+        using var app = new SignedInApp("decision-forward");
+        Open(app, "На согласование", "ВН-41", 1);
+        app.Device.Tap("Подпись файла");
+        app.Device.Tap("Переслать");
+        app.Until(() => app.Device.Find("Сидоров\nПавел Андреевич") != null);
+        app.Device.Tap("Сидоров\nПавел Андреевич");
+        app.Until(() => app.Device.Find("Пересылка на согласование") != null);
+        app.Device.Tap("Переслать");
+        var members = Document(app, "doc4")["csdrList"]["groups"][0]["members"];
+        app.Until(() => (string)members[0]["status"] == "REDIRECTED");
+        GoneOn(app, "ВН-41");
+
+        Assert.Equal(("103", "ON_SIGNING"), ((string)members.Last()["user"], (string)members.Last()["status"]));
     }
 
     [StartFact]
@@ -61,6 +83,7 @@ public class DecisionKindsTests
         app.Until(() => app.Device.Find("Исполнение") != null);
         app.Device.Tap("Исполнить");
         app.Until(() => Document(app, "doc6")["folderIds"].Values<string>().Contains("4"));
+        GoneOn(app, "Вх-210");
 
         Assert.Equal(1, (int)Document(app, "doc6")["resolutions"][0]["orders"][0]["executors"][0]["execFlag"]);
     }

@@ -71,6 +71,19 @@ public class DocumentsTests
 
 		var member = app.Data["documents"].Single(x => (string)x["id"] == "doc2")["csdrList"]["groups"][0]["members"][0];
 		Assert.Equal("AGREED", (string)member["status"]);
+		// The reply's action: the app goes on to the folder's next document.
+		app.Until(() => app.Device.Find("№ Исх-77/24") == null);
+	}
+
+	[StartFact]
+	public void TransferOfRightsListsItsUsersAndTheirDocuments()
+	{
+		using var app = new SignedInApp("docs-transfer");
+		app.Until(() => app.Device.Find("Передача прав") != null);
+		app.Device.Tap("Передача прав");
+		app.Until(() => app.Device.Find("Сидоров") != null);
+		app.Device.Tap("Сидоров");
+		app.Until(() => app.Device.Find("Исх-77/24 от 12.11.2024") != null);
 	}
 
 	[StartFact]

@@ -51,6 +51,21 @@ public class OrganizerTests
         app.Until(() => app.Device.Find(DateTime.Today.ToString("d MMMM")) != null);
     }
 
+    /// <summary>seed.json: petrova's Вх-210 is due and on control two days from today, her order to kozlova today.</summary>
+    [StartFact]
+    public void TheCurrentWeekOpensItsItems()
+    {
+        using var app = new SignedInApp("organizer-current");
+        app.Device.Tap("Органайзер");
+        app.Until(() => Counter(app, DateTime.Today, "Задания") == "1");
+        var due = DateTime.Today.AddDays(2);
+        if (due.DayOfWeek == DayOfWeek.Monday || due.DayOfWeek == DayOfWeek.Tuesday)
+            app.Device.Tap("@ic_arrow_right");
+        app.Until(() => Counter(app, due, "Контроль") == "1");
+        app.Device.Tap(Tile(app, due, "Контроль"));
+        app.Until(() => app.Text("titleTextView") == $"Вх-210 от {DateTime.Today.AddDays(-1):dd.MM.yyyy}");
+    }
+
     [StartFact]
     public void ADaysListsOpenTheirDocumentsAndOrders()
     {

@@ -211,6 +211,15 @@ public class ServerSyncTests : ServerTest
         Assert.Equal(HttpStatusCode.BadRequest, (await author.PostAsync($"api/errand/assignment/{id}/cancel", null)).StatusCode);
     }
 
+    /// <summary>ivanov's active orders: one due in 2024, one due today (not yet overdue), one later.</summary>
+    [Fact]
+    public async Task OrdersAreOverdueFromTheDayAfterTheirDeadline()
+    {
+        var (client, _) = await SignIn("ivanov", "ivanov-pass");
+        var todo = await Read(client.PostAsync("api/errand/assignment_to/active/page/0", Json(new JObject())));
+        Assert.Equal(1, (int)todo["stats"]["whenExecutor"]["expired"]);
+    }
+
     [Fact]
     public async Task GraphQlAnswersTheSelectedFieldsAndOpeningADocumentMarksItViewed()
     {

@@ -16,7 +16,8 @@ sealed class SignedInApp : IDisposable
     readonly WebApplication server;
     readonly string root;
 
-    public SignedInApp(string name, string login = "petrova")
+    /// <param name="afterLogin">What the person does between the login and the PIN code (e.g. the web password).</param>
+    public SignedInApp(string name, string login = "petrova", Action<SignedInApp> afterLogin = null)
     {
         server = PhoneBook.Server.Program.Start().GetAwaiter().GetResult();
         string address = PhoneBook.Server.Program.Address(server);
@@ -30,6 +31,7 @@ sealed class SignedInApp : IDisposable
         Device.Type("login_field", login);
         Device.Type("password_field", login + "-pass");
         Device.Tap("login_btn");
+        afterLogin?.Invoke(this);
         Until(() => Device.Find("fragment_pin_code_keyboard_view") != null);
         foreach (var digit in "1397")
             Device.Tap(digit.ToString());
@@ -62,6 +64,9 @@ sealed class SignedInApp : IDisposable
         typeof(PhoneBook.Droid.AdditionalAuthentication).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         Device = Device.Start(typeof(PhoneBook.Droid.Resource).Assembly, root);
     }
+
+    /// <summary>The server stand-in's address, for what the organisation's staff do by a call to it.</summary>
+    public string Address => PhoneBook.Server.Program.Address(server);
 
     /// <summary>The data the server stand-in answers from.</summary>
     public PhoneBook.Server.DataStore Data => PhoneBook.Server.Program.Data(server);

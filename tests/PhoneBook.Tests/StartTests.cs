@@ -65,6 +65,39 @@ public class StartTests
     }
 
     [StartFact]
+    public void WebPasswordAskedAtSignInLetsTheUserIn()
+    {
+        using var app = new SignedInApp("start-web-password", "sidorov", app =>
+        {
+            app.Until(() => app.Device.Find("passwordInput") != null);
+            Assert.Equal("Сидоров Павел Андреевич", app.Text("fioInput"));
+            app.Device.Type("passwordInput", "sidorov-web");
+            app.Device.Tap("loginBtn");
+        });
+    }
+
+    /// <summary>nikolaev's certificate ends within days: the next start, past the PIN code, offers to prolong it.</summary>
+    [StartFact]
+    public void CertificateNearItsEndIsOfferedForProlongation()
+    {
+        using var app = new SignedInApp("start-prolongation", "nikolaev");
+        app.Restart();
+        foreach (var digit in "1397")
+            app.Device.Tap(digit.ToString());
+        app.Until(() => app.Device.TopActivity is PhoneBook.Droid.CertProlongationActivity);
+    }
+
+    [StartFact]
+    public void RevokedCertificateSignsOutToItsInstruction()
+    {
+        using var app = new SignedInApp("start-revoked");
+        using (var http = new HttpClient())
+            http.PostAsync(app.Address + "/cert/revoke", new StringContent("{\"login\":\"petrova\"}")).Result.EnsureSuccessStatusCode();
+        app.Device.Tap("tab_organizer");
+        app.Until(() => app.Device.Screen().Contains("CertRevokedInstructionFragment"));
+    }
+
+    [StartFact]
     public void LoginAndPinCodeOpenTheMainScreenWithTheUsersFolders()
     {
         using var app = new SignedInApp("start-login");
