@@ -754,8 +754,11 @@ static class DocumentsApi
 						["name"] = store.Person((string)m["user"])?["short_name"],
 						["permissions"] = new JArray(),
 						["features"] = new JArray(),
-						["deadline"] = m["deadlineDay"],
-						["isInternal"] = (bool?)m["isInternal"] == true ? 1 : 0
+						["deadline"] = m["deadline"] ?? m["deadlineDay"],
+						["isInternal"] = (bool?)m["isInternal"] == true ? 1 : 0,
+						["isAssign"] = m["isAssign"] ?? 0,
+						["isAssignEds"] = (bool?)m["mandatorySign"] == true ? 1 : 0,
+						["trusteeForUserId"] = m["trusteeForUserId"]
 					}))
 				})),
 				["forwardRestricted"] = list?["forwardRestricted"] ?? false
@@ -788,7 +791,8 @@ static class DocumentsApi
 					["user"] = u["id"],
 					["status"] = "NONE",
 					["actions"] = new JArray(),
-					["deadlineDate"] = u["deadline"],
+					["deadline"] = u["deadline"],
+					["deadlineDate"] = DateTime.TryParseExact((string)u["deadline"], "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var day) ? day : null,
 					["isInternal"] = (int?)u["isInternal"] != 0,
 					["isCompactPresentation"] = (bool?)u["isCompactPresentation"] ?? false,
 					["isAssign"] = u["isAssign"],
