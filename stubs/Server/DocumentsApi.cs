@@ -401,6 +401,13 @@ static class DocumentsApi
 				["authorList"] = new JArray(new JObject { ["user"] = me }),
 				["creatorUser"] = me,
 				["recipientList"] = new JArray(),
+				["isCsdr"] = false,
+				["hasChildren"] = false,
+				["hasContent"] = false,
+				["isDsp"] = false,
+				["isPinned"] = false,
+				["linkedDocuments"] = new JArray(),
+				["linkedDocumentsOfMyOrg"] = new JArray(),
 				["actions"] = new JArray(),
 				["permissions"] = new JArray(),
 				["tags"] = new JArray(),
@@ -780,7 +787,7 @@ static class DocumentsApi
 			list["description"] = data["comments"];
 			list["routeId"] = data["routeId"];
 			list["urgency"] = data["urgency"];
-			list["forwardRestricted"] = data["forwardRestricted"];
+			list["forwardRestricted"] = (bool?)data["forwardRestricted"] ?? false;
 			list["groups"] = new JArray((data["blocks"] ?? new JArray()).Select(b => new JObject
 			{
 				["title"] = b["name"],
