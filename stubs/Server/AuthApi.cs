@@ -31,9 +31,9 @@ static class AuthApi
 		});
 
 		// Sign-in with login and password: a new device for the user and the reply the app keeps.
-		// An account with a web password first answers 202 (the password is needed), then 423 until the device sends the password (401 when
-		// wrong). An account that confirms new devices answers 423 until the device's code is
-		// confirmed.
+		// An account with a web password first answers 202 (the password is needed), then 423
+		// until the device sends the password (401 when wrong). An account that confirms new
+		// devices answers 423 until the device's code is confirmed.
 		var pendingCodes = new Dictionary<string, string>();
 		var confirmedCodes = new HashSet<(string, string)>();
 		var passwordAsked = new HashSet<(string, string)>();
