@@ -19,6 +19,7 @@ public static class Program
 	{
 		var app = Build(args, 0);
 		await app.StartAsync();
+		Data(app).Listening(Address(app));
 		Console.WriteLine(Address(app));
 		await app.WaitForShutdownAsync();
 	}
@@ -30,6 +31,7 @@ public static class Program
 	{
 		var app = Build(Array.Empty<string>(), port);
 		await app.StartAsync();
+		Data(app).Listening(Address(app));
 		return app;
 	}
 
