@@ -70,7 +70,7 @@ public class DocCreationTests
         Assert.Equal("Записка.png", (string)app.Data.Find("files", (string)document["fileIds"].Single())["name"]);
         var member = document["csdrList"]["groups"].Single()["members"].Single();
         Assert.Equal("101", (string)member["user"]);
-        Assert.Equal(DateTime.Today.AddDays(7).ToString("dd.MM.yyyy"), (string)member["deadlineDate"]);
+        Assert.Equal(DateTime.Today.AddDays(7).ToString("dd.MM.yyyy"), (string)member["deadline"]);
         app.Until(() => app.Device.Find("chooseDocSource") != null);
     }
 
