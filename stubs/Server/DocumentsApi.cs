@@ -221,11 +221,14 @@ static class DocumentsApi
 
 		/// <summary>
 		/// The documents of a folder (all without one); in a transfer of rights, only those of the
-		/// user who gave the rights to this user.
+		/// user who gave the rights to this user, in the folders the transfer covers.
 		/// </summary>
-		IEnumerable<JObject> InFolder(string folderId, string transferRightsUserId = null) =>
-			(transferRightsUserId == null ? Documents() : TransferRights().Any(x => (string)x["userId"] == transferRightsUserId) ? Documents().Where(x => Concerns(x, transferRightsUserId)) : Enumerable.Empty<JObject>())
+		IEnumerable<JObject> InFolder(string folderId, string transferRightsUserId = null)
+		{
+			var covered = TransferRights().Where(x => (string)x["userId"] == transferRightsUserId).SelectMany(x => x["folderIds"].Values<string>()).ToList();
+			return (transferRightsUserId == null ? Documents() : Documents().Where(x => Concerns(x, transferRightsUserId) && x["folderIds"].Values<string>().Intersect(covered).Any()))
 				.Where(x => folderId == null || x["folderIds"].Values<string>().Contains(folderId));
+		}
 
 		/// <summary>
 		/// Whether the user is the document's author, recipient, executor, creator or on its approval list.

@@ -104,6 +104,8 @@ public class DocumentsTests
 		app.Until(() => app.Device.Find("Сидоров") != null);
 		app.Device.Tap("Сидоров");
 		app.Until(() => app.Device.Find("Исх-77/24 от 12.11.2024") != null);
+		// Only the folders the transfer covers: not the earlier version, which lies in none.
+		Assert.Null(app.Device.Find("Исх-77/24 от 05.11.2024"));
 	}
 
 	[StartFact]
