@@ -81,8 +81,11 @@ namespace Android.Host
 		/// <summary>Intents that no component of the app handles (another app's job); none is run.</summary>
 		public List<Intent> OtherAppIntents { get; } = new();
 
-		/// <summary>The last toast shown.</summary>
-		public string LastToast { get; private set; }
+		string toast;
+		DateTime toastEnd;
+
+		/// <summary>The last toast shown, while it is on the screen.</summary>
+		public string LastToast => DateTime.Now < toastEnd ? toast : null;
 
 		internal List<Application.IActivityLifecycleCallbacks> LifecycleCallbacks { get; } = new();
 
@@ -301,7 +304,7 @@ namespace Android.Host
 			}
 		}
 
-		internal void ShowToast(string text) => LastToast = text;
+		internal void ShowToast(string text, TimeSpan duration) => (toast, toastEnd) = (text, DateTime.Now + duration);
 
 		#endregion
 

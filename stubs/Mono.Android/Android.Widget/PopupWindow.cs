@@ -67,14 +67,16 @@ namespace Android.Widget
 	public class Toast : Java.Lang.Object
 	{
 		string text;
+		ToastLength duration;
 
-		public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast { text = text };
+		public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast { text = text, duration = duration };
 
-		public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast { text = context.GetText(resId) };
+		public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast { text = context.GetText(resId), duration = duration };
 
-		public static Toast MakeText(Context context, Java.Lang.ICharSequence text, ToastLength duration) => new Toast { text = text?.ToString() };
+		public static Toast MakeText(Context context, Java.Lang.ICharSequence text, ToastLength duration) => new Toast { text = text?.ToString(), duration = duration };
 
-		public void Show() => Android.Host.Device.Current?.ShowToast(text);
+		/// <summary>Shown for Android's 2 s (short) or 3.5 s (long).</summary>
+		public void Show() => Android.Host.Device.Current?.ShowToast(text, TimeSpan.FromSeconds(duration == ToastLength.Long ? 3.5 : 2));
 
 		public void Cancel() { }
 	}
