@@ -85,6 +85,19 @@ public class StartTests
         }
     }
 
+    /// <summary>kozlova's new device waits, showing its code, until she confirms it (as on the web: a call to the server).</summary>
+    [StartFact]
+    public void NewDeviceConfirmedWithItsCodeSignsIn()
+    {
+        using var app = new SignedInApp("start-device-confirmation", "kozlova", app =>
+        {
+            app.Until(() => app.Device.Find("verify_first_code_number") != null);
+            string code = app.Text("verify_first_code_number") + app.Text("verify_second_code_number") + app.Text("verify_third_code_number");
+            using var http = new HttpClient();
+            http.PostAsync(app.Address + "/auth/confirm", new StringContent("{\"login\":\"kozlova\",\"password\":\"kozlova-pass\",\"code\":\"" + code + "\"}")).Result.EnsureSuccessStatusCode();
+        });
+    }
+
     [StartFact]
     public void WebPasswordAskedAtSignInLetsTheUserIn()
     {
