@@ -10,16 +10,9 @@ namespace PhoneBook.Tests;
 [Collection("Device")]
 public class DecisionKindsTests
 {
-    /// <summary>From the main screen: the folder, then the document of that number registered that many days ago.</summary>
-    static void Open(SignedInApp app, string folder, string number, int daysAgo)
-    {
-        var title = $"{number} от {DateTime.Today.AddDays(-daysAgo):dd.MM.yyyy}";
-        app.Until(() => app.Device.Find(folder) != null);
-        app.Device.Tap(folder);
-        app.Until(() => app.Device.Find(title) != null);
-        app.Device.Tap(title);
-        app.Until(() => app.Device.Find("Подпись файла") != null || app.Device.Find("Взять в работу") is { IsShown: true });
-    }
+    /// <summary>From the main screen: the folder, then the document of that number registered that many days ago, until the text shown.</summary>
+    static void Open(SignedInApp app, string folder, string number, int daysAgo, string shown = "Подпись файла") =>
+        DocumentsTests.OpenDocument(app, folder, $"{number} от {DateTime.Today.AddDays(-daysAgo):dd.MM.yyyy}", shown);
 
     static JObject Document(SignedInApp app, string id) => app.Data.Find("documents", id);
 
@@ -30,7 +23,7 @@ public class DecisionKindsTests
     public void TakenToWorkTheDocumentAwaitsTheUsersApproval()
     {
         using var app = new SignedInApp("decision-work");
-        Open(app, "На рассмотрение", "ВН-42", 2);
+        Open(app, "На рассмотрение", "ВН-42", 2, "Взять в работу");
         app.Device.Tap("Взять в работу");
         app.Until(() => app.Device.Find("Подпись файла") is { IsShown: true });
 
@@ -93,12 +86,7 @@ public class DecisionKindsTests
     public void OnlyTheAwaitedApproverIsOfferedTheDecision()
     {
         using var app = new SignedInApp("decision-other", "ivanov");
-        app.Until(() => app.Device.Find("На согласование") != null);
-        app.Device.Tap("На согласование");
-        var title = $"ВН-41 от {DateTime.Today.AddDays(-1):dd.MM.yyyy}";
-        app.Until(() => app.Device.Find(title) != null);
-        app.Device.Tap(title);
-        app.Until(() => app.Device.Find("Инициатор Козлова М. И.") != null);
+        Open(app, "На согласование", "ВН-41", 1, "Инициатор Козлова М. И.");
 
         Assert.Null(app.Device.Find("Согласовать"));
     }

@@ -12,7 +12,7 @@ namespace PhoneBook.Tests;
 public class DocumentsTests
 {
 	/// <summary>From the main screen: a folder (by default "На рассмотрение"), then its document's row (Вх-125/24), until the text shown (by default its number).</summary>
-	static void OpenDocument(SignedInApp app, string folder = "На рассмотрение", string row = "Вх-125/24 от 05.11.2024", string shown = null)
+	internal static void OpenDocument(SignedInApp app, string folder = "На рассмотрение", string row = "Вх-125/24 от 05.11.2024", string shown = null)
 	{
 		app.Until(() => app.Device.Find(folder) != null);
 		app.Device.Tap(folder);
