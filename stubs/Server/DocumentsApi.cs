@@ -225,9 +225,13 @@ static class DocumentsApi
 		/// </summary>
 		IEnumerable<JObject> InFolder(string folderId, string transferRightsUserId = null)
 		{
-			var covered = TransferRights().Where(x => (string)x["userId"] == transferRightsUserId).SelectMany(x => x["folderIds"].Values<string>()).ToList();
-			return (transferRightsUserId == null ? Documents() : Documents().Where(x => Concerns(x, transferRightsUserId) && x["folderIds"].Values<string>().Intersect(covered).Any()))
-				.Where(x => folderId == null || x["folderIds"].Values<string>().Contains(folderId));
+			var documents = Documents();
+			if (transferRightsUserId != null)
+			{
+				var covered = TransferRights().Where(x => (string)x["userId"] == transferRightsUserId).SelectMany(x => x["folderIds"].Values<string>()).ToList();
+				documents = documents.Where(x => Concerns(x, transferRightsUserId) && x["folderIds"].Values<string>().Intersect(covered).Any());
+			}
+			return documents.Where(x => folderId == null || x["folderIds"].Values<string>().Contains(folderId));
 		}
 
 		/// <summary>
@@ -611,7 +615,13 @@ static class DocumentsApi
 			return list;
 		}
 
-		static JObject Reply(bool status, string error, string action) => new() { ["status"] = status, ["error"] = error, ["action"] = action };
+		/// <summary>A decision's reply: its status with the action the app takes next.</summary>
+		static JObject Reply(bool status, string error, string action)
+		{
+			var reply = Status(status, error);
+			reply["action"] = action;
+			return reply;
+		}
 
 		/// <summary>
 		/// Takes a document out of a folder into another (not when it is not in the first).
