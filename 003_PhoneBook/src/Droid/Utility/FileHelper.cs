@@ -58,6 +58,20 @@ namespace PhoneBook.Droid.Utility
             return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), folderName);
         }
 
+        /// <summary>
+        /// A file the user picked, copied into the app's temporary folder (uploads go from there):
+        /// its path there and its name.
+        /// </summary>
+        public static (string LocalPath, string Name) CopyPickedFile(Context context, Android.Net.Uri uri)
+        {
+            var name = AndroidX.DocumentFile.Provider.DocumentFile.FromSingleUri(context, uri).Name;
+            var localPath = Path.Combine(PhoneBook.Core.DataManager.Instance.PathToTemp, Guid.NewGuid() + Path.GetExtension(name));
+            using (var source = context.ContentResolver.OpenInputStream(uri))
+            using (var target = File.Create(localPath))
+                source.CopyTo(target);
+            return (localPath, name);
+        }
+
         public static void ShowFile(BaseFragmentActivity activity, string localPath)
         {
             var file = new Java.IO.File(localPath);

@@ -120,11 +120,7 @@ namespace PhoneBook.Droid.Modules.DocCreation
 		/// </summary>
 		public void AddFileFromUri(Context context, Android.Net.Uri uri)
 		{
-			var name = AndroidX.DocumentFile.Provider.DocumentFile.FromSingleUri(context, uri).Name;
-			var localPath = System.IO.Path.Combine(DataManager.PathToTemp, Guid.NewGuid() + System.IO.Path.GetExtension(name));
-			using (var source = context.ContentResolver.OpenInputStream(uri))
-			using (var target = File.Create(localPath))
-				source.CopyTo(target);
+			var (localPath, name) = PhoneBook.Droid.Utility.FileHelper.CopyPickedFile(context, uri);
 			AddFile(localPath, name);
 		}
 

@@ -5,8 +5,8 @@ using Android.Content;
 using AndroidX.Activity.Result;
 using AndroidX.Activity.Result.Contract;
 using AndroidX.Fragment.App;
-using PhoneBook.Core;
 using PhoneBook.Core.Orders;
+using PhoneBook.Droid.Utility;
 
 namespace PhoneBook.Droid.Modules.OrderControl
 {
@@ -38,12 +38,7 @@ namespace PhoneBook.Droid.Modules.OrderControl
 
 		private OrderFile Copy(Android.Net.Uri uri)
 		{
-			var context = fragment.Context;
-			var name = AndroidX.DocumentFile.Provider.DocumentFile.FromSingleUri(context, uri).Name;
-			var localPath = Path.Combine(DataManager.Instance.PathToTemp, Guid.NewGuid() + Path.GetExtension(name));
-			using (var source = context.ContentResolver.OpenInputStream(uri))
-			using (var target = File.Create(localPath))
-				source.CopyTo(target);
+			var (localPath, name) = FileHelper.CopyPickedFile(fragment.Context, uri);
 			return new OrderFile { FriendlyName = name, LocalPath = localPath, Size = new FileInfo(localPath).Length };
 		}
 	}
