@@ -147,7 +147,6 @@ namespace PhoneBook.Droid
                 GetText(Resource.String.order_in_work_comment_action),
                 GetText(Resource.String.order_in_work_comment_hint));
             commentFileButton = view.FindViewById<Button>(Resource.Id.order_in_work_comment_file_button);
-            commentFileButton.Text = "Комментарий с файлом";
             commentFileButton.Click += (s, e) => filePicker.Pick();
 
             Update();

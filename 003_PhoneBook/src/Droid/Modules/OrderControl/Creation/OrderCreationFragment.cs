@@ -114,7 +114,6 @@ namespace PhoneBook.Droid.Modules.OrderControl.Creation
                 filesView.SetData(files, true);
             };
             var addFileButton = view.FindViewById<Button>(Resource.Id.order_creation_add_file_button);
-            addFileButton.Text = "Добавить файл";
             addFileButton.Click += (_, _) => filePicker.Pick();
 
             deadlineViewHolder = new DatePickerViewHolder(view.FindViewById(Resource.Id.order_creation_deadline_layout), GetText(Resource.String.lbl_deadline_period))
