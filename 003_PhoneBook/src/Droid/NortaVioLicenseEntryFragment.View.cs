@@ -32,7 +32,8 @@ namespace PhoneBook.Droid
             button = new Button(Context) { Text = GetText(Resource.String.alert_ok) };
             button.Click += HandleButtonClick;
             layout.AddView(button);
-            return layout;
+            view = layout;
+            return view;
         }
     }
 }

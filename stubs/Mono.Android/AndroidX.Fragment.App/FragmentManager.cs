@@ -109,7 +109,8 @@ namespace AndroidX.Fragment.App
 						Add(op.Fragment, op.ContainerId, op.Tag);
 						break;
 					case OpCommand.Replace:
-						foreach (var old in added.Where(f => f.ContainerId == op.ContainerId).ToList()) {
+						// As on Android, the container's fragments are removed from the last added down, so a pop adds them back in their order.
+						foreach (var old in added.Where(f => f.ContainerId == op.ContainerId).Reverse().ToList()) {
 							record.Ops.Insert(record.Ops.IndexOf(op), new Op(OpCommand.Remove, old, old.ContainerId, old.Tag));
 							Remove(old, record.AddToBackStackCalled);
 						}
