@@ -1,6 +1,7 @@
 // Stand-in for the Java side of the SDK's signer (ru/NortaVio/ACSPClientApp/MySigner and
-// SignNative) and its licence. Key containers live in the key store (KeyContainer); the licence
-// check stays in force: the stand-in holds no licence and refuses every key.
+// SignNative) and its licence. Key containers live in the key store (KeyContainer), which also keeps
+// the container last loaded; the licence check stays in force: the stand-in holds no licence and
+// refuses every key.
 using Android.Content;
 using Java.Interop;
 using Java.Util;
@@ -16,9 +17,15 @@ namespace ACSPClientApp
 
 		X509Certificate certificate;
 
+		/// <summary>The alias of the container last loaded, kept in the key store so that it stays loaded at the next start.</summary>
+		static string LoadedFile => Path.Combine(KeyContainer.Store, "..", "loaded.alias");
+
 		protected MySigner(Context context)
 		{
 			this.context = context;
+			var alias = File.Exists(LoadedFile) ? File.ReadAllText(LoadedFile) : null;
+			if (KeyContainer.Aliases().Contains(alias))
+				certificate = KeyContainer.Certificate(alias);
 		}
 
 		[JavaMember("getAliases.()Ljava/util/Enumeration;")]
@@ -28,6 +35,7 @@ namespace ACSPClientApp
 		public void LoadCert(string containerAlias)
 		{
 			certificate = KeyContainer.Certificate(containerAlias);
+			File.WriteAllText(LoadedFile, containerAlias);
 		}
 
 		[JavaMember("getCertificate.()Ljava/security/cert/X509Certificate;")]
@@ -37,6 +45,7 @@ namespace ACSPClientApp
 		public void ResetCertificate()
 		{
 			certificate = null;
+			File.Delete(LoadedFile);
 		}
 
 		[JavaMember("deleteCert.(Ljava/lang/String;)V")]
