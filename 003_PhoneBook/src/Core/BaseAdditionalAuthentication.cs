@@ -39,8 +39,6 @@ namespace PhoneBook.Core
 
 		protected BaseAdditionalAuthentication()
 		{
-			// The default interval is set when the choices are first built: they are built before it is read.
-			_ = AutoLockIntervalValues.AutoLockIntervalDict;
 			var interval = AutoLockInterval;
 			// Stored intervals of -1 or less become 0, which keeps the idle timer from starting.
 			idleTimer = new IdleTimer((uint)(interval > 0 ? interval : 0));
@@ -243,6 +241,13 @@ namespace PhoneBook.Core
 
 		protected void StartIdleTimer()
 		{
+			// The default interval is set when the choices are first built, once the server's
+			// features are known, which may be after this instance was made.
+			_ = AutoLockIntervalValues.AutoLockIntervalDict;
+			if (idleTimer.IntervalInMinutes == 0 && AutoLockInterval > 0)
+			{
+				idleTimer.IntervalInMinutes = (uint)AutoLockInterval;
+			}
 			idleTimer.Start();
 		}
 
