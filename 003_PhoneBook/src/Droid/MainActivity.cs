@@ -25,6 +25,7 @@ namespace PhoneBook.Droid
 	[Activity(ScreenOrientation = ScreenOrientation.Portrait, LaunchMode = LaunchMode.SingleTop)]
 	public class MainActivity : BaseFragmentActivity
 	{
+		private static string clientMessageShownFor;
 		private Toolbar toolbar;
 		private View tabBar;
 
@@ -109,13 +110,15 @@ namespace PhoneBook.Droid
 
 		/// <summary>
 		/// The server's message for the main screen, shown as the login's is (LoginFragment); the
-		/// one last received stands in while the server can't be reached.
+		/// one last received stands in while the server can't be reached. It is shown once a sign-in
+		/// (its token) and start of the app, not again when the screen is restarted.
 		/// </summary>
 		private async Task ShowClientMessage()
 		{
 			var qrAuthReply = QrAuthReply.Load();
-			if (qrAuthReply == null)
+			if (qrAuthReply == null || qrAuthReply.Token == clientMessageShownFor)
 				return;
+			clientMessageShownFor = qrAuthReply.Token;
 			var clientMessage = await PhoneBookApplication.GetClientMessage(HttpHelper.CreateNewHttpClientCurlTLS(), qrAuthReply,
 				ClientMessageHelper.Action.Main, CancellationToken.None, cache: true);
 			if (!clientMessage.IsEmpty && !IsFinishing)
@@ -248,7 +251,7 @@ namespace PhoneBook.Droid
 			if (current is IOverrideActionBarFragment actionBar)
 			{
 				Title = actionBar.Title ?? string.Empty;
-				if (actionBar.IconResId != 0)
+				if (actionBar.IconResId > 0)
 					toolbar.SetNavigationIcon(actionBar.IconResId);
 				else
 					toolbar.NavigationIcon = actionBar.IconDrawable;

@@ -119,7 +119,7 @@ namespace PhoneBook.Droid
 				_ => null,
 			};
 			var disabled = (item as CertSettingItem)?.State is CertSettingItem.CertState.HasCert_Disabled or CertSettingItem.CertState.NoCert_Disabled;
-			titleTextView.Enabled = detailTextView.Enabled = !disabled;
+			ItemView.Enabled = titleTextView.Enabled = detailTextView.Enabled = !disabled;
 			ViewUtil.SetVisibility(alertIndicatorView, (item as SectionButtonSettingItem)?.NeedToShowAlertIndicator == true);
 		}
 	}
