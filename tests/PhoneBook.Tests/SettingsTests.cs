@@ -107,6 +107,26 @@ public class SettingsTests
 
         app.Until(() => app.Device.Find("Новый сертификат импортирован") != null);
         Assert.Equal("petrova-key", Settings.Instance.SignCryptoContainerAlias);
+
+        // The kit keeps the chosen container on the device: it is still loaded at the next start.
+        app.Restart();
+        foreach (var digit in "1397")
+            app.Device.Tap(digit.ToString());
+        app.Until(() => app.Device.Find("Понятно") != null);
+        app.Device.Tap("Понятно");
+        app.Device.Tap("tab_settings");
+        app.Device.Tap("Электронная подпись");
+        Assert.Equal("Установлен", app.Text("detailTextView#2"));
+    }
+
+    [StartFact]
+    public void FirstSessionOffersToTurnAutoLockOff()
+    {
+        using var app = new SignedInApp("settings-auto-lock");
+        app.Device.Tap("tab_settings");
+        app.Device.Tap("Код-пароль и биометрия");
+        app.Device.Tap("Автоблокировка");
+        Assert.NotNull(app.Device.Find("Выключена"));
     }
 
     [StartFact]
@@ -192,6 +212,8 @@ public class SettingsTests
         app.Device.Tap("ОК");
 
         Assert.NotNull(app.Device.Find("Не удалось установить лицензию"));
+        app.Device.Tap("Отмена");
+        Assert.IsType<DocumentFoldersFragment>(((MainActivity)app.Device.TopActivity).GetCurrentFragment());
         // The signing kit is one per process: the next test's device holds no container.
         DocumentManager2.Common.Sign.SignNative.Instance.DeleteCert("licence-test");
         DocumentManager2.Common.Sign.SignNative.Instance.ResetCertificate();

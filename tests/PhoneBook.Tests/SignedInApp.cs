@@ -64,7 +64,7 @@ sealed class SignedInApp : IDisposable
     /// <summary>
     /// The app's process ends and the app starts again on the same device. What a new process
     /// would not know is forgotten: that the PIN code was entered (the PIN lock is made anew), the
-    /// auto-lock's choices.
+    /// auto-lock's choices, the signing kit's loaded certificate, the main message shown.
     /// </summary>
     public void Restart()
     {
@@ -72,6 +72,8 @@ sealed class SignedInApp : IDisposable
         typeof(PhoneBook.Droid.AdditionalAuthentication).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         typeof(AutoLockIntervalValues).GetField("autoLockIntervalDict", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         typeof(AutoLockIntervalValues).GetProperty(nameof(AutoLockIntervalValues.AutoLockIntervalDefaultValue)).SetValue(null, 0);
+        typeof(DocumentManager2.Common.Sign.SignNative).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        typeof(PhoneBook.Droid.MainActivity).GetField("clientMessageShownFor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         Device = Device.Start(typeof(PhoneBook.Droid.Resource).Assembly, root);
     }
 
