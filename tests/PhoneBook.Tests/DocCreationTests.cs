@@ -120,5 +120,11 @@ public class DocCreationTests
             Assert.InRange(image.GetAsNumber(PdfName.Width).IntValue, 290, 310);
             Assert.InRange(image.GetAsNumber(PdfName.Height).IntValue, 395, 420);
         });
+
+        // Its colour image (the other is its alpha) has the page's pixels through the scanner's
+        // filter, each channel 2c - 25: the dark page's 0x20 is 39.
+        var picture = images.Keys.Select(key => (PrStream)PdfReader.GetPdfObject(images.Get(key))).Single(image => PdfName.Devicergb.Equals(image.Get(PdfName.Colorspace)));
+        int width = picture.GetAsNumber(PdfName.Width).IntValue, middle = (picture.GetAsNumber(PdfName.Height).IntValue / 2 * width + width / 2) * 3;
+        Assert.Equal([39, 39, 39], PdfReader.GetStreamBytes(picture)[middle..(middle + 3)]);
     }
 }

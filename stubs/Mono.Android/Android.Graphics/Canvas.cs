@@ -1,5 +1,6 @@
 // Stand-in for Android.Graphics.Canvas, Path and Matrix: drawing calls that draw nothing; a canvas
-// on a bitmap knows its size; the texts drawn are kept (the device's screen shows them).
+// on a bitmap knows its size and draws a bitmap into it; the texts drawn are kept (the device's
+// screen shows them).
 using Android.Runtime;
 
 namespace Android.Graphics
@@ -8,9 +9,10 @@ namespace Android.Graphics
 	public class Canvas : Java.Lang.Object
 	{
 		int saves;
+		readonly Bitmap bitmap;
 
 		public Canvas() { }
-		public Canvas(Bitmap bitmap) { Width = bitmap.Width; Height = bitmap.Height; }
+		public Canvas(Bitmap bitmap) { this.bitmap = bitmap; Width = bitmap.Width; Height = bitmap.Height; }
 		internal Canvas(int width, int height) { Width = width; Height = height; }
 
 		public int Width { get; }
@@ -53,7 +55,21 @@ namespace Android.Graphics
 		public void DrawText(string text, int start, int end, float x, float y, Paint paint) => Texts.Add(text[start..end]);
 		public void DrawText(Java.Lang.ICharSequence text, int start, int end, float x, float y, Paint paint) => Texts.Add(text.ToString()[start..end]);
 		public void DrawText(char[] text, int index, int count, float x, float y, Paint paint) => Texts.Add(new string(text, index, count));
-		public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint) { }
+
+		/// <summary>
+		/// On a bitmap: the source's pixels at (left, top), each through the paint's colour filter
+		/// (they replace what is there: the app draws opaque pictures).
+		/// </summary>
+		public void DrawBitmap(Bitmap bitmap, float left, float top, Paint paint)
+		{
+			if (this.bitmap == null)
+				return;
+			int x0 = (int)left, y0 = (int)top;
+			for (int y = Math.Max(0, -y0); y < bitmap.Height && y0 + y < Height; y++)
+				for (int x = Math.Max(0, -x0); x < bitmap.Width && x0 + x < Width; x++)
+					this.bitmap.SetPixel(x0 + x, y0 + y, paint?.ColorFilter is ColorMatrixColorFilter filter ? filter.Filter(bitmap.GetPixel(x, y)) : bitmap.GetPixel(x, y));
+		}
+
 		public void DrawBitmap(Bitmap bitmap, Rect src, Rect dst, Paint paint) { }
 		public void DrawBitmap(Bitmap bitmap, Rect src, RectF dst, Paint paint) { }
 		public void DrawBitmap(Bitmap bitmap, Matrix matrix, Paint paint) { }

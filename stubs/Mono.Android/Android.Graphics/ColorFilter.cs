@@ -63,6 +63,15 @@ namespace Android.Graphics
 		public ColorMatrixColorFilter(ColorMatrix matrix) { Matrix = matrix; }
 		public ColorMatrixColorFilter(float[] array) { Matrix = new ColorMatrix(array); }
 		public ColorMatrix Matrix { get; }
+
+		/// <summary>A colour through the matrix: each of R, G, B, A is its row of the four and the offset, within 0..255.</summary>
+		internal int Filter(int color)
+		{
+			var m = Matrix.GetArray();
+			int[] c = { (color >> 16) & 0xFF, (color >> 8) & 0xFF, color & 0xFF, (color >> 24) & 0xFF };
+			int Row(int i) => (int)Math.Clamp(Math.Round(m[i * 5] * c[0] + m[i * 5 + 1] * c[1] + m[i * 5 + 2] * c[2] + m[i * 5 + 3] * c[3] + m[i * 5 + 4]), 0, 255);
+			return Row(3) << 24 | Row(0) << 16 | Row(1) << 8 | Row(2);
+		}
 	}
 
 	[Register("android/graphics/BitmapFactory", DoNotGenerateAcw = true)]
