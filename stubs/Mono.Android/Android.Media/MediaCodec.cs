@@ -14,6 +14,7 @@ namespace Android.Media
 		public const string KeyMime = "mime";
 		public const string KeySampleRate = "sample-rate";
 		public const string KeyChannelCount = "channel-count";
+		public const string KeyDuration = "durationUs";
 
 		internal readonly Dictionary<string, string> Values = new Dictionary<string, string>();
 
@@ -53,6 +54,7 @@ namespace Android.Media
 					data = file.AsSpan(at + 8, size).ToArray();
 				at += 8 + size + (size & 1);
 			}
+			format.Values[MediaFormat.KeyDuration] = (data.Length * 1000000L / bytesPerSecond).ToString();
 		}
 
 		public MediaFormat GetTrackFormat(int index) => index == 0 && format != null ? format : throw new Java.Lang.IllegalArgumentException("No track " + index + ".");

@@ -1,5 +1,6 @@
 // Stand-in for Android.Media.MediaPlayer: the stand-in device has no sound; a player keeps its
-// source and state, is prepared at once (a second long) and completes when started.
+// source and state, is prepared at once (its length read from the source's track) and completes
+// when started.
 using Android.Content;
 using Android.Runtime;
 
@@ -13,13 +14,20 @@ namespace Android.Media
 
 		public Android.Net.Uri Source { get; private set; }
 		public bool IsPlaying { get; private set; }
-		public int Duration => Source == null ? 0 : 1000;
+		public int Duration { get; private set; }
 		public int CurrentPosition { get; private set; }
 
 		public void SetDataSource(Context context, Android.Net.Uri uri) => Source = uri;
 		public void SetDataSource(string path) => Source = Android.Net.Uri.Parse(path);
-		public void Prepare() { }
-		public void PrepareAsync() => Android.OS.Looper.MainLooper.Enqueue(() => Prepared?.Invoke(this, EventArgs.Empty));
+
+		public void Prepare()
+		{
+			var extractor = new MediaExtractor();
+			extractor.SetDataSource(Source.Path);
+			Duration = (int)(long.Parse(extractor.GetTrackFormat(0).GetString(MediaFormat.KeyDuration)) / 1000);
+		}
+
+		public void PrepareAsync() => Android.OS.Looper.MainLooper.Enqueue(() => { Prepare(); Prepared?.Invoke(this, EventArgs.Empty); });
 
 		public void Start()
 		{
@@ -34,7 +42,7 @@ namespace Android.Media
 		public void Pause() => IsPlaying = false;
 		public void Stop() => IsPlaying = false;
 		public void SeekTo(int msec) => CurrentPosition = msec;
-		public void Reset() { IsPlaying = false; Source = null; CurrentPosition = 0; }
+		public void Reset() { IsPlaying = false; Source = null; CurrentPosition = 0; Duration = 0; }
 		public void Release() => Reset();
 	}
 }
