@@ -3,8 +3,8 @@
 //   screen            the current activity, its fragments and its windows' views; the status bar's
 //                     notifications and what the app last handed to another app
 //   tap ID            tap the view with that id (or, lacking one, with that text or hint, in quotes
-//                     to keep spaces: tap "  Добавить файл"; or an image by @name); ID#N: the Nth
-//                     of the views so named (tap Контроль#2)
+//                     to keep spaces: tap "  Добавить файл"; or an image by @name; or its class
+//                     name); ID#N: the Nth of the views so named (tap Контроль#2, tap ImageButton#1)
 //   type ID TEXT      type TEXT into the text field with that id
 //   action ID         the keyboard's action key on the text field (its editor action)
 //   item ID N         tap item N (from 0) of the list with that id

@@ -1,7 +1,7 @@
 // The stand-in host's screen and hands: what a person sees (the top activity, its fragments, its
 // windows' view trees) and does (tap, type, the keyboard's action key, tap a list's item, pull a
 // list, move a slider, tap a calendar's day, a finger on the sensor, back). Views are named by
-// their id (or, lacking one, by their text).
+// their id (or, lacking one, by their text, image or class).
 using System.Text;
 using Android.App;
 using Android.Content.Res;
@@ -100,8 +100,9 @@ namespace Android.Host
 
 		/// <summary>
 		/// The first shown view with the id (by name), topmost window first; lacking one, the first
-		/// shown text view with that text (or, empty, that hint) (a view the app made without an id) or
-		/// image view showing "@" and that image's name. "NAME#N" is the Nth (from 1) of those.
+		/// shown text view with that text (or, empty, that hint) (a view the app made without an id),
+		/// image view showing "@" and that image's name, or view of that class (by its short name, as
+		/// the screen shows it). "NAME#N" is the Nth (from 1) of those.
 		/// A name is matched as a person reads it (Seen).
 		/// </summary>
 		public View Find(string idName)
@@ -121,6 +122,7 @@ namespace Android.Host
 				return;
 			if (byText ? view is TextView text && (Seen(text.Text) == name || string.IsNullOrEmpty(text.Text) && Seen(text.Hint) == name)
 					|| view is ImageView image && image.ImageResource != 0 && "@" + ResourceTable.Current.NameOf(image.ImageResource) == name
+					|| view.GetType().Name == name
 				: view.Id != View.NoId && ResourceTable.Current.NameOf(view.Id) == name)
 				found.Add(view);
 			foreach (var child in VisibleChildren(view))
