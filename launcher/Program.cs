@@ -15,7 +15,8 @@
 //   camera FILE       the camera sees the picture in FILE (netpbm P6)
 //   finger            a finger on the biometric sensor
 //   open URL          another app opens the link
-//   push K=V ...      a push message with that data arrives (K="V W" keeps spaces)
+//   push [TITLE BODY] K=V ... a push message with that data arrives (K="V W" keeps spaces);
+//                     a title and body first (in quotes to keep spaces): its notification part
 //   notification N    tap notification N (from 0) of the status bar
 //   back              the back key
 //   quit
@@ -117,8 +118,12 @@ while (!lines.IsCompleted) {
 				device.RunUntilIdle();
 				break;
 			case "push" when rest.Length > 0:
-				var data = System.Text.RegularExpressions.Regex.Matches(rest, "([^\\s=]+)=(\"[^\"]*\"|\\S*)").ToDictionary(m => m.Groups[1].Value, m => Unquote(m.Groups[2].Value));
-				Firebase.Messaging.FirebaseMessaging.Send(device.Application, new Firebase.Messaging.RemoteMessage("server", data, null));
+				// A first word that is no K=V: the notification's title, then its body.
+				var (title, afterTitle) = First(rest);
+				var (body, pairs) = First(afterTitle);
+				var notification = title.Contains('=') ? null : new Firebase.Messaging.RemoteMessage.Notification(title, body);
+				var data = System.Text.RegularExpressions.Regex.Matches(notification == null ? rest : pairs, "([^\\s=]+)=(\"[^\"]*\"|\\S*)").ToDictionary(m => m.Groups[1].Value, m => Unquote(m.Groups[2].Value));
+				Firebase.Messaging.FirebaseMessaging.Send(device.Application, new Firebase.Messaging.RemoteMessage("server", data, notification));
 				device.RunUntilIdle();
 				break;
 			case "notification" when int.TryParse(rest, out int number):
@@ -130,7 +135,7 @@ while (!lines.IsCompleted) {
 			case "quit":
 				return 0;
 			default:
-				Console.WriteLine("commands: screen, tap ID, type ID TEXT, action ID, item ID N, pull ID, slide ID N, day ID yyyy-MM-dd, pick PATH, camera FILE, finger, open URL, push K=V ..., notification N, back, quit");
+				Console.WriteLine("commands: screen, tap ID, type ID TEXT, action ID, item ID N, pull ID, slide ID N, day ID yyyy-MM-dd, pick PATH, camera FILE, finger, open URL, push [TITLE BODY] K=V ..., notification N, back, quit");
 				continue;
 		}
 		Console.Write(device.Screen());
