@@ -278,6 +278,13 @@ static class DocumentsApi
 		/// </summary>
 		JToken ActionsFor(JToken actions) => actions is JObject byUser ? byUser[me] ?? new JArray() : actions ?? new JArray();
 
+		/// <summary>
+		/// A document's actions for this user; on an approval list, only those of the user's own place there.
+		/// </summary>
+		JToken DocumentActions(JObject document) => document["csdrList"] == null ? ActionsFor(document["actions"])
+			: new JArray(ActionsFor(document["actions"]).Values<string>()
+				.Intersect(Members(document).Where(x => (string)x["user"] == me).SelectMany(x => x["actions"].Values<string>())));
+
 		bool Viewed(JObject document) => document["viewedBy"].Values<string>().Contains(me);
 
 		JObject FolderView(JObject folder)
@@ -294,7 +301,7 @@ static class DocumentsApi
 		JObject DocumentView(JObject document)
 		{
 			var view = DataStore.Public(document);
-			view["actions"] = ActionsFor(document["actions"]);
+			view["actions"] = DocumentActions(document);
 			view["isViewed"] = Viewed(document);
 			view["pageCount"] = document["pages"].Count();
 			view["folders"] = new JArray(document["folderIds"].Values<string>().Select(id => store.Find("folders", id)).Select(x => new JObject { ["id"] = x["id"], ["name"] = x["name"] }));
