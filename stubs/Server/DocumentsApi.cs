@@ -220,8 +220,9 @@ static class DocumentsApi
 		IEnumerable<JObject> Documents() => store["documents"].OfType<JObject>();
 
 		/// <summary>
-		/// The documents of a folder (all without one); in a transfer of rights, only those of the
-		/// user who gave the rights to this user, in the folders the transfer covers.
+		/// The documents of a folder (without one, those of the top-level folders, whose counters the
+		/// app sums for all documents); in a transfer of rights, only those of the user who gave the
+		/// rights to this user, in the folders the transfer covers.
 		/// </summary>
 		IEnumerable<JObject> InFolder(string folderId, string transferRightsUserId = null)
 		{
@@ -231,7 +232,9 @@ static class DocumentsApi
 				var covered = TransferRights().Where(x => (string)x["userId"] == transferRightsUserId).SelectMany(x => x["folderIds"].Values<string>()).ToList();
 				documents = documents.Where(x => Concerns(x, transferRightsUserId) && x["folderIds"].Values<string>().Intersect(covered).Any());
 			}
-			return documents.Where(x => folderId == null || x["folderIds"].Values<string>().Contains(folderId));
+			return documents.Where(x => folderId == null
+				? x["folderIds"].Values<string>().Any(id => (string)store.Find("folders", id)["parentId"] == null)
+				: x["folderIds"].Values<string>().Contains(folderId));
 		}
 
 		/// <summary>
