@@ -401,7 +401,7 @@ static class DocumentsApi
 
 		/// <summary>
 		/// A new document from the card the user filled: its fields become the document's, the
-		/// files the user stored for it its files.
+		/// files the user stored for it its files; it is a saved project of "Я готовлю к отправке".
 		/// </summary>
 		JToken SaveDocument(JObject a)
 		{
@@ -428,7 +428,7 @@ static class DocumentsApi
 				["actions"] = new JArray(),
 				["permissions"] = new JArray(),
 				["tags"] = new JArray(),
-				["folderIds"] = new JArray(),
+				["folderIds"] = new JArray("dc_2"),
 				["fileIds"] = new JArray((store.Root["storedFiles"]?[me] ?? new JArray()).ToArray()),
 				["viewedBy"] = new JArray(me),
 				["pages"] = new JArray(),
@@ -836,7 +836,7 @@ static class DocumentsApi
 
 		/// <summary>
 		/// Sends the approval list: it becomes active, its first members' decisions are awaited and
-		/// the document is "На согласование".
+		/// the document is "На согласование" (a saved project is on approval in "Я готовлю к отправке").
 		/// </summary>
 		JToken CsdrListSend(JObject a)
 		{
@@ -849,6 +849,7 @@ static class DocumentsApi
 			document["csdrList"]["startDate"] = DateTime.Now;
 			document["isCsdr"] = true;
 			((JArray)document["folderIds"]).Add("f2");
+			Move(document, "dc_2", "dc_3");
 			AwaitNext(document);
 			return Status(true, null);
 		}
