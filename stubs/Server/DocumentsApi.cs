@@ -90,8 +90,8 @@ static class DocumentsApi
 			["documentHTMLFiles"] = a => List(Files(Document(a)).Where(x => (string)x["mimeType"] == "text/html")),
 			["documentPages"] = a => List(Document(a)?["pages"].Skip((int?)a["offset"] ?? 0).Take((int?)a["pageSize"] ?? int.MaxValue).OfType<JObject>().Select(PageView) ?? Enumerable.Empty<JToken>()),
 			["resolutionList"] = a => List((Document(a)?["resolutions"] ?? new JArray()).OfType<JObject>().Select(ResolutionView)),
-			["resolution"] = a => ResolutionView(Resolution(Document(a), (string)a["id"])),
-			["resolutionFieldPermission"] = a => List(Resolution(Document(a), (string)a["id"])?["permissions"] ?? new JArray()),
+			["resolution"] = a => ResolutionView(Resolution(Document(a), (string)a["id"]) ?? NewResolution(a)),
+			["resolutionFieldPermission"] = a => List((Resolution(Document(a), (string)a["id"]) ?? NewResolution(a))?["permissions"] ?? new JArray()),
 			["resolutionOrderReferenceList"] = a => ResolutionOrderReferences(Document(a), a),
 			["csdrList"] = a => CsdrListView(Document(a)),
 			["csdrListEdit"] = a => CsdrListEdit(Document(a)),
@@ -450,6 +450,22 @@ static class DocumentsApi
 			document?["resolutions"].OfType<JObject>().FirstOrDefault(x => (string)x["id"] == id);
 
 		/// <summary>
+		/// A resolution not written yet (no id), as its form starts: of the type asked, under the
+		/// parent given, by the user, without orders, with the permissions of a new resolution.
+		/// </summary>
+		JObject NewResolution(JObject a) => (string)a["id"] == null && Document(a) != null
+			? new JObject
+			{
+				["type"] = a["type"],
+				["parentId"] = a["parentId"],
+				["authorUser"] = me,
+				["orders"] = new JArray(),
+				["actions"] = new JArray(),
+				["permissions"] = store.Root["resolutionPermissions"]
+			}
+			: null;
+
+		/// <summary>
 		/// The orders of the document's resolutions that a new resolution may refer to.
 		/// </summary>
 		JObject ResolutionOrderReferences(JObject document, JObject a)
@@ -497,7 +513,14 @@ static class DocumentsApi
 			var resolution = Resolution(document, (string)data["id"]);
 			if (resolution == null)
 			{
-				resolution = new JObject { ["id"] = store.NewId("res"), ["number"] = (resolutions.Count + 1).ToString() };
+				resolution = new JObject
+				{
+					["id"] = store.NewId("res"),
+					["number"] = (resolutions.Count + 1).ToString(),
+					["displaySettings"] = new JArray(),
+					["executionDocuments"] = new JArray(),
+					["permissions"] = new JArray()
+				};
 				resolutions.Add(resolution);
 			}
 			resolution["type"] = data["type"] ?? "PROJECT";
@@ -522,10 +545,62 @@ static class DocumentsApi
 					["isCentralizedControl"] = (bool?)e["isCentralizedControl"] ?? false,
 					["isResp"] = (bool?)e["isResp"] ?? false,
 					["isPlus"] = (bool?)e["isPlus"] ?? false,
-					["execFlag"] = 0
+					["execFlag"] = 0,
+					["recurrentControl"] = RecurrentControl(e["recurrentControl"], e["execDate"])
 				}))
 			}));
 			return Reply(true, null, "GO_NEXT");
+		}
+
+		/// <summary>
+		/// An executor's recurrent control with its periods: from the deadline every PeriodOffset
+		/// days, weeks, months or years, or at each quarter's end from the one the day falls in (the
+		/// next when that ends within a week); as many as the iterations, up to the last date, or
+		/// without either up to the current period (the first not past).
+		/// </summary>
+		static JObject RecurrentControl(JToken control, JToken execDate)
+		{
+			if (control is not JObject input)
+			{
+				return null;
+			}
+			var type = (string)input["periodType"];
+			var offset = (int)input["periodOffset"];
+			var iterations = (int?)input["iterations"];
+			var last = ((DateTime?)input["lastDate"])?.Date;
+			var start = ((DateTime?)execDate ?? DateTime.Today).Date;
+			var date = type == "QUARTER" ? QuarterEnd(start) : start;
+			if (type == "QUARTER" && (date - start).TotalDays < 7)
+			{
+				date = QuarterEnd(date.AddDays(1));
+			}
+			var periods = new JArray();
+			while ((iterations == null || periods.Count < iterations) && (last == null || date <= last)
+				&& (iterations != null || last != null || periods.Count == 0 || (DateTime)periods.Last["execDate"] < DateTime.Today))
+			{
+				periods.Add(new JObject { ["n"] = periods.Count + 1, ["isCurrent"] = false, ["execDate"] = date });
+				date = type switch
+				{
+					"DAY" => date.AddDays(offset),
+					"WEEK" => date.AddDays(7 * offset),
+					"MONTH" => date.AddMonths(offset),
+					"QUARTER" => QuarterEnd(date.AddDays(1)),
+					_ => date.AddYears(offset)
+				};
+			}
+			if (periods.FirstOrDefault(x => (DateTime)x["execDate"] >= DateTime.Today) is JObject current)
+			{
+				current["isCurrent"] = true;
+			}
+			var view = (JObject)input.DeepClone();
+			view["periods"] = periods;
+			return view;
+		}
+
+		static DateTime QuarterEnd(DateTime date)
+		{
+			var month = (date.Month + 2) / 3 * 3;
+			return new DateTime(date.Year, month, DateTime.DaysInMonth(date.Year, month));
 		}
 
 		/// <summary>

@@ -95,6 +95,30 @@ public class DocumentsTests
 		app.Until(() => app.Device.Find("№ Исх-77/24") == null);
 	}
 
+	/// <summary>A new resolution is the user's; sent with two executors, it shows on the document's card.</summary>
+	[StartFact]
+	public void ResolutionSentShowsOnTheCard()
+	{
+		using var app = new SignedInApp("docs-resolution");
+		OpenDocument(app);
+		app.Device.Tap("Подпись файла");
+		app.Device.Tap("Создать резолюцию");
+		app.Until(() => app.Device.Find("Козлова\nМария Игоревна") != null);
+		app.Device.Item("recyclerView", 1);
+		app.Device.Item("recyclerView", 2);
+		app.Device.Tap("nextButton");
+		app.Until(() => app.Device.Find("Отправить") is Android.Widget.Button { Enabled: true });
+		Assert.NotNull(app.Device.Find("Петрова А. С."));
+		app.Device.Tap("Отправить");
+		app.Until(() => app.Device.Find("№ Вх-125/24") == null);
+
+		app.Device.Back();
+		app.Device.Back();
+		OpenDocument(app);
+		app.Until(() => app.Device.Find("Козлова М. И.") != null);
+		Assert.NotNull(app.Device.Find("Сидоров П. А."));
+	}
+
 	[StartFact]
 	public void TransferOfRightsListsItsUsersAndTheirDocuments()
 	{
