@@ -90,8 +90,8 @@ static class DocumentsApi
 			["documentHTMLFiles"] = a => List(Files(Document(a)).Where(x => (string)x["mimeType"] == "text/html")),
 			["documentPages"] = a => List(Document(a)?["pages"].Skip((int?)a["offset"] ?? 0).Take((int?)a["pageSize"] ?? int.MaxValue).OfType<JObject>().Select(PageView) ?? Enumerable.Empty<JToken>()),
 			["resolutionList"] = a => List((Document(a)?["resolutions"] ?? new JArray()).OfType<JObject>().Select(ResolutionView)),
-			["resolution"] = a => ResolutionView(Resolution(Document(a), (string)a["id"])),
-			["resolutionFieldPermission"] = a => List(Resolution(Document(a), (string)a["id"])?["permissions"] ?? new JArray()),
+			["resolution"] = a => ResolutionView(Resolution(Document(a), (string)a["id"]) ?? NewResolution(a)),
+			["resolutionFieldPermission"] = a => List((Resolution(Document(a), (string)a["id"]) ?? NewResolution(a))?["permissions"] ?? new JArray()),
 			["resolutionOrderReferenceList"] = a => ResolutionOrderReferences(Document(a), a),
 			["csdrList"] = a => CsdrListView(Document(a)),
 			["csdrListEdit"] = a => CsdrListEdit(Document(a)),
@@ -220,8 +220,9 @@ static class DocumentsApi
 		IEnumerable<JObject> Documents() => store["documents"].OfType<JObject>();
 
 		/// <summary>
-		/// The documents of a folder (all without one); in a transfer of rights, only those of the
-		/// user who gave the rights to this user, in the folders the transfer covers.
+		/// The documents of a folder (without one, those of the top-level folders, whose counters the
+		/// app sums for all documents); in a transfer of rights, only those of the user who gave the
+		/// rights to this user, in the folders the transfer covers.
 		/// </summary>
 		IEnumerable<JObject> InFolder(string folderId, string transferRightsUserId = null)
 		{
@@ -231,7 +232,9 @@ static class DocumentsApi
 				var covered = TransferRights().Where(x => (string)x["userId"] == transferRightsUserId).SelectMany(x => x["folderIds"].Values<string>()).ToList();
 				documents = documents.Where(x => Concerns(x, transferRightsUserId) && x["folderIds"].Values<string>().Intersect(covered).Any());
 			}
-			return documents.Where(x => folderId == null || x["folderIds"].Values<string>().Contains(folderId));
+			return documents.Where(x => folderId == null
+				? x["folderIds"].Values<string>().Any(id => (string)store.Find("folders", id)["parentId"] == null)
+				: x["folderIds"].Values<string>().Contains(folderId));
 		}
 
 		/// <summary>
@@ -278,6 +281,13 @@ static class DocumentsApi
 		/// </summary>
 		JToken ActionsFor(JToken actions) => actions is JObject byUser ? byUser[me] ?? new JArray() : actions ?? new JArray();
 
+		/// <summary>
+		/// A document's actions for this user; on an approval list, only those of the user's own place there.
+		/// </summary>
+		JToken DocumentActions(JObject document) => document["csdrList"] == null ? ActionsFor(document["actions"])
+			: new JArray(ActionsFor(document["actions"]).Values<string>()
+				.Intersect(Members(document).Where(x => (string)x["user"] == me).SelectMany(x => x["actions"].Values<string>())));
+
 		bool Viewed(JObject document) => document["viewedBy"].Values<string>().Contains(me);
 
 		JObject FolderView(JObject folder)
@@ -294,7 +304,7 @@ static class DocumentsApi
 		JObject DocumentView(JObject document)
 		{
 			var view = DataStore.Public(document);
-			view["actions"] = ActionsFor(document["actions"]);
+			view["actions"] = DocumentActions(document);
 			view["isViewed"] = Viewed(document);
 			view["pageCount"] = document["pages"].Count();
 			view["folders"] = new JArray(document["folderIds"].Values<string>().Select(id => store.Find("folders", id)).Select(x => new JObject { ["id"] = x["id"], ["name"] = x["name"] }));
@@ -391,7 +401,7 @@ static class DocumentsApi
 
 		/// <summary>
 		/// A new document from the card the user filled: its fields become the document's, the
-		/// files the user stored for it its files.
+		/// files the user stored for it its files; it is a saved project of "Я готовлю к отправке".
 		/// </summary>
 		JToken SaveDocument(JObject a)
 		{
@@ -418,7 +428,7 @@ static class DocumentsApi
 				["actions"] = new JArray(),
 				["permissions"] = new JArray(),
 				["tags"] = new JArray(),
-				["folderIds"] = new JArray(),
+				["folderIds"] = new JArray("dc_2"),
 				["fileIds"] = new JArray((store.Root["storedFiles"]?[me] ?? new JArray()).ToArray()),
 				["viewedBy"] = new JArray(me),
 				["pages"] = new JArray(),
@@ -438,6 +448,22 @@ static class DocumentsApi
 
 		static JObject Resolution(JObject document, string id) =>
 			document?["resolutions"].OfType<JObject>().FirstOrDefault(x => (string)x["id"] == id);
+
+		/// <summary>
+		/// A resolution not written yet (no id), as its form starts: of the type asked, under the
+		/// parent given, by the user, without orders, with the permissions of a new resolution.
+		/// </summary>
+		JObject NewResolution(JObject a) => (string)a["id"] == null && Document(a) != null
+			? new JObject
+			{
+				["type"] = a["type"],
+				["parentId"] = a["parentId"],
+				["authorUser"] = me,
+				["orders"] = new JArray(),
+				["actions"] = new JArray(),
+				["permissions"] = store.Root["resolutionPermissions"]
+			}
+			: null;
 
 		/// <summary>
 		/// The orders of the document's resolutions that a new resolution may refer to.
@@ -487,7 +513,14 @@ static class DocumentsApi
 			var resolution = Resolution(document, (string)data["id"]);
 			if (resolution == null)
 			{
-				resolution = new JObject { ["id"] = store.NewId("res"), ["number"] = (resolutions.Count + 1).ToString() };
+				resolution = new JObject
+				{
+					["id"] = store.NewId("res"),
+					["number"] = (resolutions.Count + 1).ToString(),
+					["displaySettings"] = new JArray(),
+					["executionDocuments"] = new JArray(),
+					["permissions"] = new JArray()
+				};
 				resolutions.Add(resolution);
 			}
 			resolution["type"] = data["type"] ?? "PROJECT";
@@ -512,10 +545,62 @@ static class DocumentsApi
 					["isCentralizedControl"] = (bool?)e["isCentralizedControl"] ?? false,
 					["isResp"] = (bool?)e["isResp"] ?? false,
 					["isPlus"] = (bool?)e["isPlus"] ?? false,
-					["execFlag"] = 0
+					["execFlag"] = 0,
+					["recurrentControl"] = RecurrentControl(e["recurrentControl"], e["execDate"])
 				}))
 			}));
 			return Reply(true, null, "GO_NEXT");
+		}
+
+		/// <summary>
+		/// An executor's recurrent control with its periods: from the deadline every PeriodOffset
+		/// days, weeks, months or years, or at each quarter's end from the one the day falls in (the
+		/// next when that ends within a week); as many as the iterations, up to the last date, or
+		/// without either up to the current period (the first not past).
+		/// </summary>
+		static JObject RecurrentControl(JToken control, JToken execDate)
+		{
+			if (control is not JObject input)
+			{
+				return null;
+			}
+			var type = (string)input["periodType"];
+			var offset = (int)input["periodOffset"];
+			var iterations = (int?)input["iterations"];
+			var last = ((DateTime?)input["lastDate"])?.Date;
+			var start = ((DateTime?)execDate ?? DateTime.Today).Date;
+			var date = type == "QUARTER" ? QuarterEnd(start) : start;
+			if (type == "QUARTER" && (date - start).TotalDays < 7)
+			{
+				date = QuarterEnd(date.AddDays(1));
+			}
+			var periods = new JArray();
+			while ((iterations == null || periods.Count < iterations) && (last == null || date <= last)
+				&& (iterations != null || last != null || periods.Count == 0 || (DateTime)periods.Last["execDate"] < DateTime.Today))
+			{
+				periods.Add(new JObject { ["n"] = periods.Count + 1, ["isCurrent"] = false, ["execDate"] = date });
+				date = type switch
+				{
+					"DAY" => date.AddDays(offset),
+					"WEEK" => date.AddDays(7 * offset),
+					"MONTH" => date.AddMonths(offset),
+					"QUARTER" => QuarterEnd(date.AddDays(1)),
+					_ => date.AddYears(offset)
+				};
+			}
+			if (periods.FirstOrDefault(x => (DateTime)x["execDate"] >= DateTime.Today) is JObject current)
+			{
+				current["isCurrent"] = true;
+			}
+			var view = (JObject)input.DeepClone();
+			view["periods"] = periods;
+			return view;
+		}
+
+		static DateTime QuarterEnd(DateTime date)
+		{
+			var month = (date.Month + 2) / 3 * 3;
+			return new DateTime(date.Year, month, DateTime.DaysInMonth(date.Year, month));
 		}
 
 		/// <summary>
@@ -826,7 +911,7 @@ static class DocumentsApi
 
 		/// <summary>
 		/// Sends the approval list: it becomes active, its first members' decisions are awaited and
-		/// the document is "На согласование".
+		/// the document is "На согласование" (a saved project is on approval in "Я готовлю к отправке").
 		/// </summary>
 		JToken CsdrListSend(JObject a)
 		{
@@ -839,6 +924,7 @@ static class DocumentsApi
 			document["csdrList"]["startDate"] = DateTime.Now;
 			document["isCsdr"] = true;
 			((JArray)document["folderIds"]).Add("f2");
+			Move(document, "dc_2", "dc_3");
 			AwaitNext(document);
 			return Status(true, null);
 		}
