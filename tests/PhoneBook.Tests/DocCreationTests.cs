@@ -72,6 +72,10 @@ public class DocCreationTests
         Assert.Equal("101", (string)member["user"]);
         Assert.Equal(DateTime.Today.AddDays(7).ToString("dd.MM.yyyy"), (string)member["deadline"]);
         app.Until(() => app.Device.Find("chooseDocSource") != null);
+
+        // The creation folder's sub-folder of projects on approval lists it.
+        Tap(app, "На согласовании");
+        app.Until(() => app.Device.Find("О проведении инвентаризации") != null);
     }
 
     [StartFact]

@@ -109,6 +109,10 @@ public class DocumentsTests
 		app.Device.Tap("nextButton");
 		app.Until(() => app.Device.Find("Отправить") is Android.Widget.Button { Enabled: true });
 		Assert.NotNull(app.Device.Find("Петрова А. С."));
+		// Сидоров's deadline, set in his own editor.
+		app.Device.Tap("Сидоров П. А.");
+		app.Device.Tap("Месяц");
+		app.Device.Tap("doneButton");
 		app.Device.Tap("Отправить");
 		app.Until(() => app.Device.Find("№ Вх-125/24") == null);
 
@@ -117,6 +121,7 @@ public class DocumentsTests
 		OpenDocument(app);
 		app.Until(() => app.Device.Find("Козлова М. И.") != null);
 		Assert.NotNull(app.Device.Find("Сидоров П. А."));
+		Assert.Matches("\"до \\d\\d\\.\\d\\d\\.\\d{4}\"", app.Device.Screen());
 	}
 
 	[StartFact]

@@ -443,7 +443,16 @@ namespace Android.Views
 
 		public View FindViewById(int id) => FindViewTraversal(id);
 
-		public T FindViewById<T>(int id) where T : View => (T)FindViewTraversal(id);
+		/// <summary>
+		/// Android hands the view found back as a peer of the type asked for, whatever its class: a
+		/// custom view that bears the id of a view in its own layout finds itself. Here, where the view
+		/// found is not a T, the first view of that id within it that is a T stands for it.
+		/// </summary>
+		public T FindViewById<T>(int id) where T : View => FindViewTraversal(id) switch {
+			T view => view,
+			ViewGroup group => group.Children.Select(child => child.FindViewById<T>(id)).FirstOrDefault(view => view != null) ?? (T)(View)group,
+			var other => (T)other,
+		};
 
 		internal virtual View FindViewTraversal(int id) => id == Id && id != NoId ? this : null;
 
