@@ -12,12 +12,16 @@ public class OrderControlTests
     /// <summary>The orders tab with the seed's order a1 (from ivanov to petrova) in its list.</summary>
     static SignedInApp OpenOrders(string name, string login = "petrova")
     {
-        var app = new SignedInApp(name, login);
-        app.Device.Tap("tab_order_control");
-        if (login != "petrova")
-            app.Device.Tap("От меня");
-        app.Until(() => app.Device.Find(Order) != null);
-        return app;
+        return new SignedInApp(name, login).Then(app =>
+        {
+            app.Device.Tap("tab_order_control");
+            if (login != "petrova")
+            {
+                app.Until(() => app.Device.Find("От меня") != null);
+                app.Device.Tap("От меня");
+            }
+            app.Until(() => app.Device.Find(Order) != null);
+        });
     }
 
     static JToken ServerOrder(SignedInApp app, string text) =>

@@ -15,13 +15,14 @@ public class OrganizerTests
     /// <summary>Signed in, the organizer tab opened and stepped back with its toolbar arrow, week by week, to the week of <see cref="Due"/>.</summary>
     static SignedInApp OpenWeekOfDue(string name)
     {
-        var app = new SignedInApp(name);
-        app.Device.Tap("Органайзер");
-        var monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
-        for (int weeks = (monday - Due.AddDays(-2)).Days / 7; weeks > 0; weeks--)
-            app.Device.Tap("@ic_arrow_left");
-        app.Until(() => Counter(app, Due, "Документы") != "");
-        return app;
+        return new SignedInApp(name).Then(app =>
+        {
+            app.Device.Tap("Органайзер");
+            var monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
+            for (int weeks = (monday - Due.AddDays(-2)).Days / 7; weeks > 0; weeks--)
+                app.Device.Tap("@ic_arrow_left");
+            app.Until(() => Counter(app, Due, "Документы") != "");
+        });
     }
 
     /// <summary>A day's tile of the week (Задания, Контроль, Документы): its icon, then its title.</summary>

@@ -48,6 +48,24 @@ sealed class SignedInApp : IDisposable
         Device.Tap("Понятно");
     }
 
+    /// <summary>
+    /// This app after the steps; where they fail it is disposed, as the caller gets none to dispose,
+    /// so that the next test's device starts.
+    /// </summary>
+    public SignedInApp Then(Action<SignedInApp> steps)
+    {
+        try
+        {
+            steps(this);
+            return this;
+        }
+        catch
+        {
+            Dispose();
+            throw;
+        }
+    }
+
     /// <summary>Runs the device's main thread until the condition holds (replies from the server come back to it).</summary>
     public void Until(Func<bool> condition)
     {
@@ -68,6 +86,7 @@ sealed class SignedInApp : IDisposable
     /// </summary>
     public void Restart()
     {
+        SyncEnded();
         Device.Stop();
         typeof(PhoneBook.Droid.AdditionalAuthentication).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         typeof(AutoLockIntervalValues).GetField("autoLockIntervalDict", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
@@ -76,6 +95,12 @@ sealed class SignedInApp : IDisposable
         typeof(PhoneBook.Droid.MainActivity).GetField("clientMessageShownFor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         Device = Device.Start(typeof(PhoneBook.Droid.Resource).Assembly, root);
     }
+
+    /// <summary>
+    /// A full sync goes on on the device's main thread: it ends before the device stops, or it would
+    /// never end and the next app of the test run (the same DataManager) could not sync.
+    /// </summary>
+    void SyncEnded() => Until(() => !DataManager.Instance.IsPerformingFullSync);
 
     /// <summary>The server stand-in's address, for what the organisation's staff do by a call to it.</summary>
     public string Address => PhoneBook.Server.Program.Address(server);
@@ -92,6 +117,7 @@ sealed class SignedInApp : IDisposable
     /// </summary>
     public void Dispose()
     {
+        SyncEnded();
         var exit = PhoneBook.Droid.PhoneBookApplication.ExitAsync(((AndroidX.Fragment.App.FragmentActivity)Device.TopActivity).SupportFragmentManager, invokeLogOut: false);
         Until(() => exit.IsCompleted);
         Device.Stop();
