@@ -116,7 +116,7 @@ public class SettingsTests
         app.Device.Tap("Понятно");
         app.Device.Tap("tab_settings");
         app.Device.Tap("Электронная подпись");
-        Assert.Equal("Установлен", app.Text("detailTextView#2"));
+        Assert.Equal("Установлен", RowValue(app, "Сертификат"));
     }
 
     [StartFact]

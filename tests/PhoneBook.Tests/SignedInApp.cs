@@ -88,13 +88,17 @@ sealed class SignedInApp : IDisposable
     {
         SyncEnded();
         Device.Stop();
-        typeof(PhoneBook.Droid.AdditionalAuthentication).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        typeof(AutoLockIntervalValues).GetField("autoLockIntervalDict", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        Forget(typeof(PhoneBook.Droid.AdditionalAuthentication), "instance");
+        Forget(typeof(AutoLockIntervalValues), "autoLockIntervalDict");
         typeof(AutoLockIntervalValues).GetProperty(nameof(AutoLockIntervalValues.AutoLockIntervalDefaultValue)).SetValue(null, 0);
-        typeof(DocumentManager2.Common.Sign.SignNative).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        typeof(PhoneBook.Droid.MainActivity).GetField("clientMessageShownFor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        Forget(typeof(DocumentManager2.Common.Sign.SignNative), "instance");
+        Forget(typeof(PhoneBook.Droid.MainActivity), "clientMessageShownFor");
         Device = Device.Start(typeof(PhoneBook.Droid.Resource).Assembly, root);
     }
+
+    /// <summary>A private static field back to null, as a new process has it.</summary>
+    static void Forget(Type type, string field) =>
+        type.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 
     /// <summary>
     /// A full sync goes on on the device's main thread: it ends before the device stops, or it would
