@@ -1,7 +1,7 @@
 // Stand-in for the Java side of the SDK's signer (ru/NortaVio/ACSPClientApp/MySigner and
-// SignNative) and its licence. Key containers live in the key store (KeyContainer), which also keeps
-// the container last loaded; the licence check stays in force: the stand-in holds no licence and
-// refuses every key.
+// SignNative) and its licence. Key containers live in the key store (KeyContainer), beside which the
+// alias of the container last loaded is kept; the licence check stays in force: the stand-in holds
+// no licence and refuses every key.
 using Android.Content;
 using Java.Interop;
 using Java.Util;
@@ -17,7 +17,7 @@ namespace ACSPClientApp
 
 		X509Certificate certificate;
 
-		/// <summary>The alias of the container last loaded, kept in the key store so that it stays loaded at the next start.</summary>
+		/// <summary>The alias of the container last loaded, kept beside the key store's containers so that it stays loaded at the next start.</summary>
 		static string LoadedFile => Path.Combine(KeyContainer.Store, "..", "loaded.alias");
 
 		protected MySigner(Context context)

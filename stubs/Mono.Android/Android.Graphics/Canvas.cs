@@ -65,9 +65,10 @@ namespace Android.Graphics
 			if (this.bitmap == null)
 				return;
 			int x0 = (int)left, y0 = (int)top;
+			var filter = paint?.ColorFilter as ColorMatrixColorFilter;
 			for (int y = Math.Max(0, -y0); y < bitmap.Height && y0 + y < Height; y++)
 				for (int x = Math.Max(0, -x0); x < bitmap.Width && x0 + x < Width; x++)
-					this.bitmap.SetPixel(x0 + x, y0 + y, paint?.ColorFilter is ColorMatrixColorFilter filter ? filter.Filter(bitmap.GetPixel(x, y)) : bitmap.GetPixel(x, y));
+					this.bitmap.SetPixel(x0 + x, y0 + y, filter == null ? bitmap.GetPixel(x, y) : filter.Filter(bitmap.GetPixel(x, y)));
 		}
 
 		public void DrawBitmap(Bitmap bitmap, Rect src, Rect dst, Paint paint) { }
