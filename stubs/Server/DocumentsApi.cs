@@ -116,7 +116,7 @@ static class DocumentsApi
 			["organizerControlDocumentList"] = a => Page(ControlDocuments(a), a),
 			["getFilesInfo"] = a => FilesInfo(),
 			["getFilesPages"] = a => List(ScanPages().Skip((int?)a["offset"] ?? 0).Take((int?)a["pageSize"] ?? int.MaxValue)),
-			["card"] = a => store.Root["cards"][(string)a["category"] ?? (string)Document(a)?["category"] ?? ""],
+			["card"] = a => Card(Document(a), (string)a["category"]),
 			["getAutoFillerResult"] = a => new JObject { ["processed"] = true, ["error"] = null, ["result"] = null },
 		}, new Dictionary<string, Func<JObject, JToken>>
 		{
@@ -282,9 +282,9 @@ static class DocumentsApi
 		JToken ActionsFor(JToken actions) => actions is JObject byUser ? byUser[me] ?? new JArray() : actions ?? new JArray();
 
 		/// <summary>
-		/// A document's actions for this user; on an approval list, only those of the user's own place there.
+		/// A document's actions for this user; on an approval list (once sent), only those of the user's own place there.
 		/// </summary>
-		JToken DocumentActions(JObject document) => document["csdrList"] == null ? ActionsFor(document["actions"])
+		JToken DocumentActions(JObject document) => (bool?)document["isCsdr"] != true ? ActionsFor(document["actions"])
 			: new JArray(ActionsFor(document["actions"]).Values<string>()
 				.Intersect(Members(document).Where(x => (string)x["user"] == me).SelectMany(x => x["actions"].Values<string>())));
 
@@ -401,19 +401,21 @@ static class DocumentsApi
 
 		/// <summary>
 		/// A new document from the card the user filled: its fields become the document's, the
-		/// files the user stored for it its files; it is a saved project of "Я готовлю к отправке".
+		/// files the user stored for it its files, their pages its pages; it is a saved project of
+		/// "Я готовлю к отправке", which its author may edit. With the document's id, the card
+		/// changes that document.
 		/// </summary>
 		JToken SaveDocument(JObject a)
 		{
 			var data = (JObject)a["data"];
-			var id = store.NewId("doc");
-			var number = $"ВН-{store["documents"].Count + 1}/{DateTime.Now:yy}";
-			var document = new JObject
+			var document = Document(a);
+			var id = (string)document?["id"] ?? store.NewId("doc");
+			var number = (string)document?["number"] ?? $"ВН-{store["documents"].Count + 1}/{DateTime.Now:yy}";
+			document ??= new JObject
 			{
 				["id"] = id,
 				["globalId"] = "g-" + id,
 				["number"] = number,
-				["category"] = data["category"],
 				["regDate"] = DateTime.Now,
 				["authorList"] = new JArray(new JObject { ["user"] = me }),
 				["creatorUser"] = me,
@@ -425,21 +427,42 @@ static class DocumentsApi
 				["isPinned"] = false,
 				["linkedDocuments"] = new JArray(),
 				["linkedDocumentsOfMyOrg"] = new JArray(),
-				["actions"] = new JArray(),
+				["actions"] = new JObject { [me] = new JArray("EDIT_DOCUMENT_C_VERSION") },
 				["permissions"] = new JArray(),
 				["tags"] = new JArray(),
 				["folderIds"] = new JArray("dc_2"),
 				["fileIds"] = new JArray((store.Root["storedFiles"]?[me] ?? new JArray()).ToArray()),
 				["viewedBy"] = new JArray(me),
-				["pages"] = new JArray(),
+				["pages"] = new JArray((store.Root["scans"]?[me] ?? new JArray()).Select((x, i) => new JObject { ["n"] = i + 1, ["fileId"] = x })),
 				["resolutions"] = new JArray()
 			};
+			document["category"] = data["category"];
 			foreach (var field in data.Properties().Where(x => x.Name.EndsWith("Fields")).SelectMany(x => x.Value))
 			{
 				document[(string)field["name"]] = field["value"];
 			}
-			store["documents"].Add(document);
+			if (document.Parent == null)
+			{
+				store["documents"].Add(document);
+			}
 			return new JObject { ["status"] = true, ["error"] = null, ["id"] = id, ["number"] = number, ["validationErrors"] = new JArray() };
+		}
+
+		/// <summary>
+		/// The card of the category (without one, the document's); a saved document's fields hold
+		/// its own values.
+		/// </summary>
+		JToken Card(JObject document, string category)
+		{
+			var card = store.Root["cards"][category ?? (string)document?["category"] ?? ""]?.DeepClone();
+			foreach (var field in card?["sections"].SelectMany(s => s["fields"]).OfType<JObject>() ?? Enumerable.Empty<JObject>())
+			{
+				if (document?[(string)field["name"]] is JToken value)
+				{
+					field["value"] = value.DeepClone();
+				}
+			}
+			return card;
 		}
 
 		#endregion
@@ -549,7 +572,34 @@ static class DocumentsApi
 					["recurrentControl"] = RecurrentControl(e["recurrentControl"], e["execDate"])
 				}))
 			}));
+			if (data["children"] is JArray projects)
+			{
+				Forward(document, resolution, projects);
+			}
 			return Reply(true, null, "GO_NEXT");
+		}
+
+		/// <summary>
+		/// Projects forwarded with a resolution (to its order's executor) go under it, each by its
+		/// own author; the resolution they were under offers the user no more decisions on them.
+		/// </summary>
+		void Forward(JObject document, JObject resolution, JArray projects)
+		{
+			foreach (var project in projects.OfType<JObject>())
+			{
+				project["parentId"] = resolution["id"];
+				SaveResolution(project);
+				// Listed after the resolution: the app joins a resolution to a parent listed before it.
+				var saved = Resolution(document, (string)project["id"]) ?? (JObject)document["resolutions"].Last;
+				saved.Remove();
+				((JArray)document["resolutions"]).Add(saved);
+				saved["authorUser"] = project["authorId"] ?? me;
+			}
+			if (Resolution(document, (string)resolution["parentId"]) is JObject parent)
+			{
+				Take(parent, "RESOLUTION_FORWARD", "RESOLUTION_ADD_PROJECT", "RESOLUTION_APPROVE", "RESOLUTION_APPROVE_WITH_REVISION");
+				parent["isForMyConsideration"] = false;
+			}
 		}
 
 		/// <summary>
@@ -640,15 +690,15 @@ static class DocumentsApi
 		}
 
 		/// <summary>
-		/// The user's execution of the resolution: the user's orders there are executed and the
-		/// resolution asks it no more; a final one takes the document from "На рассмотрение" to
-		/// "Рассмотренные".
+		/// The user's execution of the resolution (without one, of the document that gives the
+		/// action itself): the user's orders there are executed and it asks it no more; a final one
+		/// takes the document from "На рассмотрение" to "Рассмотренные".
 		/// </summary>
 		JToken SaveExecutionMark(JObject a)
 		{
 			var data = (JObject)a["data"];
 			var document = Document(a);
-			var resolution = Resolution(document, (string)data["resolutionId"]);
+			var resolution = (string)data["resolutionId"] == null ? document : Resolution(document, (string)data["resolutionId"]);
 			if (resolution == null || !ActionsFor(resolution["actions"]).Values<string>().Contains("EXECUTION_MARK_CREATE"))
 			{
 				return Reply(false, "Нет резолюции, ожидающей вашего исполнения", "REFRESH");
@@ -661,7 +711,7 @@ static class DocumentsApi
 			{
 				return Reply(true, null, "REFRESH");
 			}
-			foreach (var executor in resolution["orders"].SelectMany(o => o["executors"]).Where(x => (string)x["user"] == me))
+			foreach (var executor in (resolution["orders"] ?? new JArray()).SelectMany(o => o["executors"]).Where(x => (string)x["user"] == me))
 			{
 				executor["execFlag"] = 1;
 			}
@@ -763,16 +813,19 @@ static class DocumentsApi
 		/// <summary>
 		/// The user's decision in the user's own place on the approval list, as the action says:
 		/// taken to work, the member decides next (the document comes to "На согласование");
-		/// agreed or approved; refused (returned to the initiator: the approval stops); forwarded
-		/// (the forward group's members decide in the member's stead). The reply's action tells
-		/// the app to show the document again or go on to the next one.
+		/// agreed; refused (returned to the initiator: the approval stops); forwarded (the forward
+		/// group's members decide in the member's stead); the forwarding prepared for the member
+		/// approved (its members decide), or edited (approved with revision: the forward group
+		/// takes its place). The reply's action tells the app to show the document again or go on
+		/// to the next one.
 		/// </summary>
 		JToken CsdrMakeDecision(JObject a)
 		{
 			var data = (JObject)a["data"];
 			var document = Document(a);
 			var action = (string)data["action"];
-			var member = Members(document).FirstOrDefault(x => (string)x["user"] == me && (x["actions"]?.Values<string>().Contains(action) ?? false)
+			var held = action == "EDIT_FORWARD" ? "APPROVE_WITH_REVISION" : action;
+			var member = Members(document).FirstOrDefault(x => (string)x["user"] == me && (x["actions"]?.Values<string>().Contains(held) ?? false)
 				&& (data["memberId"] == null || (string)x["id"] == (string)data["memberId"]));
 			if (member == null)
 			{
@@ -803,10 +856,21 @@ static class DocumentsApi
 					}
 					Move(document, "f2", "4");
 					break;
+				case "APPROVE":
+					member["status"] = "REDIRECTED";
+					foreach (var prepared in Members(document).Where(x => (string)x["parentId"] == (string)member["id"]))
+					{
+						Await(prepared);
+					}
+					break;
 				case "FORWARD":
-				case "APPROVE_WITH_REVISION":
+				case "EDIT_FORWARD":
 					member["status"] = "REDIRECTED";
 					var members = (JArray)document["csdrList"]["groups"].First(g => g["members"].Contains(member))["members"];
+					foreach (var prepared in members.Where(x => (string)x["parentId"] == (string)member["id"]).ToList())
+					{
+						prepared.Remove();
+					}
 					foreach (var forward in data["forwardGroup"]?["members"] ?? new JArray())
 					{
 						var child = new JObject

@@ -210,7 +210,10 @@ namespace PhoneBook.Droid.Modules.DocCreation
 			}
 		}
 
-		public int GetPagesCount() => PagesLoaded ? PageCount : 0;
+		/// <summary>
+		/// The pages made from the files, or a saved document's own (it has them already).
+		/// </summary>
+		public int GetPagesCount() => PagesLoaded || DocCreated ? PageCount : 0;
 
 		public DocumentPage GetPage(int index) => pages.TryGetValue(index, out var page) ? page : null;
 
