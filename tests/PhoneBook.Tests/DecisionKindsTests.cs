@@ -5,7 +5,9 @@ namespace PhoneBook.Tests;
 
 /// <summary>
 /// Each kind of decision on the document screen changes the document on the server stand-in as
-/// its action says (seed.json: petrova approves ВН-41, takes ВН-42 to work, executes Вх-210).
+/// its action says (seed.json: petrova approves ВН-41, takes ВН-42 to work, executes Вх-210 and
+/// ВН-12/24; ivanov approves the forwardings prepared for him on ВН-45 and ВН-46, forwards Вх-215's
+/// projects).
 /// </summary>
 [Collection("Device")]
 public class DecisionKindsTests
@@ -15,6 +17,21 @@ public class DecisionKindsTests
         DocumentsTests.OpenDocument(app, folder, $"{number} от {DateTime.Today.AddDays(-daysAgo):dd.MM.yyyy}", shown);
 
     static JObject Document(SignedInApp app, string id) => app.Data.Find("documents", id);
+
+    /// <summary>ivanov's decision on the forwarding prepared for him on the document of "На согласование" (of yesterday).</summary>
+    static SignedInApp DecideOnForwarding(string name, string number, string decision) => new SignedInApp(name, "ivanov").Then(app =>
+    {
+        Open(app, "На согласование", number, 1);
+        app.Device.Tap("Подпись файла");
+        app.Device.Tap(decision);
+    });
+
+    /// <summary>Waits for the view (by id or text) to come up and taps it.</summary>
+    static void TapShown(SignedInApp app, string view)
+    {
+        app.Until(() => app.Device.Find(view) != null);
+        app.Device.Tap(view);
+    }
 
     /// <summary>The reply's action done: the app has gone on from the document to the next one.</summary>
     static void GoneOn(SignedInApp app, string number) => app.Until(() => app.Device.Find("№ " + number) == null);
@@ -79,6 +96,70 @@ public class DecisionKindsTests
         GoneOn(app, "Вх-210");
 
         Assert.Equal(1, (int)Document(app, "doc6")["resolutions"][0]["orders"][0]["executors"][0]["execFlag"]);
+    }
+
+    [StartFact]
+    public void ApprovedTheForwardingPreparedForTheMemberGoesAhead()
+    {
+        using var app = DecideOnForwarding("decision-approve-forwarding", "ВН-45", "Утвердить");
+        var members = Document(app, "doc10")["csdrList"]["groups"][0]["members"];
+        app.Until(() => (string)members[0]["status"] == "REDIRECTED");
+        GoneOn(app, "ВН-45");
+
+        Assert.Equal(("103", "ON_SIGNING"), ((string)members[1]["user"], (string)members[1]["status"]));
+    }
+
+    [StartFact]
+    public void ApprovedWithRevisionTheForwardingGoesToTheEditedMembers()
+    {
+        using var app = DecideOnForwarding("decision-edit-forwarding", "ВН-46", "Утвердить с замечаниями");
+        app.Until(() => app.Device.Find("Изменение листа согласования") != null);
+        app.Device.Tap("  Добавить");
+        TapShown(app, "Сидоров\nПавел Андреевич");
+        TapShown(app, "doneButton");
+        app.Device.Tap("Изменить");
+        var members = Document(app, "doc11")["csdrList"]["groups"][0]["members"];
+        app.Until(() => (string)members[0]["status"] == "REDIRECTED");
+        GoneOn(app, "ВН-46");
+
+        Assert.Equal(new[] { ("104", "ON_SIGNING"), ("103", "ON_SIGNING") },
+            members.Where(x => (string)x["parentId"] == "m111").Select(x => ((string)x["user"], (string)x["status"])));
+    }
+
+    [StartFact]
+    public void ForwardedTheProjectsGoUnderTheResolutionToTheChosenUser()
+    {
+        using var app = new SignedInApp("decision-forward-projects", "ivanov");
+        Open(app, "На рассмотрение", "Вх-215", 1);
+        app.Device.Tap("Подпись файла");
+        app.Device.Tap("Переслать в СЭД");
+        TapShown(app, "Николаев\nОлег Викторович");
+        app.Until(() => app.Device.Find("Перенаправление\nпроектов") != null);
+        app.Device.Tap("Переслать");
+        var resolutions = Document(app, "doc7")["resolutions"];
+        app.Until(() => resolutions.Count() == 4);
+        GoneOn(app, "Вх-215");
+
+        var forwarded = resolutions.Single(x => (string)x["parentId"] == "res7");
+        Assert.Equal("105", (string)forwarded["orders"].Single()["executors"].Single()["user"]);
+        Assert.Equal(new[] { "res71", "res72" }, resolutions.Where(x => (string)x["parentId"] == (string)forwarded["id"]).Select(x => (string)x["id"]));
+        Assert.Empty(resolutions[0]["actions"]["101"]);
+    }
+
+    /// <summary>ВН-12/24 gives the execution to every user by itself, not by a resolution.</summary>
+    [StartFact]
+    public void ExecutedTheDocumentOfferingItItselfIsMarked()
+    {
+        using var app = new SignedInApp("decision-execute-document");
+        DocumentsTests.OpenDocument(app, "Рассмотренные", "ВН-12/24 от 28.10.2024", "Подпись файла");
+        app.Device.Tap("Подпись файла");
+        app.Device.Tap("Исполнить");
+        app.Until(() => app.Device.Find("Исполнение") != null);
+        app.Device.Tap("Исполнить");
+        app.Until(() => Document(app, "doc3")["executionMarks"] != null);
+        GoneOn(app, "ВН-12/24");
+
+        Assert.Empty(Document(app, "doc3")["actions"]);
     }
 
     /// <summary>The next approver of ВН-41 is offered nothing while petrova's decision is awaited.</summary>

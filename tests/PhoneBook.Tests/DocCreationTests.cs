@@ -68,6 +68,7 @@ public class DocCreationTests
 
         Assert.Equal("103", (string)document["recipientList"].Single()["user"]);
         Assert.Equal("Записка.png", (string)app.Data.Find("files", (string)document["fileIds"].Single())["name"]);
+        Assert.Equal(document["fileIds"].Single(), document["pages"].Single()["fileId"]);
         var member = document["csdrList"]["groups"].Single()["members"].Single();
         Assert.Equal("101", (string)member["user"]);
         Assert.Equal(DateTime.Today.AddDays(7).ToString("dd.MM.yyyy"), (string)member["deadline"]);
@@ -76,6 +77,38 @@ public class DocCreationTests
         // The creation folder's sub-folder of projects on approval lists it.
         Tap(app, "На согласовании");
         app.Until(() => app.Device.Find("О проведении инвентаризации") != null);
+    }
+
+    /// <summary>The saved project (seed.json: petrova's ВН-47) is edited from its card and sent.</summary>
+    [StartFact]
+    public void SavedProjectIsEditedUnderItsNumberAndSent()
+    {
+        using var app = new SignedInApp("doccreation-edit");
+        var count = app.Data["documents"].Count();
+        Tap(app, "Я готовлю к отправке");
+        Tap(app, "Сохранённые");
+        Tap(app, "ВН-47 от " + DateTime.Today.AddDays(-1).ToString("dd.MM.yyyy"));
+        Tap(app, "Подпись файла");
+        Tap(app, "Редактировать");
+
+        // The card holds the project's values and its page.
+        app.Until(() => Texts(app).Any(t => t.Text == "О выдаче спецодежды") && app.Device.Find("pageView") != null);
+        Assert.Contains(Texts(app), t => t.Text == "Николаев О. В.");
+        Tap(app, "Краткое содержание");
+        Texts(app).OfType<EditText>().Single().Text = "О выдаче спецодежды рабочим склада";
+        Tap(app, "Готово");
+        Tap(app, "Сохранить");
+        Tap(app, "Добавить согласующего");
+        Tap(app, "Иванов");
+        Tap(app, "Готово");
+        Tap(app, "Отправить");
+        Tap(app, "Отправить");
+        var document = app.Data.Find("documents", "doc12");
+        app.Until(() => (bool?)document["csdrList"]?["isActive"] == true);
+
+        Assert.Equal(("ВН-47", "О выдаче спецодежды рабочим склада"), ((string)document["number"], (string)document["shortContent"]));
+        Assert.Equal(count, app.Data["documents"].Count());
+        Assert.Contains("dc_3", document["folderIds"].Values<string>());
     }
 
     [StartFact]
