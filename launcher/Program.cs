@@ -8,6 +8,7 @@
 //   type ID TEXT      type TEXT into the text field with that id
 //   action ID         the keyboard's action key on the text field (its editor action)
 //   item ID N         tap item N (from 0) of the list with that id
+//   drag ID N         hold the view (a list item's handle) and drag its item to item N (from 0)
 //   pull ID           pull the list down to refresh it
 //   slide ID N        move the slider's thumb to N
 //   day ID yyyy-MM-dd tap that day in the calendar
@@ -92,6 +93,9 @@ while (!lines.IsCompleted) {
 				break;
 			case "item" when name != null && int.TryParse(value, out int index):
 				device.Item(name, index);
+				break;
+			case "drag" when name != null && int.TryParse(value, out int to):
+				device.Drag(name, to);
 				break;
 			case "pull" when rest.Length > 0:
 				device.Pull(Unquote(rest));

@@ -94,7 +94,7 @@ static class DocumentsApi
 			["resolutionFieldPermission"] = a => List((Resolution(Document(a), (string)a["id"]) ?? NewResolution(a))?["permissions"] ?? new JArray()),
 			["resolutionOrderReferenceList"] = a => ResolutionOrderReferences(Document(a), a),
 			["csdrList"] = a => CsdrListView(Document(a)),
-			["csdrListEdit"] = a => CsdrListEdit(Document(a)),
+			["csdrListEdit"] = a => CsdrListEdit(Document(a), (string)a["routeId"]),
 			["csdrRouteList"] = a => store.Root["csdrRoutes"],
 			["csdrDecisionSignData"] = SignData,
 			["executionMarkSignData"] = SignData,
@@ -117,7 +117,7 @@ static class DocumentsApi
 			["getFilesInfo"] = a => FilesInfo(),
 			["getFilesPages"] = a => List(ScanPages().Skip((int?)a["offset"] ?? 0).Take((int?)a["pageSize"] ?? int.MaxValue)),
 			["card"] = a => store.Root["cards"][(string)a["category"] ?? (string)Document(a)?["category"] ?? ""],
-			["getAutoFillerResult"] = a => new JObject { ["processed"] = true, ["error"] = null, ["result"] = null },
+			["getAutoFillerResult"] = a => AutoFillerResult(),
 		}, new Dictionary<string, Func<JObject, JToken>>
 		{
 			["csdrMakeDecision"] = CsdrMakeDecision,
@@ -185,7 +185,7 @@ static class DocumentsApi
 				["post"] = person["post"],
 				["photoUrl"] = person["photo_url"],
 				["originalPhotoUrl"] = person["original_photo_url"],
-				["organization"] = organization == null ? null : new JObject { ["id"] = organization["id"], ["name"] = organization["name"] },
+				["organization"] = organization == null ? null : new JObject { ["id"] = organization["group_id"], ["name"] = organization["name"] },
 				["department"] = department == null ? null : new JObject { ["id"] = department["id"], ["name"] = department["name"] },
 				["trustees"] = new JArray()
 			};
@@ -436,10 +436,63 @@ static class DocumentsApi
 			};
 			foreach (var field in data.Properties().Where(x => x.Name.EndsWith("Fields")).SelectMany(x => x.Value))
 			{
-				document[(string)field["name"]] = field["value"];
+				document[(string)field["name"]] = CardValue((string)data["category"], (JObject)field);
 			}
 			store["documents"].Add(document);
 			return new JObject { ["status"] = true, ["error"] = null, ["id"] = id, ["number"] = number, ["validationErrors"] = new JArray() };
+		}
+
+		/// <summary>
+		/// A card field's value as the document keeps it, by the field's type on the category's
+		/// card: a person by id, a date, a choice by its name, a check box by what it sets when
+		/// checked, linked documents by number and date, tags as the card's groups hold them.
+		/// </summary>
+		JToken CardValue(string category, JObject input)
+		{
+			var value = input["value"];
+			var field = store.Root["cards"][category]?["sections"].SelectMany(x => x["fields"]).FirstOrDefault(x => (string)x["name"] == (string)input["name"]);
+			return (string)field?["type"] switch
+			{
+				"PERSON" => value?["user"],
+				"DATE" => DateTime.TryParseExact((string)value, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var day) ? day : null,
+				"SELECT" => field["reference"].FirstOrDefault(x => (string)x["id"] == (string)value)?["name"],
+				"CHECKBOX" => (bool?)value == true ? field["checked"] ?? true : null,
+				"LIST_OF_DOCUMENT" => new JArray(value.Select(x => store.Find("documents", (string)x["id"])).Where(x => x != null)
+					.Select(x => new JObject { ["id"] = x["id"], ["number"] = x["number"], ["regDate"] = x["regDate"] })),
+				"LIST_OF_DOCUMENT_TAG" => new JArray(field["groups"].SelectMany(x => x["tags"]).Where(x => value.Values<string>().Contains((string)x["id"]))),
+				_ => value
+			};
+		}
+
+		/// <summary>
+		/// A stand-in for finding a new document's data in its main file (the first the user
+		/// stored): the text's first line is the annotation, the people whose full or short name it
+		/// holds are the recipients.
+		/// </summary>
+		JObject AutoFillerResult()
+		{
+			var file = store.GetFile((string)store.Root["storedFiles"]?[me]?.FirstOrDefault());
+			var text = file == null ? "" : System.Text.RegularExpressions.Regex.Replace(System.Text.Encoding.UTF8.GetString(file.Value.Bytes), "<[^>]*>", "\n");
+			var annotation = text.Split('\n').Select(x => x.Trim()).FirstOrDefault(x => x.Length > 0);
+			var people = People().Select(store.Person).Where(x => text.Contains((string)x["fio"]) || text.Contains((string)x["short_name"]));
+			return new JObject
+			{
+				["processed"] = true,
+				["error"] = null,
+				["result"] = new JObject
+				{
+					["authors"] = new JArray(),
+					["executors"] = new JArray(),
+					["recipients"] = new JArray(people.Select(x => new JObject
+					{
+						["suggestedName"] = x["short_name"],
+						["value"] = new JObject { ["user"] = x["id"] },
+						["highlights"] = new JArray(),
+						["results"] = new JArray(new JObject { ["user"] = x["id"] })
+					})),
+					["annotation"] = annotation == null ? null : new JObject { ["text"] = annotation, ["highlights"] = new JArray() }
+				}
+			};
 		}
 
 		#endregion
@@ -757,6 +810,11 @@ static class DocumentsApi
 			foreach (var member in (string)group["type"] == "PARALLEL" ? waiting.ToList() : waiting.Take(1).ToList())
 			{
 				Await(member);
+				if ((bool?)document["csdrList"]["forwardRestricted"] == true)
+				{
+					// A list that forbids forwarding: its members may not forward.
+					member["actions"] = new JArray(member["actions"].Values<string>().Where(x => x != "FORWARD"));
+				}
 			}
 		}
 
@@ -833,33 +891,42 @@ static class DocumentsApi
 		}
 
 		/// <summary>
-		/// The list the author edits: a document without one yet starts with one empty stage.
-		/// Stages and members may be added.
+		/// The list the author edits: a document without one yet starts with one empty stage; a
+		/// route chosen gives it the route's stages and members. Stages and members may be added;
+		/// on the user's own document its members may be removed, moved and set up (the approver,
+		/// deadline, signature, internal approval, compact presentation).
 		/// </summary>
-		JObject CsdrListEdit(JObject document)
+		JObject CsdrListEdit(JObject document, string routeId)
 		{
 			var list = document?["csdrList"];
-			var groups = list?["groups"] ?? new JArray(new JObject { ["title"] = "Согласование", ["type"] = "SERIAL", ["members"] = new JArray() });
+			var route = store.Find("csdrRoutes", routeId ?? (string)list?["routeId"]);
+			var groups = (routeId == null ? list?["groups"] : route?["stages"])
+				?? new JArray(new JObject { ["title"] = "Согласование", ["type"] = "SERIAL", ["members"] = new JArray() });
+			var own = (string)document?["creatorUser"] == me;
+			JObject Member() => new()
+			{
+				["permissions"] = own ? new JArray("EDIT", "CHANGE_USER", "DELETE", "MOVE", "ASSIGN_EDS", "COMPACT_PRESENTATION") : new JArray(),
+				["features"] = own ? new JArray("EDS", "INTERNAL", "MANUAL", "COMPACT") : new JArray()
+			};
 			return new JObject
 			{
-				["routeName"] = null,
-				["routeId"] = list?["routeId"],
+				["routeName"] = route?["name"],
+				["routeId"] = route?["id"],
 				["permissions"] = new JArray("ADD"),
 				["blockTemplate"] = new JObject { ["permissions"] = new JArray("ADD", "TYPE") },
-				["userTemplate"] = new JObject { ["permissions"] = new JArray(), ["features"] = new JArray() },
+				["userTemplate"] = Member(),
 				["comments"] = list?["description"],
 				["blocks"] = new JArray(groups.Select(g => new JObject
 				{
 					["name"] = g["title"],
 					["cType"] = g["type"],
 					["permissions"] = new JArray("ADD", "TYPE"),
-					["users"] = new JArray(g["members"].Select(m => new JObject
+					["users"] = new JArray(g["members"].Select(m => new JObject(Member())
 					{
 						["id"] = m["user"],
 						["name"] = store.Person((string)m["user"])?["short_name"],
-						["permissions"] = new JArray(),
-						["features"] = new JArray(),
-						["deadline"] = m["deadline"] ?? m["deadlineDay"],
+						["groupId"] = store.Organization((string)store.Person((string)m["user"])?["dep_id"])?["group_id"],
+						["deadline"] = m["deadline"] ?? (m["deadlineDay"] == null ? null : DateTime.Today.AddDays((int)m["deadlineDay"]).ToString("dd.MM.yyyy")),
 						["isInternal"] = (bool?)m["isInternal"] == true ? 1 : 0,
 						["isAssign"] = m["isAssign"] ?? 0,
 						["isAssignEds"] = (bool?)m["mandatorySign"] == true ? 1 : 0,
@@ -898,10 +965,12 @@ static class DocumentsApi
 					["actions"] = new JArray(),
 					["deadline"] = u["deadline"],
 					["deadlineDate"] = DateTime.TryParseExact((string)u["deadline"], "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var day) ? day : null,
+					["deadlineDay"] = DateTime.TryParseExact((string)u["deadline"], "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var due) ? (due - DateTime.Today).Days : null,
 					["isInternal"] = (int?)u["isInternal"] != 0,
 					["isCompactPresentation"] = (bool?)u["isCompactPresentation"] ?? false,
 					["isAssign"] = u["isAssign"],
 					["mandatorySign"] = (bool?)u["isAssignEds"] ?? false,
+					["decisionRequirement"] = (int?)u["isAssign"] == 1 ? "OWN_SIGNATURE" : (bool?)u["isAssignEds"] == true ? "DIGITAL_SIGNATURE" : "NONE",
 					["trusteeForUserId"] = u["trusteeForUserId"],
 					["decisionFileList"] = new JArray()
 				}))

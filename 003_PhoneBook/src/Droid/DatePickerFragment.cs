@@ -38,7 +38,8 @@ namespace PhoneBook.Droid
 		{
 			var view = new CalendarView(Context);
 			view.SetBackgroundColor(Color.Transparent);
-			view.LayoutParameters = new ViewGroup.MarginLayoutParams(view.LayoutParameters)
+			// A view not yet added has no layout params to copy: the calendar fills the width.
+			view.LayoutParameters = new ViewGroup.MarginLayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent)
 			{
 				BottomMargin = (int)ViewUtil.DpToPx(40),
 			};

@@ -207,6 +207,21 @@ namespace Android.Host
 			Tap(items[index]);
 		}
 
+		/// <summary>
+		/// Drags a list's item by the view held (its handle) to item <paramref name="position"/>
+		/// (from 0) of the list: the finger goes down on the view, the list's drag moves the item,
+		/// and the finger is lifted there.
+		/// </summary>
+		public void Drag(string idName, int position)
+		{
+			var view = Require(idName);
+			var window = Windows.FirstOrDefault(w => w.DecorView == view.RootView) ?? throw new ArgumentException("The view is not on the screen.");
+			window.Touch(view, MotionEventActions.Down);
+			var drag = AndroidX.RecyclerView.Widget.ItemTouchHelper.Dragging ?? throw new ArgumentException($"#{idName} starts no drag.");
+			drag.DragTo(position);
+			RunUntilIdle();
+		}
+
 		/// <summary>The back key: the topmost window gets it.</summary>
 		public void Back()
 		{

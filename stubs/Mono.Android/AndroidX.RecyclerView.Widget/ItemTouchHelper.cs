@@ -1,5 +1,6 @@
 // Stand-in for AndroidX.RecyclerView.Widget.ItemTouchHelper: drag and swipe of a list's items; the
-// stand-in's touches are taps, so it keeps its callback and starts nothing by itself.
+// stand-in's touches are taps, so it keeps its callback and starts nothing by itself. A drag the app
+// starts (StartDrag, as a finger goes down on an item's handle) is moved by the person's Device.Drag.
 using Android.Graphics;
 using Android.Runtime;
 
@@ -20,6 +21,10 @@ namespace AndroidX.RecyclerView.Widget
 
 		readonly Callback callback;
 		RecyclerView recyclerView;
+		RecyclerView.ViewHolder dragged;
+
+		/// <summary>The helper whose item is being dragged, until it is dropped.</summary>
+		internal static ItemTouchHelper Dragging { get; private set; }
 
 		public ItemTouchHelper(Callback callback)
 		{
@@ -28,7 +33,31 @@ namespace AndroidX.RecyclerView.Widget
 
 		public void AttachToRecyclerView(RecyclerView recyclerView) => this.recyclerView = recyclerView;
 
-		public void StartDrag(RecyclerView.ViewHolder viewHolder) => callback.OnSelectedChanged(viewHolder, ActionStateDrag);
+		public void StartDrag(RecyclerView.ViewHolder viewHolder)
+		{
+			dragged = viewHolder;
+			Dragging = this;
+			callback.OnSelectedChanged(viewHolder, ActionStateDrag);
+		}
+
+		/// <summary>
+		/// The dragged item goes over the next ones, one at a time while the callback lets it move
+		/// (it may be dragged up or down), to the given position, and is dropped there.
+		/// </summary>
+		internal void DragTo(int position)
+		{
+			Dragging = null;
+			var draggable = (callback.GetMovementFlags(recyclerView, dragged) >> (ActionStateDrag * 8) & (Up | Down)) != 0;
+			for (int from = dragged.Position; draggable && from != position; from = dragged.Position) {
+				var target = recyclerView.FindViewHolderForAdapterPosition(from + Math.Sign(position - from));
+				if (target == null || !callback.CanDropOver(recyclerView, dragged, target) || !callback.OnMove(recyclerView, dragged, target))
+					break;
+				(dragged.Position, target.Position) = (target.Position, from);
+			}
+			callback.OnSelectedChanged(null, ActionStateIdle);
+			callback.ClearView(recyclerView, dragged);
+			dragged = null;
+		}
 
 		public void StartSwipe(RecyclerView.ViewHolder viewHolder) => callback.OnSelectedChanged(viewHolder, ActionStateSwipe);
 
