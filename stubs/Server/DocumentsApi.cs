@@ -466,13 +466,14 @@ static class DocumentsApi
 
 		/// <summary>
 		/// A stand-in for finding a new document's data in its main file (the first the user
-		/// stored): the text's first line is the annotation, the people whose full or short name it
-		/// holds are the recipients.
+		/// stored), a text or HTML file: the text's first line is the annotation, the people whose
+		/// full or short name it holds are the recipients.
 		/// </summary>
 		JObject AutoFillerResult()
 		{
 			var file = store.GetFile((string)store.Root["storedFiles"]?[me]?.FirstOrDefault());
-			var text = file == null ? "" : System.Text.RegularExpressions.Regex.Replace(System.Text.Encoding.UTF8.GetString(file.Value.Bytes), "<[^>]*>", "\n");
+			var text = file?.ContentType.StartsWith("text/") != true ? ""
+				: System.Text.RegularExpressions.Regex.Replace(System.Text.Encoding.UTF8.GetString(file.Value.Bytes), "<[^>]*>", "\n");
 			var annotation = text.Split('\n').Select(x => x.Trim()).FirstOrDefault(x => x.Length > 0);
 			var people = People().Select(store.Person).Where(x => text.Contains((string)x["fio"]) || text.Contains((string)x["short_name"]));
 			return new JObject

@@ -13,6 +13,9 @@ public class DocCreationTests
     static IEnumerable<Android.Views.View> All(Android.Views.View view) =>
         new[] { view }.Concat(view is Android.Views.ViewGroup g ? Enumerable.Range(0, g.ChildCount).SelectMany(i => All(g.GetChildAt(i))) : []);
 
+    /// <summary>The shown texts of a view.</summary>
+    static List<string> Texts(Android.Views.View view) => All(view).OfType<TextView>().Where(t => t.IsShown).Select(t => t.Text).ToList();
+
     /// <summary>The shown text views of every window, topmost first.</summary>
     static IEnumerable<TextView> Texts(SignedInApp app) =>
         app.Device.Windows.SelectMany(w => All(w.DecorView)).OfType<TextView>().Where(t => t.IsShown);
@@ -24,29 +27,59 @@ public class DocCreationTests
         app.Device.Tap(Texts(app).First(t => t.Text.Contains(text)));
     }
 
-    [StartFact]
-    public void NewDocumentWithAFileIsSavedAndSentForApproval()
+    /// <summary>
+    /// A new project from a file of the device (a picture, or a text file of the text given): the
+    /// create-document folder, its sheet, the file, its pages; the card of an internal document.
+    /// </summary>
+    static void NewProject(SignedInApp app, string name, string text = null)
     {
-        using var app = new SignedInApp("doccreation-file");
-        var file = System.IO.Path.Combine(app.Device.Root, "sdcard", "Записка.png");
+        var file = System.IO.Path.Combine(app.Device.Root, "sdcard", name);
         Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
-        using (var stream = File.Create(file))
-            Bitmap.CreateBitmap(60, 80, Bitmap.Config.Argb8888).Compress(Bitmap.CompressFormat.Png, 100, stream);
+        if (text != null)
+            File.WriteAllText(file, text);
+        else
+            using (var stream = File.Create(file))
+                Bitmap.CreateBitmap(60, 80, Bitmap.Config.Argb8888).Compress(Bitmap.CompressFormat.Png, 100, stream);
         app.Device.PickedFile = file;
-
-        // The create-document folder, its sheet: a file from the device, its pages.
         Tap(app, "Я готовлю к отправке");
         Tap(app, "Создать проект документа");
         Tap(app, "Загрузить из файлов");
         Tap(app, "Добавить файл");
-        app.Until(() => Texts(app).Any(t => t.Text == "Записка.png"));
+        app.Until(() => Texts(app).Any(t => t.Text == name));
         Tap(app, "Далее");
         app.Until(() => app.Device.Find("containerLayout") != null && app.Device.Find("Далее") is Button { Enabled: true });
         Tap(app, "Далее");
-
-        // The card: category, short content, a recipient; saved, the document is on the server.
         Tap(app, "Категория документа");
         Tap(app, "Внутренний");
+        app.Until(() => app.Device.Find("Краткое содержание") != null);
+    }
+
+    /// <summary>A project whose card its file fills (short content, a recipient), saved: its approval list.</summary>
+    static void ApprovalList(SignedInApp app)
+    {
+        NewProject(app, "Записка.txt", "О ремонте склада\nПрошу Сидоров П. А. подготовить смету.");
+        app.Until(() => app.Device.Find("Сидоров П. А.") != null);
+        Tap(app, "Сохранить");
+        app.Until(() => Texts(app).Any(t => t.Text.Contains("Добавить согласующего")));
+    }
+
+    /// <summary>Sent, the project's approval list is the document's, active.</summary>
+    static JObject Sent(SignedInApp app, string shortContent)
+    {
+        Tap(app, "Отправить");
+        Tap(app, "Отправить");
+        var document = app.Data["documents"].OfType<JObject>().Last(d => (string)d["shortContent"] == shortContent);
+        app.Until(() => (bool?)document["csdrList"]?["isActive"] == true);
+        return document;
+    }
+
+    [StartFact]
+    public void NewDocumentWithAFileIsSavedAndSentForApproval()
+    {
+        using var app = new SignedInApp("doccreation-file");
+        NewProject(app, "Записка.png");
+
+        // The card: short content, a recipient; saved, the document is on the server.
         Tap(app, "Краткое содержание");
         Texts(app).OfType<EditText>().Single().Text = "О проведении инвентаризации";
         Tap(app, "Готово");
@@ -61,10 +94,7 @@ public class DocCreationTests
         app.Device.Tap("@ic_create");
         app.Device.Type("daysInputField", "7");
         app.Device.Tap("done_button");
-        Tap(app, "Отправить");
-        Tap(app, "Отправить");
-        var document = app.Data["documents"].OfType<JObject>().Single(d => (string)d["shortContent"] == "О проведении инвентаризации");
-        app.Until(() => (bool?)document["csdrList"]?["isActive"] == true);
+        var document = Sent(app, "О проведении инвентаризации");
 
         Assert.Equal("103", (string)document["recipientList"].Single()["user"]);
         Assert.Equal("Записка.png", (string)app.Data.Find("files", (string)document["fileIds"].Single())["name"]);
@@ -76,6 +106,122 @@ public class DocCreationTests
         // The creation folder's sub-folder of projects on approval lists it.
         Tap(app, "На согласовании");
         app.Until(() => app.Device.Find("О проведении инвентаризации") != null);
+    }
+
+    [StartFact]
+    public void AFileNamingTwoPeopleFillsTheCard()
+    {
+        using var app = new SignedInApp("doccreation-autofiller");
+        NewProject(app, "Смета.txt", "О ремонте кровли\nСогласовать с Орлова Е. Н. и Сидоров Павел Андреевич.");
+        app.Until(() => app.Device.Find("О ремонте кровли") != null);
+
+        // The short content and both recipients are marked as found by the recognition.
+        Assert.Equal(new[] { "О ремонте кровли", "Сидоров П. А.", "Орлова Е. Н." },
+            All(app.Device.Find("ScalableRecyclerView")).OfType<Android.Views.ViewGroup>().Where(v => v.GetType().Name.EndsWith("UIField") && Texts(v).Contains("АВТО")).Select(v => Texts(v)[2]));
+    }
+
+    [StartFact]
+    public void ACardOfEveryFieldTypeIsSavedAndShown()
+    {
+        using var app = new SignedInApp("doccreation-card");
+        NewProject(app, "Записка.txt", "О ремонте склада\nПрошу Сидоров П. А. подготовить смету.");
+        Tap(app, "Исполнитель");
+        Tap(app, "Козлова");
+        Tap(app, "Срок исполнения");
+        app.Until(() => app.Device.Find("CalendarView") != null);
+        app.Device.Tap(DateTime.Today.Day.ToString());
+        Tap(app, "Вид документа");
+        Tap(app, "Докладная записка");
+        app.Device.Tap("Срочно");
+        Tap(app, "Связанные документы");
+        app.Device.Type("Поиск по номеру и содержанию", "ВН");
+        Tap(app, "ВН-12/24 от");
+        Tap(app, "ВН-41 от");
+        Tap(app, "Готово");
+        Tap(app, "Метки");
+        Tap(app, "Отделы");
+        app.Device.Tap("Склад");
+        Tap(app, "Готово");
+        Tap(app, "Сохранить");
+        app.Until(() => Texts(app).Any(t => t.Text.Contains("Добавить согласующего")));
+
+        var document = app.Data["documents"].OfType<JObject>().Last();
+        Assert.Equal(("104", DateTime.Today, "Докладная записка", "HIGH"),
+            ((string)document["executorUser"], (DateTime)document["execDate"], (string)document["documentKind"], (string)document["urgent"]["level"]));
+        Assert.Equal(new[] { "ВН-12/24", "ВН-41" }, document["linkedDocuments"].Select(d => (string)d["number"]));
+        Assert.Equal("Склад", (string)document["tags"].Single()["name"]);
+
+        // Its screen shows them (the linked documents at once, the rest in its open data).
+        app.Device.Tap("@ic_close_button");
+        app.Device.Tap("android:button1");
+        DocumentsTests.OpenDocument(app, "Сохранённые", $"{document["number"]} от {DateTime.Today:dd.MM.yyyy}", "ВН-12/24");
+        app.Device.Tap("@icon_chevron_down_small_gray");
+        app.Until(() => app.Device.Find("Докладная записка") != null && app.Device.Find("Козлова М. И.") != null);
+    }
+
+    [StartFact]
+    public void ApproversAreRemovedMovedAndSetUpAsTheListIsSent()
+    {
+        using var app = new SignedInApp("doccreation-approvers");
+        ApprovalList(app);
+        Tap(app, "Добавить согласующего");
+        foreach (var person in new[] { 0, 1, 2 })
+            app.Device.Item("recyclerView", person);
+        Tap(app, "Готово");
+
+        // Сидоров (the second) taken off in the search, Козлова dragged first, Иванов given a
+        // deadline and his own signature.
+        Tap(app, "Добавить согласующего");
+        app.Device.Item("recyclerView", 1);
+        Tap(app, "Готово");
+        app.Device.Drag("@ic_move#2", 0);
+        app.Device.Tap("@ic_create#2");
+        app.Device.Type("daysInputField", "4");
+        app.Device.Tap("handwritten_signature_switch");
+        app.Device.Tap("done_button");
+        var members = Sent(app, "О ремонте склада")["csdrList"]["groups"].Single()["members"];
+
+        Assert.Equal(new[] { "104", "101" }, members.Select(m => (string)m["user"]));
+        Assert.Equal((4, "OWN_SIGNATURE"), ((int)members[1]["deadlineDay"], (string)members[1]["decisionRequirement"]));
+    }
+
+    [StartFact]
+    public void ARouteFillsTheListWithItsStages()
+    {
+        using var app = new SignedInApp("doccreation-route");
+        ApprovalList(app);
+        Tap(app, "Маршрут согласования");
+        Tap(app, "Согласование с бухгалтерией");
+        app.Until(() => app.Device.Find("Руководство") != null);
+
+        // The route's name on its row; its stages, each with its title and its members' names.
+        Assert.NotNull(app.Device.Find("Согласование с бухгалтерией"));
+        var stages = app.Device.Windows.SelectMany(w => All(w.DecorView)).OfType<PhoneBook.Droid.Modules.DocCreation.Content.CsdrStageView>()
+            .Select(stage => All(stage).OfType<TextView>().Where(t => t.IsShown).Select(t => t.Text).ToList());
+        Assert.Equal(new[] { "Бухгалтерия: Сидоров П. А., Орлова Е. Н.", "Руководство: Иванов И. П." },
+            stages.Select(texts => texts[0] + ": " + string.Join(", ", texts.Where(t => t.EndsWith('.')))));
+    }
+
+    [StartFact]
+    public void AMemberOfAListThatForbidsForwardingIsNotOfferedIt()
+    {
+        using var app = new SignedInApp("doccreation-forward");
+        ApprovalList(app);
+        Tap(app, "Добавить согласующего");
+        app.Device.Type("Кому отправить на согласование", "Петрова");
+        app.Until(() => app.Device.Find("titleTv") is TextView { Text: "Петрова\nАнна Сергеевна" });
+        app.Device.Item("recyclerView", 0);
+        Tap(app, "Готово");
+        Tap(app, "Запретить перенаправление");
+        var document = Sent(app, "О ремонте склада");
+
+        // petrova, its approver, opens it where it awaits her decision.
+        app.Device.Back();
+        app.Device.Back();
+        DocumentsTests.OpenDocument(app, "На согласование", $"{document["number"]} от {DateTime.Today:dd.MM.yyyy}", "Подпись файла");
+        app.Device.Tap("Подпись файла");
+        Assert.NotNull(app.Device.Find("Согласовать"));
+        Assert.Null(app.Device.Find("Переслать"));
     }
 
     [StartFact]
