@@ -59,6 +59,17 @@ static class DocumentsApi
 		});
 
 		app.MapGet("files/{id}", (string id) => Http.File(store, id));
+
+		// The page of the web folder "Показатели": the documents of each top-level folder.
+		app.MapGet("web/indicators", () =>
+		{
+			lock (store.Lock)
+			{
+				var rows = store["folders"].Where(x => (string)x["parentId"] == null && x["web"] == null).Select(x => $"<tr><td>{System.Net.WebUtility.HtmlEncode((string)x["name"])}</td>"
+					+ $"<td>{store["documents"].Count(d => d["folderIds"].Values<string>().Contains((string)x["id"]))}</td></tr>");
+				return Results.Content($"<html><head><title>Документы по папкам</title></head><body><table>{string.Concat(rows)}</table></body></html>", "text/html; charset=utf-8");
+			}
+		});
 	}
 
 	/// <summary>
@@ -295,6 +306,11 @@ static class DocumentsApi
 			var id = (string)folder["id"];
 			var documents = InFolder(id).ToList();
 			var view = DataStore.Public(folder);
+			if (view["web"] is JObject web)
+			{
+				// A web folder's page is at the server's own address.
+				web["url"] = $"{baseUrl}/{web["url"]}";
+			}
 			view["counters"] = new JObject { ["all"] = documents.Count, ["new"] = documents.Count(x => !Viewed(x)) };
 			view["hasFolders"] = store["folders"].Any(x => (string)x["parentId"] == id);
 			view["hasDocuments"] = documents.Count > 0;
@@ -470,20 +486,23 @@ static class DocumentsApi
 		/// </summary>
 		JObject ResolutionOrderReferences(JObject document, JObject a)
 		{
-			var references = (document?["resolutions"] ?? new JArray()).OfType<JObject>()
-				.SelectMany(r => r["orders"].OfType<JObject>().Select(o => new JObject
-				{
-					["order"] = o,
-					["title"] = o["text"],
-					["resolutionNumber"] = r["number"],
-					["resolutionDate"] = r["date"]
-				}))
+			var references = References(document)
 				.Where(x => a["referenceOrderId"] == null || a["referenceOrderId"].Type == JTokenType.Null || (string)x["order"]["id"] == (string)a["referenceOrderId"])
 				.ToList();
 			var size = (int?)a["pageSize"] ?? references.Count;
 			var page = (int?)a["pageNumber"] ?? 0;
 			return new JObject { ["list"] = new JArray(references.Skip(page * size).Take(size)), ["hasMore"] = references.Count > (page + 1) * size };
 		}
+
+		static IEnumerable<JObject> References(JObject document) =>
+			(document?["resolutions"] ?? new JArray()).OfType<JObject>()
+				.SelectMany(r => r["orders"].OfType<JObject>().Select(o => new JObject
+				{
+					["order"] = o,
+					["title"] = o["text"],
+					["resolutionNumber"] = r["number"],
+					["resolutionDate"] = r["date"]
+				}));
 
 		/// <summary>
 		/// The data the user signs for a decision, mark or resolution: the input itself.
@@ -494,7 +513,9 @@ static class DocumentsApi
 		});
 
 		/// <summary>
-		/// A resolution the user writes or changes: kept in the document with the user as author.
+		/// A resolution the user writes or changes: kept in the document with the user as author
+		/// (a new one's author may be another given), with the number, behalf and orders' curators,
+		/// references and questions given.
 		/// A new one under a resolution or the document that let the user create it (forwarding)
 		/// takes that action from the user; the app goes on to the next document.
 		/// </summary>
@@ -519,13 +540,23 @@ static class DocumentsApi
 					["number"] = (resolutions.Count + 1).ToString(),
 					["displaySettings"] = new JArray(),
 					["executionDocuments"] = new JArray(),
-					["permissions"] = new JArray()
+					["permissions"] = new JArray(),
+					["orders"] = new JArray(),
+					["authorUser"] = (string)data["authorId"] ?? me
 				};
 				resolutions.Add(resolution);
 			}
+			else
+			{
+				resolution["authorUser"] = me;
+			}
 			resolution["type"] = data["type"] ?? "PROJECT";
 			resolution["date"] = DateTime.Now;
-			resolution["authorUser"] = me;
+			resolution["behalfUser"] = data["behalfId"];
+			if (!string.IsNullOrEmpty((string)data["number"]))
+			{
+				resolution["number"] = data["number"];
+			}
 			resolution["parentId"] = data["parentId"];
 			resolution["isForMyConsideration"] = false;
 			resolution["actions"] ??= new JArray();
@@ -537,6 +568,9 @@ static class DocumentsApi
 				["text"] = o["text"],
 				["isPrivate"] = (bool?)o["isPrivate"] ?? false,
 				["addition"] = (bool?)o["addition"] ?? false,
+				["curatorUser"] = o["curatorId"],
+				["reference"] = References(document).FirstOrDefault(x => (string)x["order"]["id"] == (string)o["referenceId"]),
+				["ogQuestion"] = document["citizenAppeal"]?["ogQuestionsList"].FirstOrDefault(x => (string)x["id"] == (string)o["ogQuestionId"]),
 				["executors"] = new JArray((o["executors"] ?? new JArray()).Select(e => new JObject
 				{
 					["id"] = store.NewId("rx"),

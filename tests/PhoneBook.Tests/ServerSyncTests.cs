@@ -63,7 +63,7 @@ public class ServerSyncTests : ServerTest
         Assert.Equal(2, dataManager.GetOrganizationUnitWithSubscribers("g1").Count);
 
         var folders = await dataManager.GetFoldersAndInitialData();
-        Assert.Equal(new[] { "f1", "f2", "4", "tr_1", "pf_1", "dc_1" }, folders.List.Select(x => x.ServerId));
+        Assert.Equal(new[] { "f1", "f2", "4", "tr_1", "pf_1", "dc_1", "web_1" }, folders.List.Select(x => x.ServerId));
         Assert.True(dataManager.CreateDocumentParams.HasRoute);
 
         // The organizer's week (OrganizerMainFragment's rows) and a day's control list: the seeded

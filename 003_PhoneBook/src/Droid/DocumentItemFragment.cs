@@ -2236,6 +2236,7 @@ namespace PhoneBook.Droid
 		{
 			forwardResolutionFr = CreateForwardResolutionFr();
 			forwardResolutionFr.HasTypeControls = true;
+			forwardResolutionFr.OgQuestions = ogQuestions;
 
 			foreach (var ogQuestion in ogQuestions)
 			{

@@ -840,6 +840,8 @@ namespace PhoneBook.Droid
             // A null or non-Resolution result leaves the current fields unchanged.
             if (await task is Resolution resolution)
             {
+                // The answer's permissions gate the form's fields.
+                Permissions = resolution.Permissions;
                 // Server values are first applied to every field. The second call then reapplies
                 // the values the user is not allowed to edit.
                 SetResolutionOverwritingUserData(resolution);

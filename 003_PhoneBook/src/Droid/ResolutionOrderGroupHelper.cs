@@ -8,8 +8,9 @@ namespace PhoneBook.Droid
 	{
 		/// <summary>
 		/// The points of a resolution from its orders, in the order they come: orders of the same
-		/// group (by the group's id) make one point with the group's fields; an order without a group
-		/// is a point of its own.
+		/// group (by the group's id) make one point with the group's fields; the orders without a
+		/// group make one point without them (a resolution other than an SP project has that point
+		/// only, whose orders the form sends).
 		/// </summary>
 		public static List<ResolutionOrderGroup> GetGroups(IEnumerable<ResolutionOrder> orders)
 		{
@@ -17,7 +18,7 @@ namespace PhoneBook.Droid
 			foreach (var order in orders)
 			{
 				var serverId = order.Group?.ServerId;
-				var group = serverId == null ? null : groups.FirstOrDefault(g => g.ServerId == serverId);
+				var group = groups.FirstOrDefault(g => g.ServerId == serverId);
 				if (group == null)
 				{
 					group = new ResolutionOrderGroup

@@ -67,6 +67,8 @@ namespace Android.Host
 				sb.Append(" @").Append(ResourceTable.Current.NameOf(image.ImageResource));
 			foreach (var drawn in DrawnTexts(view))
 				sb.Append(" drawn \"").Append(drawn).Append('"');
+			if (view is Android.Webkit.WebView web && web.Url != null)
+				sb.Append(" url \"").Append(web.Url).Append("\" title \"").Append(web.Title).Append('"');
 			if (view is SeekBar slider)
 				sb.Append(" [").Append(slider.Progress).Append('/').Append(slider.Max).Append(']');
 			if (view is CompoundButton compound && compound.Checked)

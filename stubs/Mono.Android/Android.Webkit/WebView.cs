@@ -1,5 +1,6 @@
 // Stand-in for Android.Webkit.WebView and WebViewClient: the stand-in has no browser engine, so a
-// loaded page is remembered and its client hears that it started and finished.
+// loaded page is remembered (a page of the network fetched, its title kept) and its client hears
+// that it started and finished, or the error of a page that did not come.
 using Android.Content;
 using Android.Graphics;
 using Android.Runtime;
@@ -26,13 +27,21 @@ namespace Android.Webkit
 		public void RemoveJavascriptInterface(string name) => interfaces.Remove(name);
 		public static void SetWebContentsDebuggingEnabled(bool enabled) { }
 
+		static readonly HttpClient http = new();
+
 		public void LoadUrl(string url)
 		{
 			Url = url;
-			Post(() => {
-				client?.OnPageStarted(this, url, null);
+			Post(() => client?.OnPageStarted(this, url, null));
+			var page = url.StartsWith("http") ? http.GetStringAsync(url) : Task.FromResult("");
+			page.ContinueWith(_ => Post(() => {
+				if (page.IsFaulted)
+					client?.OnReceivedError(this, new WebResourceRequest { Url = Android.Net.Uri.Parse(url), IsForMainFrame = true },
+						new WebResourceError { DescriptionFormatted = new Java.Lang.String(page.Exception.InnerException.Message) });
+				else
+					Title = System.Text.RegularExpressions.Regex.Match(page.Result, "<title>(.*?)</title>").Groups[1].Value;
 				client?.OnPageFinished(this, url);
-			});
+			}));
 		}
 
 		public void LoadData(string data, string mimeType, string encoding) => LoadUrl("data:" + mimeType);
@@ -90,6 +99,12 @@ namespace Android.Webkit
 	{
 		Android.Net.Uri Url { get; }
 		bool IsForMainFrame { get; }
+	}
+
+	class WebResourceRequest : Java.Lang.Object, IWebResourceRequest
+	{
+		public Android.Net.Uri Url { get; set; }
+		public bool IsForMainFrame { get; set; }
 	}
 
 	[Register("android/webkit/WebResourceError", DoNotGenerateAcw = true)]
