@@ -831,11 +831,12 @@ namespace PhoneBook.Droid
         }
 
         /// <summary>
-        /// The resolution as the server has it for this document, resolution id, parent and type.
+        /// The resolution as the server has it for this document, resolution id, parent and type
+        /// (the one the type controls chose, once a load has set one).
         /// </summary>
         private async Task LoadResolutionFromServer()
         {
-            var task = DataManager.Instance.DocumentsSynchronization.GetResolution(id, parentId, typeInitial, DocumentServerId, DocumentContext);
+            var task = DataManager.Instance.DocumentsSynchronization.GetResolution(id, parentId, type == ResolutionType.UNKNOWN ? typeInitial : type, DocumentServerId, DocumentContext);
 
             // A null or non-Resolution result leaves the current fields unchanged.
             if (await task is Resolution resolution)
