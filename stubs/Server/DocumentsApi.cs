@@ -486,23 +486,20 @@ static class DocumentsApi
 		/// </summary>
 		JObject ResolutionOrderReferences(JObject document, JObject a)
 		{
-			var references = References(document)
-				.Where(x => a["referenceOrderId"] == null || a["referenceOrderId"].Type == JTokenType.Null || (string)x["order"]["id"] == (string)a["referenceOrderId"])
-				.ToList();
-			var size = (int?)a["pageSize"] ?? references.Count;
-			var page = (int?)a["pageNumber"] ?? 0;
-			return new JObject { ["list"] = new JArray(references.Skip(page * size).Take(size)), ["hasMore"] = references.Count > (page + 1) * size };
-		}
-
-		static IEnumerable<JObject> References(JObject document) =>
-			(document?["resolutions"] ?? new JArray()).OfType<JObject>()
+			var references = (document?["resolutions"] ?? new JArray()).OfType<JObject>()
 				.SelectMany(r => r["orders"].OfType<JObject>().Select(o => new JObject
 				{
 					["order"] = o,
 					["title"] = o["text"],
 					["resolutionNumber"] = r["number"],
 					["resolutionDate"] = r["date"]
-				}));
+				}))
+				.Where(x => a["referenceOrderId"] == null || a["referenceOrderId"].Type == JTokenType.Null || (string)x["order"]["id"] == (string)a["referenceOrderId"])
+				.ToList();
+			var size = (int?)a["pageSize"] ?? references.Count;
+			var page = (int?)a["pageNumber"] ?? 0;
+			return new JObject { ["list"] = new JArray(references.Skip(page * size).Take(size)), ["hasMore"] = references.Count > (page + 1) * size };
+		}
 
 		/// <summary>
 		/// The data the user signs for a decision, mark or resolution: the input itself.
@@ -569,7 +566,7 @@ static class DocumentsApi
 				["isPrivate"] = (bool?)o["isPrivate"] ?? false,
 				["addition"] = (bool?)o["addition"] ?? false,
 				["curatorUser"] = o["curatorId"],
-				["reference"] = References(document).FirstOrDefault(x => (string)x["order"]["id"] == (string)o["referenceId"]),
+				["reference"] = (string)o["referenceId"] == null ? null : ResolutionOrderReferences(document, new JObject { ["referenceOrderId"] = o["referenceId"] })["list"].FirstOrDefault(),
 				["ogQuestion"] = document["citizenAppeal"]?["ogQuestionsList"].FirstOrDefault(x => (string)x["id"] == (string)o["ogQuestionId"]),
 				["executors"] = new JArray((o["executors"] ?? new JArray()).Select(e => new JObject
 				{
