@@ -831,15 +831,18 @@ namespace PhoneBook.Droid
         }
 
         /// <summary>
-        /// The resolution as the server has it for this document, resolution id, parent and type.
+        /// The resolution as the server has it for this document, resolution id, parent and type
+        /// (the one the type controls chose, once a load has set one).
         /// </summary>
         private async Task LoadResolutionFromServer()
         {
-            var task = DataManager.Instance.DocumentsSynchronization.GetResolution(id, parentId, typeInitial, DocumentServerId, DocumentContext);
+            var task = DataManager.Instance.DocumentsSynchronization.GetResolution(id, parentId, type == ResolutionType.UNKNOWN ? typeInitial : type, DocumentServerId, DocumentContext);
 
             // A null or non-Resolution result leaves the current fields unchanged.
             if (await task is Resolution resolution)
             {
+                // The answer's permissions gate the form's fields.
+                Permissions = resolution.Permissions;
                 // Server values are first applied to every field. The second call then reapplies
                 // the values the user is not allowed to edit.
                 SetResolutionOverwritingUserData(resolution);
