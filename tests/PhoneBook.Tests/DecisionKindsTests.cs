@@ -7,7 +7,7 @@ namespace PhoneBook.Tests;
 /// Each kind of decision on the document screen changes the document on the server stand-in as
 /// its action says (seed.json: petrova approves ВН-41, takes ВН-42 to work, executes Вх-210 and
 /// ВН-12/24; ivanov approves the forwardings prepared for him on ВН-45 and ВН-46, forwards Вх-215's
-/// projects).
+/// projects or approves one edited).
 /// </summary>
 [Collection("Device")]
 public class DecisionKindsTests
@@ -18,10 +18,10 @@ public class DecisionKindsTests
 
     static JObject Document(SignedInApp app, string id) => app.Data.Find("documents", id);
 
-    /// <summary>ivanov's decision on the forwarding prepared for him on the document of "На согласование" (of yesterday).</summary>
-    static SignedInApp DecideOnForwarding(string name, string number, string decision) => new SignedInApp(name, "ivanov").Then(app =>
+    /// <summary>ivanov's decision on the document of the folder (of yesterday): a forwarding prepared for him, or a project.</summary>
+    static SignedInApp DecidedByIvanov(string name, string folder, string number, string decision) => new SignedInApp(name, "ivanov").Then(app =>
     {
-        Open(app, "На согласование", number, 1);
+        Open(app, folder, number, 1);
         app.Device.Tap("Подпись файла");
         app.Device.Tap(decision);
     });
@@ -101,7 +101,7 @@ public class DecisionKindsTests
     [StartFact]
     public void ApprovedTheForwardingPreparedForTheMemberGoesAhead()
     {
-        using var app = DecideOnForwarding("decision-approve-forwarding", "ВН-45", "Утвердить");
+        using var app = DecidedByIvanov("decision-approve-forwarding", "На согласование", "ВН-45", "Утвердить");
         var members = Document(app, "doc10")["csdrList"]["groups"][0]["members"];
         app.Until(() => (string)members[0]["status"] == "REDIRECTED");
         GoneOn(app, "ВН-45");
@@ -112,7 +112,7 @@ public class DecisionKindsTests
     [StartFact]
     public void ApprovedWithRevisionTheForwardingGoesToTheEditedMembers()
     {
-        using var app = DecideOnForwarding("decision-edit-forwarding", "ВН-46", "Утвердить с замечаниями");
+        using var app = DecidedByIvanov("decision-edit-forwarding", "На согласование", "ВН-46", "Утвердить с замечаниями");
         app.Until(() => app.Device.Find("Изменение листа согласования") != null);
         app.Device.Tap("  Добавить");
         TapShown(app, "Сидоров\nПавел Андреевич");
@@ -129,10 +129,7 @@ public class DecisionKindsTests
     [StartFact]
     public void ForwardedTheProjectsGoUnderTheResolutionToTheChosenUser()
     {
-        using var app = new SignedInApp("decision-forward-projects", "ivanov");
-        Open(app, "На рассмотрение", "Вх-215", 1);
-        app.Device.Tap("Подпись файла");
-        app.Device.Tap("Переслать в СЭД");
+        using var app = DecidedByIvanov("decision-forward-projects", "На рассмотрение", "Вх-215", "Переслать в СЭД");
         TapShown(app, "Николаев\nОлег Викторович");
         app.Until(() => app.Device.Find("Перенаправление\nпроектов") != null);
         app.Device.Tap("Переслать");
@@ -144,6 +141,23 @@ public class DecisionKindsTests
         Assert.Equal("105", (string)forwarded["orders"].Single()["executors"].Single()["user"]);
         Assert.Equal(new[] { "res71", "res72" }, resolutions.Where(x => (string)x["parentId"] == (string)forwarded["id"]).Select(x => (string)x["id"]));
         Assert.Empty(resolutions[0]["actions"]["101"]);
+    }
+
+    /// <summary>The project's form holds its orders: the one edited is saved as the approved resolution.</summary>
+    [StartFact]
+    public void ApprovedWithRevisionTheProjectKeepsItsEditedOrder()
+    {
+        using var app = DecidedByIvanov("decision-edit-project", "На рассмотрение", "Вх-215", "Утвердить с замечаниями");
+        TapShown(app, "Провести проверку складского учёта");
+        app.Device.Tap("Resolution_apply");
+        app.Until(() => app.Device.Find("Провести проверку складского учёта") is Android.Widget.EditText);
+        app.Device.Type("EditText#1", "Провести сплошную проверку складского учёта");
+        app.Device.Tap("Сохранить и утвердить");
+        GoneOn(app, "Вх-215");
+
+        var approved = Document(app, "doc7")["resolutions"].Single(x => (string)x["id"] == "res71");
+        Assert.Equal(("APPROVED", "Провести сплошную проверку складского учёта", "105"),
+            ((string)approved["type"], (string)approved["orders"].Single()["text"], (string)approved["orders"].Single()["executors"].Single()["user"]));
     }
 
     /// <summary>ВН-12/24 gives the execution to every user by itself, not by a resolution.</summary>

@@ -852,6 +852,7 @@ namespace PhoneBook.Droid
 
         public void SetResolutionOverwritingUserData(Resolution resolution)
         {
+            templateRes = resolution;
             type = resolution.Type;
             number = resolution.Number;
             author = resolution.Author ?? currentUser;
