@@ -192,20 +192,27 @@ public class DocCreationTests
         app.Until(() => app.Device.Find("Докладная записка") != null && app.Device.Find("Козлова М. И.") != null);
     }
 
+    /// <summary>Taps these items (from 0) of the approvers' search once its people have come.</summary>
+    static void People(SignedInApp app, params int[] items)
+    {
+        app.Until(() => app.Device.Find("Козлова\nМария Игоревна") != null);
+        foreach (var item in items)
+            app.Device.Item("recyclerView", item);
+    }
+
     [StartFact]
     public void ApproversAreRemovedMovedAndSetUpAsTheListIsSent()
     {
         using var app = new SignedInApp("doccreation-approvers");
         ApprovalList(app);
         Tap(app, "Добавить согласующего");
-        foreach (var person in new[] { 0, 1, 2 })
-            app.Device.Item("recyclerView", person);
+        People(app, 0, 1, 2);
         Tap(app, "Готово");
 
         // Сидоров (the second) taken off in the search, Козлова dragged first, Иванов given a
         // deadline and his own signature.
         Tap(app, "Добавить согласующего");
-        app.Device.Item("recyclerView", 1);
+        People(app, 1);
         Tap(app, "Готово");
         app.Device.Drag("@ic_move#2", 0);
         app.Device.Tap("@ic_create#2");

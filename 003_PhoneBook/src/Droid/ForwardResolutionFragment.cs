@@ -841,8 +841,9 @@ namespace PhoneBook.Droid
             // A null or non-Resolution result leaves the current fields unchanged.
             if (await task is Resolution resolution)
             {
-                // The answer's permissions gate the form's fields.
+                // The answer's permissions gate the form's fields; its orders follow the initial ones.
                 Permissions = resolution.Permissions;
+                templateRes = resolution;
                 // Server values are first applied to every field. The second call then reapplies
                 // the values the user is not allowed to edit.
                 SetResolutionOverwritingUserData(resolution);
@@ -852,7 +853,6 @@ namespace PhoneBook.Droid
 
         public void SetResolutionOverwritingUserData(Resolution resolution)
         {
-            templateRes = resolution;
             type = resolution.Type;
             number = resolution.Number;
             author = resolution.Author ?? currentUser;
