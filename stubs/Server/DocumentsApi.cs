@@ -868,13 +868,14 @@ static class DocumentsApi
 		}
 
 		/// <summary>
-		/// A member whose decision is awaited: on signing, with the actions of an approver.
+		/// A member whose decision is awaited: on signing, with the actions of an approver (without
+		/// forwarding on a list that forbids it).
 		/// </summary>
-		static void Await(JObject member)
+		static void Await(JObject document, JObject member)
 		{
 			member["status"] = "ON_SIGNING";
 			member["startDate"] = DateTime.Now;
-			member["actions"] = new JArray("AGREE", "REFUSE", "FORWARD");
+			member["actions"] = (bool?)document["csdrList"]["forwardRestricted"] == true ? new JArray("AGREE", "REFUSE") : new JArray("AGREE", "REFUSE", "FORWARD");
 		}
 
 		/// <summary>
@@ -898,12 +899,7 @@ static class DocumentsApi
 			var waiting = group["members"].OfType<JObject>().Where(x => (string)x["status"] == "NONE");
 			foreach (var member in (string)group["type"] == "PARALLEL" ? waiting.ToList() : waiting.Take(1).ToList())
 			{
-				Await(member);
-				if ((bool?)document["csdrList"]["forwardRestricted"] == true)
-				{
-					// A list that forbids forwarding: its members may not forward.
-					member["actions"] = new JArray(member["actions"].Values<string>().Where(x => x != "FORWARD"));
-				}
+				Await(document, member);
 			}
 		}
 
@@ -934,7 +930,7 @@ static class DocumentsApi
 			}
 			if (action == "TAKE_TO_WORK")
 			{
-				Await(member);
+				Await(document, member);
 				Move(document, "f1", "f2");
 				return Reply(true, null, "REFRESH");
 			}
@@ -957,7 +953,7 @@ static class DocumentsApi
 					member["status"] = "REDIRECTED";
 					foreach (var prepared in Members(document).Where(x => (string)x["parentId"] == (string)member["id"]))
 					{
-						Await(prepared);
+						Await(document, prepared);
 					}
 					break;
 				case "FORWARD":
@@ -981,7 +977,7 @@ static class DocumentsApi
 							["decisionFileList"] = new JArray(),
 							["isInternal"] = true
 						};
-						Await(child);
+						Await(document, child);
 						members.Add(child);
 					}
 					break;
@@ -1060,22 +1056,26 @@ static class DocumentsApi
 			{
 				["title"] = b["name"],
 				["type"] = b["cType"],
-				["members"] = new JArray((b["users"] ?? new JArray()).Select(u => new JObject
+				["members"] = new JArray((b["users"] ?? new JArray()).Select(u =>
 				{
-					["id"] = store.NewId("m"),
-					["user"] = u["id"],
-					["status"] = "NONE",
-					["actions"] = new JArray(),
-					["deadline"] = u["deadline"],
-					["deadlineDate"] = DateTime.TryParseExact((string)u["deadline"], "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var day) ? day : null,
-					["deadlineDay"] = DateTime.TryParseExact((string)u["deadline"], "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var due) ? (due - DateTime.Today).Days : null,
-					["isInternal"] = (int?)u["isInternal"] != 0,
-					["isCompactPresentation"] = (bool?)u["isCompactPresentation"] ?? false,
-					["isAssign"] = u["isAssign"],
-					["mandatorySign"] = (bool?)u["isAssignEds"] ?? false,
-					["decisionRequirement"] = (int?)u["isAssign"] == 1 ? "OWN_SIGNATURE" : (bool?)u["isAssignEds"] == true ? "DIGITAL_SIGNATURE" : "NONE",
-					["trusteeForUserId"] = u["trusteeForUserId"],
-					["decisionFileList"] = new JArray()
+					DateTime? due = DateTime.TryParseExact((string)u["deadline"], "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var day) ? day : null;
+					return new JObject
+					{
+						["id"] = store.NewId("m"),
+						["user"] = u["id"],
+						["status"] = "NONE",
+						["actions"] = new JArray(),
+						["deadline"] = u["deadline"],
+						["deadlineDate"] = due,
+						["deadlineDay"] = (due - DateTime.Today)?.Days,
+						["isInternal"] = (int?)u["isInternal"] != 0,
+						["isCompactPresentation"] = (bool?)u["isCompactPresentation"] ?? false,
+						["isAssign"] = u["isAssign"],
+						["mandatorySign"] = (bool?)u["isAssignEds"] ?? false,
+						["decisionRequirement"] = (int?)u["isAssign"] == 1 ? "OWN_SIGNATURE" : (bool?)u["isAssignEds"] == true ? "DIGITAL_SIGNATURE" : "NONE",
+						["trusteeForUserId"] = u["trusteeForUserId"],
+						["decisionFileList"] = new JArray()
+					};
 				}))
 			}));
 			return new JObject { ["status"] = true, ["error"] = null, ["validationErrors"] = new JArray() };
