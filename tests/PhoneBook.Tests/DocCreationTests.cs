@@ -131,12 +131,9 @@ public class DocCreationTests
         Tap(app, "Добавить согласующего");
         Tap(app, "Иванов");
         Tap(app, "Готово");
-        Tap(app, "Отправить");
-        Tap(app, "Отправить");
-        var document = app.Data.Find("documents", "doc12");
-        app.Until(() => (bool?)document["csdrList"]?["isActive"] == true);
+        var document = Sent(app, "О выдаче спецодежды рабочим склада");
 
-        Assert.Equal(("ВН-47", "О выдаче спецодежды рабочим склада"), ((string)document["number"], (string)document["shortContent"]));
+        Assert.Equal(("doc12", "ВН-47", "О выдаче спецодежды рабочим склада"), ((string)document["id"], (string)document["number"], (string)document["shortContent"]));
         Assert.Equal(count, app.Data["documents"].Count());
         Assert.Contains("dc_3", document["folderIds"].Values<string>());
     }
@@ -192,27 +189,20 @@ public class DocCreationTests
         app.Until(() => app.Device.Find("Докладная записка") != null && app.Device.Find("Козлова М. И.") != null);
     }
 
-    /// <summary>Taps these items (from 0) of the approvers' search once its people have come.</summary>
-    static void People(SignedInApp app, params int[] items)
-    {
-        app.Until(() => app.Device.Find("Козлова\nМария Игоревна") != null);
-        foreach (var item in items)
-            app.Device.Item("recyclerView", item);
-    }
-
     [StartFact]
     public void ApproversAreRemovedMovedAndSetUpAsTheListIsSent()
     {
         using var app = new SignedInApp("doccreation-approvers");
         ApprovalList(app);
         Tap(app, "Добавить согласующего");
-        People(app, 0, 1, 2);
+        foreach (var person in new[] { 0, 1, 2 })
+            ResolutionFieldsAppealWebTests.Pick(app, "Козлова\nМария Игоревна", person);
         Tap(app, "Готово");
 
         // Сидоров (the second) taken off in the search, Козлова dragged first, Иванов given a
         // deadline and his own signature.
         Tap(app, "Добавить согласующего");
-        People(app, 1);
+        ResolutionFieldsAppealWebTests.Pick(app, "Сидоров\nПавел Андреевич", 1);
         Tap(app, "Готово");
         app.Device.Drag("@ic_move#2", 0);
         app.Device.Tap("@ic_create#2");
@@ -237,7 +227,7 @@ public class DocCreationTests
         // The route's name on its row; its stages, each with its title and its members' names.
         Assert.NotNull(app.Device.Find("Согласование с бухгалтерией"));
         var stages = app.Device.Windows.SelectMany(w => All(w.DecorView)).OfType<PhoneBook.Droid.Modules.DocCreation.Content.CsdrStageView>()
-            .Select(stage => All(stage).OfType<TextView>().Where(t => t.IsShown).Select(t => t.Text).ToList());
+            .Select(Texts);
         Assert.Equal(new[] { "Бухгалтерия: Сидоров П. А., Орлова Е. Н.", "Руководство: Иванов И. П." },
             stages.Select(texts => texts[0] + ": " + string.Join(", ", texts.Where(t => t.EndsWith('.')))));
     }

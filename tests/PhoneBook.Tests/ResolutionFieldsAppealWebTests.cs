@@ -10,8 +10,8 @@ namespace PhoneBook.Tests;
 [Collection("Device")]
 public class ResolutionFieldsAppealWebTests
 {
-    /// <summary>A person from the profile search, once its list has come.</summary>
-    static void Pick(SignedInApp app, string shown, int item)
+    /// <summary>Item N of a search of people, once its list has come (a person of it shown).</summary>
+    internal static void Pick(SignedInApp app, string shown, int item)
     {
         app.Until(() => app.Device.Find(shown) != null);
         app.Device.Item("recyclerView", item);
