@@ -50,7 +50,7 @@ public class SettingsTests
         app.Device.Tap("Уведомления");
 
         // The group's second button, "Только по срочным" (the switches' details then say so too).
-        app.Until(() => ((RadioButton)((ViewGroup)app.Device.Find("По всем").Parent).GetChildAt(1)).Checked);
+        app.Until(() => app.Device.Find("По всем")?.Parent is ViewGroup group && ((RadioButton)group.GetChildAt(1)).Checked);
     }
 
     [StartFact]
