@@ -127,6 +127,21 @@ public class DecisionKindsTests
     }
 
     [StartFact]
+    public void ApprovedWithRevisionTheMemberKeepsItsDeadline()
+    {
+        using var app = DecidedByIvanov("decision-edit-forwarding-deadline", "На согласование", "ВН-46", "Утвердить с замечаниями");
+        TapShown(app, "@ic_create");
+        app.Until(() => app.Device.Find("daysInputField") != null);
+        Assert.Equal("3", ((Android.Widget.EditText)app.Device.Find("daysInputField")).Text);
+        app.Device.Tap("doneButton");
+        app.Device.Tap("Изменить");
+        var members = Document(app, "doc11")["csdrList"]["groups"][0]["members"];
+        app.Until(() => (string)members[0]["status"] == "REDIRECTED");
+
+        Assert.Equal(3, (int)members.Single(x => (string)x["parentId"] == "m111")["deadlineDay"]);
+    }
+
+    [StartFact]
     public void ForwardedTheProjectsGoUnderTheResolutionToTheChosenUser()
     {
         using var app = DecidedByIvanov("decision-forward-projects", "На рассмотрение", "Вх-215", "Переслать в СЭД");

@@ -189,6 +189,20 @@ public class DocCreationTests
         app.Until(() => app.Device.Find("Докладная записка") != null && app.Device.Find("Козлова М. И.") != null);
     }
 
+    /// <summary>Saved as it is closed, the project leaves the creation folder with its toolbar and without the file's local copy.</summary>
+    [StartFact]
+    public void SavedOnCloseTheProjectLeavesTheFolderWithItsToolbar()
+    {
+        using var app = new SignedInApp("doccreation-close");
+        ApprovalList(app);
+        app.Device.Tap("@ic_close_button");
+        app.Device.Tap("android:button1");
+        app.Until(() => app.Device.Find("chooseDocSource") != null);
+
+        Assert.True(app.Device.Find("main_toolbar").IsShown);
+        Assert.Empty(Directory.GetFiles(DataManager.Instance.PathToTemp));
+    }
+
     [StartFact]
     public void ApproversAreRemovedMovedAndSetUpAsTheListIsSent()
     {

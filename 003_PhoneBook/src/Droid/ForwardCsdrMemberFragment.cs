@@ -227,6 +227,7 @@ namespace PhoneBook.Droid
         {
             UpdateDoneButton();
             UpdateUserField();
+            deadlineView.SetData(isFromPicker, dateFromPicker, enteredDaysCount);
         }
 
         private void UpdateDoneButton()

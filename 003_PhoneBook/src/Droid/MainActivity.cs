@@ -23,7 +23,7 @@ namespace PhoneBook.Droid
 	/// names, also when the screen is open already.
 	/// </summary>
 	[Activity(ScreenOrientation = ScreenOrientation.Portrait, LaunchMode = LaunchMode.SingleTop)]
-	public class MainActivity : BaseFragmentActivity
+	public class MainActivity : BaseFragmentActivity, OnBackPressedCallback.IHandler
 	{
 		private static string clientMessageShownFor;
 		private Toolbar toolbar;
@@ -60,6 +60,8 @@ namespace PhoneBook.Droid
 				Open(Intent);
 				ShowClientMessage().DoNotAwait();
 			}
+
+			OnBackPressedDispatcher.AddCallback(this, new OnBackPressedCallback(this));
 		}
 
 		protected override void OnNewIntent(Intent intent)
@@ -225,7 +227,7 @@ namespace PhoneBook.Droid
 		/// </summary>
 		public void UpdateScreenshotPermission() => Window.AddFlags(WindowManagerFlags.Secure);
 
-		public override void OnBackPressed()
+		void OnBackPressedCallback.IHandler.OnBackPressed()
 		{
 			if (GetCurrentFragment() is BaseFragment fragment && !fragment.OnBackPressed())
 				return;
