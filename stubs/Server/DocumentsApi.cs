@@ -869,12 +869,16 @@ static class DocumentsApi
 
 		/// <summary>
 		/// A member whose decision is awaited: on signing, with the actions of an approver (without
-		/// forwarding on a list that forbids it).
+		/// forwarding on a list that forbids it); a deadline given in days gets its date from today.
 		/// </summary>
 		static void Await(JObject document, JObject member)
 		{
 			member["status"] = "ON_SIGNING";
 			member["startDate"] = DateTime.Now;
+			if ((DateTime?)member["deadlineDate"] == null && (int?)member["deadlineDay"] is int days)
+			{
+				member["deadlineDate"] = DateTime.Now.AddDays(days);
+			}
 			member["actions"] = (bool?)document["csdrList"]["forwardRestricted"] == true ? new JArray("AGREE", "REFUSE") : new JArray("AGREE", "REFUSE", "FORWARD");
 		}
 

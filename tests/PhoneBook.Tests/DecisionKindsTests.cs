@@ -139,6 +139,18 @@ public class DecisionKindsTests
         app.Until(() => (string)members[0]["status"] == "REDIRECTED");
 
         Assert.Equal(3, (int)members.Single(x => (string)x["parentId"] == "m111")["deadlineDay"]);
+        Assert.Equal(DateTime.Today.AddDays(3), ((DateTime)members.Single(x => (string)x["parentId"] == "m111")["deadlineDate"]).Date);
+    }
+
+    /// <summary>ivanov's 5 days on ВН-45 from yesterday show in its approval list as a date.</summary>
+    [StartFact]
+    public void OnSigningTheApproverShowsTheDateOfHisDays()
+    {
+        using var app = new SignedInApp("decision-on-signing-deadline", "ivanov");
+        Open(app, "На согласование", "ВН-45", 1, "Инициатор Козлова М. И.");
+        app.Device.Tap("@icon_chevron_down_small_gray#2");
+
+        app.Until(() => app.Device.Find($"до {DateTime.Today.AddDays(4):dd.MM.yyyy}") != null);
     }
 
     [StartFact]
