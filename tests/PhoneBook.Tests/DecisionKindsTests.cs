@@ -138,8 +138,9 @@ public class DecisionKindsTests
         var members = Document(app, "doc11")["csdrList"]["groups"][0]["members"];
         app.Until(() => (string)members[0]["status"] == "REDIRECTED");
 
-        Assert.Equal(3, (int)members.Single(x => (string)x["parentId"] == "m111")["deadlineDay"]);
-        Assert.Equal(DateTime.Today.AddDays(3), ((DateTime)members.Single(x => (string)x["parentId"] == "m111")["deadlineDate"]).Date);
+        var forwarded = members.Single(x => (string)x["parentId"] == "m111");
+        Assert.Equal(3, (int)forwarded["deadlineDay"]);
+        Assert.Equal(DateTime.Today.AddDays(3), ((DateTime)forwarded["deadlineDate"]).Date);
     }
 
     /// <summary>ivanov's 5 days on ВН-45 from yesterday show in its approval list as a date.</summary>
