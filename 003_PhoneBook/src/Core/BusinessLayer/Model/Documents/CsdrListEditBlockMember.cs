@@ -224,7 +224,7 @@ namespace PhoneBook.Core.BusinessLayer.Model.Documents
 
         private bool EqualsTo(CsdrListEditBlockMember csdrListEditBlockMember)
         {
-            // Both lists must be non-null on this side and equal in order. A member whose
+            // Both lists must be non-null on both sides and equal in order. A member whose
             // Permissions or Features is null never equals anything, itself included.
             return ServerId == csdrListEditBlockMember.ServerId
                 && Name == csdrListEditBlockMember.Name
@@ -233,8 +233,8 @@ namespace PhoneBook.Core.BusinessLayer.Model.Documents
                 && IsAssignEdsInt == csdrListEditBlockMember.IsAssignEdsInt
                 && IsInternalInt == csdrListEditBlockMember.IsInternalInt
                 && TrusteeForUserId == csdrListEditBlockMember.TrusteeForUserId
-                && (Permissions != null && Permissions.SequenceEqual(csdrListEditBlockMember.Permissions))
-                && (Features != null && Features.SequenceEqual(csdrListEditBlockMember.Features));
+                && (Permissions != null && csdrListEditBlockMember.Permissions != null && Permissions.SequenceEqual(csdrListEditBlockMember.Permissions))
+                && (Features != null && csdrListEditBlockMember.Features != null && Features.SequenceEqual(csdrListEditBlockMember.Features));
         }
 
     }
