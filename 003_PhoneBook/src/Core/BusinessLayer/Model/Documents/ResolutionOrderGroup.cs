@@ -21,12 +21,18 @@ namespace PhoneBook.Core.BusinessLayer.Model.Documents
         [JsonIgnore]
         public bool IsGroupFieldsVisible { get; set; }
 
+        private ResolutionOrderGroup _copyInProgress;
+
         /// <summary>
         /// The copy starts with the initializer's empty list, so a null Orders on the source turns
         /// into an empty list on the copy.
         /// </summary>
         public ResolutionOrderGroup DeepCopy()
         {
+            if (_copyInProgress != null)
+            {
+                return _copyInProgress;
+            }
             ResolutionOrderGroup copy = new ResolutionOrderGroup
             {
                 ServerId = ServerId,
@@ -35,9 +41,17 @@ namespace PhoneBook.Core.BusinessLayer.Model.Documents
             };
             if (Orders != null)
             {
-                foreach (ResolutionOrder resolutionOrder in Orders)
+                _copyInProgress = copy;
+                try
                 {
-                    copy.Orders.Add(resolutionOrder.DeepCopy());
+                    foreach (ResolutionOrder resolutionOrder in Orders)
+                    {
+                        copy.Orders.Add(resolutionOrder.DeepCopy());
+                    }
+                }
+                finally
+                {
+                    _copyInProgress = null;
                 }
             }
             return copy;
