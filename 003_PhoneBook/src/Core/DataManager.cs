@@ -551,8 +551,15 @@ namespace PhoneBook.Core
                 // ServerError with the exception message.
                 if (serverResponseEx != null && serverResponseEx.Response is StringServerResponse stringResponse)
                 {
-                    var responseObj = (JObject)JsonConvert.DeserializeObject(stringResponse.ReceivedText);
-                    if (responseObj.TryGetValue("error", out var errMessage))
+                    JObject responseObj = null;
+                    try
+                    {
+                        responseObj = JsonConvert.DeserializeObject(stringResponse.ReceivedText) as JObject;
+                    }
+                    catch (JsonException)
+                    {
+                    }
+                    if (responseObj != null && responseObj.TryGetValue("error", out var errMessage))
                     {
                         return SynchronizationResult.CreateFromMessage(SynchronizationState.OtherError, errMessage.Value<string>());
                     }
