@@ -40,8 +40,10 @@ namespace PhoneBook.Core
                     // The local id is carried over so that UpdateNode overwrites the existing row.
                     data.Id = savedDataCopy.Id;
                     UpdateNode(data);
-                    var newParent = GetNode(savedDataCopy.NestedSetsParentId);
-                    if ((newParent?.Id ?? 0) != savedDataCopy.NestedSetsParentId)
+                    var newParent = string.IsNullOrEmpty(data.ParentServerId) ? null : GetNode(data.ParentServerId);
+                    if (!string.IsNullOrEmpty(data.ParentServerId) && newParent == null)
+                        notUpdated.Add(data);
+                    else if ((newParent?.Id ?? 0) != savedDataCopy.NestedSetsParentId)
                         MoveNode(savedDataCopy, newParent, 0);
                 }
                 else
