@@ -317,10 +317,10 @@ namespace PhoneBook.Core.Private {
             /// </summary>
             private string CreateMatchQuery(string searchQuery) {
                 string searchQueryCleaned = CleanText(searchQuery);
-                string[] array = searchQueryCleaned.Split(' ');
-                // Split always returns at least one element, so this branch never returns null. An
-                // input that cleans to an empty string gives tokens like "*".
-                if(array.Length < 1)
+                string[] array = searchQueryCleaned?.Split(' ') ?? new string[0];
+                // An input that cleans to an empty string has no words to match, so null is
+                // returned.
+                if(string.IsNullOrEmpty(searchQueryCleaned) || array.Length < 1)
                     return null;
                 List<string> matchs = new List<string> {
                     "(^" + array.Select(x => x + "*").Aggregate((i, j) => i + " " + j) + ")",
@@ -353,7 +353,7 @@ namespace PhoneBook.Core.Private {
             public List<Department> SearchDepartments(CancellationToken ct, string searchQuery) {
                 string searchQueryCleaned = CreateMatchQuery(searchQuery);
                 if(searchQueryCleaned == null)
-                    return null;
+                    return new List<Department>();
                 // Interrupt aborts a query still running on the search connection from an older
                 // request. The new query then waits on searchLocker, which that older query was
                 // holding.
@@ -386,7 +386,7 @@ namespace PhoneBook.Core.Private {
             public List<SubscriberForSearch> Search(CancellationToken ct, string searchQuery, Department department, int limit) {
                 string searchQueryCleaned = CreateMatchQuery(searchQuery);
                 if(searchQueryCleaned == null)
-                    return null;
+                    return new List<SubscriberForSearch>();
                 searchConnection.Interrupt();
 
                 var vocabularyPercentOrder = "";
