@@ -81,12 +81,18 @@ public class LibITextPdfGenerator
     /// </summary>
     private void Close()
     {
-        this.copy?.Close();
-        this.copy?.Dispose();
-        this.document?.Close();
-        this.document.Dispose();
-        this.outPdfFileStream?.Close();
-        this.outPdfFileStream?.Dispose();
+        try
+        {
+            this.copy?.Close();
+            this.copy?.Dispose();
+            this.document?.Close();
+            this.document.Dispose();
+        }
+        finally
+        {
+            this.outPdfFileStream?.Close();
+            this.outPdfFileStream?.Dispose();
+        }
     }
 
     /// <summary>
@@ -97,6 +103,7 @@ public class LibITextPdfGenerator
     {
         // Collects before the image decoding that follows.
         GC.Collect();
+        bool closed = true;
         Open(pdfPath);
         try
         {
@@ -122,9 +129,17 @@ public class LibITextPdfGenerator
         }
         finally
         {
-            Close();
+            try
+            {
+                Close();
+            }
+            catch (Exception e)
+            {
+                LogManager.LogError(LogTag, e.ToString());
+                closed = false;
+            }
         }
 
-        return true;
+        return closed;
     }
 }
