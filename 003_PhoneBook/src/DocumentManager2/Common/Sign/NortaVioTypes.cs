@@ -9,7 +9,6 @@ namespace DocumentManager2.Common.Sign
     public struct CryptObjidBlob
     {
         public int cbData;
-        [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)]
         public nint pbData;
     }
 
@@ -47,11 +46,12 @@ namespace DocumentManager2.Common.Sign
         /// </summary>
         public long NotBefore;
         public long NotAfter;
+        public uint cbSubject;
         public nint Subject;
 
         public CertPublicKeyInfo SubjectPublicKeyInfo;
-        public CryptObjidBlob IssuerUniqueId;
-        public CryptObjidBlob SubjectUniqueId;
+        public CryptBitBlob IssuerUniqueId;
+        public CryptBitBlob SubjectUniqueId;
         public uint cExtension;
         public nint rgExtension;
     }
