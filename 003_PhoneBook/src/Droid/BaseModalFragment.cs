@@ -17,6 +17,8 @@ public abstract class BaseModalFragment : BottomSheetDialogFragment, IBottomShee
 {
     private Android.App.Dialog createdDialog;
 
+    private bool hiddenHandled;
+
     public event EventHandler WasHidden;
 
     protected abstract View OnCreateContentView(LayoutInflater inflater);
@@ -131,8 +133,8 @@ public abstract class BaseModalFragment : BottomSheetDialogFragment, IBottomShee
     public override void OnDismiss(IDialogInterface dialog)
     {
         base.OnDismiss(dialog);
-        // OnDismiss and OnCancel both call HandleHidden, so a cancel that also leads to a dismiss
-        // can raise WasHidden twice.
+        // OnDismiss and OnCancel both call HandleHidden, which raises WasHidden only once per
+        // shown dialog, even when a cancel also leads to a dismiss.
         HandleHidden();
     }
 
@@ -192,11 +194,18 @@ public abstract class BaseModalFragment : BottomSheetDialogFragment, IBottomShee
 
     private void Dialog_ShowEvent(object sender, EventArgs e)
     {
+        hiddenHandled = false;
         OnShowDialog();
     }
 
     private void HandleHidden()
     {
+        if (hiddenHandled)
+        {
+            return;
+        }
+
+        hiddenHandled = true;
         OnHidden();
         WasHidden?.Invoke(this, EventArgs.Empty);
     }
