@@ -48,6 +48,10 @@ namespace PhoneBook.Droid
             {
                 (holder as DepartmentViewHolder).SetData(GetDepartment(position).Name, position != ItemCount - 1);
             }
+            else
+            {
+                (holder as TitleViewHolder).SetTitle(title);
+            }
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
@@ -76,18 +80,16 @@ namespace PhoneBook.Droid
         public void SetTitleData(string title)
         {
             this.title = title;
-            // Starts at TitleCount (1), the first department row, not the title at 0, so the title
-            // row itself is not refreshed here.
-            NotifyItemRangeChanged(TitleCount, TitleCount);
+            // Refreshes the title row at position 0.
+            NotifyItemRangeChanged(0, TitleCount);
         }
 
         public void SetData(List<Department> departments)
         {
             Departments = departments;
 
-            // Only a change is notified, with no insert or remove, so a list that changed size is
-            // not notified as rows added or removed.
-            NotifyItemRangeChanged(TitleCount, departments.Count);
+            // The whole data set is notified, so a list that changed size is reflected too.
+            NotifyDataSetChanged();
         }
     }
 }
