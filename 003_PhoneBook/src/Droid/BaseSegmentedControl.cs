@@ -367,6 +367,7 @@ namespace PhoneBook.Droid
                 // real position match.
                 segmentAnimation.AnimationEnd += (a, b) =>
                 {
+                    HoverView.TranslationX = 0;
                     ViewUtil.Layout(HoverView, endHoverLeftOffset, hoverTopOffset);
                 };
 
