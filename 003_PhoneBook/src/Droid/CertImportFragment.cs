@@ -111,7 +111,7 @@ public class CertImportFragment : CustomizableFragment
                     // the alert touch views.
                     FragmentActivity.RunOnUiThread(() =>
                     {
-                        (bool success, string id) = x.Result;
+                        (bool success, string id) = x.IsFaulted ? (false, string.Empty) : x.Result;
                         if (success)
                         {
                             CertImported?.Invoke(this, id);
