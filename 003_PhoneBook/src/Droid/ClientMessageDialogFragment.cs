@@ -4,6 +4,7 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using AndroidX.Fragment.App;
+using Newtonsoft.Json;
 using PhoneBook.Core;
 using DialogFragment = AndroidX.Fragment.App.DialogFragment;
 
@@ -11,18 +12,28 @@ namespace PhoneBook.Droid
 {
     public class ClientMessageDialogFragment : DialogFragment
     {
-        private readonly ClientMessage clientMessage;
+        private const string ClientMessageArgKey = "clientMessage";
+        private ClientMessage clientMessage;
         private readonly Action<ClientMessageButton> btnClickHandler;
 
         /// <summary>
         /// Retained and not cancelable so the message survives configuration changes and is only
-        /// closed by a button.
+        /// closed by a button. The message is also kept in Arguments for a re-created fragment.
         /// </summary>
-        public ClientMessageDialogFragment(ClientMessage clientMessage)
+        public ClientMessageDialogFragment(ClientMessage clientMessage) : this()
+        {
+            this.clientMessage = clientMessage;
+            Arguments = new Bundle();
+            Arguments.PutString(ClientMessageArgKey, JsonConvert.SerializeObject(clientMessage));
+        }
+
+        /// <summary>
+        /// Used by the system when it re-creates the fragment; the message comes back from Arguments.
+        /// </summary>
+        public ClientMessageDialogFragment()
         {
             RetainInstance = true;
             Cancelable = false;
-            this.clientMessage = clientMessage;
             btnClickHandler = (ClientMessageButton button) =>
             {
                 // Buttons without a link just close the dialog through the default AlertDialog
@@ -32,6 +43,19 @@ namespace PhoneBook.Droid
                 var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(button.Link));
                 Activity?.StartActivity(intent);
             };
+        }
+
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            var json = Arguments?.GetString(ClientMessageArgKey);
+            clientMessage ??= json == null ? null : JsonConvert.DeserializeObject<ClientMessage>(json);
+            if (clientMessage == null)
+            {
+                // Re-created without its message, so there is nothing to show.
+                ShowsDialog = false;
+                DismissAllowingStateLoss();
+            }
         }
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
