@@ -69,6 +69,7 @@ namespace PhoneBook.Droid
         private void DeleteCert()
         {
             var progressDialogFr = new ProgressDialogFragment(null, GetText(Resource.String.Settings_DeleteCertificate_ProgressDialog), null);
+            string error = null;
             FragmentActivity.ShowDialogFragment(progressDialogFr, "progressDialogFr");
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
@@ -80,14 +81,20 @@ namespace PhoneBook.Droid
                     // setting points at a deleted container.
                     Settings.Instance.SignCryptoContainerAlias = null;
                 }
-                catch
+                catch (Exception e)
                 {
+                    error = e.Message;
                     return false;
                 }
                 return true;
             }).ContinueWith((result) =>
             {
                 progressDialogFr.Dismiss();
+                if (!result.Result)
+                {
+                    FragmentActivity.Alert(GetText(Resource.String.CryptoPanel_DeleteKontainer_Title), error, GetText(Resource.String.Common_Close), true, null);
+                    return;
+                }
                 FragmentActivity.Alert(GetText(Resource.String.Common_Well), GetText(Resource.String.CryptoPanel_DeleteKontainer_Success), GetText(Resource.String.Common_Close), true, null);
             });
         }
