@@ -391,10 +391,13 @@ namespace PhoneBook.Droid
                 {
                     if (checkBox.Tag is CheckBoxViewHolder viewHolder && TryGetDataSource(out var dataSource))
                     {
-                        // Can be NO_POSITION (-1) while the adapter is updating, and that would be
-                        // passed on as an index.
+                        // Can be NO_POSITION (-1) while the adapter is updating, and then the change
+                        // is not stored.
                         var position = viewHolder.AbsoluteAdapterPosition;
-                        dataSource.SetValue(position, e.IsChecked);
+                        if (position != RecyclerView.NoPosition)
+                        {
+                            dataSource.SetValue(position, e.IsChecked);
+                        }
                     }
                 }
             }
