@@ -464,6 +464,7 @@ public class CsdrUserView : BaseViewGroup
     }
 
     dateView.Text = member.CsdrDeadlineToString(out bool deadlineRed);
+    ViewUtil.SetVisibility(dateView, true);
 
             // Members with status None or AwaitingAcceptanceForWork always get alertNotAttending.
             // Once a decision date exists, deadlineRed shows as alertAttended at 60% opacity. With
