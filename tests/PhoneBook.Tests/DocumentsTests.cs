@@ -124,6 +124,25 @@ public class DocumentsTests
 		Assert.Matches("\"до \\d\\d\\.\\d\\d\\.\\d{4}\"", app.Device.Screen());
 	}
 
+	/// <summary>A new resolution's executor given two weeks has his deadline fourteen days on.</summary>
+	[StartFact]
+	public void ResolutionExecutorGivenTwoWeeksHasFourteenDays()
+	{
+		using var app = new SignedInApp("docs-resolution-two-weeks");
+		OpenDocument(app);
+		app.Device.Tap("Подпись файла");
+		app.Device.Tap("Создать резолюцию");
+		app.Until(() => app.Device.Find("Козлова\nМария Игоревна") != null);
+		app.Device.Item("recyclerView", 1);
+		app.Device.Tap("nextButton");
+		app.Until(() => app.Device.Find("Отправить") is Android.Widget.Button { Enabled: true });
+		app.Device.Tap("Сидоров П. А.");
+		app.Device.Tap("Две недели");
+		app.Device.Tap("doneButton");
+
+		app.Until(() => app.Device.Find($"{DateTime.Today.AddDays(14):dd.MM.yyyy}") != null);
+	}
+
 	[StartFact]
 	public void TransferOfRightsListsItsUsersAndTheirDocuments()
 	{

@@ -448,7 +448,7 @@ public class DeadlineView : RelativeLayout
 			{
 				new DaysCountChooseItem(context.GetText(Resource.String.choose_days_count_button_dont_know), null),
 				new DaysCountChooseItem(context.GetText(Resource.String.choose_days_count_button_1_month), 30),
-				new DaysCountChooseItem(context.GetText(Resource.String.choose_days_count_button_2_weeks), 15),
+				new DaysCountChooseItem(context.GetText(Resource.String.choose_days_count_button_2_weeks), 14),
 				new DaysCountChooseItem(context.GetText(Resource.String.choose_days_count_button_1_week), 7),
 				new DaysCountChooseItem(context.GetText(Resource.String.choose_days_count_button_3_days), 3),
 				new DaysCountChooseItem(context.GetText(Resource.String.choose_days_count_button_tomorrow), 1),
