@@ -31,7 +31,7 @@ namespace PhoneBook.Droid {
                 var mainActivity = new Android.Content.Intent(this, typeof(AuthorizationActivity))
                     .AddFlags(Android.Content.ActivityFlags.ClearTask | Android.Content.ActivityFlags.NewTask);
 
-                var linkServer = Intent.Data.GetQueryParameter("url");
+                var linkServer = Intent.Data != null && Intent.Data.IsHierarchical ? Intent.Data.GetQueryParameter("url") : null;
 
                 if (!string.IsNullOrEmpty(linkServer))
                 {

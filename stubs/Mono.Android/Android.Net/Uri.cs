@@ -45,6 +45,11 @@ namespace Android.Net
 		public string Query { get; }
 		public string Fragment { get; }
 
+		/// <summary>
+		/// Relative URIs, and absolute ones whose part after the scheme starts with '/', as "mont://host".
+		/// </summary>
+		public bool IsHierarchical => Scheme == null || text.Substring(Scheme.Length + 1).StartsWith("/");
+
 		public string Host
 		{
 			get {
