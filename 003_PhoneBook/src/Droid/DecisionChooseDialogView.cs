@@ -338,7 +338,6 @@ namespace PhoneBook.Droid
             protected override Size MeasureAndLayout(Size size, bool needLayout)
             {
                 int sectionPadding = GetDimensionInt(Resource.Dimension.decision_dialog_padding_section);
-                int maxSectionHeight = GetDimensionInt(Resource.Dimension.decision_dialog_item_height);
                 int sectionSpacing = GetDimensionInt(Resource.Dimension.decision_dialog_item_spacing);
 
                 int w = size.Width;
@@ -349,7 +348,7 @@ namespace PhoneBook.Droid
                     if (needLayout)
                         ViewUtil.Layout(sectionSeparator, 0, h);
                     else
-                        ViewUtil.Measure(sectionSeparator, w, maxSectionHeight, true, true);
+                        ViewUtil.Measure(sectionSeparator, w, 1, true, true);
                     h += sectionSeparator.MeasuredHeight + sectionPadding;
                     for (int i = 0; i < buttons.Count; i++)
                     {
