@@ -230,6 +230,13 @@ namespace PhoneBook.Droid
         public async Task AutoHide(TimeSpan timeSpan)
         {
             await Task.Delay(timeSpan);
+
+            if (IsStateSaved)
+            {
+                DismissAllowingStateLoss();
+                OnHide();
+                return;
+            }
             
             Dismiss();
         }
