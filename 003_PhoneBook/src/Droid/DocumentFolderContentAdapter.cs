@@ -356,13 +356,19 @@ namespace PhoneBook.Droid
             // hadData is read before AddRange so the header can be refreshed when the list goes
             // from empty to non-empty, which hides the no-data panel.
             var hadData = HasData;
+            var hadTitle = ShowTitle;
             var previousCount = ItemCount;
             var newCount = ItemCount;
             var addCount = newDocuments.Count;
             documents.AddRange(newDocuments);
+            // In search mode the header row goes away once there is data to show.
+            if (hadTitle && !ShowTitle)
+            {
+                NotifyItemRemoved(0);
+            }
             // New rows are inserted after all existing rows. For example, with a header, 2 folders
             // and 5 documents, ItemCount is 8, and adding 3 documents inserts positions 8 to 10.
-            NotifyItemRangeInserted(newCount, addCount);
+            NotifyItemRangeInserted(ItemCount - addCount, addCount);
             // previousCount and newCount are both taken before the insert, so whenever there was
             // data already, the former last row is redrawn; that lets its bottom margin drop the
             // extra last-item spacing.
@@ -379,12 +385,17 @@ namespace PhoneBook.Droid
         public void ClearData()
         {
             var hadData = HasData;
-            var numOfDocs = documents.Count;
+            var titleNumber = TitleNumber;
+            var numOfItems = folders.Count + documents.Count;
             folders.Clear();
             documents.Clear();
-            // Both lists are already cleared here, so ItemCount counts only the header row. The
-            // removal range is computed from that value and not from the old row positions.
-            NotifyItemRangeRemoved(ItemCount, ItemCount + numOfDocs);
+            // The removal range covers the folder and document rows as they were before clearing,
+            // starting after the header row if there was one.
+            NotifyItemRangeRemoved(titleNumber, numOfItems);
+            if (titleNumber != TitleNumber)
+            {
+                NotifyItemInserted(0);
+            }
 
             if (hadData != HasData)
             {
