@@ -627,6 +627,12 @@ namespace PhoneBook.Droid
             catch (Exception ex)
             {
                 LogManager.LogError(LogTag, ex.ToString());
+
+                if (ct.IsCancellationRequested)
+                {
+                    return false;
+                }
+
                 Adapter.ClearData();
                 // The error view is suppressed for the calendar filter, so a failed date query
                 // shows the cleared list rather than an error screen.
