@@ -70,6 +70,7 @@ namespace PhoneBook.Droid
             loaderView.SetVisibility(false);
             // The view is hidden before the animation is cleared, so no half-cleared frame is
             // seen.
+            loaderAnimView.CancelAnimation();
             loaderAnimView.ClearAnimation();
             ItemView.LayoutParameters.Height = ViewGroup.LayoutParams.WrapContent;
         }
