@@ -490,12 +490,12 @@ namespace PhoneBook.Droid
 
 		/// <summary>
 		/// Cached action dialogs belong to the current document, so they are dropped before moving
-		/// on, otherwise the next document would reuse them. editCsdrFr and forwardCsdrFr keep
-		/// their state here.
+		/// on, otherwise the next document would reuse them. None of them keep their state here.
 		/// </summary>
 		private async Task GoNext()
 		{
 			executeFr = null;
+			editCsdrFr = null;
 			editResolutionFr = null;
 			csdrAcceptFr = null;
 			forwardCsdrFr = null;
@@ -2424,16 +2424,24 @@ namespace PhoneBook.Droid
 		/// </summary>
 		private void TextModeSwitcherAnimTimer_Elapsed(object sender, ElapsedEventArgs e)
 		{
-			if (modeSwitcherItem.IsVisible)
+			AndroidUtilities.RunOnUIThread(() =>
 			{
-				modeSwitcherItem.SegmentedControl?.StartLeftSegmentAnimation(textModeSwitcherAnimDuration);
-			}
-			Adapter.AnimateTextModeSwitcher(RecyclerView, textModeSwitcherAnimDuration);
-			// AutoReset is false, so each tick re-arms the timer by hand. The next interval is
-			// animation length plus start offset (2200 + 5000 = 7200 ms), so a new pulse starts 5
-			// s after the previous one ends and the two animations stay in step.
-			textModeSwitcherAnimTimer.Interval = textModeSwitcherAnimDuration + textSegmentAnimStartOffset; // sync animations
-			textModeSwitcherAnimTimer.Start();
+				var timer = textModeSwitcherAnimTimer;
+				if (timer == null || timer != sender)
+				{
+					return;
+				}
+				if (modeSwitcherItem.IsVisible)
+				{
+					modeSwitcherItem.SegmentedControl?.StartLeftSegmentAnimation(textModeSwitcherAnimDuration);
+				}
+				Adapter.AnimateTextModeSwitcher(RecyclerView, textModeSwitcherAnimDuration);
+				// AutoReset is false, so each tick re-arms the timer by hand. The next interval is
+				// animation length plus start offset (2200 + 5000 = 7200 ms), so a new pulse starts 5
+				// s after the previous one ends and the two animations stay in step.
+				timer.Interval = textModeSwitcherAnimDuration + textSegmentAnimStartOffset; // sync animations
+				timer.Start();
+			});
 		}
 
 		#endregion
