@@ -318,7 +318,7 @@ namespace PhoneBook.Droid
             string receiptDateText;
 
             // Consideration info takes priority over the receipt date, even when it produces no
-            // text; in that case the receipt view keeps its old text and visibility.
+            // text; in that case the receipt view is cleared and hidden.
             if (item.ConsiderationInfo != null)
             {
                 string dateText =  item.ConsiderationInfo.Date?.ToString("dd.MM.yyyy");
@@ -347,6 +347,11 @@ namespace PhoneBook.Droid
                     receiptDateTextView.Text = receiptDateText;
                     receiptDateTextView.SetVisibility(true);
                     hasDate = true;
+                }
+                else
+                {
+                    receiptDateTextView.Text = string.Empty;
+                    receiptDateTextView.SetVisibility(false);
                 }
             }
             else if (item.ReceiptDate.HasValue)
