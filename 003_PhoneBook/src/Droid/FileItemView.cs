@@ -238,10 +238,10 @@ namespace PhoneBook.Droid
 
             if (mode == FilesView<FileT>.Mode.Default)
             {
-                // This is how much shorter the title is than the row. The size label is pulled up
-                // by it to sit under the title, not under the icon. Example: row 40, title 30
-                // pulls it up by 10.
-                var titleHalfSpacing = (titleH - titleView.MeasuredHeight);
+                // This is the gap between the centred title's bottom and the row's bottom. The size
+                // label is pulled up by it to sit under the title, not under the icon. Example:
+                // row 40, title 30 pulls it up by 5.
+                var titleHalfSpacing = (titleH - titleView.MeasuredHeight) / 2;
                 if (needLayout)
                 {
                     ViewUtil.Layout(sizeView, titleView.Left, y - titleHalfSpacing + sizeSpacing);
