@@ -848,6 +848,7 @@ namespace PhoneBook.Droid
                 // the values the user is not allowed to edit.
                 SetResolutionOverwritingUserData(resolution);
                 SetResolutionPreservingUserData(resolution);
+                dataLoaded = true;
             }
         }
 
