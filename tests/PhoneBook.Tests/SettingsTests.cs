@@ -119,6 +119,23 @@ public class SettingsTests
         Assert.Equal("Установлен", RowValue(app, "Сертификат"));
     }
 
+    /// <summary>A container whose certificate file is damaged is refused with the app's alert.</summary>
+    [StartFact]
+    public void ContainerWithADamagedCertificateIsNotImported()
+    {
+        using var app = new SignedInApp("settings-cert-damaged");
+        var folder = System.IO.Path.Combine(app.Device.Root, "sdcard", "petrova-key");
+        ACSPClientApp.KeyContainer.Create(folder, "petrova-key", null, ACSPClientApp.Gost.R2012Short);
+        var certificate = System.IO.Path.Combine(folder, "certificate.cer");
+        System.IO.File.WriteAllBytes(certificate, System.IO.File.ReadAllBytes(certificate)[..100]);
+        app.Device.Tap("tab_settings");
+        app.Device.Tap("Электронная подпись");
+        app.Device.PickedFile = folder;
+        app.Device.Tap("Импорт сертификата");
+
+        app.Until(() => app.Device.Find("Новый сертификат не импортирован") != null);
+    }
+
     [StartFact]
     public void FirstSessionOffersToTurnAutoLockOff()
     {

@@ -134,7 +134,7 @@ namespace PhoneBook.Droid
 				// behind if the continuation never runs.
 				Task.Run(() => ImportContainer(destDir)).ContinueWith((x)=> {
                     FragmentActivity.RunOnUiThread(() => {
-                        if (x.Result)
+                        if (x.Status == TaskStatus.RanToCompletion && x.Result)
 						{
 							FragmentActivity.Alert(GetText(Resource.String.common_title_attention), GetText(Resource.String.crypto_settings_new_certificate_successfully_imported), GetText(Resource.String.dialog_dismiss), true);
 						}
