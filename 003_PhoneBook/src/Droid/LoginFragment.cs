@@ -988,7 +988,7 @@ namespace PhoneBook.Droid
 
             cancelButtonItem = new ToolbarTextButtonItem(GetText(Resource.String.dialog_cancel))
             {
-                ClickAction = () => tcs.TrySetResult(false)
+                ClickAction = () => tcs?.TrySetResult(false)
             };
         }
 
@@ -1021,9 +1021,12 @@ namespace PhoneBook.Droid
 
             // code must have at least three characters, which UpdateCodeIfNeeded guarantees with
             // "D3".
-            firstCode.Text = code[0].ToString();
-            secondCode.Text = code[1].ToString();
-            thirdCode.Text = code[2].ToString();
+            if (code != null)
+            {
+                firstCode.Text = code[0].ToString();
+                secondCode.Text = code[1].ToString();
+                thirdCode.Text = code[2].ToString();
+            }
 
             return view;
         }
@@ -1034,8 +1037,8 @@ namespace PhoneBook.Droid
         /// </summary>
         public override bool OnBackPressed()
         {
-            tcs.TrySetResult(false);
-            return CanGoBack;
+            tcs?.TrySetResult(false);
+            return CanGoBack || tcs == null;
         }
     }
 }
