@@ -144,6 +144,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content
                 // edit and change-user rights can.
                 userField.Editable = csdrListEditBlockMember.CanEdit && csdrListEditBlockMember.CanChangeUser && String.IsNullOrEmpty(csdrListEditBlockMember.TrusteeForUserId);
                 ViewUtil.SetVisibility(compactPresentationSwitch, csdrListEditBlockMember.IsCompactVisible);
+                compactPresentationSwitch.Checked = csdrListEditBlockMember.IsCompactPresentation == true;
                 handwrittenSignatureSwitch.SetEnabled(csdrListEditBlockMember.CanEdit);
                 handwrittenSignatureSwitch.Checked = csdrListEditBlockMember.IsAssign;
                 ViewUtil.SetVisibility(edsSwitch, csdrListEditBlockMember.IsEdsVisible);
@@ -152,11 +153,8 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content
                 ViewUtil.SetVisibility(internalApprovalSwitch, csdrListEditBlockMember.IsInternalCsdrVisible);
                 internalApprovalSwitch.SetEnabled(csdrListEditBlockMember.CanEdit);
                 internalApprovalSwitch.Checked = csdrListEditBlockMember.IsInternal;
-                // Reloading from the member resets the picker state, but enteredDaysCount keeps
-                // whatever the deadline view last reported, so a day-count choice survives a
-                // resume.
-                isFromPicker = csdrListEditBlockMember.DeadlineDate.HasValue;
-                dateFromPicker = csdrListEditBlockMember.DeadlineDate;
+                // The picker state is loaded from the member in SetData and then follows the
+                // deadline view's events, so a date or day-count choice survives a resume.
                 deadlineView.SetData(isFromPicker, dateFromPicker, enteredDaysCount);
                 // Refreshed on every resume as well as on create, so the screen reflects the
                 // member after SetData or a replacement made while paused.
@@ -235,6 +233,11 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content
             // own list instances.
             userPermissions = new List<CsdrListBlockMemberPermissionEnum>(csdrListEdit.UserTemplate.Permissions);
             userFeatures = new List<CsdrListBlockMemberFeaturesEnum>(csdrListEdit.UserTemplate.Features);
+            if (user is CsdrListEditBlockMember csdrListEditBlockMember)
+            {
+                isFromPicker = csdrListEditBlockMember.DeadlineDate.HasValue;
+                dateFromPicker = csdrListEditBlockMember.DeadlineDate;
+            }
             // Before the view is resumed the controls may not exist yet; OnCreateContentView and
             // OnResume call UpdateUI later.
             if (IsResumed)
