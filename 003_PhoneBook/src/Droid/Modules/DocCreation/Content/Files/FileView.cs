@@ -190,6 +190,11 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content.Files
             // A file that is not allowed is shown unchecked. If this flips the box while Selected
             // is true, the handler writes Selected = false.
             checkBox.Checked = file.Allowed && file.Selected;
+            if (file.Selected != checkBox.Checked)
+            {
+                file.Selected = checkBox.Checked;
+                SelectionChanged?.Invoke(this, EventArgs.Empty);
+            }
             // This is needed here because the handler skips the update when Checked already
             // matches Selected.
             UpdateWarningVisibility();
