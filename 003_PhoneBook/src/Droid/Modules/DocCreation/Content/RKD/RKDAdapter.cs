@@ -610,7 +610,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content.RKD
                         {
                             // For a person list, only its first entry, or its add row where
                             // innerIndex is null, carries the section's top gap.
-                            if (innerIndex == null || (innerIndex != null && innerIndex == 0))
+                            if (innerIndex == 0 || (innerIndex == null && !(field is ListOfPersonField firstListField && firstListField.HasValue)))
                             {
                                 margins.Top = UIDimensions.Section.Gap;
                             }
@@ -622,14 +622,14 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content.RKD
                             var needAddBottomMargin = true;
                             if (innerIndex != null)
                             {
-                                // A person list that is not editable has no trailing add row, so
-                                // only its last person row closes the section.
+                                // An editable person list is closed by its trailing add row. One
+                                // that is not editable has none, so only its last person row
+                                // closes the section.
                                 if (field is ListOfPersonField listField
-                                    && listField.HasValue
-                                    && !listField.Editable)
+                                    && listField.HasValue)
                                 {
                                     // Если это поле person list, фолс, то тут несколько элементов в билдере. Нижний отступ добавляем только последнему
-                                    if (innerIndex < listField.Value.Count - 1)
+                                    if (listField.Editable || innerIndex < listField.Value.Count - 1)
                                     {
                                         needAddBottomMargin = false;
                                     }
@@ -1018,11 +1018,18 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content.RKD
 
                             if (!listField.Editable && innerIndex == listField.Value.Count - 1)
                             {
-                                return ItemPositionInSection.Last;
+                                return preferredPositionInSection == ItemPositionInSection.First
+                                    ? ItemPositionInSection.Default
+                                    : ItemPositionInSection.Last;
                             }
 
                             return ItemPositionInSection.Default;
                         }
+                    }
+
+                    if (preferredPositionInSection == ItemPositionInSection.First)
+                    {
+                        return innerIndex == null ? ItemPositionInSection.Default : ItemPositionInSection.First;
                     }
 
                     return ItemPositionInSection.Last;
