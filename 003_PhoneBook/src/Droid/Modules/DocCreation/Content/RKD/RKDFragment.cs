@@ -675,14 +675,14 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content.RKD
             // Files changed on the earlier step feed auto-fill. The selected files and the
             // auto-fill flag are captured here each time this page becomes current.
             var lastFilesData = viewModel.RkdFilesData;
+            var lastAuto = lastFilesData.Auto;
             var newFilesData = new RKDFilesData(viewModel.AutocompleteLD.Value, viewModel.Files.Where(x => x.Selected).Select(f => f.ServerPath));
             viewModel.RkdFilesData.Apply(newFilesData);
             if (viewModel.Category is not null)
             {
-                // lastFilesData holds the same reference as viewModel.RkdFilesData, so Apply on
-                // the line above may already have overwritten Auto. Read the old flag before Apply
-                // if this comparison is meant to see the previous value.
-                var autofillFlagChanged = lastFilesData.Auto != newFilesData.Auto;
+                // lastFilesData holds the same reference as viewModel.RkdFilesData, so the old
+                // flag is read into lastAuto before Apply and this comparison sees the previous value.
+                var autofillFlagChanged = lastAuto != newFilesData.Auto;
                 var selectedFileChangedAuto = viewModel.AutoMlMainFileServerPath != newFilesData.FileServerPaths.FirstOrDefault();
                 // The card is rebuilt only when auto-fill was just turned off, or auto-fill is on
                 // and the first selected file differs from the file the auto-filled values came
