@@ -8,7 +8,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.Models
         public List<string> FileServerPaths { get; } = new List<string>();
         public bool Auto { get; set; }
 
-        public bool IsEmpty => !Auto && FileServerPaths.Any();
+        public bool IsEmpty => !Auto && !FileServerPaths.Any();
 
         public RKDFilesData() { }
 
