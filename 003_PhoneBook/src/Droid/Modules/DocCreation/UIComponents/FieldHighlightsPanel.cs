@@ -215,7 +215,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
                     canvas!.DrawBitmap(bitmap, fromRect, toRect, canvasPaint);
 
                     // Span values are read as page fractions: scaling by view width over slice
-                    // fraction maps them to view pixels, and the draw is not offset by the slice
+                    // fraction maps them to view pixels, after offsetting them by the slice
                     // origin.
                     var factor2 = w2 / item.Width;
                     var factor3 = w2 / width1;
@@ -223,8 +223,8 @@ namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
 
                     foreach (var span in item.Spans)
                     {
-                        var left2 = factor2 * span.Left;
-                        var top2 = h3 * span.Top;
+                        var left2 = factor2 * (span.Left - item.Left);
+                        var top2 = h3 * (span.Top - item.Top);
                         var width2 = factor2 * span.Width;
                         var height2 = h3 * span.Height;
 
@@ -471,14 +471,8 @@ namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
 
         public void OnPageUpdated(int pageIndex)
         {
-            // Only the first slice on the page is refreshed; any other slices on the same page
-            // keep their current state.
-            var item = data.FirstOrDefault(x => x.Page == pageIndex);
-            if (item != null)
-            {
-                var itemView = itemViews[data.IndexOf(item)];
-                SetDataToItemView(item, itemView);
-            }
+            // Every slice on the page is refreshed.
+            OnPageRangeUpdated(pageIndex, 1);
         }
 
         public void OnPageRangeUpdated(int pageIndex, int length)
