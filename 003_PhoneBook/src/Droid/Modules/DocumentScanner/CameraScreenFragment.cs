@@ -146,7 +146,10 @@ namespace PhoneBook.Droid.Modules.DocumentScanner
         {
             base.UnsubscribeEvents();
             
+            cancelButton.Click -= CancelButton_Click;
+            autoButton.Click -= AutoButton_Click;
             thumbnailsView.Click -= PreviewView_Click;
+            captureButton.Click -= CaptureButton_Click;
             saveButton.Click -= SaveButton_Click;
         }
 
