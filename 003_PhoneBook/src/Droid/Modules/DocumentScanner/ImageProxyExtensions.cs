@@ -54,6 +54,9 @@ namespace PhoneBook.Droid.Modules.DocumentScanner
                     {
                         Imgproc.CvtColorTwoPlane(y_mat, uv_mat2, mat, Imgproc.ColorYuv2rgbaNv21);
                     }
+                    y_mat.Release();
+                    uv_mat1.Release();
+                    uv_mat2.Release();
 
                 }
                 else
@@ -135,6 +138,7 @@ namespace PhoneBook.Droid.Modules.DocumentScanner
 
 
                     Imgproc.CvtColor(yuvMat, mat, Imgproc.ColorYuv2rgbaI420, 4);
+                    yuvMat.Release();
                 }
 
             }
