@@ -237,6 +237,7 @@ namespace PhoneBook.Droid.Modules.DocumentScanner
             Imgproc.MorphologyEx(mCannyEdges,mCannyEdges,Imgproc.MorphClose,new Mat(new Size(CLOSE_KERNEL_SIZE,CLOSE_KERNEL_SIZE),CvType.Cv8uc1,new Scalar(NORMALIZATION_MAX_VALUE)),new Point(-1,-1),1);
 
             var largestContours = FindLargestContours(mCannyEdges);
+            mCannyEdges.Release();
             if(largestContours != null){
                 var quad = FindQuadrilateral(largestContours);
               return quad;
@@ -253,8 +254,12 @@ namespace PhoneBook.Droid.Modules.DocumentScanner
         {
             var approx = new MatOfPoint2f();
             approx.FromArray(new Point(x1, y1),new Point(x2, y2),new Point(x3, y3),new Point(x4, y4));
-            var newMat = PerspectiveTransformation.Transform(bitmap.ToMat(), approx);
-            return newMat.ToBitmap();
+            var srcMat = bitmap.ToMat();
+            var newMat = PerspectiveTransformation.Transform(srcMat, approx);
+            srcMat.Release();
+            var scanned = newMat.ToBitmap();
+            newMat.Release();
+            return scanned;
         }
         
         
@@ -290,9 +295,11 @@ namespace PhoneBook.Droid.Modules.DocumentScanner
             Mat downscaled = new Mat(downscaledSize, srcMat.Type());
 
             Imgproc.Resize(srcMat,downscaled,downscaledSize);
+            srcMat.Release();
 
             // Only downscaled is changed by detection; srcMat is left untouched.
             Quadrilateral largestQuadrilateral = DetectLargestQuadrilateral(downscaled);
+            downscaled.Release();
             if (largestQuadrilateral == null)
             {
                 return null;
