@@ -296,6 +296,7 @@ namespace PhoneBook.Droid.Modules.DocumentScanner
                     else
                     {
                         ClearAndInvalidateCanvas();
+                        CancelAutoCapture();
                     }
                 }
                 catch (Exception ex)
@@ -334,6 +335,7 @@ namespace PhoneBook.Droid.Modules.DocumentScanner
 
         void ImageCapture.IOnImageSavedCallback.OnError(ImageCaptureException ex)
         {
+            isCapturing = false;
             Listener.ScanSurfaceHideProgress();
             Listener.OnError(ex);
         }
