@@ -111,12 +111,15 @@ public class OCRPageView : ViewGroup, IScalable
 
         /// <summary>
         /// The image height keeps the drawable's aspect ratio at the given width: a 1000x1500
-        /// drawable at width 600 gives 900. There must be a drawable here, or IntrinsicWidth
-        /// throws.
+        /// drawable at width 600 gives 900. Without a drawable the image is not measured.
         /// </summary>
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {
             base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
+            if (imV.Drawable == null)
+            {
+                return;
+            }
             
             var width = GetDefaultSize(0, widthMeasureSpec);
             
@@ -247,7 +250,7 @@ public class OCRPageView : ViewGroup, IScalable
         bottomImV.SetImageBitmap(img);
         this.top = top;
         this.bottom = bottom;
-        SetText(text);
+        SetText(text ?? string.Empty);
         ViewUtil.SetVisibility(textView, !string.IsNullOrEmpty(text));
         ViewUtil.SetVisibility(bottomImV, true);
         
