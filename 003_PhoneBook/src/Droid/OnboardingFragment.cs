@@ -92,7 +92,7 @@ namespace PhoneBook.Droid
             // Mutate gives this indicator its own drawable state, so tinting it does not change
             // other users of the same resource.
             Drawable tabLayoutIndicator = Context!.GetDrawable(Resource.Drawable.tablayout_indicator)!.Mutate();
-            tabLayoutIndicator.SetTint(Resource.Color.selectedTabIndicatorColor);
+            tabLayoutIndicator.SetTint(GetColor(Resource.Color.selectedTabIndicatorColor));
 
             tabLayout = view.FindViewById<TabLayout>(Resource.Id.tabLayout)!;
             tabLayout.SetupWithViewPager(viewPager, true);
