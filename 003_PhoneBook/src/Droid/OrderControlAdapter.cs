@@ -82,15 +82,13 @@ namespace PhoneBook.Droid
                     return;
                 }
 
-                isTitleVisible = value;
-
-                // The index is read after the flag changes, so on insert it is the new position;
-                // on remove the title is always first, and IndexOf returns -1, so removal reports
-                // position -1.
+                // The index is read before the flag changes for removal and after it for insert,
+                // so each reports the position the title has while it is shown.
                 var index = Headers.ToList().IndexOf(ItemViewType.Title);
+                isTitleVisible = value;
                 if (isTitleVisible)
                 {
-                    NotifyItemRangeInserted(index, 1);
+                    NotifyItemRangeInserted(Headers.ToList().IndexOf(ItemViewType.Title), 1);
                 }
                 else
                 {
@@ -109,14 +107,13 @@ namespace PhoneBook.Droid
                     return;
                 }
 
-                isTabSwitcherVisible = value;
-
-                // On hide the switcher has already left Headers, so IndexOf yields -1 here; on
-                // show it yields the new position.
+                // On hide the index is read while the switcher is still in Headers; on show it is
+                // read again to get the new position.
                 var index = Headers.ToList().IndexOf(ItemViewType.Switch);
+                isTabSwitcherVisible = value;
                 if (isTabSwitcherVisible)
                 {
-                    NotifyItemRangeInserted(index, 1);
+                    NotifyItemRangeInserted(Headers.ToList().IndexOf(ItemViewType.Switch), 1);
                 }
                 else
                 {
@@ -135,12 +132,11 @@ namespace PhoneBook.Droid
                     return;
                 }
 
-                isQuickFilterVisible = value;
-
                 var index = Headers.ToList().IndexOf(ItemViewType.QuickFilter);
+                isQuickFilterVisible = value;
                 if (isQuickFilterVisible)
                 {
-                    NotifyItemInserted(index);
+                    NotifyItemInserted(Headers.ToList().IndexOf(ItemViewType.QuickFilter));
                 }
                 else
                 {
@@ -518,7 +514,7 @@ namespace PhoneBook.Droid
             dataList.AddRange(data);
 
             NotifyItemChanged(itemCount - 1, bool.FalseString);
-            NotifyItemRangeInserted(itemCount, data.Count);
+            NotifyItemRangeInserted(itemCount, ItemCount - itemCount);
         }
 
         public void ReplaceData(List<object> newData)
@@ -547,7 +543,7 @@ namespace PhoneBook.Droid
             dataList.Add(new ArchiveBtn());
 
             NotifyItemChanged(itemCount - 1, bool.FalseString);
-            NotifyItemRangeInserted(itemCount, 1);
+            NotifyItemRangeInserted(itemCount, ItemCount - itemCount);
         }
 
         public void ClearData()
