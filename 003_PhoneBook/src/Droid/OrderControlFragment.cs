@@ -534,7 +534,7 @@ namespace PhoneBook.Droid
                     var reply = await dataManager.OrderSynchronization.GetOrdersByQuickFilter(QuickFilter, filterSearchRequest, IsTodoOrders, pageNumber);
                     dataManager.SetOrderCounter(reply.NewTodoCount, reply.NewMyCount);
                     orders = reply.Orders;
-                    canLoadMoreOrders = reply.More;
+                    canLoadMoreOrders = ct.IsCancellationRequested ? canLoadMoreOrders : reply.More;
                     stats = reply.Stats;
                     unseenStats = reply.UnseenStats;
                 }
@@ -543,14 +543,14 @@ namespace PhoneBook.Droid
                     var reply = await dataManager.OrderSynchronization.Search(filterSearchRequest, IsTodoOrders, pageNumber);
                     orders = reply.Orders;
                     unseenStats = reply.UnseenStats;
-                    canLoadMoreOrders = reply.More;
+                    canLoadMoreOrders = ct.IsCancellationRequested ? canLoadMoreOrders : reply.More;
                 }
                 else if (IsDocumentMode)
                 {
                     var reply = await dataManager.OrderSynchronization.OrdersByDocumentGlobalId(DocGlobalId, IsTodoOrders, pageNumber);
                     orders = reply.Orders;
                     stats = reply.Stats;
-                    canLoadMoreOrders = reply.More;
+                    canLoadMoreOrders = ct.IsCancellationRequested ? canLoadMoreOrders : reply.More;
                 }
                 else if (filterSearchRequest == null)
                 {
@@ -567,7 +567,7 @@ namespace PhoneBook.Droid
                     dataManager.SetOrderCounter(reply.NewTodoCount, reply.NewMyCount);
                     groupedOrders = reply.Groups;
                     unseenStats = reply.UnseenStats;
-                    canLoadMoreOrders = reply.More;
+                    canLoadMoreOrders = ct.IsCancellationRequested ? canLoadMoreOrders : reply.More;
                 }
                 else
                 {
@@ -575,7 +575,7 @@ namespace PhoneBook.Droid
                     dataManager.SetOrderCounter(reply.NewTodoCount, reply.NewMyCount);
                     groupedOrders = reply.Groups;
                     unseenStats = reply.UnseenStats;
-                    canLoadMoreOrders = reply.More;
+                    canLoadMoreOrders = ct.IsCancellationRequested ? canLoadMoreOrders : reply.More;
                 }
 
                 // Stats are applied before the cancellation check, so a cancelled load can still
