@@ -90,6 +90,8 @@ namespace PhoneBook.Droid
       else
       {
         bool flag = !string.IsNullOrEmpty(this.orderNumber);
+        string orderText = this.orderNumber;
+        string resolutionText = this.resolutionNumber;
         bool hasValue = this.resolutionDate.HasValue;
         TextPaint paint = new TextPaint()
         {
@@ -134,20 +136,20 @@ namespace PhoneBook.Droid
             }
             // Each number is cut to one line, ending in "...".
             if (Truncater.TruncateText(this.orderNumber, paint, this.ContentTextView.LineHeight, "...", num1, 1, out string text4))
-              this.orderNumber = text4;
+              orderText = text4;
             if (Truncater.TruncateText(this.resolutionNumber, paint, this.ContentTextView.LineHeight, "...", num2, 1, out text4))
-              this.resolutionNumber = text4;
+              resolutionText = text4;
           }
-          this.AppendText(text2, this.orderNumber, ViewUtil.GetColor(Resource.Color.red_text, new float?()));
+          this.AppendText(text2, orderText, ViewUtil.GetColor(Resource.Color.red_text, new float?()));
           this.AppendText(text2, text3, Color.Transparent);
-          this.AppendText(text2, this.resolutionNumber, ViewUtil.GetColor(Resource.Color.orange_text, new float?()));
+          this.AppendText(text2, resolutionText, ViewUtil.GetColor(Resource.Color.orange_text, new float?()));
         }
         else
         {
           // Without an order number, the resolution number gets the whole remaining width.
           if (Truncater.TruncateText(this.resolutionNumber, paint, this.ContentTextView.LineHeight, "...", texW, 1, out string text))
-            this.resolutionNumber = text;
-          this.AppendText(text2, this.resolutionNumber, ViewUtil.GetColor(Resource.Color.orange_text, new float?()));
+            resolutionText = text;
+          this.AppendText(text2, resolutionText, ViewUtil.GetColor(Resource.Color.orange_text, new float?()));
         }
         if (hasValue)
           this.AppendText(text2, text1, ViewUtil.GetColor(Resource.Color.red_text, new float?()));
