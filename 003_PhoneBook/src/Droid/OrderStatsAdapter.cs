@@ -204,9 +204,9 @@ namespace PhoneBook.Droid
             this.goodThreshold = goodThreshold;
             
             var data = new List<Node>();
-            // Loops over the argument, not the copy. An enumerable that can only be read once
+            // Loops over the copy, not the argument. An enumerable that can only be read once
             // would already be used up by AddRange.
-            foreach (var stat in stats)
+            foreach (var stat in this.stats)
             {
                 var composite = new Composite {Data = stat};
                 // Five children, one per detail row handled in BindViewHolderForNode.
