@@ -49,6 +49,7 @@ namespace PhoneBook.Droid
             set
             {
                 TitleTextView.Text = value;
+                UpdateTitleVisibility();
             }
         }
 
@@ -96,8 +97,7 @@ namespace PhoneBook.Droid
             }
             set
             {
-                // TitleText does not re-evaluate visibility, so title hiding only takes effect
-                // when this flag is set or the subtitle visibility is refreshed.
+                // Title visibility is re-evaluated when this flag or TitleText is set.
                 needToHideTitleWhenNoText = value;
                 UpdateTitleVisibility();
             }
