@@ -134,8 +134,8 @@ namespace PhoneBook.Droid
                 // Заголовок
                 ViewUtil.Measure(titleView);
                 // Keeps the title clear of the button area: it is remeasured only when its natural
-                // width exceeds width minus 44 dp.
-                int titleMaxWidth = viewX - barHorMargin - bottomMargin - horMargin;
+                // width exceeds width minus the button size and 44 dp.
+                int titleMaxWidth = viewX - barHorMargin - bottomMargin - horMargin - buttonSize;
                 if (titleView.MeasuredWidth > titleMaxWidth)
                 {
                     ViewUtil.Measure(titleView, titleMaxWidth);
