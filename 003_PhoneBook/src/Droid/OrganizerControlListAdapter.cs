@@ -319,8 +319,14 @@ namespace PhoneBook.Droid
 			// The insert position is computed before adding items, because the child count grows
 			// once the documents are in the list. The row just before the new items is then
 			// rebound with a payload.
+			var wasEmpty = !incomingDocuments.Any();
 			var insertPosition = 1 + IncomingDocumentHeaderChildCount;
 			incomingDocuments.AddRange(documents);
+			if (wasEmpty || !isIncomingDocumentsExpanded || isErrorInIncomingDocuments)
+			{
+				NotifyDataSetChanged();
+				return;
+			}
 			NotifyItemRangeInserted(insertPosition, documents.Count());
 			NotifyItemChanged(insertPosition - 1, bool.FalseString);
 		}
@@ -336,8 +342,15 @@ namespace PhoneBook.Droid
 		public void AddOutgoingDocuments(IEnumerable<Document> documents)
 		{
 			// This relies on outgoingDocumentsHeaderPosition as it was last set by ItemCount.
+			var wasEmpty = !outgoingDocuments.Any();
 			var insertPosition = 1 + outgoingDocumentsHeaderPosition + OutgoingDocumentHeaderChildCount;
 			outgoingDocuments.AddRange(documents);
+			if (wasEmpty || !isOutgoingDocumentsExpanded || isErrorInOutgoingDocuments
+				|| (CanLoadNextIncomingDocuments && isIncomingDocumentsExpanded))
+			{
+				NotifyDataSetChanged();
+				return;
+			}
 			NotifyItemRangeInserted(insertPosition, documents.Count());
 			NotifyItemChanged(insertPosition - 1, bool.FalseString);
 		}
@@ -411,6 +424,13 @@ namespace PhoneBook.Droid
 			{
 				firstInsertedPosition = outgoingDocumentsHeaderPosition + 1;
 				isOutgoingDocumentsExpanded = targetView.Expanded;
+			}
+
+			if (targetView.Title == OrganizerControlListAdapter.IncomingDocumentsHeader && CanLoadNextIncomingDocuments)
+			{
+				NotifyItemRangeRemoved(firstInsertedPosition, previousItemCount - firstInsertedPosition);
+				NotifyItemRangeInserted(firstInsertedPosition, ItemCount - firstInsertedPosition);
+				return;
 			}
 
 			// A difference of zero occurs when the toggled section's rows are not counted, for
