@@ -688,6 +688,9 @@ namespace PhoneBook.Droid
 				bool isPrevVisible = false;
 				foreach (var itemView in GetItemViews ())
 				{
+					if (!ViewUtil.IsVisible (itemView))
+						continue;
+
 					if (isPrevVisible)
 						totalButtonWidth += spaceBetweenBtns;
 
