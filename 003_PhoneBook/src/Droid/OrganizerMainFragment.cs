@@ -331,9 +331,14 @@ namespace PhoneBook.Droid
             LogManager.LogTrace(LogTag, $"{yaMessage} ({e.date:dd.MM.yyyy})");
             YandexMetrica.Implementation.ReportEvent(yaMessage);
 
-            // First throws when no stats entry matches the clicked date, for example before the
-            // week's stats have loaded or after a failed load.
-            bool hasDeliveredOrders = docStatsList.First(x => x.Date == e.date).OnControlOrderCount != 0;
+            // No stats entry may match the clicked date, for example before the week's stats have
+            // loaded or after a failed load; the tap is then ignored.
+            DailyStats dayStats = docStatsList?.FirstOrDefault(x => x.Date == e.date);
+            if (dayStats == null)
+            {
+                return;
+            }
+            bool hasDeliveredOrders = dayStats.OnControlOrderCount != 0;
             OrganizerControlListFragment fragment = OrganizerControlListFragment.NewInstance(e.date, hasDeliveredOrders);
             FragmentActivity.AddFragment(fragment);
         }
@@ -376,9 +381,10 @@ namespace PhoneBook.Droid
                     // Document and task stats are fetched in parallel; task stats are requested
                     // only when tasks are enabled, otherwise orderStatsList stays null and rows
                     // get null task stats.
+                    List<DailyStats> loadedDocStats = null;
                     List<Task> tasks = new List<Task>
                     {
-                        Task.Run(async () => docStatsList = await dataManager.DocumentsSynchronization.GetDailyStats(DateFrom, DateTo))
+                        Task.Run(async () => loadedDocStats = await dataManager.DocumentsSynchronization.GetDailyStats(DateFrom, DateTo))
                     };
 
                     List<Core.Orders.DailyStats> orderStatsList = null;
@@ -395,6 +401,8 @@ namespace PhoneBook.Droid
                     {
                         return;
                     }
+
+                    docStatsList = loadedDocStats;
 
                     // Stats are matched to rows by position, assuming both lists start at DateFrom
                     // with one entry per day; the bound stops at seven rows even if more entries
