@@ -122,8 +122,18 @@ namespace PhoneBook.Droid
             Fragment currentFragment = GetCurrentFragment();
             if (currentFragment is BaseFragment fragment)
             {
-                // Event handlers hooked in GoTo... are not re-attached on this path, so a restored
-                // fragment's AuthSucceeded or Skipped has no subscriber here.
+                // Event handlers hooked in GoTo... are re-attached on this path, since a restored
+                // fragment carries no subscribers.
+                if (currentFragment is PinCodeEntryFragment entryFragment)
+                {
+                    entryFragment.AuthSucceeded += PinCodeEntryFragment_AuthSucceeded;
+                    entryFragment.LogoutRequired += PinCodeEntryFragment_LogoutRequired;
+                }
+                else if (currentFragment is PinCodeSettingFragment settingFragment)
+                {
+                    settingFragment.Skipped += PinCodeSettingFragment_Skipped;
+                    settingFragment.PinCodeConfigured += PinCodeSettingFragment_PinCodeConfigured;
+                }
                 ReplaceFragment(fragment);
                 UpdateUI();
             }
