@@ -441,9 +441,15 @@ namespace PhoneBook.Droid
 
 		void HandleBiometricAuthSucceeded(object sender, BiometricPrompt.AuthenticationResult e)
 		{
-			// The shared auth object is told first, then listeners of this screen.
-			AdditionalAuth.OnBiometricAuthSucceeded();
-			OnAuthSucceeded();
+			// The shared auth object is told first, then listeners of this screen, on the main thread.
+			new Handler(Looper.MainLooper)
+				.Post(
+					() =>
+					{
+						AdditionalAuth.OnBiometricAuthSucceeded();
+						OnAuthSucceeded();
+					}
+				);
 		}
 
 		void HandleBiometricAuthFailed(object sender, EventArgs e)
