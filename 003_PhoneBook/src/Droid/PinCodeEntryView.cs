@@ -177,9 +177,9 @@ namespace PhoneBook.Droid
 					topY += LogoView.MeasuredHeight + elementTopMargin;
 				}
 
-				// Description and ErrorView share this spot, but only the description is placed;
-				// the error text keeps its default position.
+				// Description and ErrorView share this spot; both are placed at the same top.
 				ViewUtil.Layout(DescriptionView, (width - DescriptionView.MeasuredWidth) / 2, topY);
+				ViewUtil.Layout(ErrorView, (width - ErrorView.MeasuredWidth) / 2, topY);
 				topY += DescriptionView.MeasuredHeight;
 				topY += indicatorTopMargin;
 
