@@ -33,10 +33,21 @@ namespace PhoneBook.Droid
             this.title = title;
             this.message = message;
             this.buttonText = buttonText;
+            var args = new Bundle();
+            args.PutString("title", title);
+            args.PutString("message", message);
+            args.PutString("buttonText", buttonText);
+            Arguments = args;
         }
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
+            if (Arguments != null)
+            {
+                title = Arguments.GetString("title");
+                message = Arguments.GetString("message");
+                buttonText = Arguments.GetString("buttonText");
+            }
             var dialog = new ProgressDialog(Context);
             dialog.SetTitle(title);
             dialog.SetMessage(message);
