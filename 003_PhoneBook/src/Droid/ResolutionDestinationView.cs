@@ -156,11 +156,11 @@ namespace PhoneBook.Droid
         {
             swipedItemPosition = null;
 
-            // A trustee is inserted into its own Trustees collection, not into its principal's,
-            // and memberIndex is used as an index into that collection.
-            if (member.IsTrustee)
+            // A trustee that has a principal is inserted into its principal's Trustees collection;
+            // memberIndex is a flat position, and the principal's trustees sit just before it.
+            if (member.IsTrustee && member.HasPrincipal && TryGetMemberPosition(member.Principal, out var principalPosition))
             {
-                member.Trustees.Insert(memberIndex, member);
+                member.Principal.Trustees.Insert(memberIndex - (principalPosition - member.Principal.Trustees.Count), member);
             }
             else
             {
