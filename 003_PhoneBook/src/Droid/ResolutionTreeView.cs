@@ -202,7 +202,7 @@ namespace PhoneBook.Droid
                 if (!hasChilds)
                     return addedViewsCount;
                 var itemView = resolutionItemViews[index];
-                for (int i = index + 1; i < resolutionItemViews.Count && i <= (index + resolution.Childs.Count); i++)
+                for (int i = index + 1, childNumber = 0; i < resolutionItemViews.Count && childNumber < resolution.Childs.Count; i++, childNumber++)
                 {
                     GetResolutionItemViewState(i, btnIndex, isOpen, out var childVisible, out var childCanExpand, out var childShowBars);
                     if (resolution.Type == ResolutionType.CSDR && resolutions[i].Type.IsCsdrSubtype())
@@ -213,7 +213,9 @@ namespace PhoneBook.Droid
                     childItemView.ShowBars = childShowBars;
                     childItemView.SetVisibility(childVisible);
                     addedViewsCount++;
-                    addedViewsCount += UpdateResolutionChildsVisibilityIfNeeded(i, isOpen, btnIndex);
+                    var nestedViewsCount = UpdateResolutionChildsVisibilityIfNeeded(i, isOpen, btnIndex);
+                    addedViewsCount += nestedViewsCount;
+                    i += nestedViewsCount;
                 }
                 return addedViewsCount;
             }
