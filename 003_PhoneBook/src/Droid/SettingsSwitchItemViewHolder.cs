@@ -50,7 +50,7 @@ namespace PhoneBook.Droid
             // empty gap.
             ViewUtil.SetVisibility(iconView, item.Icon != null);
             titleTextView.Text = item.Title;
-            titleTextView.SetCompoundDrawablesRelativeWithIntrinsicBounds(item.Icon, null, null, null);
+            titleTextView.SetCompoundDrawablesRelativeWithIntrinsicBounds(null, null, null, null);
             switchView.Checked = item.IsChecked;
         }
 
