@@ -56,6 +56,7 @@ namespace PhoneBook.Droid
         private void CloseApp()
         {
             System.Diagnostics.Process.GetCurrentProcess().CloseMainWindow();
+            FinishAffinity();
         }
 
         /// <summary>
