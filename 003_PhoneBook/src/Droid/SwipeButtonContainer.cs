@@ -203,6 +203,10 @@ namespace PhoneBook.Droid
 			{
 				AnimateOffsetChange(0, completionHandler);
 			}
+			else
+			{
+				completionHandler?.Invoke();
+			}
 		}
 		
 		#endregion
