@@ -39,11 +39,17 @@ namespace PhoneBook.Droid
 
         int minHeight, preferredHeight;
 
+        const string TextTemplateTypeKey = "text_template_type";
+
         public static TextTemplateFragment NewInstance(TextTemplateType type)
         {
-            // The type lives only in a field, not in Arguments, so it is not restored if the
-            // system recreates the fragment.
-            return new TextTemplateFragment { textTemplateType = type };
+            // The type is also kept in Arguments, so it is restored if the system recreates the
+            // fragment.
+            var fragment = new TextTemplateFragment { textTemplateType = type };
+            var args = new Bundle();
+            args.PutInt(TextTemplateTypeKey, (int)type);
+            fragment.Arguments = args;
+            return fragment;
         }
 
         bool IsPersonal
@@ -63,6 +69,8 @@ namespace PhoneBook.Droid
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            if (Arguments != null && Arguments.ContainsKey(TextTemplateTypeKey))
+                textTemplateType = (TextTemplateType)Arguments.GetInt(TextTemplateTypeKey);
             minHeight = GetDimensionInt(Resource.Dimension.bottom_sheet_min_height);
         }
 
