@@ -56,14 +56,14 @@ namespace PhoneBook.Droid
 
 		public string NextBtnTitle { get; set; } = "Далее";
 
-		public UserSearchFragment()
+		public UserSearchFragment() : this(string.Empty)
 		{
 		}
 
 		/// <summary>
 		/// The adapter and its events are set up here, not in the view code, so the selection
-		/// survives the view being recreated; only fragments built with this constructor have an
-		/// adapter.
+		/// survives the view being recreated; the parameterless constructor also runs this, so
+		/// every instance has an adapter.
 		/// </summary>
 		protected UserSearchFragment(string placeholder)
 		{
