@@ -110,6 +110,7 @@ namespace PhoneBook.Droid.Utility
             soundViewPlayerListener.OnPlay(this);
             // A new source per Play is needed because the previous one may already be cancelled by
             // Stop or completion.
+            cts.Cancel();
             cts = new CancellationTokenSource();
             DurationRunner(cts.Token).DoNotAwait();
         }
@@ -117,6 +118,7 @@ namespace PhoneBook.Droid.Utility
         public void Pause()
         {
             mediaPlayer.Pause();
+            cts.Cancel();
             soundViewPlayerListener.OnPause(this);
         }
 
