@@ -46,8 +46,7 @@ namespace PhoneBook.Droid.Utility.Lifecycle
 
         /// <summary>
         /// Accepts either the wrapper or the original LiveDataObserver. In the second case the
-        /// matching wrapper is dropped from the list, then base removal is attempted with the
-        /// caller's object.
+        /// matching wrapper is dropped from the list and removed from the base.
         /// </summary>
         public override void RemoveObserver(IObserver observer)
         {
@@ -61,6 +60,8 @@ namespace PhoneBook.Droid.Utility.Lifecycle
             if (targetWrapper != null)
             {
                 this.observerWrappers.Remove(targetWrapper);
+                base.RemoveObserver(targetWrapper);
+                return;
             }
 
             base.RemoveObserver(observer);
