@@ -87,15 +87,17 @@ namespace PhoneBook.Droid.Utility
 
         /// <summary>
         /// Offset 4 holds the RIFF size, and offset 40 holds the data size. The file position is
-        /// left inside the header, so later writes start there.
+        /// restored afterwards, so later writes continue at the end of the data.
         /// </summary>
         public void Flush()
         {
+            long current = file.FilePointer;
             long pos = GetRiffChunkSize();
             file.Seek(4);
             WriteUInt32(pos);
             file.Seek(40);
             WriteUInt32(dataSize);
+            file.Seek(current);
         }
 
         /// <summary>
