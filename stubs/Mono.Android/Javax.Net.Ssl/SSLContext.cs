@@ -1,6 +1,7 @@
 // Stand-in for javax.net.ssl.SSLContext, as the signing SDK's binding (001) names it, and the
 // app's use of it: TLS sockets over this machine's TLS, the server checked by the trust managers
-// given (client keys are not offered: the stand-in device's key store holds none).
+// given, its name by the default hostname verifier (client keys are not offered: the stand-in
+// device's key store holds none).
 using System.Net.Security;
 using System.Net.Sockets;
 using Android.Runtime;
@@ -58,7 +59,7 @@ namespace Javax.Net.Ssl
 				}
 			});
 			ssl.AuthenticateAsClient(host);
-			return new Java.Net.Socket(client, ssl);
+			return new SSLSocket(client, ssl);
 		}
 
 		sealed class EncodedCertificate : Java.Security.Cert.X509Certificate
@@ -74,10 +75,56 @@ namespace Javax.Net.Ssl
 		}
 	}
 
+	[Register("javax/net/ssl/SSLSocket", DoNotGenerateAcw = true)]
+	public class SSLSocket : Java.Net.Socket
+	{
+		internal SSLSocket(TcpClient client, SslStream ssl) : base(client, ssl)
+		{
+			Session = new SSLSession(ssl.RemoteCertificate);
+		}
+
+		/// <summary>Nothing left to do: the handshake ran when the factory made the socket.</summary>
+		public void StartHandshake()
+		{
+		}
+
+		public ISSLSession Session { get; }
+	}
+
+	[Register("javax/net/ssl/SSLSession", DoNotGenerateAcw = true)]
+	public interface ISSLSession : IJavaObject
+	{
+	}
+
+	sealed class SSLSession : Java.Lang.Object, ISSLSession
+	{
+		internal SSLSession(System.Security.Cryptography.X509Certificates.X509Certificate peer)
+		{
+			PeerCertificate = peer == null ? null : new System.Security.Cryptography.X509Certificates.X509Certificate2(peer);
+		}
+
+		internal System.Security.Cryptography.X509Certificates.X509Certificate2 PeerCertificate { get; }
+	}
+
+	[Register("javax/net/ssl/HostnameVerifier", DoNotGenerateAcw = true)]
+	public interface IHostnameVerifier : IJavaObject
+	{
+		bool Verify(string hostname, ISSLSession session);
+	}
+
 	[Register("javax/net/ssl/HttpsURLConnection", DoNotGenerateAcw = true)]
 	public abstract class HttpsURLConnection : Java.Lang.Object
 	{
 		public static SSLSocketFactory DefaultSSLSocketFactory { get; set; }
+
+		public static IHostnameVerifier DefaultHostnameVerifier { get; set; } = new PeerNameVerifier();
+
+		/// <summary>The host must be named by the server's certificate (its alternative names or common name).</summary>
+		sealed class PeerNameVerifier : Java.Lang.Object, IHostnameVerifier
+		{
+			public bool Verify(string hostname, ISSLSession session) =>
+				session is SSLSession ssl && ssl.PeerCertificate != null && ssl.PeerCertificate.MatchesHostname(hostname);
+		}
 	}
 
 	[Register("javax/net/ssl/KeyManagerFactory", DoNotGenerateAcw = true)]

@@ -3,6 +3,7 @@ using System.IO;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using Android.Runtime;
 using Java.Security.Cert;
 using Javax.Net.Ssl;
 using Utility.Logger;
@@ -61,6 +62,14 @@ namespace PhoneBook.Droid.Utility.msspi
 
             // Always connects on port 443, whatever port the local client used.
             socket = sslContext.SocketFactory.CreateSocket(serverAddress, 443);
+            var sslSocket = socket.JavaCast<SSLSocket>();
+            sslSocket.StartHandshake();
+            if (!HttpsURLConnection.DefaultHostnameVerifier.Verify(serverAddress, sslSocket.Session))
+            {
+                CloseStreamWithHttpMessage("Сертификат сервера не соответствует имени узла");
+                CloseSafe();
+                return;
+            }
             ListenFromSocket();
             ListenStreamThread();
         }
