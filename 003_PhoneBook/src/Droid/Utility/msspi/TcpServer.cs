@@ -69,8 +69,11 @@ namespace PhoneBook.Droid.Utility.msspi
             catch (Exception ex)
             {
                 LogManager.LogError(LogTag, $"{nameof(AcceptTcpClientThread)}: {ex}");
-                // Any failure outside a single client's setup tears the server down and starts it
-                // again, waiting with no time limit.
+                // Any failure outside a single client's setup, once the server was running and was
+                // not stopped by Stop(), tears the server down and starts it again, waiting with no
+                // time limit.
+                if (!IsRunning)
+                    return;
                 Stop();
                 Start(int.MaxValue).DoNotAwait();
             }
@@ -89,7 +92,7 @@ namespace PhoneBook.Droid.Utility.msspi
             if (IsRunning)
                 return true;
 
-            AcceptTcpClientThread().DoNotAwait();
+            var acceptTask = AcceptTcpClientThread();
 
             // int.MaxValue means wait without limit. On timeout this returns false, but the accept
             // loop already started keeps running.
@@ -101,7 +104,7 @@ namespace PhoneBook.Droid.Utility.msspi
             {
                 await Task.Delay(15);
 
-                if ((timeoutTask?.IsCompleted) ?? false)
+                if (acceptTask.IsCompleted || ((timeoutTask?.IsCompleted) ?? false))
                     return false;
             }
 
@@ -111,13 +114,13 @@ namespace PhoneBook.Droid.Utility.msspi
         // Stop TCP Server
         public void Stop()
         {
+            IsRunning = false;
+
             if (listener != null)
                 listener.Stop();
 
             // Stopping also discards the SSL context the workers share.
             MyTcpWorker.DisposeSSLContext();
-
-            IsRunning = false;
         }
 
 
