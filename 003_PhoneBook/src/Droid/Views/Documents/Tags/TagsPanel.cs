@@ -133,7 +133,7 @@ namespace PhoneBook.Droid.Views.Documents.Tags
 				}
 
 				x += tagView.MeasuredWidth + panelMargin;
-				currentY = y + tagView.MeasuredHeight;
+				currentY = Math.Max(currentY, y + tagView.MeasuredHeight);
 			}
 
 			y = currentY + PaddingBottom;
