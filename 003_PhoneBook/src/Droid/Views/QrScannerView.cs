@@ -22,6 +22,7 @@ namespace PhoneBook.Droid.Views
 		private readonly BarcodeView barcodeView;
 		private bool isStarted;
 		private readonly System.Reactive.Disposables.CompositeDisposable disposables = new System.Reactive.Disposables.CompositeDisposable();
+		private readonly System.Reactive.Disposables.SerialDisposable latestResult = new System.Reactive.Disposables.SerialDisposable();
 
 		public QrScannerView(Context context, IAttributeSet attrs) : base(context, attrs)
 		{
@@ -37,7 +38,8 @@ namespace PhoneBook.Droid.Views
 		protected override void Dispose(bool disposing)
 		{
 			base.Dispose(disposing);
-			// Releases the scan results and bitmaps gathered during the view's lifetime.
+			// Releases the latest scan result and its bitmap, and anything else gathered during the view's lifetime.
+			latestResult.Dispose();
 			disposables.Dispose();
 		}
 
@@ -77,10 +79,9 @@ namespace PhoneBook.Droid.Views
 
 		private async Task ProcessScannedQr(BarcodeResult result)
 		{
-			// Results are held until the view is disposed, so they stay usable by ValueDecoded
-			// handlers.
-			disposables.Add(result);
-			disposables.Add(result.Bitmap);
+			// The latest result is held until the next one arrives or the view is disposed, so it
+			// stays usable by ValueDecoded handlers.
+			latestResult.Disposable = new System.Reactive.Disposables.CompositeDisposable(result, result.Bitmap);
 
 			Vibrate();
 
