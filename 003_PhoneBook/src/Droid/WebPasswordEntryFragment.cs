@@ -173,7 +173,7 @@ namespace PhoneBook.Droid
         /// </summary>
         public override bool OnBackPressed()
         {
-            tcs.SetResult(false);
+            tcs.TrySetResult(false);
             return CanGoBack;
         }
 
@@ -320,7 +320,7 @@ namespace PhoneBook.Droid
         /// </summary>
         private void CloseButton_Click(object sender, EventArgs e)
         {
-            tcs.SetResult(false);
+            tcs.TrySetResult(false);
         }
 
         public void OnSoftKeyboardShown(bool isShowing)
