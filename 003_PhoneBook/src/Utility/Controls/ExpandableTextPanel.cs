@@ -403,6 +403,7 @@ namespace Utility.Controls {
 
         public void SetFont(Typeface font) {
             this.font = font;
+            previewWidth = 0;
             ApplyFontToText();
             if (this.btnFont is null) {
                 ApplyFontToBtn();
@@ -411,12 +412,15 @@ namespace Utility.Controls {
 
         public void SetBtnFont(Typeface btnFont) {
             this.btnFont = btnFont;
+            previewWidth = 0;
             ApplyFontToBtn();
         }
 
         public void SetTextSize(int textSizeInSp) {
             this.textSizeInSp = textSizeInSp;
+            previewWidth = 0;
             ApplyTextSize();
+            RequestLayout();
         }
 
         public void SetTextColor(Color textColor) {
