@@ -226,14 +226,17 @@ namespace PhoneBook.Droid
                         }
                         // The pinned document is remembered by ServerId rather than position, so
                         // the open pin button follows its document when rows are inserted, removed
-                        // or reordered. This assumes curPosition still maps to a document; a
-                        // position of -1 would index outside the list.
+                        // or reordered. A position of -1, while the adapter is updating, is skipped.
+                        if (curPosition == RecyclerView.NoPosition)
+                            return;
                         swipedToPinDocId = !vh.IsPinShown ? null : documents[curPosition - ItemsCountBeforeDocs].ServerId;
                     };
                     vh.PinOrUnpin += (a, b) =>
                     {
                         // The position is read at click time, not captured at creation, because
                         // the holder is recycled across different documents.
+                        if (vh.AbsoluteAdapterPosition == RecyclerView.NoPosition)
+                            return;
                         int index = vh.AbsoluteAdapterPosition - ItemsCountBeforeDocs;
                         var document = documents[index];
                         PinOrUnpinDocument?.Invoke(this, document);

@@ -59,9 +59,17 @@ namespace PhoneBook.Droid
 			{
 				var remove = new ImageButton(parent.Context);
 				remove.SetImageResource(Resource.Drawable.ic_close);
-				remove.Click += (s, e) => NeedToRemoveItem?.Invoke(this, items[holder.AbsoluteAdapterPosition - ItemsStart]);
+				remove.Click += (s, e) =>
+				{
+					if (holder.AbsoluteAdapterPosition != RecyclerView.NoPosition)
+						NeedToRemoveItem?.Invoke(this, items[holder.AbsoluteAdapterPosition - ItemsStart]);
+				};
 				row.AddView(remove);
-				row.Click += (s, e) => ItemClicked?.Invoke(this, items[holder.AbsoluteAdapterPosition - ItemsStart]);
+				row.Click += (s, e) =>
+				{
+					if (holder.AbsoluteAdapterPosition != RecyclerView.NoPosition)
+						ItemClicked?.Invoke(this, items[holder.AbsoluteAdapterPosition - ItemsStart]);
+				};
 			}
 			else if (viewType == ClearViewType)
 			{

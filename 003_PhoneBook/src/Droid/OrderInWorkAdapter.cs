@@ -202,6 +202,8 @@ namespace PhoneBook.Droid
         {
             holder.ItemView.Click += (s, e) =>
             {
+                if (holder.BindingAdapterPosition == RecyclerView.NoPosition)
+                    return;
                 var item = items[holder.BindingAdapterPosition];
                 var status = item is OrderComment comment ? comment.Status : ((OrderMark)item).Status;
                 if (status == SendingStatus.Error)

@@ -27,7 +27,11 @@ namespace PhoneBook.Droid
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             var holder = new BaseViewHolder<TextView>(new TextView(parent.Context));
-            holder.ItemView.Click += (s, e) => ItemClicked?.Invoke(this, items[holder.AbsoluteAdapterPosition]);
+            holder.ItemView.Click += (s, e) =>
+            {
+                if (holder.AbsoluteAdapterPosition != RecyclerView.NoPosition)
+                    ItemClicked?.Invoke(this, items[holder.AbsoluteAdapterPosition]);
+            };
             return holder;
         }
 

@@ -50,6 +50,8 @@ namespace PhoneBook.Droid
 					// Reads the position at click time, because recycled holders get rebound to
 					// other positions.
 					var position = vh.AbsoluteAdapterPosition;
+					if (position == RecyclerView.NoPosition)
+						return;
 					// Updates the highlight before notifying, so the handler sees the new
 					// SelectedPosition.
 					SetSelectedPosition(position);
