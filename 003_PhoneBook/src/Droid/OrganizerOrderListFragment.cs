@@ -189,14 +189,15 @@ namespace PhoneBook.Droid
                 GetOrdersReply response = await dataManager.OrderSynchronization.GetOrdersForDay(isTodoOrders, Date, pageNumber);
 
                 List<Order> orders = response.Orders;
-                // Set before the cancellation check, so a cancelled request can still change the
-                // paging flag; the request that replaced it sets the flag again when it finishes.
-                canLoadMoreOrders = response.More;
 
                 if (ct.IsCancellationRequested)
                 {
                     return;
                 }
+
+                // Set after the cancellation check, so a cancelled request leaves the paging flag
+                // to the request that replaced it.
+                canLoadMoreOrders = response.More;
 
                 List<object> filteredOrders = new List<object>();
                 // A null order list is handled as an empty page.
