@@ -220,8 +220,9 @@ namespace PhoneBook.Droid
                 LogManager.LogError(LogTag, ex.ToString());
 
                 // A failed reload empties the list, while a failed next page keeps the items
-                // already shown, and more loading stays disabled.
-                if (isReloading)
+                // already shown, and more loading stays disabled. A superseded load leaves the list
+                // to the newer one.
+                if (isReloading && !ct.IsCancellationRequested)
                 {
                     Adapter.ClearData();
                 }

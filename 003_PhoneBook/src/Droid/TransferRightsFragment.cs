@@ -164,6 +164,12 @@ namespace PhoneBook.Droid
             catch (System.Exception e)
             {
                 LogManager.LogError(LogTag, e.ToString());
+
+                if (ct.IsCancellationRequested)
+                {
+                    return false;
+                }
+
                 Adapter.ClearData();
                 return false;
             }
