@@ -524,6 +524,7 @@ namespace PhoneBook.Droid
 
 		private void HideLoader()
 		{
+			loaderAnimView.CancelAnimation();
 			loaderAnimView.ClearAnimation();
 			ViewUtil.SetVisibility(loaderLayout, false);
 		}

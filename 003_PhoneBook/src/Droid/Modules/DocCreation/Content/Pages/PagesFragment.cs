@@ -52,6 +52,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content.Pages
 
         private void HideLoader()
         {
+            loaderAnimView.CancelAnimation();
             loaderAnimView.ClearAnimation();
             ViewUtil.MakeGone(loaderLayout);
             ViewUtil.MakeVisible(recyclerView);
