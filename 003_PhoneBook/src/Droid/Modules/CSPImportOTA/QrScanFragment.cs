@@ -290,7 +290,7 @@ public class QrScanFragment : CustomizableFragment
             {
                 FragmentActivity.RunOnUiThread(delegate
                 {
-                    var (flag, _) = x.Result;
+                    var (flag, _) = x.IsFaulted ? (false, string.Empty) : x.Result;
                     if (flag)
                     {
                         LogManager.LogTrace(LogTag, "Signature successfully installed.");
