@@ -173,8 +173,8 @@ namespace PhoneBook.Droid
         /// </summary>
         public override bool OnBackPressed()
         {
-            tcs.TrySetResult(false);
-            return CanGoBack;
+            tcs?.TrySetResult(false);
+            return CanGoBack || tcs == null;
         }
 
         private void UpdateLoginBtn()
@@ -320,7 +320,7 @@ namespace PhoneBook.Droid
         /// </summary>
         private void CloseButton_Click(object sender, EventArgs e)
         {
-            tcs.TrySetResult(false);
+            tcs?.TrySetResult(false);
         }
 
         public void OnSoftKeyboardShown(bool isShowing)
