@@ -169,6 +169,7 @@ namespace PhoneBook.Droid.Modules.DocCreation.Content
             fragmentView.RouteClicked -= FragmentView_RouteClicked;
             fragmentView.MemberEditClicked -= FragmentView_MemberEditClicked;
             fragmentView.TypeControlChanged -= FragmentView_TypeControlChanged;
+            fragmentView.MemberListChanged -= FragmentView_MemberListChanged;
             fragmentView.UrgencyChanged -= FragmentView_UrgencyChanged;
             fragmentView.StageViewAdded -= FragmentView_StageViewAdded;
             fragmentView.ForwardRestrictedCheckedChange -= FragmentView_ForwardRestrictedCheckedChange;
