@@ -210,6 +210,10 @@ namespace PhoneBook.Droid.Modules.DocCreation.UIComponents
             {
                 AnimateOffsetChange(0, completionHandler);
             }
+            else
+            {
+                completionHandler?.Invoke();
+            }
         }
 
         #endregion
