@@ -195,12 +195,14 @@ namespace PhoneBook.Droid
         public void SetFont(Typeface font)
         {
             this.font = font;
+            previewWidth = 0;
             ApplyFont();
         }
 
         public void SetTextSize(int textSizeInSp)
         {
             this.textSizeInSp = textSizeInSp;
+            previewWidth = 0;
             ApplyTextSize();
         }
 
