@@ -89,10 +89,10 @@ namespace PhoneBook.Droid
       }
       else
       {
-        bool flag = !string.IsNullOrEmpty(this.orderNumber);
+        bool hasOrderNumber = !string.IsNullOrEmpty(this.orderNumber);
         string orderText = this.orderNumber;
         string resolutionText = this.resolutionNumber;
-        bool hasValue = this.resolutionDate.HasValue;
+        bool hasResolutionDate = this.resolutionDate.HasValue;
         TextPaint paint = new TextPaint()
         {
           AntiAlias = true,
@@ -100,66 +100,66 @@ namespace PhoneBook.Droid
         };
         // Widths are measured with the content's text size and the title's typeface.
         paint.SetTypeface(this.TitleView.Typeface);
-        int titleWidth1 = 0;
-        string text1 = (string) null;
-        if (hasValue)
+        int dateWidth = 0;
+        string dateText = null;
+        if (hasResolutionDate)
         {
-          text1 = $" от {this.resolutionDate.Value:dd.MM.yyyy}";
-          titleWidth1 = this.GetTitleWidth(text1, paint);
+          dateText = $" от {this.resolutionDate.Value:dd.MM.yyyy}";
+          dateWidth = this.GetTitleWidth(dateText, paint);
         }
-        SpannableStringBuilder text2 = new SpannableStringBuilder();
+        SpannableStringBuilder contentBuilder = new SpannableStringBuilder();
         // The date suffix is never shortened; its width is taken off first.
-        int texW = w - titleWidth1;
-        if (flag)
+        int textWidth = w - dateWidth;
+        if (hasOrderNumber)
         {
-          int titleWidth2 = this.GetTitleWidth(this.orderNumber, paint);
-          string text3 = " ";
-          int titleWidth3 = this.GetTitleWidth(text3, paint);
-          int titleWidth4 = this.GetTitleWidth(this.resolutionNumber, paint);
+          int orderWidth = this.GetTitleWidth(this.orderNumber, paint);
+          string separator = " ";
+          int separatorWidth = this.GetTitleWidth(separator, paint);
+          int resolutionWidth = this.GetTitleWidth(this.resolutionNumber, paint);
           // When both numbers do not fit, the width left after the space is split evenly. A part
           // narrower than its half keeps its full width and passes the rest to the other. For
-          // example, with texW 200 and a space 4 wide each half is 98; an order number 60 wide
+          // example, with textWidth 200 and a space 4 wide each half is 98; an order number 60 wide
           // keeps 60, and the resolution gets up to 136.
-          if (titleWidth2 + titleWidth4 > texW)
+          if (orderWidth + resolutionWidth > textWidth)
           {
-            int num1;
-            int num2 = num1 = (texW - titleWidth3) / 2;
-            if (titleWidth2 < num1)
+            int orderMaxWidth;
+            int resolutionMaxWidth = orderMaxWidth = (textWidth - separatorWidth) / 2;
+            if (orderWidth < orderMaxWidth)
             {
-              num1 = titleWidth2;
-              num2 = Math.Min(titleWidth4, texW - num1 - titleWidth3);
+              orderMaxWidth = orderWidth;
+              resolutionMaxWidth = Math.Min(resolutionWidth, textWidth - orderMaxWidth - separatorWidth);
             }
-            if (titleWidth4 < num2)
+            if (resolutionWidth < resolutionMaxWidth)
             {
-              num2 = titleWidth4;
-              num1 = Math.Min(titleWidth2, texW - titleWidth3 - num2);
+              resolutionMaxWidth = resolutionWidth;
+              orderMaxWidth = Math.Min(orderWidth, textWidth - separatorWidth - resolutionMaxWidth);
             }
             // Each number is cut to one line, ending in "...".
-            if (Truncater.TruncateText(this.orderNumber, paint, this.ContentTextView.LineHeight, "...", num1, 1, out string text4))
-              orderText = text4;
-            if (Truncater.TruncateText(this.resolutionNumber, paint, this.ContentTextView.LineHeight, "...", num2, 1, out text4))
-              resolutionText = text4;
+            if (Truncater.TruncateText(this.orderNumber, paint, this.ContentTextView.LineHeight, "...", orderMaxWidth, 1, out string truncated))
+              orderText = truncated;
+            if (Truncater.TruncateText(this.resolutionNumber, paint, this.ContentTextView.LineHeight, "...", resolutionMaxWidth, 1, out truncated))
+              resolutionText = truncated;
           }
-          this.AppendText(text2, orderText, ViewUtil.GetColor(Resource.Color.red_text, new float?()));
-          this.AppendText(text2, text3, Color.Transparent);
-          this.AppendText(text2, resolutionText, ViewUtil.GetColor(Resource.Color.orange_text, new float?()));
+          this.AppendText(contentBuilder, orderText, ViewUtil.GetColor(Resource.Color.red_text, new float?()));
+          this.AppendText(contentBuilder, separator, Color.Transparent);
+          this.AppendText(contentBuilder, resolutionText, ViewUtil.GetColor(Resource.Color.orange_text, new float?()));
         }
         else
         {
           // Without an order number, the resolution number gets the whole remaining width.
-          if (Truncater.TruncateText(this.resolutionNumber, paint, this.ContentTextView.LineHeight, "...", texW, 1, out string text))
+          if (Truncater.TruncateText(this.resolutionNumber, paint, this.ContentTextView.LineHeight, "...", textWidth, 1, out string text))
             resolutionText = text;
-          this.AppendText(text2, resolutionText, ViewUtil.GetColor(Resource.Color.orange_text, new float?()));
+          this.AppendText(contentBuilder, resolutionText, ViewUtil.GetColor(Resource.Color.orange_text, new float?()));
         }
-        if (hasValue)
-          this.AppendText(text2, text1, ViewUtil.GetColor(Resource.Color.red_text, new float?()));
-        this.ContentFormatted = (Java.Lang.ICharSequence) text2;
+        if (hasResolutionDate)
+          this.AppendText(contentBuilder, dateText, ViewUtil.GetColor(Resource.Color.red_text, new float?()));
+        this.ContentFormatted = contentBuilder;
       }
     }
 
     private int GetTitleWidth(string text, TextPaint paint)
     {
-      return (int) Math.Round((double) new StaticLayout(text, (TextPaint) paint, int.MaxValue, Android.Text.Layout.Alignment.AlignNormal, this.TitleView.LineSpacingMultiplier, this.TitleView.LineSpacingExtra, this.TitleView.IncludeFontPadding).GetLineWidth(0));
+      return (int) Math.Round(new StaticLayout(text, paint, int.MaxValue, Android.Text.Layout.Alignment.AlignNormal, this.TitleView.LineSpacingMultiplier, this.TitleView.LineSpacingExtra, this.TitleView.IncludeFontPadding).GetLineWidth(0));
     }
 
     private void AppendText(SpannableStringBuilder builder, string text, Color color)
