@@ -58,7 +58,7 @@ namespace PhoneBook.Droid
     {
       base.Initialize();
       this.contentView = new LinkedOrdersView.ContentView(this.Context);
-      this.AddView((View) this.contentView);
+      this.AddView(this.contentView);
     }
 
     public void SetData(DocumentOrdersCount documentOrdersCount) => this.contentView.SetData(documentOrdersCount);
@@ -88,22 +88,22 @@ namespace PhoneBook.Droid
         this.Background = (Drawable) gradientDrawable;
         this.orderToDocView = new ImageView(this.Context);
         this.orderToDocView.SetImageResource(Resource.Drawable.order_to_document);
-        this.AddView((View) this.orderToDocView);
+        this.AddView(this.orderToDocView);
         this.titleView = new TextView(this.Context);
         this.titleView.SetTypeface(Font.Regular, TypefaceStyle.Normal);
         this.titleView.SetTextColor(this.GetColor(Resource.Color.doc_text, new float?()));
         this.titleView.SetTextSize(ComplexUnitType.Sp, 15f);
         this.titleView.Text = this.Context.GetText(Resource.String.document_orders);
-        this.AddView((View) this.titleView);
+        this.AddView(this.titleView);
         this.orderCountView = new TextView(this.Context);
         this.orderCountView.SetTypeface(Font.Bold, TypefaceStyle.Normal);
         this.orderCountView.SetTextColor(this.GetColor(Resource.Color.red_normal, new float?()));
         this.orderCountView.SetTextSize(ComplexUnitType.Sp, 17f);
-        this.AddView((View) this.orderCountView);
+        this.AddView(this.orderCountView);
         this.arrowView = new ImageView(this.Context);
         this.arrowView.SetImageResource(Resource.Drawable.arrow_left_ios);
         this.arrowView.SetColorFilter(this.GetColor(Resource.Color.orange_normal, new float?()));
-        this.AddView((View) this.arrowView);
+        this.AddView(this.arrowView);
       }
 
       protected override Size MeasureAndLayout(Size size, bool needLayout)
@@ -113,26 +113,26 @@ namespace PhoneBook.Droid
         int dimensionInt1 = this.GetDimensionInt(Resource.Dimension.LinkedOrderView_OffsetVertical);
         int dimensionInt2 = this.GetDimensionInt(Resource.Dimension.LinkedOrderView_InnerVertical);
         int dimensionInt3 = this.GetDimensionInt(Resource.Dimension.LinkedOrderView_InnerHorizontal);
-        ViewUtil.Measure((View) this.orderToDocView);
-        ViewUtil.Measure((View) this.titleView);
-        ViewUtil.Measure((View) this.orderCountView);
-        ViewUtil.Measure((View) this.arrowView);
+        ViewUtil.Measure(this.orderToDocView);
+        ViewUtil.Measure(this.titleView);
+        ViewUtil.Measure(this.orderCountView);
+        ViewUtil.Measure(this.arrowView);
         // Only the two texts plus vertical padding set the height. The icon and the arrow are
         // centred in it but do not change it.
         int height = Math.Max(this.titleView.MeasuredHeight, this.orderCountView.MeasuredHeight) + dimensionInt2 * 2;
         if (needLayout)
         {
           int x1 = this.InnerOffsetHorizontal;
-          ViewUtil.Layout((View) this.orderToDocView, x1, (height - this.orderToDocView.MeasuredHeight) / 2);
+          ViewUtil.Layout(this.orderToDocView, x1, (height - this.orderToDocView.MeasuredHeight) / 2);
           int x2 = x1 + this.orderToDocView.MeasuredWidth + dimensionInt3;
-          ViewUtil.Layout((View) this.titleView, x2, (height - this.titleView.MeasuredHeight) / 2);
+          ViewUtil.Layout(this.titleView, x2, (height - this.titleView.MeasuredHeight) / 2);
           int num = x2 + this.titleView.MeasuredWidth + dimensionInt3;
           // For example, width 360, offset 16 and arrow 24 put the arrow at x 320. With a gap of 8
           // and a count 30 wide, the count starts at 282.
           int x3 = width - dimensionInt1 - this.arrowView.MeasuredWidth;
-          ViewUtil.Layout((View) this.arrowView, x3, (height - this.arrowView.MeasuredHeight) / 2);
+          ViewUtil.Layout(this.arrowView, x3, (height - this.arrowView.MeasuredHeight) / 2);
           int x4 = x3 - (dimensionInt3 + this.orderCountView.MeasuredWidth);
-          ViewUtil.Layout((View) this.orderCountView, x4, (height - this.arrowView.MeasuredHeight) / 2);
+          ViewUtil.Layout(this.orderCountView, x4, (height - this.arrowView.MeasuredHeight) / 2);
         }
         return new Size(width, height);
       }

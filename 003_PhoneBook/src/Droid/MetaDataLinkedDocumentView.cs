@@ -52,8 +52,8 @@ namespace PhoneBook.Droid
     /// </summary>
     public bool CanShowMoreItems
     {
-      get => ViewUtil.IsVisible((View) this.moreTextView);
-      set => ViewUtil.SetVisibility((View) this.moreTextView, value);
+      get => ViewUtil.IsVisible(this.moreTextView);
+      set => ViewUtil.SetVisibility(this.moreTextView, value);
     }
 
     protected override void Initialize()
@@ -72,13 +72,13 @@ namespace PhoneBook.Droid
       TextView textView1 = createTextView(this.Context, this.GetColor(Resource.Color.doc_text_lighter, new float?()));
       textView1.Ellipsize = TextUtils.TruncateAt.End;
       this.docNumberTextView = textView1;
-      this.AddView((View) this.docNumberTextView);
+      this.AddView(this.docNumberTextView);
       this.docRegDateTextView = createTextView(this.Context, this.GetColor(Resource.Color.grey, new float?(0.64f)));
-      this.AddView((View) this.docRegDateTextView);
+      this.AddView(this.docRegDateTextView);
       this.moreTextView = createTextView(this.Context, this.GetColor(Resource.Color.grey, new float?(0.64f)));
       // The leading space keeps the label apart from the date text.
       this.moreTextView.Text = " " + this.Context.GetText(Resource.String.doc_show_more_linked_docs);
-      this.AddView((View) this.moreTextView);
+      this.AddView(this.moreTextView);
     }
 
     protected override Size MeasureAndLayout(Size size, bool needLayout)
@@ -89,30 +89,30 @@ namespace PhoneBook.Droid
       if (needLayout)
       {
         int x = this.InnerOffsetHorizontal;
-        ViewUtil.Layout((View) this.docNumberTextView, x, 0);
-        int num2 = x + this.docNumberTextView.MeasuredWidth;
-        ViewUtil.Layout((View) this.docRegDateTextView, num2, 0);
-        int x1 = num2 + this.docRegDateTextView.MeasuredWidth;
-        if (ViewUtil.IsVisible((View) this.moreTextView))
-          ViewUtil.Layout((View) this.moreTextView, x1, 0);
+        ViewUtil.Layout(this.docNumberTextView, x, 0);
+        int dateLeft = x + this.docNumberTextView.MeasuredWidth;
+        ViewUtil.Layout(this.docRegDateTextView, dateLeft, 0);
+        int moreLeft = dateLeft + this.docRegDateTextView.MeasuredWidth;
+        if (ViewUtil.IsVisible(this.moreTextView))
+          ViewUtil.Layout(this.moreTextView, moreLeft, 0);
       }
       else
       {
         // For example, width 360 and offset 16 leave 328. With a date 80 wide and a "more" label
         // 60 wide, the number gets at most 188.
-        int num3 = width - this.InnerOffsetHorizontal * 2;
-        ViewUtil.Measure((View) this.docNumberTextView);
-        ViewUtil.Measure((View) this.docRegDateTextView);
-        int num4 = num3 - this.docRegDateTextView.MeasuredWidth;
-        if (ViewUtil.IsVisible((View) this.moreTextView))
+        int innerWidth = width - this.InnerOffsetHorizontal * 2;
+        ViewUtil.Measure(this.docNumberTextView);
+        ViewUtil.Measure(this.docRegDateTextView);
+        int numberMaxWidth = innerWidth - this.docRegDateTextView.MeasuredWidth;
+        if (ViewUtil.IsVisible(this.moreTextView))
         {
-          ViewUtil.Measure((View) this.moreTextView);
-          num4 -= this.moreTextView.MeasuredWidth;
+          ViewUtil.Measure(this.moreTextView);
+          numberMaxWidth -= this.moreTextView.MeasuredWidth;
         }
         // The number is first measured at its natural width and re-measured at the limit only if
         // it overflows. Its End ellipsize then cuts it with an ellipsis.
-        if (this.docNumberTextView.MeasuredWidth > num4)
-          ViewUtil.Measure((View) this.docNumberTextView, num4);
+        if (this.docNumberTextView.MeasuredWidth > numberMaxWidth)
+          ViewUtil.Measure(this.docNumberTextView, numberMaxWidth);
       }
       // The row is as tall as its tallest child.
       int height = new int[3]

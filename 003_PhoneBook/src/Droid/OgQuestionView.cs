@@ -51,8 +51,8 @@ namespace PhoneBook.Droid
     /// </summary>
     public bool Editable
     {
-      get => ViewUtil.IsVisible((View) this.editBtn);
-      set => ViewUtil.SetVisibility((View) this.editBtn, value);
+      get => ViewUtil.IsVisible(this.editBtn);
+      set => ViewUtil.SetVisibility(this.editBtn, value);
     }
 
     protected override void Initialize()
@@ -67,7 +67,7 @@ namespace PhoneBook.Droid
       this.titleView.SetTypeface(Font.Medium, TypefaceStyle.Normal);
       this.titleView.SetTextSize(ComplexUnitType.Sp, 13f);
       this.titleView.SetTextColor(this.GetColor(Resource.Color.doc_text_lightest2, new float?()));
-      this.AddView((View) this.titleView);
+      this.AddView(this.titleView);
       // The background, elevation and state animator are cleared so the button draws as bare text,
       // with no frame or press lift.
       this.editBtn = new Button(this.Context)
@@ -91,17 +91,17 @@ namespace PhoneBook.Droid
       this.editBtn.SetTextColor(this.GetColorStateList(Resource.Drawable.doc_tokens));
       // Raises ChangeClicked with this view, not the button, as the sender.
       this.editBtn.Click += (EventHandler) ((sender, e) => this.ChangeClicked?.Invoke((object) this, EventArgs.Empty));
-      this.AddView((View) this.editBtn);
+      this.AddView(this.editBtn);
       this.textView = new TextView(this.Context);
       this.textView.SetIncludeFontPadding(false);
       this.textView.SetTypeface(Font.Regular, TypefaceStyle.Normal);
       this.textView.SetTextSize(ComplexUnitType.Sp, 15f);
       this.textView.SetTextColor(this.GetColor(Resource.Color.doc_text_lighter, new float?()));
       this.textView.SetSingleLine(false);
-      this.AddView((View) this.textView);
+      this.AddView(this.textView);
       this.separator = new ImageView(this.Context);
       this.separator.SetImageResource(Resource.Drawable.doc_separator);
-      this.AddView((View) this.separator);
+      this.AddView(this.separator);
     }
 
     /// <summary>
@@ -111,41 +111,41 @@ namespace PhoneBook.Droid
     protected override Size MeasureAndLayout(Size size, bool needLayout)
     {
       int width = size.Width;
-      int num1 = width - this.InnerOffsetHorizontal * 2;
+      int innerWidth = width - this.InnerOffsetHorizontal * 2;
       int y = this.GetDimensionInt(Resource.Dimension.OgQuestion_TopMargin);
-      bool flag = ViewUtil.IsVisible((View) this.editBtn);
+      bool hasEditBtn = ViewUtil.IsVisible(this.editBtn);
       if (needLayout)
       {
-        ViewUtil.Layout((View) this.titleView, this.InnerOffsetHorizontal, y);
+        ViewUtil.Layout(this.titleView, this.InnerOffsetHorizontal, y);
         // Right-aligned and vertically centred on the caption.
-        if (flag)
-          ViewUtil.Layout((View) this.editBtn, width - this.editBtn.MeasuredWidth - this.InnerOffsetHorizontal, y + (this.titleView.MeasuredHeight - this.editBtn.MeasuredHeight) / 2);
+        if (hasEditBtn)
+          ViewUtil.Layout(this.editBtn, width - this.editBtn.MeasuredWidth - this.InnerOffsetHorizontal, y + (this.titleView.MeasuredHeight - this.editBtn.MeasuredHeight) / 2);
       }
       else
       {
-        int num2 = num1;
-        if (flag)
+        int titleWidth = innerWidth;
+        if (hasEditBtn)
         {
-          ViewUtil.Measure((View) this.editBtn);
+          ViewUtil.Measure(this.editBtn);
           // For example, an inner width of 328, a gap of 8 and a button 60 wide leave the caption
           // 260.
-          num2 -= this.GetDimensionInt(Resource.Dimension.OgQuestion_EditLeftOffset) + this.editBtn.MeasuredWidth;
+          titleWidth -= this.GetDimensionInt(Resource.Dimension.OgQuestion_EditLeftOffset) + this.editBtn.MeasuredWidth;
         }
-        ViewUtil.Measure((View) this.titleView, num2);
+        ViewUtil.Measure(this.titleView, titleWidth);
       }
-      int num3 = y + (this.titleView.MeasuredHeight + this.GetDimensionInt(Resource.Dimension.OgQuestion_TitleBottomOffset));
+      int textTop = y + (this.titleView.MeasuredHeight + this.GetDimensionInt(Resource.Dimension.OgQuestion_TitleBottomOffset));
       if (needLayout)
-        ViewUtil.Layout((View) this.textView, this.InnerOffsetHorizontal, num3);
+        ViewUtil.Layout(this.textView, this.InnerOffsetHorizontal, textTop);
       else
-        ViewUtil.Measure((View) this.textView, num1);
+        ViewUtil.Measure(this.textView, innerWidth);
       // Total height is the top margin, caption, caption gap, text and bottom margin. The
       // separator's bottom sits on that final edge.
-      int num4 = num3 + (this.textView.MeasuredHeight + this.GetDimensionInt(Resource.Dimension.OgQuestion_BottomMargin));
+      int totalHeight = textTop + (this.textView.MeasuredHeight + this.GetDimensionInt(Resource.Dimension.OgQuestion_BottomMargin));
       if (needLayout)
-        ViewUtil.Layout((View) this.separator, this.InnerOffsetHorizontal, num4 - this.separator.MeasuredHeight);
+        ViewUtil.Layout(this.separator, this.InnerOffsetHorizontal, totalHeight - this.separator.MeasuredHeight);
       else
-        ViewUtil.Measure((View) this.separator, num1);
-      return new Size(width, num4);
+        ViewUtil.Measure(this.separator, innerWidth);
+      return new Size(width, totalHeight);
     }
 
     public void SetData(OgQuestion question)
