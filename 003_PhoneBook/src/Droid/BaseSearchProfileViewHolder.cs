@@ -11,7 +11,7 @@ namespace PhoneBook.Droid
     /// <typeparam name="T">Тип элемента данных адаптера.</typeparam>
     public abstract class BaseSearchProfileViewHolder<T> : BaseSearchViewHolder<T>
     {
-        protected const int defaultSubtitleTextColorId = 2131100594;
+        protected const int defaultSubtitleTextColorId = Resource.Color.search_subtitle_text;
         protected const int selectedSubtitleTextColorId = Resource.Color.white_semi_transparent;
 
         /// <inheritdoc/>

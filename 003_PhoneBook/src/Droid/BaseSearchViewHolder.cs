@@ -13,11 +13,11 @@ namespace PhoneBook.Droid
 {
     public abstract class BaseSearchViewHolder<T> : BaseViewHolderWithSelectionAnim
     {
-        protected const int defaultWhiteBackgroundColorId = 2131100595;
-        protected const int defaultBlueBackgroundColorId = 2131100598;
-        protected const int selectedBackgroundColorId = 2131099846;
-        protected const int defaultTitleTextColorId = 2131100593;
-        protected const int selectedTitleTextColorId = 2131099847;
+        protected const int defaultWhiteBackgroundColorId = Resource.Color.search_white_background;
+        protected const int defaultBlueBackgroundColorId = Resource.Color.search_blue_background;
+        protected const int selectedBackgroundColorId = Resource.Color.subscriber_selected_background;
+        protected const int defaultTitleTextColorId = Resource.Color.search_title_text;
+        protected const int selectedTitleTextColorId = Resource.Color.subscriber_selected_content;
 
         protected bool IsWhiteCellBackground;
 
@@ -89,7 +89,7 @@ namespace PhoneBook.Droid
 
             foreach (var range in highlighter.Highlight(text))
             {
-                spannableString.SetSpan(new ForegroundColorSpan(GetColor(2131100597)), range.Item1, range.Item1 + range.Item2, SpanTypes.ExclusiveExclusive);
+                spannableString.SetSpan(new ForegroundColorSpan(GetColor(Resource.Color.search_highlight_text)), range.Item1, range.Item1 + range.Item2, SpanTypes.ExclusiveExclusive);
             }
 
             return spannableString;
@@ -123,7 +123,7 @@ namespace PhoneBook.Droid
 
         public void SetMultiSelected(bool selected)
         {
-            MultiSelectImV.SetImageResource(selected ? 2131230927 : 2131230926);
+            MultiSelectImV.SetImageResource(selected ? Resource.Drawable.ic_multiselect_checked : Resource.Drawable.ic_multiselect_unchecked);
         }
     }
 }

@@ -140,9 +140,9 @@ namespace PhoneBook.Droid
 					}
 				}
 
-				AppendText(titleBuilder, orderNumber, ViewUtil.GetColor(2131100689));
+				AppendText(titleBuilder, orderNumber, ViewUtil.GetColor(Resource.Color.choose_order_number_text));
 				AppendText(titleBuilder, delimeter, Android.Graphics.Color.Transparent);
-				AppendText(titleBuilder, resolutionNumber, ViewUtil.GetColor(2131100680));
+				AppendText(titleBuilder, resolutionNumber, ViewUtil.GetColor(Resource.Color.order_text_audio_highlight));
 			}
 
 			else
@@ -152,12 +152,12 @@ namespace PhoneBook.Droid
 				{
 					resolutionNumber = truncatedText;
 				}
-				AppendText(titleBuilder, resolutionNumber, ViewUtil.GetColor(2131100680));
+				AppendText(titleBuilder, resolutionNumber, ViewUtil.GetColor(Resource.Color.order_text_audio_highlight));
 			}
 
 			if (hasResolutionDate)
 			{
-				AppendText(titleBuilder, resolutionDateText, ViewUtil.GetColor(2131100689));
+				AppendText(titleBuilder, resolutionDateText, ViewUtil.GetColor(Resource.Color.choose_order_number_text));
 			}
 
 			TitleView.TextFormatted = titleBuilder;
@@ -248,7 +248,7 @@ namespace PhoneBook.Droid
 
 			if (placeOnCentralizedControl)
 			{
-				textBuilder.Append("На контроле: ", new ForegroundColorSpan(GetColor(2131100677)), SpanTypes.ExclusiveExclusive);
+				textBuilder.Append("На контроле: ", new ForegroundColorSpan(GetColor(Resource.Color.order_text_audio_warning)), SpanTypes.ExclusiveExclusive);
 				comma = false;
 				foreach (ResolutionTo executor in centralizedControlExecutors)
 				{
@@ -311,12 +311,12 @@ namespace PhoneBook.Droid
 					if (DateTime.Today > executor.ExecDate.Value)
 					{
 						int over = (int)(DateTime.Today - executor.ExecDate.Value).TotalDays;
-						text.Append($"просрочено {over} {(global::Utility.StringUtils.GetWordForm(over, new[] { "день", "дня", "дней" }))}", new ForegroundColorSpan(GetColor(2131100677)), SpanTypes.ExclusiveExclusive);
+						text.Append($"просрочено {over} {(global::Utility.StringUtils.GetWordForm(over, new[] { "день", "дня", "дней" }))}", new ForegroundColorSpan(GetColor(Resource.Color.order_text_audio_warning)), SpanTypes.ExclusiveExclusive);
 					}
 					else
 					{
 						int rest = (int)(executor.ExecDate.Value - DateTime.Today).TotalDays;
-						text.Append($"осталось {rest} {(global::Utility.StringUtils.GetWordForm(rest, new[] { "день", "дня", "дней" }))}", new ForegroundColorSpan(GetColor(2131100687)), SpanTypes.ExclusiveExclusive);
+						text.Append($"осталось {rest} {(global::Utility.StringUtils.GetWordForm(rest, new[] { "день", "дня", "дней" }))}", new ForegroundColorSpan(GetColor(Resource.Color.choose_order_rest_text)), SpanTypes.ExclusiveExclusive);
 					}
 				}
 			}

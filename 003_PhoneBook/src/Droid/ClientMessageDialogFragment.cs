@@ -86,7 +86,7 @@ namespace PhoneBook.Droid
             }
             else if (! clientMessage.Blocking)
             {
-                builder.SetNegativeButton(Context.GetText(2131951683), (a, b) => Dismiss());
+                builder.SetNegativeButton(Context.GetText(Resource.String.dialog_negative_close), (a, b) => Dismiss());
             }
 
             var alert = builder.Create();

@@ -51,17 +51,17 @@ namespace PhoneBook.Droid
         {
             contentView = content;
 
-            contentView.InnerOffsetHorizontal = GetDimensionInt(2131165375);
-            contentView.InnerOffsetVertical = GetDimensionInt(2131165376);
+            contentView.InnerOffsetHorizontal = GetDimensionInt(Resource.Dimension.snackbar_inner_offset_horizontal);
+            contentView.InnerOffsetVertical = GetDimensionInt(Resource.Dimension.snackbar_inner_offset_vertical);
 
             // Any button press also closes the bar.
             contentView.ButtonClicked += (a, b) => Dismiss();
 
-            View.Elevation = GetDimension(2131165372);
+            View.Elevation = GetDimension(Resource.Dimension.snackbar_elevation);
 
             // Padding cleared so the custom background and margins alone set the spacing.
             View.SetPadding(0, 0, 0, 0);
-            SetBackgroundResource(2131230961);
+            SetBackgroundResource(Resource.Drawable.snackbar_background);
 
             UpdateMargins();
         }
@@ -129,8 +129,8 @@ namespace PhoneBook.Droid
             // keep their own layout.
             if (View.LayoutParameters is Android.Widget.FrameLayout.LayoutParams layoutParams)
             {
-                var horizontalMargin = GetDimensionInt(2131165373);
-                var verticalMargin = GetDimensionInt(2131165374);
+                var horizontalMargin = GetDimensionInt(Resource.Dimension.snackbar_margin_horizontal);
+                var verticalMargin = GetDimensionInt(Resource.Dimension.snackbar_margin_vertical);
                 layoutParams.SetMargins(horizontalMargin, verticalMargin, horizontalMargin, verticalMargin + additionalBottomMargin);
                 // Fresh params are assigned so the view requests a new layout with the changed
                 // margins.

@@ -26,14 +26,14 @@ namespace PhoneBook.Droid
         {
             base.OnCreate(savedInstanceState);
 
-            SetStyle(StyleNoTitle, 2132017452);
+            SetStyle(StyleNoTitle, Resource.Style.DecisionLoaderDialog);
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             // Inflated into the container without attaching, since the dialog hosts the view
             // itself.
-            return inflater.Inflate(2131558449, container);
+            return inflater.Inflate(Resource.Layout.dialog_decision_loader, container);
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace PhoneBook.Droid
         /// </summary>
         public override void SetupDialog(Dialog dialog, int style)
         {
-            dialog.Window.SetBackgroundDrawableResource(2131230961);
+            dialog.Window.SetBackgroundDrawableResource(Resource.Drawable.snackbar_background);
         }
     }
 }

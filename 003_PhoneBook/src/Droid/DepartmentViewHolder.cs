@@ -12,7 +12,7 @@ namespace PhoneBook.Droid
     public class DepartmentViewHolder : BaseViewHolderWithSelectionAnim
     {
         private const int defaultTextColorId = Resource.Color.storage_blue;
-        private const int defaultTintColorId = 2131099775;
+        private const int defaultTintColorId = Resource.Color.department_tint;
         private const int selectedContentColorId = Resource.Color.white_semi_transparent;
         private const int selectedBackgroundColorId = Resource.Color.storage_blue_selected;
         private const int defaultBackgroundColorId = Android.Resource.Color.Transparent;

@@ -27,7 +27,7 @@ namespace PhoneBook.Droid
         public DocumentFoldersTitleViewHolder(View itemView) : base(itemView)
         {
             documentFolderTitle = ItemView.FindViewById<DocumentFolderTitle>(Resource.Id.searchView);
-            loaderView = ItemView.FindViewById(2131362043);
+            loaderView = ItemView.FindViewById(Resource.Id.document_folders_title_loader);
             loaderAnimView = loaderView.FindViewById<LottieAnimationView>(Resource.Id.loaderAnimView);
             loaderAnimView.RepeatCount = LottieDrawable.Infinite;
             loaderTextView = loaderView.FindViewById<TextView>(Resource.Id.loaderTextView);

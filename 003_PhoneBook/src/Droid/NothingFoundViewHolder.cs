@@ -19,7 +19,7 @@ namespace PhoneBook.Droid
 
         public NothingFoundViewHolder(View itemView) : base(itemView)
         {
-            TextView = itemView.FindViewById<TextView>(2131362643);
+            TextView = itemView.FindViewById<TextView>(Resource.Id.nothing_found_text);
         }
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace PhoneBook.Droid
         /// </summary>
         public void SetData(string query, bool isContextSearch)
         {
-            var string_res = isContextSearch ? 2131952186 : 2131952189;
+            var string_res = isContextSearch ? Resource.String.nothing_found_in_context : Resource.String.nothing_found;
 
             var title = string.Format(Context.GetString(string_res), query);
             // Finds where the query landed in the formatted string so only that part is coloured;
@@ -36,7 +36,7 @@ namespace PhoneBook.Droid
             var queryIndex = title.IndexOf(query, StringComparison.CurrentCulture);
 
             var spannableString = new SpannableString(title);
-            spannableString.SetSpan(new ForegroundColorSpan(GetColor(2131100597)), queryIndex, queryIndex + query.Length, SpanTypes.ExclusiveExclusive);
+            spannableString.SetSpan(new ForegroundColorSpan(GetColor(Resource.Color.search_highlight_text)), queryIndex, queryIndex + query.Length, SpanTypes.ExclusiveExclusive);
 
             TextView.TextFormatted = spannableString;
         }

@@ -18,7 +18,7 @@ namespace PhoneBook.Droid
         /// </summary>
         public OrderControlTitleViewHolder(View itemView) : base(itemView, itemView.Context.GetText(Resource.String.filter_title), false)
         {
-            loaderView = ItemView.FindViewById(2131362476);
+            loaderView = ItemView.FindViewById(Resource.Id.order_control_title_loader);
             loaderAnimView = loaderView.FindViewById<LottieAnimationView>(Resource.Id.loaderAnimView);
             loaderAnimView.RepeatCount = LottieDrawable.Infinite;
             loaderTextView = loaderView.FindViewById<TextView>(Resource.Id.loaderTextView);
@@ -35,7 +35,7 @@ namespace PhoneBook.Droid
             set => loaderTextView.Text = value;
         }
 
-        protected override int TitleTextViewId => 2131362477;
+        protected override int TitleTextViewId => Resource.Id.order_control_title_text;
 
         public void ShowLoader()
         {
@@ -62,7 +62,7 @@ namespace PhoneBook.Droid
         /// </summary>
         private void UpdateBackgroud()
         {
-            var backgroundResId = loaderView.IsVisible() ? Resource.Color.filter_background_title : 2131099687;
+            var backgroundResId = loaderView.IsVisible() ? Resource.Color.filter_background_title : Resource.Color.order_control_title_background;
             ItemView.SetBackgroundResource(backgroundResId);
         }
     }

@@ -48,8 +48,8 @@ namespace PhoneBook.Droid
 				tintColor = Mode == Mode.Failure ? grayTintColor : blueTintColor;
 
 				int strokeImgResId = Mode == Mode.Failure
-					? 2131231165
-					: 2131231167;
+					? Resource.Drawable.organizer_order_stroke_gray
+					: Resource.Drawable.organizer_order_stroke_blue;
 				
 				// Only the stroke is tinted. The background drawable is drawn with its own
 				// colours.
@@ -57,8 +57,8 @@ namespace PhoneBook.Droid
 				strokeImg.SetTint ((int)tintColor);
 				
 				int bgImgResId = Mode == Mode.Failure
-					? 2131231164
-					: 2131231166;
+					? Resource.Drawable.organizer_order_background_gray
+					: Resource.Drawable.organizer_order_background_blue;
 				
 				bgImg = Resources.GetDrawable (bgImgResId, null);
 			}
@@ -114,7 +114,7 @@ namespace PhoneBook.Droid
 				
 				DrawBadgeBg (canvas, badgeRect, tintColor);
 
-				var checkImg = Resources.GetDrawable (2131231161, null);
+				var checkImg = Resources.GetDrawable (Resource.Drawable.organizer_day_check, null);
 				checkImg.SetTint ((int)tintColor);
 				
 				DrawImageInCenter (canvas, badgeRect, checkImg);
@@ -143,15 +143,15 @@ namespace PhoneBook.Droid
 				};
 
 				int strokeImgResId = Mode == Mode.Failure
-					? 2131231165
-					: 2131231163;
+					? Resource.Drawable.organizer_order_stroke_gray
+					: Resource.Drawable.organizer_order_stroke_red;
 				
 				strokeImg = Resources.GetDrawable (strokeImgResId, null);
 				strokeImg.SetTint ((int)tintColor);
 				
 				int bgImgResId = Mode == Mode.Failure
-					? 2131231164
-					: 2131231162;
+					? Resource.Drawable.organizer_order_background_gray
+					: Resource.Drawable.organizer_order_background_red;
 				
 				bgImg = Resources.GetDrawable (bgImgResId, null);
 			}
@@ -200,7 +200,7 @@ namespace PhoneBook.Droid
 			/// </summary>
 			private void DrawCheckImg (Canvas canvas, Rect imgRect)
 			{
-				var img = Resources.GetDrawable (2131231160, null);
+				var img = Resources.GetDrawable (Resource.Drawable.organizer_day_image, null);
 				int w = img.IntrinsicWidth;
 				int h = img.IntrinsicHeight;
 				int l = imgRect.Left + (imgRect.Width () - w) / 2;
@@ -227,12 +227,12 @@ namespace PhoneBook.Droid
 			{
 				tintColor = blueTintColor;
 				
-				int strokeImgResId = 2131231163;
+				int strokeImgResId = Resource.Drawable.organizer_order_stroke_red;
 				
 				strokeImg = Resources.GetDrawable (strokeImgResId, null);
 				strokeImg.SetTint ((int)tintColor);
 				
-				int bgImgResId = 2131231162;
+				int bgImgResId = Resource.Drawable.organizer_order_background_red;
 				
 				bgImg = Resources.GetDrawable (bgImgResId, null);
 			}
@@ -515,7 +515,7 @@ namespace PhoneBook.Droid
 				};
 				textView.SetTypeface (Font.Regular, TypefaceStyle.Normal);
 				textView.SetTextSize (ComplexUnitType.Sp, 11);
-				textView.SetTextColor (GetColor (2131100547));
+				textView.SetTextColor (GetColor (Resource.Color.organizer_day_secondary_text));
 				textView.SetSingleLine (true);
 				AddView (textView);
 
@@ -604,7 +604,7 @@ namespace PhoneBook.Droid
 			dateView = new TextView (Context);
 			dateView.SetTypeface (Font.Regular, TypefaceStyle.Normal);
 			dateView.SetTextSize (ComplexUnitType.Sp, 15);
-			dateView.SetTextColor (GetColor (2131100689));
+			dateView.SetTextColor (GetColor (Resource.Color.choose_order_number_text));
 			dateView.SetSingleLine (true);
 			AddView (dateView);
 
@@ -847,8 +847,8 @@ namespace PhoneBook.Droid
 		{
 			// Today's weekday gets a distinct text colour.
 			int dayOfWeekTextColorResId = date.Date == DateTime.Today
-				? 2131100302
-				: 2131100684;
+				? Resource.Color.organizer_today_text
+				: Resource.Color.order_text_audio_text;
 			
 			dayOfWeekView.Text = GetDayOfWeekShortName (date);
 			dayOfWeekView.SetTextColor (GetColor (dayOfWeekTextColorResId));
@@ -885,7 +885,7 @@ namespace PhoneBook.Droid
 		/// <summary>
 		/// Resolved once when the type initialises, not per view.
 		/// </summary>
-		private static readonly Color counterTextColor = ViewUtil.GetColor (2131100684);
+		private static readonly Color counterTextColor = ViewUtil.GetColor (Resource.Color.order_text_audio_text);
 
 		private static readonly int badgeH = ViewUtil.DpToPxInt (24);
 		/// <summary>

@@ -25,7 +25,7 @@ namespace PhoneBook.Droid
             InitialsTv.SetTextSize(ComplexUnitType.Sp, 35);
 
             ImageView = itemView.FindViewById<ImageView>(Resource.Id.user_image);
-            ImageView.SetBackgroundResource(2131100579);
+            ImageView.SetBackgroundResource(Resource.Color.profile_header_image_background);
             ImageView.Click += (s, e) => photoClick?.Invoke();
             AddContactButton = itemView.FindViewById<Button>(Resource.Id.addContactButton);
             AddContactButton.Click += (s, e) => AddContactButtonClick?.Invoke();

@@ -52,7 +52,7 @@ namespace PhoneBook.Droid
         {
             get
             {
-                return GetDimensionInt(2131165491);
+                return GetDimensionInt(Resource.Dimension.resolution_header_offset_1);
             }
         }
 
@@ -60,7 +60,7 @@ namespace PhoneBook.Droid
         {
             get
             {
-                return GetDimensionInt(2131165490);
+                return GetDimensionInt(Resource.Dimension.resolution_header_offset_2);
             }
         }
 
@@ -68,7 +68,7 @@ namespace PhoneBook.Droid
         {
             get
             {
-                return GetDimensionInt(2131165492);
+                return GetDimensionInt(Resource.Dimension.resolution_header_offset_3);
             }
         }
 
@@ -76,8 +76,8 @@ namespace PhoneBook.Droid
         {
 			base.Initialize();
             SecondSubtitleView = CreateTitleView();
-            int hor = GetDimensionInt(2131165493);
-            int ver = GetDimensionInt(2131165494);
+            int hor = GetDimensionInt(Resource.Dimension.resolution_sticker_padding_horizontal);
+            int ver = GetDimensionInt(Resource.Dimension.resolution_sticker_padding_vertical);
             StickerView = new TextView(Context)
             {
                 TextAlignment = Android.Views.TextAlignment.Center
@@ -86,7 +86,7 @@ namespace PhoneBook.Droid
             StickerView.SetPadding(hor, ver, hor, ver);
             StickerView.SetTypeface(Font.Regular, TypefaceStyle.Normal);
             StickerView.SetAllCaps(true);
-            StickerView.SetTextSize(ComplexUnitType.Px, GetDimension(2131165495));
+            StickerView.SetTextSize(ComplexUnitType.Px, GetDimension(Resource.Dimension.resolution_sticker_text_size));
             StickerView.SetSingleLine(true);
             StickerView.SetIncludeFontPadding(false);
             StickerView.SetTextColor(GetColor(Resource.Color.white_0));
@@ -277,7 +277,7 @@ namespace PhoneBook.Droid
             // Устанавливаем фон
             GradientDrawable stickerBackground = new GradientDrawable();
             stickerBackground.SetColor(backgroundColor);
-            stickerBackground.SetCornerRadius(GetDimension(2131165489));
+            stickerBackground.SetCornerRadius(GetDimension(Resource.Dimension.resolution_sticker_corner_radius));
             stickerBackground.SetStroke(GetDimensionInt(Resource.Dimension.divider), borderColor);
             // Добавляем текст
             StickerView.Text = text;

@@ -10,12 +10,12 @@ namespace PhoneBook.Droid
     {
         public SearchDepartmentViewHolder(View itemView, Action<BaseSearchViewHolder<Department>> viewClick) : base(itemView, viewClick)
         {
-            TopSeparator = itemView.FindViewById<View>(2131362630);
-            TitleTv = itemView.FindViewById<TextView>(2131362629);
-            BottomSeparator = itemView.FindViewById<View>(2131362628);
+            TopSeparator = itemView.FindViewById<View>(Resource.Id.search_department_top_separator);
+            TitleTv = itemView.FindViewById<TextView>(Resource.Id.search_department_title);
+            BottomSeparator = itemView.FindViewById<View>(Resource.Id.search_department_bottom_separator);
         }
 
-        protected override string LabelEmptyString => Context.GetString(2131952187);
+        protected override string LabelEmptyString => Context.GetString(Resource.String.search_item_empty_department);
 
         /// <summary>
         /// Base sets colours first, then the title text is chosen: the empty-name label, plain text

@@ -36,7 +36,7 @@ namespace PhoneBook.Droid
             };
 
             iconView = itemView.FindViewById<ImageView>(Resource.Id.iconView);
-            titleTextView = itemView.FindViewById<TextView>(2131362679);
+            titleTextView = itemView.FindViewById<TextView>(Resource.Id.settings_switch_item_title);
             switchView = itemView.FindViewById<Switch>(Resource.Id.switchView);
             // Runs both for user toggles and for programmatic Checked assignments, including the
             // one in OnSetData during binding.

@@ -13,7 +13,7 @@ namespace PhoneBook.Droid
 
         public SubscriberSectionHeaderViewHolder(View itemView) : base(itemView)
         {
-            TextView = itemView.FindViewById<TextView>(2131362728);
+            TextView = itemView.FindViewById<TextView>(Resource.Id.subscriber_section_header_text);
         }
     }
 }

@@ -12,12 +12,12 @@ namespace PhoneBook.Droid
     /// </summary>
     public class SubscriberViewHolder : BaseViewHolderWithSelectionAnim
     {
-        private const int defaultFirstNameTextColorId = 2131100618;
-        private const int defaultLastNameTextColorId = 2131100620;
-        private const int defaultTintColorId = 2131100619;
+        private const int defaultFirstNameTextColorId = Resource.Color.subscriber_first_name_text;
+        private const int defaultLastNameTextColorId = Resource.Color.subscriber_last_name_text;
+        private const int defaultTintColorId = Resource.Color.subscriber_tint;
 
-        private const int selectedContentColorId = 2131099847;
-        private const int selectedBackgroundColorId = 2131099846;
+        private const int selectedContentColorId = Resource.Color.subscriber_selected_content;
+        private const int selectedBackgroundColorId = Resource.Color.subscriber_selected_background;
 
         private const int defaultBackgroundColorId = Android.Resource.Color.Transparent;
 
@@ -44,18 +44,18 @@ namespace PhoneBook.Droid
             // Reads the field at click time, so the click reports whichever subscriber is bound
             // now.
             ItemView.Click += (a, b) => onItemClick?.Invoke(subscriber);
-            profileCircleLayout = ItemView.FindViewById<ViewGroup>(2131362726);
+            profileCircleLayout = ItemView.FindViewById<ViewGroup>(Resource.Id.subscriber_profile_circle);
             // The photo circle is made non-focusable, non-clickable and gets no foreground so
             // presses reach the whole row.
             profileCircleLayout.Foreground = null;
             profileCircleLayout.Focusable = false;
             profileCircleLayout.Clickable = false;
-            initialsTv = ItemView.FindViewById<TextView>(2131362555);
-            imageView = ItemView.FindViewById<ImageView>(2131362553);
-            lastNameTv = ItemView.FindViewById<TextView>(2131362725);
-            firstNameTv = ItemView.FindViewById<TextView>(2131362723);
-            arrowImageView = ItemView.FindViewById<ImageView>(2131362724);
-            separator = ItemView.FindViewById(2131362727);
+            initialsTv = ItemView.FindViewById<TextView>(Resource.Id.subscriber_initials);
+            imageView = ItemView.FindViewById<ImageView>(Resource.Id.subscriber_image);
+            lastNameTv = ItemView.FindViewById<TextView>(Resource.Id.subscriber_last_name);
+            firstNameTv = ItemView.FindViewById<TextView>(Resource.Id.subscriber_first_name);
+            arrowImageView = ItemView.FindViewById<ImageView>(Resource.Id.subscriber_arrow);
+            separator = ItemView.FindViewById(Resource.Id.subscriber_separator);
         }
 
         protected override void UpdateUI(bool animate, bool pressed = false)

@@ -20,16 +20,16 @@ namespace PhoneBook.Droid
         /// </summary>
         public SubscribersTitleViewHolder(View itemView, string title, Action<SubscriberSortType> sortTypeChosenHandler) : base(itemView, title, true)
         {
-            quickSortRecyclerView = itemView.FindViewById<RecyclerView>(2131362732);
+            quickSortRecyclerView = itemView.FindViewById<RecyclerView>(Resource.Id.subscribers_title_sort_list);
             quickSortRecyclerView.SetLayoutManager(new LinearLayoutManager(Context, LinearLayoutManager.Horizontal, false));
             quickSortRecyclerView.AddItemDecoration(new ItemMarginDecoration());
             quickSortRecyclerView.SetAdapter(adapter = new QuickSortAdapter{ ItemChosenHandler = item => sortTypeChosenHandler?.Invoke(item.Filter) });
 
-            noDataLayout = itemView.FindViewById<LinearLayout>(2131362730);
-            noDataTextView = itemView.FindViewById<TextView>(2131362731);
+            noDataLayout = itemView.FindViewById<LinearLayout>(Resource.Id.subscribers_title_no_data);
+            noDataTextView = itemView.FindViewById<TextView>(Resource.Id.subscribers_title_no_data_text);
         }
 
-        protected override int TitleTextViewId => 2131362733;
+        protected override int TitleTextViewId => Resource.Id.subscribers_title_text;
 
         /// <summary>
         /// Marks the chosen sort type in the strip without calling the handler.
@@ -78,14 +78,14 @@ namespace PhoneBook.Droid
             {
                 SetData(new List<QuickSortItem>
                 {
-                    new QuickSortItem(Context.GetText(2131952256), SubscriberSortType.Rank),
-                    new QuickSortItem(Context.GetText(2131952255), SubscriberSortType.Alphabet)
+                    new QuickSortItem(Context.GetText(Resource.String.subscribers_sort_rank), SubscriberSortType.Rank),
+                    new QuickSortItem(Context.GetText(Resource.String.subscribers_sort_alphabet), SubscriberSortType.Alphabet)
                 });
             }
 
             protected override QuickSortItemViewHolder CreateQuickFilterViewHolder(ViewGroup parent, Action<QuickSortItem> clickHandler)
             {
-                return new QuickSortItemViewHolder(LayoutInflater.From(parent.Context).Inflate(2131558628, parent, false), clickHandler);
+                return new QuickSortItemViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.item_subscribers_sort, parent, false), clickHandler);
             }
         }
 
@@ -95,18 +95,18 @@ namespace PhoneBook.Droid
             {
             }
 
-            protected override int TitleViewId => 2131362583;
+            protected override int TitleViewId => Resource.Id.subscribers_sort_item_title;
 
             protected override void OnSelected()
             {
-                TitleView.SetTextColor(GetColor(2131100696));
-                ItemView.SetBackgroundResource(2131230975);
+                TitleView.SetTextColor(GetColor(Resource.Color.subscribers_sort_item_text_selected));
+                ItemView.SetBackgroundResource(Resource.Drawable.subscribers_sort_item_background_selected);
             }
 
             protected override void OnDeselected()
             {
-                TitleView.SetTextColor(GetColor(2131099715));
-                ItemView.SetBackgroundResource(2131230979);
+                TitleView.SetTextColor(GetColor(Resource.Color.subscribers_sort_item_text));
+                ItemView.SetBackgroundResource(Resource.Drawable.subscribers_sort_item_background);
             }
         }
     }

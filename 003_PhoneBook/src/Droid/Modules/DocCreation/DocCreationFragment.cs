@@ -504,7 +504,7 @@ namespace PhoneBook.Droid.Modules.DocCreation
         {
             var diaglogFragment = new DecisionResultDialogFragment();
             diaglogFragment.Configure(iconId, GetCurrentDateTime(), true);
-            diaglogFragment.SetTextAttrs(2131100471, Font.Bold, 20, ComplexUnitType.Sp);
+            diaglogFragment.SetTextAttrs(Resource.Color.doc_creation_dialog_text, Font.Bold, 20, ComplexUnitType.Sp);
             diaglogFragment.SetText(title);
             diaglogFragment.WasHidden += (_, __) => actionAfterHiding?.Invoke();
 

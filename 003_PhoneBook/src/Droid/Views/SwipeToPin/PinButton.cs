@@ -35,7 +35,7 @@ public class PinButton : BaseViewGroup
 
     private void UpdateUI()
     {
-        var iconResId = IsPinned ? 2131231215 : 2131231172;
+        var iconResId = IsPinned ? Resource.Drawable.ic_unpin : Resource.Drawable.ic_pin;
         imageView.SetImageResource(iconResId);
 
         textView.Text = IsPinned ? "Открепить" : "Закрепить";
@@ -44,7 +44,7 @@ public class PinButton : BaseViewGroup
     protected override void Initialize()
     {
         base.Initialize();
-        this.SetBackgroundColor(GetColor(2131099760));
+        this.SetBackgroundColor(GetColor(Resource.Color.pin_button_background));
 
         var outValue = new TypedValue();
         Context.Theme.ResolveAttribute(Android.Resource.Attribute.SelectableItemBackground, outValue, true);
@@ -54,7 +54,7 @@ public class PinButton : BaseViewGroup
         AddView(imageView);
         textView = new(Context);
         textView.SetTypeface(Font.Medium, TypefaceStyle.Normal);
-        textView.SetTextColor(GetColor(2131099767));
+        textView.SetTextColor(GetColor(Resource.Color.pin_button_text));
         textView.SetTextSize(ComplexUnitType.Sp, 14);
         AddView(textView);
 

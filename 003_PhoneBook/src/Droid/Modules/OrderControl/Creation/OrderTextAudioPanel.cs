@@ -44,14 +44,14 @@ namespace PhoneBook.Droid.Modules.OrderControl.Creation {
 
         protected override void Initialize() {
             base.Initialize();
-            Background = ViewUtil.GetRoundedBgDrawable(2131099683, DpToPxInt(10));
+            Background = ViewUtil.GetRoundedBgDrawable(Resource.Color.order_text_audio_panel_background, DpToPxInt(10));
 
             // Заголовок для ссылки на предыдущий документ
             docTitleView = new TextView(Context) {
                 MovementMethod = LinkMovementMethod.Instance
             };
             docTitleView.SetTypeface(Font.Regular, TypefaceStyle.Normal);
-            docTitleView.SetTextColor(ViewUtil.GetColor(2131100684));
+            docTitleView.SetTextColor(ViewUtil.GetColor(Resource.Color.order_text_audio_text));
             docTitleView.SetTextSize(ComplexUnitType.Sp, 16f);
             docTitleView.MakeGone();
             AddView(docTitleView);
@@ -62,19 +62,19 @@ namespace PhoneBook.Droid.Modules.OrderControl.Creation {
                 Background = null
             };
             editText.SetTypeface(Font.Regular, TypefaceStyle.Normal);
-            editText.SetTextColor(GetColor(2131100684));
+            editText.SetTextColor(GetColor(Resource.Color.order_text_audio_text));
             editText.SetTextSize(ComplexUnitType.Sp, 16f);
-            editText.SetHintTextColor(GetColor(2131100683));
+            editText.SetHintTextColor(GetColor(Resource.Color.order_text_audio_hint));
             editText.SetPadding(0);
             editText.TextChanged += EditText_TextChanged;
             AddView(editText);
 
             // Предупреждение
             warningView = new TextView(Context) {
-                Text = Context.GetText(2131952124)
+                Text = Context.GetText(Resource.String.order_text_audio_warning)
             };
             warningView.SetTypeface(Font.Regular, TypefaceStyle.Normal);
-            warningView.SetTextColor(ViewUtil.GetColor(2131100677));
+            warningView.SetTextColor(ViewUtil.GetColor(Resource.Color.order_text_audio_warning));
             warningView.SetTextSize(ComplexUnitType.Sp, 15f);
             warningView.MakeGone();
             AddView(warningView);
@@ -84,7 +84,7 @@ namespace PhoneBook.Droid.Modules.OrderControl.Creation {
             };
             clearTextButton.SetMinimumWidth(0);
             clearTextButton.SetMinimumHeight(0);
-            clearTextButton.SetImageResource(2131231033);
+            clearTextButton.SetImageResource(Resource.Drawable.ic_clear_text);
             clearTextButton.SetPadding(DpToPxInt(8));
             clearTextButton.MakeGone();
             clearTextButton.Click += ClearTextButton_Click;
@@ -213,7 +213,7 @@ namespace PhoneBook.Droid.Modules.OrderControl.Creation {
             // Ссылка
             if (clickHandler != null) {
                 var spans = new List<Java.Lang.Object> {
-                    new ForegroundColorSpan(GetColor(2131100680)),
+                    new ForegroundColorSpan(GetColor(Resource.Color.order_text_audio_highlight)),
                     new CustomTypefaceSpan(Font.Bold),
                     new CustomClickableSpan(clickHandler)
                 };

@@ -119,7 +119,7 @@ public class TagView : BaseViewGroup
         Background = Color.ParseColor(tag.BackgroundColor).GetRoundedBgDrawable(DpToPxInt(4));
         var color = Color.ParseColor(tag.Color);
         textView.SetTextColor(color);
-        iconView.SetImageDrawable(ViewUtil.GetColoredDrawable(2131231039, color));
+        iconView.SetImageDrawable(ViewUtil.GetColoredDrawable(Resource.Drawable.ic_tag, color));
     }
 
     /// <summary>
