@@ -317,11 +317,11 @@ namespace PhoneBook.Core.Private {
             /// </summary>
             private string CreateMatchQuery(string searchQuery) {
                 string searchQueryCleaned = CleanText(searchQuery);
-                string[] array = searchQueryCleaned?.Split(' ') ?? new string[0];
                 // An input that cleans to an empty string has no words to match, so null is
                 // returned.
-                if(string.IsNullOrEmpty(searchQueryCleaned) || array.Length < 1)
+                if(string.IsNullOrEmpty(searchQueryCleaned))
                     return null;
+                string[] array = searchQueryCleaned.Split(' ');
                 List<string> matchs = new List<string> {
                     "(^" + array.Select(x => x + "*").Aggregate((i, j) => i + " " + j) + ")",
                 };
