@@ -526,6 +526,7 @@ namespace PhoneBook.Droid
                 List<OrderGroup> groupedOrders = null;
                 Stats stats = null;
                 Stats unseenStats = null;
+                bool more = false;
 
                 // The order of checks matters: any quick filter other than All wins over group,
                 // document and filter modes.
@@ -534,7 +535,7 @@ namespace PhoneBook.Droid
                     var reply = await dataManager.OrderSynchronization.GetOrdersByQuickFilter(QuickFilter, filterSearchRequest, IsTodoOrders, pageNumber);
                     dataManager.SetOrderCounter(reply.NewTodoCount, reply.NewMyCount);
                     orders = reply.Orders;
-                    canLoadMoreOrders = ct.IsCancellationRequested ? canLoadMoreOrders : reply.More;
+                    more = reply.More;
                     stats = reply.Stats;
                     unseenStats = reply.UnseenStats;
                 }
@@ -543,14 +544,14 @@ namespace PhoneBook.Droid
                     var reply = await dataManager.OrderSynchronization.Search(filterSearchRequest, IsTodoOrders, pageNumber);
                     orders = reply.Orders;
                     unseenStats = reply.UnseenStats;
-                    canLoadMoreOrders = ct.IsCancellationRequested ? canLoadMoreOrders : reply.More;
+                    more = reply.More;
                 }
                 else if (IsDocumentMode)
                 {
                     var reply = await dataManager.OrderSynchronization.OrdersByDocumentGlobalId(DocGlobalId, IsTodoOrders, pageNumber);
                     orders = reply.Orders;
                     stats = reply.Stats;
-                    canLoadMoreOrders = ct.IsCancellationRequested ? canLoadMoreOrders : reply.More;
+                    more = reply.More;
                 }
                 else if (filterSearchRequest == null)
                 {
@@ -567,7 +568,7 @@ namespace PhoneBook.Droid
                     dataManager.SetOrderCounter(reply.NewTodoCount, reply.NewMyCount);
                     groupedOrders = reply.Groups;
                     unseenStats = reply.UnseenStats;
-                    canLoadMoreOrders = ct.IsCancellationRequested ? canLoadMoreOrders : reply.More;
+                    more = reply.More;
                 }
                 else
                 {
@@ -575,7 +576,7 @@ namespace PhoneBook.Droid
                     dataManager.SetOrderCounter(reply.NewTodoCount, reply.NewMyCount);
                     groupedOrders = reply.Groups;
                     unseenStats = reply.UnseenStats;
-                    canLoadMoreOrders = ct.IsCancellationRequested ? canLoadMoreOrders : reply.More;
+                    more = reply.More;
                 }
 
                 // Stats are applied before the cancellation check, so a cancelled load can still
@@ -586,6 +587,9 @@ namespace PhoneBook.Droid
                 {
                     return;
                 }
+
+                // The paging flag is set only by a load that was not cancelled.
+                canLoadMoreOrders = more;
 
                 if (orders != null)
                 {
