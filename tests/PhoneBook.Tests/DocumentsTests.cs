@@ -95,19 +95,25 @@ public class DocumentsTests
 		app.Until(() => app.Device.Find("№ Исх-77/24") == null);
 	}
 
+	/// <summary>A new resolution on Вх-125/24 to the users at those items of the list, until it can be sent.</summary>
+	static void NewResolution(SignedInApp app, params int[] items)
+	{
+		OpenDocument(app);
+		app.Device.Tap("Подпись файла");
+		app.Device.Tap("Создать резолюцию");
+		app.Until(() => app.Device.Find("Козлова\nМария Игоревна") != null);
+		foreach (var item in items)
+			app.Device.Item("recyclerView", item);
+		app.Device.Tap("nextButton");
+		app.Until(() => app.Device.Find("Отправить") is Android.Widget.Button { Enabled: true });
+	}
+
 	/// <summary>A new resolution is the user's; sent with two executors, it shows on the document's card.</summary>
 	[StartFact]
 	public void ResolutionSentShowsOnTheCard()
 	{
 		using var app = new SignedInApp("docs-resolution");
-		OpenDocument(app);
-		app.Device.Tap("Подпись файла");
-		app.Device.Tap("Создать резолюцию");
-		app.Until(() => app.Device.Find("Козлова\nМария Игоревна") != null);
-		app.Device.Item("recyclerView", 1);
-		app.Device.Item("recyclerView", 2);
-		app.Device.Tap("nextButton");
-		app.Until(() => app.Device.Find("Отправить") is Android.Widget.Button { Enabled: true });
+		NewResolution(app, 1, 2);
 		Assert.NotNull(app.Device.Find("Петрова А. С."));
 		// Сидоров's deadline, set in his own editor.
 		app.Device.Tap("Сидоров П. А.");
@@ -129,13 +135,7 @@ public class DocumentsTests
 	public void ResolutionExecutorGivenTwoWeeksHasFourteenDays()
 	{
 		using var app = new SignedInApp("docs-resolution-two-weeks");
-		OpenDocument(app);
-		app.Device.Tap("Подпись файла");
-		app.Device.Tap("Создать резолюцию");
-		app.Until(() => app.Device.Find("Козлова\nМария Игоревна") != null);
-		app.Device.Item("recyclerView", 1);
-		app.Device.Tap("nextButton");
-		app.Until(() => app.Device.Find("Отправить") is Android.Widget.Button { Enabled: true });
+		NewResolution(app, 1);
 		app.Device.Tap("Сидоров П. А.");
 		app.Device.Tap("Две недели");
 		app.Device.Tap("doneButton");

@@ -94,15 +94,21 @@ public class SettingsTests
         Assert.Equal((true, 10u), ((bool)timer.GetType().GetProperty("IsStarted").GetValue(timer), (uint)timer.GetType().GetProperty("IntervalInMinutes").GetValue(timer)));
     }
 
-    [StartFact]
-    public void ContainerFolderPickedInTheSigningSettingsIsImported()
+    /// <summary>A new key container of petrova's on the device's card, with the signing settings open; its folder.</summary>
+    static string ContainerOnTheCard(SignedInApp app)
     {
-        using var app = new SignedInApp("settings-cert-import");
         var folder = System.IO.Path.Combine(app.Device.Root, "sdcard", "petrova-key");
         ACSPClientApp.KeyContainer.Create(folder, "petrova-key", null, ACSPClientApp.Gost.R2012Short);
         app.Device.Tap("tab_settings");
         app.Device.Tap("Электронная подпись");
-        app.Device.PickedFile = folder;
+        return folder;
+    }
+
+    [StartFact]
+    public void ContainerFolderPickedInTheSigningSettingsIsImported()
+    {
+        using var app = new SignedInApp("settings-cert-import");
+        app.Device.PickedFile = ContainerOnTheCard(app);
         app.Device.Tap("Импорт сертификата");
 
         app.Until(() => app.Device.Find("Новый сертификат импортирован") != null);
@@ -124,13 +130,9 @@ public class SettingsTests
     public void ContainerWithADamagedCertificateIsNotImported()
     {
         using var app = new SignedInApp("settings-cert-damaged");
-        var folder = System.IO.Path.Combine(app.Device.Root, "sdcard", "petrova-key");
-        ACSPClientApp.KeyContainer.Create(folder, "petrova-key", null, ACSPClientApp.Gost.R2012Short);
-        var certificate = System.IO.Path.Combine(folder, "certificate.cer");
+        app.Device.PickedFile = ContainerOnTheCard(app);
+        var certificate = System.IO.Path.Combine(app.Device.PickedFile, "certificate.cer");
         System.IO.File.WriteAllBytes(certificate, System.IO.File.ReadAllBytes(certificate)[..100]);
-        app.Device.Tap("tab_settings");
-        app.Device.Tap("Электронная подпись");
-        app.Device.PickedFile = folder;
         app.Device.Tap("Импорт сертификата");
 
         app.Until(() => app.Device.Find("Новый сертификат не импортирован") != null);
