@@ -249,6 +249,7 @@ public class QrScanFragment : CustomizableFragment
                     list.AddRange(dataDictionary[i]);
                 }
                 Toast.MakeText(Context, "Всё сканировано!", ToastLength.Long)?.Show();
+                InstallCertificate(list);
             }
         }
         catch (Exception ex)
