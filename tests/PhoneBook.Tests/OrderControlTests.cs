@@ -45,6 +45,7 @@ public class OrderControlTests
         using var app = OpenOrders("orders-report");
         app.Device.Tap(Order);
         app.Until(() => app.Device.Find("Отправить") != null);
+        Assert.NotNull(((Android.Widget.TextView)app.Device.Find("Отправить")).GetCompoundDrawables()[0]);
         app.Device.Tap("Отправить");
         app.Device.Type("Отчёт", "Приказ подготовлен");
         app.Device.Tap("Готово");

@@ -49,12 +49,12 @@ namespace PhoneBook.Droid
                 FirstActionButton.SetBackgroundResource(Resource.Drawable.button_selected_background);
                 FirstActionButton.SetTextColor(GetColorStateList(Resource.Color.color_white_button_text_color));
 
+                // Clears the compound drawables before SetIconAndText sets the icon.
+                FirstActionButton.SetCompoundDrawablesWithIntrinsicBounds(null, null, null, null);
+
                 ViewUtil.SetIconAndText(FirstActionButton,
                     Resource.Drawable.order_button_send_report_icon, GetText(Resource.String.send_report_action),
                     GetDimensionInt(Resource.Dimension.order_send_report_button_icon_size));
-
-                // Clears the compound drawables set by SetIconAndText.
-                FirstActionButton.SetCompoundDrawablesWithIntrinsicBounds(null, null, null, null);
 
                 // API 28 and above support the outline shadow colour; elevation and shadow are
                 // removed so the flat button has no shadow.
