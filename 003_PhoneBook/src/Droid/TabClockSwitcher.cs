@@ -34,7 +34,8 @@ namespace PhoneBook.Droid
         }
 
         /// <summary>
-        /// A null stats or a null WhenExecutor leaves both tabs unchanged.
+        /// A null stats or a null WhenExecutor leaves both tabs unchanged; a null WhenAuthor leaves
+        /// the right tab unchanged.
         /// </summary>
         public void SetStats(Stats stats)
         {
@@ -61,6 +62,11 @@ namespace PhoneBook.Droid
             left.SetNumber(stat.Overall);
 
             stat = stats.WhenAuthor;
+
+            if (stat is null)
+            {
+                return;
+            }
 
             right.SetCounters(stat.InWork, stat.Expired, stat.Completed);
             right.SetNumber(stat.Overall);
