@@ -56,6 +56,18 @@ namespace PhoneBook.Droid
             firstNameTv = ItemView.FindViewById<TextView>(Resource.Id.subscriber_first_name);
             arrowImageView = ItemView.FindViewById<ImageView>(Resource.Id.subscriber_arrow);
             separator = ItemView.FindViewById(Resource.Id.subscriber_separator);
+
+            // The photo manager outlives the list, so a row waits for its photo only while it is
+            // on screen.
+            ItemView.ViewDetachedFromWindow += (a, b) => PhotoDownloadManager.Downloaded -= PhotoManager_Downloaded;
+            ItemView.ViewAttachedToWindow += (a, b) =>
+            {
+                if (subscriber != null && initialsTv.Visibility == ViewStates.Visible)
+                {
+                    PhotoDownloadManager.Downloaded -= PhotoManager_Downloaded;
+                    PhotoDownloadManager.Downloaded += PhotoManager_Downloaded;
+                }
+            };
         }
 
         protected override void UpdateUI(bool animate, bool pressed = false)

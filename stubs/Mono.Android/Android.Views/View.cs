@@ -369,6 +369,7 @@ namespace Android.Views
 			OnAttachedToWindow();
 			foreach (var listener in attachListeners.ToList())
 				listener.OnViewAttachedToWindow(this);
+			ViewAttachedToWindow?.Invoke(this, new ViewAttachedToWindowEventArgs());
 		}
 
 		internal virtual void DispatchDetachedFromWindow()
@@ -376,6 +377,7 @@ namespace Android.Views
 			OnDetachedFromWindow();
 			foreach (var listener in attachListeners.ToList())
 				listener.OnViewDetachedFromWindow(this);
+			ViewDetachedFromWindow?.Invoke(this, new ViewDetachedFromWindowEventArgs());
 			windowToken = null;
 		}
 
