@@ -2,6 +2,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using AndroidX.Core.Content;
+using Newtonsoft.Json;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
 using System;
 using System.Collections.Generic;
@@ -13,6 +14,9 @@ namespace PhoneBook.Droid
     /// </summary>
     public class ChooseProjectFragment : BaseModalFragment
     {
+        private const string ProjectsArgKey = "projects";
+        private const string ActionArgKey = "action";
+
         private readonly List<Resolution> projects = new List<Resolution>();
 
         public event EventHandler<Resolution> Choosed;
@@ -33,8 +37,8 @@ namespace PhoneBook.Droid
         protected override bool IsBottomSheet => false;
 
         /// <summary>
-        /// Projects and the button text are kept only in fields, not in arguments, so they do not
-        /// survive the system recreating the fragment through the empty constructor.
+        /// Projects and the button text are also kept in Arguments, so a fragment that the system
+        /// recreates through the empty constructor takes them back in OnCreate.
         /// </summary>
         public static ChooseProjectFragment NewInstance(IEnumerable<Resolution> projects, string action)
         {
@@ -42,7 +46,20 @@ namespace PhoneBook.Droid
 
             newFragment.projects.AddRange(projects);
             newFragment.action = action;
+            newFragment.Arguments = new Bundle();
+            newFragment.Arguments.PutString(ProjectsArgKey, JsonConvert.SerializeObject(newFragment.projects));
+            newFragment.Arguments.PutString(ActionArgKey, action);
             return newFragment;
+        }
+
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            if (action == null)
+            {
+                projects.AddRange(JsonConvert.DeserializeObject<List<Resolution>>(Arguments.GetString(ProjectsArgKey)));
+                action = Arguments.GetString(ActionArgKey);
+            }
         }
 
 

@@ -1,6 +1,8 @@
+using Android.OS;
 using Android.Views;
 using Android.Widget;
 using AndroidX.Core.Widget;
+using Newtonsoft.Json;
 using PhoneBook.Core;
 using PhoneBook.Core.BusinessLayer.Api;
 using PhoneBook.Core.BusinessLayer.Model.Documents;
@@ -18,15 +20,16 @@ namespace PhoneBook.Droid
     /// </summary>
     public class CsdrUserInfoFragment : BaseModalFragment
     {
-        private readonly Member member;
+        private const string MemberArgKey = "member";
+        private Member member;
 
         private PhoneBook.Core.DataManager DataManager => PhoneBook.Core.DataManager.Instance;
 
         private string LogTag => nameof(CsdrUserInfoFragment);
 
         /// <summary>
-        /// The member lives only in a field, so an instance recreated with the public empty
-        /// constructor has a null member.
+        /// The member is also kept in Arguments, so an instance recreated with the public empty
+        /// constructor takes it back in OnCreate.
         /// </summary>
         public static CsdrUserInfoFragment NewInstance(Member member)
         {
@@ -40,6 +43,14 @@ namespace PhoneBook.Droid
         private CsdrUserInfoFragment(Member member)
         {
             this.member = member;
+            Arguments = new Bundle();
+            Arguments.PutString(MemberArgKey, JsonConvert.SerializeObject(member));
+        }
+
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            member ??= JsonConvert.DeserializeObject<Member>(Arguments.GetString(MemberArgKey));
         }
 
         protected override View OnCreateContentView(LayoutInflater inflater)

@@ -1,4 +1,6 @@
 using System;
+using Android.OS;
+using Newtonsoft.Json;
 using PhoneBook.Core.Orders;
 
 namespace PhoneBook.Droid
@@ -9,7 +11,8 @@ namespace PhoneBook.Droid
     /// </summary>
     public class OrderControlGroupFragment : OrderControlFragment
     {
-        private readonly OrderGroup orderGroup;
+        private const string OrderGroupArgKey = "orderGroup";
+        private OrderGroup orderGroup;
 
         private int unseenOrdersCount;
 
@@ -26,13 +29,20 @@ namespace PhoneBook.Droid
         private OrderControlGroupFragment(bool isTodoOrders, OrderSearchRequest filterSearchRequest, OrderGroup orderGroup)
                 : base(isTodoOrders, filterSearchRequest)
         {
-            // This constructor is private and sets no Bundle arguments, so orderGroup stays null
-            // when the system recreates the fragment through the public parameterless constructor.
+            // The group is also kept in Arguments for a fragment that the system recreates through
+            // the public parameterless constructor.
             this.orderGroup = orderGroup;
+            Arguments.PutString(OrderGroupArgKey, JsonConvert.SerializeObject(orderGroup));
 
             // Captures the starting count so that OnBackPressed can tell whether any orders were
             // opened here.
             unseenOrdersCount = orderGroup.UnseenCount;
+        }
+
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            orderGroup ??= JsonConvert.DeserializeObject<OrderGroup>(Arguments.GetString(OrderGroupArgKey));
         }
 
         public override int IconResId => Resource.Drawable.orders;

@@ -1,4 +1,5 @@
 using Android.Content;
+using Android.OS;
 using Android.Runtime;
 using Android.Util;
 using Android.Views;
@@ -9,6 +10,7 @@ using Android.Graphics.Drawables;
 using AndroidX.Core.Content;
 using Google.Android.Material.Switch;
 using Google.Android.Material.TextField;
+using Newtonsoft.Json;
 
 namespace PhoneBook.Droid
 {
@@ -18,7 +20,8 @@ namespace PhoneBook.Droid
 	/// </summary>
 	public class SelectSettingValueFragment : BaseSettingsFragment<SelectSettingValueAdapter>
 	{
-		private readonly SpinnerSettingItem spinnerSettingItem;
+		private const string SpinnerSettingItemArgKey = "spinnerSettingItem";
+		private SpinnerSettingItem spinnerSettingItem;
 
 		public static SelectSettingValueFragment NewInstance(SpinnerSettingItem spinnerSettingItem)
 		{
@@ -26,8 +29,8 @@ namespace PhoneBook.Droid
 		}
 
 		/// <summary>
-		/// The parameterless constructor leaves spinnerSettingItem null, so Title and CreateAdapter
-		/// need the instance made by NewInstance.
+		/// Used by the system when it recreates the fragment; the item's title, values and choice
+		/// come back from Arguments in OnCreate.
 		/// </summary>
 		public SelectSettingValueFragment()
 		{
@@ -36,6 +39,14 @@ namespace PhoneBook.Droid
 		protected SelectSettingValueFragment(SpinnerSettingItem spinnerSettingItem)
 		{
 			this.spinnerSettingItem = spinnerSettingItem;
+			Arguments = new Bundle();
+			Arguments.PutString(SpinnerSettingItemArgKey, JsonConvert.SerializeObject(new { spinnerSettingItem.Title, spinnerSettingItem.Items, spinnerSettingItem.SelectedItemPosition }));
+		}
+
+		public override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate(savedInstanceState);
+			spinnerSettingItem ??= JsonConvert.DeserializeObject<SpinnerSettingItem>(Arguments.GetString(SpinnerSettingItemArgKey));
 		}
 
 		public event EventHandler<SpinnerSettingItem> Saved;
